@@ -1,0 +1,9 @@
+namespace BraroDex.ViewModels
+{
+    public class CountryList
+    {
+        public string CountryID { get; set; }
+        public string CountryName { get; set; }
+
+    }
+}
