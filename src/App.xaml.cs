@@ -167,6 +167,20 @@ namespace BraroDex
                     ModCommon.isPrintLogs = "Y";
                     ModCommon.UpdateURL = "https://cardroom.example/";
                     #endregion
+
+                    #region "SERVER SETTING (host:webport; empty keeps the addresses above)"
+                    string server = Environment.GetEnvironmentVariable("BRARODEX_SERVER");
+                    if (!string.IsNullOrEmpty(server))
+                    {
+                        string host = server.Split(':')[0];
+                        foreach (var field in typeof(ModCommon).GetFields().Where(f => f.Name.EndsWith("_ADDRESS") && f.FieldType == typeof(string)))
+                            field.SetValue(null, host);
+                        ModCommon.WebAPi = "http://" + server + "/API/webapi.aspx/";
+                        ModCommon.MainAPIService_URL = "http://" + server + "/WS/api.aspx/";
+                        ModCommon.BaseURL = "http://" + server + "/";
+                        ModCommon.UpdateURL = ModCommon.BaseURL;
+                    }
+                    #endregion
                 }
             }
             catch (Exception ex)

@@ -19,10 +19,6 @@ namespace BraroDex.Views.Profile
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatSettingPopup : Rg.Plugins.Popup.Pages.PopupPage
 	{
-		public ChatSettingPopup()
-		{
-			InitializeComponent();
-		}
 
 		private void InitializeComponent()
 		{

@@ -285,18 +285,6 @@ namespace BraroDex.Views.GameTables
 
         #region ### Close Status UI Menu Control ###
 
-        private async void CloseMenuControl()
-        {
-            try
-            {
-                if (PlayerMenuControl.IsVisible)
-                    PlayerMenuControl.ShowHideMenuControl(false, ActionControl.IsPlayerSitout);
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error GameTable - CloseMenuControl" + ex.Message + ex.StackTrace);
-            }
-        }
 
         #endregion ### Close Status UI Menu Control ###
     }

@@ -9,10 +9,6 @@ namespace BraroDex.Views.Lobby
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class NewTourneyLobby : ContentPage, IDisposable
 	{
-		public NewTourneyLobby ()
-		{
-			InitializeComponent ();
-		}
 
 		private IValueConverter GetConverter(string key)
 		{

@@ -108,7 +108,5 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES {
             return (IValueConverter)Application.Current.Resources[key];
         }
         
-        public void Dispose() {
-        }
     }
 }

@@ -37,10 +37,6 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         }
 
 
-        public PlayerHandHistory ()
-        {
-            InitializeComponent ();
-        }
 
         object FindResource(string key)
         {

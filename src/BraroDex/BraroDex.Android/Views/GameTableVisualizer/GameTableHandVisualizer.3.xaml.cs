@@ -114,11 +114,6 @@ namespace BraroDex.Views.GameTableVisualizer
          return null;
       }
 
-      private async void MovePotToWinner(object seatNumber)
-      {
-         PlayerChipCoOrdinates ChipLoc = new PlayerChipCoOrdinates();
-         ChipLoc = GetChipLocation(Int32.Parse(seatNumber.ToString()));
-      }
       private void OnCompleteMovePotToWinner(double v1, bool v2)
       {
          try
@@ -135,9 +130,6 @@ namespace BraroDex.Views.GameTableVisualizer
          }
       }
 
-      private async Task MoveSidePotToWinner()
-      {
-      }
       private void OnCompleteMoveSidePotToWinner(double SidePotNo, bool v2)
       {
          try

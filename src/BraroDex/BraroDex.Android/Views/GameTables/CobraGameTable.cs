@@ -506,39 +506,6 @@ namespace BraroDex.Views.GameTables
 
         }
 
-        private async Task DrawOpenDeckCards(int[] cardIds)
-        {
-            try
-            {
-                objBaseGameTable?.NotifyPlayerControl(0, "ClosedDeckCards", cardIds.Select(c => c.ToString()).ToArray());
-
-                if (objBaseGameTable != null)
-                {
-                    objBaseGameTable.GetPlayerPostion(0).DealerChipImage = null;
-                    var DealerImage = objBaseGameTable.GetPlayerPostion(0).DealerChipImage;
-                    var DealerImageSource = objBaseGameTable.GetPlayerPostion(0).DealerChipImageSource;
-                    DealerImage.WidthRequest = 60;
-                    DealerImage.HeightRequest = 70;
-                    DealerImageSource.ImageAddress = (ObjGameTablesViewModel.RummyImagesPath + "DealerChip.png");
-                    DealerImage.Source = DealerImageSource.ImageObject;
-                    DealerImage.TranslationX = TempPlayerDealerCoordinate[0].X;
-                    DealerImage.TranslationY = TempPlayerDealerCoordinate[0].Y;
-
-                    if (!DealerImage.IsVisible)
-                    {
-                        DealerImage.IsVisible = true;
-                        await DealerImage.ScaleTo(1, 10);
-                    }
-                }
-
-
-
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error GameTable -  DrawOpenDeckCards " + ex.Message + ex.StackTrace);
-            }
-        }
 
 
         private async void OnSetAllPlayerAction(string obj, string[] obj2)

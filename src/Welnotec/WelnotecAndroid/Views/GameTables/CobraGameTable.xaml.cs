@@ -50,27 +50,6 @@ namespace BraroDex.Views.GameTables
             }
         }
 
-        public async void OnExitTable(bool FromTable)
-        {
-            try
-            {
-                App.CurrentScreen = "LOBBY";
-                ModCommon.IsSitCalling = false;
-                await App.LobbyPageControlList.ConnectLobbySocket();
-                MessagingCenter.Send<App, bool>((App)Application.Current, "ShowGameTable", false);
-
-                ModCommon.CheckDATA(ObjGameTablesViewModel.MySeatNo.ToString(), 0);
-
-                if (FromTable) { ObjGameTablesViewModel.StandUp(); ModCommon.PressedButton = "Lobby"; }
-                TableNewGameWattingTimer.Stop();
-                if (!IsReleaseMemory) { Release(); }
-            }
-            catch (Exception Ex)
-            {
-                ModCommon.TraceLog("GameTable OnExitTable" + Ex.Message);
-                ActionControl.IsVisible = true; ModCommon.IsSitCalling = false;
-            }
-        }
         private void OnCloseClicked()
         {
             try

@@ -12,11 +12,6 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        public PlayerHandHistory()
-        {
-            InitializeComponent();
-
-        }
         // THIS PAGE USED FOR PLAYER HAND HISTORY
         protected override bool OnBackgroundClicked()
         {

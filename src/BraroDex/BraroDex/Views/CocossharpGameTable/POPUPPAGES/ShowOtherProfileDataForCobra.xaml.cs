@@ -11,56 +11,6 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class ShowOtherProfileDataForCobra : PopupPage, IDisposable
     {
-        public async System.Threading.Tasks.Task GetPlayerCodeData()
-        {
-            try
-            {
-
-                if (SettingsImplementationChanges.ObjPlayerNote.ContainsKey(vm.lblUserId))
-                {
-                    IsExists = true;
-
-                    PlayerNoteDetails ObjP = (PlayerNoteDetails)SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId];
-
-                    vm.NoteColorCode = ObjP.PlayerColorCode;
-                    if (vm.NoteColorCode != "")
-                    {
-                        vm.PlayerCodeColor = Xamarin.Forms.Color.FromHex(vm.NoteColorCode);
-                    }
-                    else
-                    {
-                        vm.PlayerCodeColor = Xamarin.Forms.Color.Transparent;
-                    }
-                    vm.IsPlayerMute = chkMutePlayer.IsChecked = ObjP.IsMutePlayer;
-                    if (ObjP.PlayerTagText != "")
-                    {
-                        vm.TagText = ObjP.PlayerTagText;
-
-                    }
-                    else
-                    {
-                        vm.TagText = "";
-                    }
-
-                }
-                else
-                {
-                    IsExists = false;
-                    vm.NoteColorCode = "";
-                    vm.PlayerCodeColor = Xamarin.Forms.Color.Transparent;
-
-                    vm.TagText = "";
-                    vm.IsPlayerMute = false;
-                }
-
-
-
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error ShowOtherProfileData GetPlayerCodeData " + ex.Message.ToString() + ex.StackTrace);
-            }
-        }
 
         private DataTemplate CreateEmojiItemTemplate()
         {

@@ -22,130 +22,10 @@ namespace BraroDex.Views.Cashier
     public partial class UploadKYCDocument : PopupPage
     {
         private UploadKYCDocument_Requests upload_KYCDocument_Requests = new UploadKYCDocument_Requests();
-        UploadKYCDocument_vm vm = new UploadKYCDocument_vm();
 
         #region Button
-        void OnImageClick(object sender, EventArgs e)
-        {
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    if (Device.RuntimePlatform == Device.Android)
-                    {
-                        string imageFile = await DependencyService.Get<IUploadImage>().GetImage();
 
-                        if (imageFile != "")
-                        {
-                            double data = File.ReadAllBytes(imageFile).Length;
-                            if (GetFileSize(data))
-                            {
-                                KYCDocument1.Source = ImageSource.FromFile(imageFile);
-                                string[] words = imageFile.Split('/');
-                                string FileName = words[words.Length - 1];
-                                vm.Doc1Path = FileName;
-                                vm.ImageArray = File.ReadAllBytes(imageFile);
-                            }
-                        }
-                    }
-                    else
-                    {
-                        if (Device.RuntimePlatform == "iOS")
-                        {
-                            string imageFile = DependencyService.Get<IUploadImage>().UploadImage();
 
-                            if (imageFile != "")
-                            {
-                                KYCDocument1.Source = ImageSource.FromFile(imageFile);
-                                vm.Doc1Path = "Doc1";
-                                vm.ImageArray = File.ReadAllBytes(imageFile);
-                            }
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    ModCommon.TraceLog("Error Cashier UploadKYCDocument -OnImageClick[INNER] " + ex.Message.ToString());                   
-                }
-            });
-        }
-
-        void OnKYCDocument2(object sender, EventArgs e)
-        {
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    if (Device.RuntimePlatform == Device.Android)
-                    {
-                        string imageFile = await DependencyService.Get<IUploadImage>().GetImage();
-                        if (imageFile != "")
-                        {
-                            double data = File.ReadAllBytes(imageFile).Length;
-                            if (GetFileSize(data))
-                            {
-                                KYCDocument2.Source = ImageSource.FromFile(imageFile);
-                                string[] words = imageFile.Split('/');
-                                string FileName = words[words.Length - 1];
-                                vm.Doc2Path = FileName;
-                                vm.ImageArray1 = File.ReadAllBytes(imageFile);
-                            }
-                        }
-                    }
-                    else
-                    {
-                        if (Device.RuntimePlatform == "iOS")
-                        {
-                            string imageFile = DependencyService.Get<IUploadImage>().UploadImage();
-
-                            if (imageFile != "")
-                            {
-                                KYCDocument2.Source = ImageSource.FromFile(imageFile);
-                                vm.Doc2Path = "Doc2";
-                                vm.ImageArray1 = File.ReadAllBytes(imageFile);
-                            }
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    ModCommon.TraceLog("Error Cashier UploadKYCDocument -OnKYCDocument2[INNER] " + ex.Message.ToString());
-                }
-            });
-        }
-
-        void OnSubmitButton(object sender, EventArgs e)
-        {
-            try
-            {
-                if (!ModCommon.CheckConnectionAvailable())
-                    return;
-
-                vm.PanNumber = lblPanNo.Text;
-                vm.AdhaarNumber = lblAdharNo.Text;
-                vm.FirstName = txt_FirstName.Text;
-                vm.LastName = txt_LastName.Text;
-
-                if (GetValidation())
-                {
-                    if (vm.SubmitCommand.CanExecute(null))
-                        LoginPageLoder.IsRunning = true;
-                    vm.SubmitCommand.Execute(sender);
-                    LoginPageLoder.IsRunning = false;
-                }
-            }
-            catch (WebException wex)
-            {
-                ModCommon.TraceLog("Error Cashier UploadKYCDocument -OnSubmitButton[INNER] " + wex.Message.ToString());
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier UploadKYCDocument -OnSubmitButton[INNER] " + ex.Message.ToString());
-            }
-            finally
-            {
-            }
-        }
 
         void OnCloseClick(object sender, EventArgs e)
         {
@@ -284,23 +164,6 @@ namespace BraroDex.Views.Cashier
         /// <summary>
         /// for getting file size
         /// </summary>
-        bool GetFileSize(double FileSize)
-        {
-            try
-            {
-                if (FileSize >= StaticPage.ImageMaxSize)
-                {
-                    ModCommon.TraceLog("Helper_Maxsize: IN>>GetFileSize - Image Size Exceeded >> ");
-                    return false;
-                }
-                return true;
-            }
-            catch (Exception exx)
-            {
-                ModCommon.TraceLog("Error UploadKYCDocument - GetFileSize\nError:>> " + exx.Message + "- Stack Trace" + exx.StackTrace);
-                return false;
-            }
-        }
         #endregion
     }
 }

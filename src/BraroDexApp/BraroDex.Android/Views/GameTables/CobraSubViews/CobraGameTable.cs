@@ -336,19 +336,6 @@ namespace BraroDex.Views.GameTables
 
         }
 
-        public async void ChangeHideTopTable()
-        {
-            try
-            {
-                if (this.ContentView == null || this.ContentView.IsDisposed)
-                {
-                    return;
-                }
-            }
-            catch (Exception ex)
-            {
-            }
-        }
 
         public async void ChangeSetTopTable()
         {

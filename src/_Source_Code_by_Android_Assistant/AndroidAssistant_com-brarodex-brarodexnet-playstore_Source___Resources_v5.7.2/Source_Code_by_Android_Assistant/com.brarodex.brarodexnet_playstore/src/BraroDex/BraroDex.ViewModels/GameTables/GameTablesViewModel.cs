@@ -17,18 +17,8 @@ namespace BraroDex.ViewModels.GameTables
 	public partial class GameTablesViewModel : BraroDex.Models.Table
 	{
 		#region mvvm with data bindings
-		public string TableBackground
-		{
-			get { return _TableBackground; }
-			set { this.SetProperty(ref _TableBackground, value); }
-		}
 
 
-		public string MainTableBackground
-		{
-			get { return _MainTableBackground; }
-			set { this.SetProperty(ref _MainTableBackground, value); }
-		}
 
 		public string LevelTime
 		{
@@ -89,11 +79,6 @@ namespace BraroDex.ViewModels.GameTables
 		}
 
 
-		public string TableDealCard
-		{
-			get { return _TableDealCard; }
-			set { this.SetProperty(ref _TableDealCard, value); }
-		}
 
 		/// <summary>
 		/// this flag is for prefloptable
@@ -107,68 +92,13 @@ namespace BraroDex.ViewModels.GameTables
 
 
         
-		public string EmojiMoverSrc1
-		{
-			get { return _EmojiMoverSrc1; }
-			set { this.SetProperty(ref _EmojiMoverSrc1, value); }
-		}
-
-		public string EmojiMoverSrc2
-		{
-			get { return _EmojiMoverSrc2; }
-			set { this.SetProperty(ref _EmojiMoverSrc2, value); }
-		}
-
-		public string EmojiMoverSrc3
-		{
-			get { return _EmojiMoverSrc3; }
-			set { this.SetProperty(ref _EmojiMoverSrc3, value); }
-		}
 
 
-		public string EmojiMoverSrc4
-		{
-			get { return _EmojiMoverSrc4; }
-			set { this.SetProperty(ref _EmojiMoverSrc4, value); }
-		}
-
-		public string EmojiMoverSrc5
-		{
-			get { return _EmojiMoverSrc5; }
-			set { this.SetProperty(ref _EmojiMoverSrc5, value); }
-		}
-		public string EmojiMoverSrc6
-		{
-			get { return _EmojiMoverSrc6; }
-			set { this.SetProperty(ref _EmojiMoverSrc6, value); }
-		}
-		public string EmojiMoverSrc7
-		{
-			get { return _EmojiMoverSrc7; }
-			set { this.SetProperty(ref _EmojiMoverSrc7, value); }
-		}
-		public string EmojiMoverSrc8
-		{
-			get { return _EmojiMoverSrc8; }
-			set { this.SetProperty(ref _EmojiMoverSrc8, value); }
-		}
-		public string EmojiMoverSrc9
-		{
-			get { return _EmojiMoverSrc9; }
-			set { this.SetProperty(ref _EmojiMoverSrc9, value); }
-		}
-		public string EmojiMoverSrc10
-		{
-			get { return _EmojiMoverSrc10; }
-			set { this.SetProperty(ref _EmojiMoverSrc10, value); }
-		}
 
 
-		public string RebuyCount
-		{
-			get { return _RebuyCount; }
-			set { this.SetProperty(ref _RebuyCount, value); }
-		}
+
+
+
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this is tourney.
@@ -181,18 +111,8 @@ namespace BraroDex.ViewModels.GameTables
 		}
 
 		
-		public string SponserLogo
-		{
-			get { return _SponserLogo; }
-			set { this.SetProperty(ref _SponserLogo, value); }
-		}
 
 
-		public string SponserLink
-		{
-			get { return _SponserLink; }
-			set { this.SetProperty(ref _SponserLink, value); }
-		}
 
 		public bool IsVisibleBombPot
 		{
@@ -200,11 +120,6 @@ namespace BraroDex.ViewModels.GameTables
 			set { this.SetProperty(ref _IsVisibleBombPot, value); }
 		}
 
-		public string BombPotImage
-		{
-			get { return _BombPotImage; }
-			set { this.SetProperty(ref _BombPotImage, value); }
-		}
 
 		public int SeatNoForReserve
 		{
@@ -224,33 +139,12 @@ namespace BraroDex.ViewModels.GameTables
 			set { this.SetProperty(ref _TourenyWinnerName, value); }
 		}
 
-		public bool IsVisibleGestureAnimation
-		{
-			get { return _IsVisibleGestureAnimation; }
-			set { this.SetProperty(ref _IsVisibleGestureAnimation, value); }
-		}
 
 
 		/// <summary>
 		/// user can use Emoji icon after delay of 15 seconds
 		/// </summary>
-		public bool IsEmojiTimerEnds
-        {
-			get => _IsEmojiTimerEnds;
-			set
-			{
-				SetProperty<bool>(ref _IsEmojiTimerEnds, value);
-			}
-        }
 
-		public int EmojiSendTimeLeft
-		{
-			get => _EmojiSendTimeLeft;
-			set
-			{
-				SetProperty<int>(ref _EmojiSendTimeLeft, value);
-			}
-		}
 
 		internal void StartEmojiTimer()
 		{

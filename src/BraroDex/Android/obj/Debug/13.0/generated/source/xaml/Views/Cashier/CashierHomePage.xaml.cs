@@ -144,39 +144,6 @@ namespace BraroDex.Views.Cashier
         }
         #endregion
 
-        async Task HideAllTabs()
-        {
-            await DepositMoney.FadeTo(0);
-            await WithdrawMoney.FadeTo(0);
-            await KYCDocument.FadeTo(0);
-            await Redeem.FadeTo(0);
-            await AddBank.FadeTo(0);
-            await Profile.FadeTo(0);
-            await ChangeEmail.FadeTo(0);
-            DepositMoney.IsVisible = false;
-            WithdrawMoney.IsVisible = false;
-            KYCDocument.IsVisible = false;
-            Redeem.IsVisible = false;
-            AddBank.IsVisible = false;
-            Profile.IsVisible = false;
-            ChangeEmail.IsVisible = false;
-            DepositMoney.FadeTo(100);
-            WithdrawMoney.FadeTo(100);
-            KYCDocument.FadeTo(100);
-            Redeem.FadeTo(100);
-            AddBank.FadeTo(100);
-            Profile.FadeTo(100);
-            ChangeEmail.FadeTo(100);
-
-            vm.TabTitle = "";
-
-            DepositBox.Opacity = 0.50;
-            WithdrawBox.Opacity = 0.50;
-            AddBankBox.Opacity = 0.50;
-            KYCDocumentBox.Opacity = 0.50;
-            RedeemBox.Opacity = 0.50;
-            DashboardBox.Opacity = 0.50;
-        }
 
         private void OnOpenDepositPage(string Webwrl)
         {
@@ -292,10 +259,6 @@ namespace BraroDex.Views.Cashier
             }
         }
 
-        private async Task WithdrawConfirmation_PopupClose()
-        {
-           
-        }
         private async Task WithdrawConfirmation_PopupConfirm()
         {
 
@@ -309,30 +272,12 @@ namespace BraroDex.Views.Cashier
           
         }
 
-        public async void LoadWithdrawBankMenuSlide(List<string> objBankDetails)
-        {
-            WithdrawBankSlideMenu.ItemsSource = null;
-            WithdrawBankSlideMenu.ItemsSource = objBankDetails;
 
-
-        }
-
-        public async void LoadBankMenuSlide(object objAllBanks)
-        {
-            BanksSlideMenu.ItemsSource = null;
-            BanksSlideMenu.ItemsSource = (objAllBanks as ObservableCollection<AllBanks>);
-
-        }
 
         public async void OnTapSelectBank(object sender, EventArgs args)
         {
         }
 
-        public async void LoadSaveBankMenuSlide(List<string> objCommandParameter, List<int> Index)
-        {
-            SaveBankslideMenu.ItemsSource = null;
-            SaveBankslideMenu.ItemsSource = objCommandParameter;
-        }
          public void OnUploadBankDocImageClick(object sender, EventArgs args)
         {
             try

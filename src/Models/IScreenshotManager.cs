@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BraroDex.Models
+{
+    public interface IScreenshotManager
+    {
+        Task<byte[]> CaptureAsync();
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Threading.Tasks;
+using BraroDex.Models;
+using BraroDex.UtilityClasses;
+using BraroDex.WebCall;
+using LanmeRen.UtilityClasses;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace BraroDex.ViewModels.Lobby
+{
+    /// <summary>
+    /// The logged-in player: identity, balances and the header's state; owner of the main ("DB") socket.
+    /// </summary>
+    public class MainUserViewModel : ChangePropertyClass
+    {
+        #region "PLAYER"
+        private string _UserEmail = "";
+        public string UserEmail { get { return _UserEmail; } set { SetProperty(ref _UserEmail, value); } }
+
+        public string Password { get; set; } = "";
+
+        private string _UserEmailID = "";
+        public string UserEmailID { get { return _UserEmailID; } set { SetProperty(ref _UserEmailID, value); } }
+
+        public int UserId { get; set; }
+        public int SkinID { get; set; } = 1;
+        public bool IsAdmin { get; set; }
+        public int LoginDay { get; set; }
+        public bool IsEmailVerified { get; set; }
+        public bool IsDirectLogin { get; set; }
+        public bool IsFreeChipPopupClosed { get; set; }
+        public bool IsAllowRedeemvipChips { get; set; }
+
+        private string _ProfileImageSource = "DefaultAvatar25";
+        public string ProfileImageSource { get { return _ProfileImageSource; } set { SetProperty(ref _ProfileImageSource, value); } }
+        #endregion
+
+        #region "BALANCES"
+        private double _PlayerChip;
+        public double PlayerChip { get { return _PlayerChip; } set { SetProperty(ref _PlayerChip, value); } }
+
+        private double _PlayerPlayChip;
+        public double PlayerPlayChip { get { return _PlayerPlayChip; } set { SetProperty(ref _PlayerPlayChip, value); } }
+
+        private double _VIPChips;
+        public double VIPChips { get { return _VIPChips; } set { SetProperty(ref _VIPChips, value); } }
+
+        private double _PlayerTourneyChips;
+        public double PlayerTourneyChips { get { return _PlayerTourneyChips; } set { SetProperty(ref _PlayerTourneyChips, value); } }
+        #endregion
+
+        #region "HEADER"
+        private bool _isBackBtnVisible;
+        public bool isBackBtnVisible { get { return _isBackBtnVisible; } set { SetProperty(ref _isBackBtnVisible, value); } }
+
+        private bool _IsVisibleMember = true;
+        public bool IsVisibleMember { get { return _IsVisibleMember; } set { SetProperty(ref _IsVisibleMember, value); } }
+
+        private bool _IsPlayFreeGames = true;
+        public bool IsPlayFreeGames { get { return _IsPlayFreeGames; } set { SetProperty(ref _IsPlayFreeGames, value); } }
+        #endregion
+
+        public event Action<string> DisplayAdminMessages;
+
+        /// <summary>
+        /// Logs the player in through the web API, then opens the main socket. False when the server refuses the name or password.
+        /// </summary>
+        public async Task<bool> Login(string userName, string password)
+        {
+            var objPlayer = new PlayerDetails { SkinId = SkinID, UserName = userName, UserPassword = password, IP = ModCommon.MyIPAddress, Source = ModCommon.CurrentDevice };
+            string strData = await WebServiceCall.GetDataFromAPI("PlayerLogin", objPlayer);
+            JToken objLogin = JToken.Parse(strData);
+            if (objLogin.Type != JTokenType.Object)
+                return false;
+
+            JsonConvert.PopulateObject(strData, this);
+            UserEmail = userName;
+            Password = password;
+            ModCommon.GCurrentLogin = userName;
+            ModCommon.IsPlayMoneyUser = objLogin.Value<bool>("IsPlayMoneyUser");
+
+            AppServices.DBSocketManager?.Disconnect();
+            AppServices.DBSocketManager = new DBSocketManager();
+            AppServices.DBSocketManager.OnMessageReceived += OnDBMessageReceived;
+            if (await AppServices.DBSocketManager.ConnectAsync(ModCommon.IP_ADDRESS, ModCommon.PORT))
+                await AppServices.DBSocketManager.SendAsync("CREDITINFO\t" + UserEmail + "\n");
+            return true;
+        }
+
+        private void OnDBMessageReceived(string line)
+        {
+            try
+            {
+                string[] cmd = line.Split('\t');
+                switch (cmd[0])
+                {
+                    case "CREDITINFO":
+                        PlayerChip = Convert.ToDouble(cmd[1], App.CustCultureInfo);
+                        PlayerPlayChip = Convert.ToDouble(cmd[2], App.CustCultureInfo);
+                        VIPChips = Convert.ToDouble(cmd[3], App.CustCultureInfo);
+                        PlayerTourneyChips = Convert.ToDouble(cmd[4], App.CustCultureInfo);
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-OnDBMessageReceived " + ex.Message);
+            }
+        }
+
+        public void CloseSocketConnection()
+        {
+            try
+            {
+                AppServices.DBSocketManager?.Disconnect();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-CloseSocketConnection " + ex.Message);
+            }
+        }
+    }
+}

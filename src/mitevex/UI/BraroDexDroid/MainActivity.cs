@@ -1,0 +1,26 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using BraroDex.Droid.Interface;
+using BraroDex.Models;
+using Xamarin.Forms;
+
+namespace BraroDex.Droid
+{
+    [Activity(Label = "BraroDex", MainLauncher = true, ScreenOrientation = ScreenOrientation.Portrait)]
+    public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
+
+            DependencyService.Register<IDevice, UniqueIdAndroid>();
+            DependencyService.Register<IScreen, ScreenHelper>();
+            DependencyService.Register<IScreenshotManager, ScreenshotManager>();
+            DependencyService.Register<ISwitchAccount, SwitchAccount>();
+
+            LoadApplication(new App());
+        }
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for Android (Mono.Android): Java.Lang.Object, Android.App.Activity and its attribute, Context, Bundle, the manifest enums.
+using System;
+
+namespace Java.Lang
+{
+    /// <summary>The base of every Android object: disposing it releases the (here absent) Java peer.</summary>
+    public class Object : IDisposable
+    {
+        public bool IsDisposed { get; private set; }
+        public void Dispose() { Dispose(true); IsDisposed = true; }
+        protected virtual void Dispose(bool disposing) { }
+    }
+}
+
+namespace Android.Content
+{
+    /// <summary>An Android context: here only the content resolver the Droid services hand to Settings.Secure.</summary>
+    public abstract class Context : Java.Lang.Object
+    {
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+    }
+
+    /// <summary>Passed to Settings.Secure.GetString; holds nothing.</summary>
+    public class ContentResolver : Java.Lang.Object { }
+}
+
+namespace Android.OS
+{
+    /// <summary>Saved instance state; the phone launches with none.</summary>
+    public class Bundle : Java.Lang.Object { }
+}
+
+namespace Android.Content.PM
+{
+    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, FullSensor = 10 }
+
+    [Flags]
+    public enum ConfigChanges { Mcc = 1, Mnc = 2, Locale = 4, Touchscreen = 8, Keyboard = 16, KeyboardHidden = 32, Navigation = 64, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048, Density = 4096, LayoutDirection = 8192, FontScale = 1073741824 }
+}
+
+namespace Android.Content.Res
+{
+    /// <summary>Imported by ScreenHelper; nothing of it is called.</summary>
+    public class Resources { }
+}
+
+namespace Android.App
+{
+    using Android.Content.PM;
+    using Android.OS;
+
+    /// <summary>Marks an activity class; the phone launches the one with MainLauncher = true.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public bool MainLauncher { get; set; }
+        public ScreenOrientation ScreenOrientation { get; set; }
+        public ConfigChanges ConfigurationChanges { get; set; }
+    }
+
+    /// <summary>An activity: a context with a window. The host (the phone) drives its life cycle.</summary>
+    public class Activity : Android.Content.Context
+    {
+        public Android.Views.Window Window { get; } = new Android.Views.Window();
+
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+
+        /// <summary>Host hook: what the system does when it starts the activity.</summary>
+        public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+    }
+}

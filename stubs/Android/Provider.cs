@@ -1,0 +1,29 @@
+// Stand-in for Android (Mono.Android): Android.Provider.Settings (Secure.AndroidId read through GetString).
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Android.Provider
+{
+    public static class Settings
+    {
+        public static class Secure
+        {
+            public const string AndroidId = "android_id";
+
+            /// <summary>The device's secure setting; android_id is a 16-hex-digit id derived from this machine.</summary>
+            public static string GetString(Android.Content.ContentResolver resolver, string name)
+            {
+                if (name == AndroidId)
+                {
+                    var hash = SHA256.HashData(Encoding.UTF8.GetBytes("android_id:" + Environment.MachineName + "/" + Environment.UserName));
+                    return Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+                }
+                return null;
+            }
+        }
+
+        /// <summary>Imported with `using static` by SwitchAccount; nothing of it is called.</summary>
+        public static class System { }
+    }
+}

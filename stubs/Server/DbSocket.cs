@@ -1,0 +1,135 @@
+// Stand-in for BraroDex's game server and web API: the main ("DB") socket - tab-separated text lines, one command per line.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BraroDex.Server
+{
+    /// <summary>One client connection; bound to an account by its first CREDITINFO line.</summary>
+    sealed class DbSession
+    {
+        public TcpClient Client; public NetworkStream Stream; public Account Account; public string Peer;
+        readonly object sendLock = new object();
+
+        public void Send(string line)
+        {
+            ServerHost.Log($"[db {Peer}] <- {line}");
+            var bytes = Encoding.UTF8.GetBytes(line + "\n");
+            lock (sendLock) Stream.Write(bytes, 0, bytes.Length);
+        }
+    }
+
+    sealed class DbSocketServer : IDisposable
+    {
+        readonly ServerHost host;
+        readonly TcpListener listener;
+        readonly CancellationTokenSource cts = new CancellationTokenSource();
+        readonly List<DbSession> sessions = new List<DbSession>();
+        public readonly List<string> ErrorLog = new List<string>();
+        public int Port { get; }
+
+        public DbSocketServer(ServerHost host, int port)
+        {
+            this.host = host;
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task.Run(AcceptLoop);
+        }
+
+        async Task AcceptLoop()
+        {
+            while (!cts.IsCancellationRequested)
+            {
+                TcpClient c;
+                try { c = await listener.AcceptTcpClientAsync(cts.Token); }
+                catch { return; }
+                var s = new DbSession { Client = c, Stream = c.GetStream(), Peer = c.Client.RemoteEndPoint?.ToString() };
+                lock (sessions) sessions.Add(s);
+                ServerHost.Log($"[db {s.Peer}] connected");
+                _ = Task.Run(() => ReadLoop(s));
+            }
+        }
+
+        async Task ReadLoop(DbSession s)
+        {
+            var buf = new byte[4096];
+            var pending = new StringBuilder();
+            try
+            {
+                while (!cts.IsCancellationRequested)
+                {
+                    int n = await s.Stream.ReadAsync(buf, 0, buf.Length, cts.Token);
+                    if (n <= 0) break;
+                    pending.Append(Encoding.UTF8.GetString(buf, 0, n));
+                    string text = pending.ToString();
+                    int nl;
+                    while ((nl = text.IndexOf('\n')) >= 0)
+                    {
+                        string line = text.Substring(0, nl).TrimEnd('\r');
+                        text = text.Substring(nl + 1);
+                        if (line.Trim().Length > 0) Handle(s, line);
+                    }
+                    pending.Clear().Append(text);
+                }
+            }
+            catch (Exception ex) when (!(ex is OperationCanceledException)) { ServerHost.Log($"[db {s.Peer}] error: {ex.Message}"); }
+            catch { }
+            lock (sessions) sessions.Remove(s);
+            try { s.Client.Close(); } catch { }
+            ServerHost.Log($"[db {s.Peer}] closed");
+        }
+
+        void Handle(DbSession s, string line)
+        {
+            ServerHost.Log($"[db {s.Peer}] -> {line}");
+            string[] f = line.Split('\t');
+            switch (f[0].Trim().ToUpperInvariant())
+            {
+                case "CREDITINFO":
+                    if (f.Length > 1 && f[1].Trim().Length > 0)
+                    {
+                        var a = host.Accounts.ByNameOrEmail(f[1]);
+                        if (a == null) { ServerHost.Log($"[db {s.Peer}] CREDITINFO for unknown user '{f[1]}'"); return; }
+                        if (s.Account != a) ServerHost.Log($"[db {s.Peer}] bound to {a.UserName}");
+                        s.Account = a;
+                    }
+                    if (s.Account != null) SendCredit(s, s.Account);
+                    break;
+                case "REFILLPLAYMONEY":
+                    {
+                        var a = f.Length > 1 && f[1].Trim().Length > 0 ? host.Accounts.ByNameOrEmail(f[1]) : s.Account;
+                        if (a != null) host.Accounts.RefillPlayMoney(a);
+                        break;
+                    }
+                case "APPSERRORLOG":
+                    lock (ErrorLog) ErrorLog.Add(line);
+                    break;
+                case "PLAYERLOCAITON":
+                    if (s.Account != null && f.Length > 2) lock (host.Accounts) { s.Account.Latitude = f[1]; s.Account.Longitude = f[2]; }
+                    break;
+                default:
+                    ServerHost.Log($"[db {s.Peer}] unknown verb {f[0]} ignored");
+                    break;
+            }
+        }
+
+        void SendCredit(DbSession s, Account a)
+        {
+            string line;
+            lock (host.Accounts) line = $"CREDITINFO\t{ServerHost.Num(a.PlayerChip)}\t{ServerHost.Num(a.PlayerPlayChip)}\t{ServerHost.Num(a.VIPChips)}\t{ServerHost.Num(a.PlayerTourneyChips)}";
+            s.Send(line);
+        }
+
+        public void Dispose()
+        {
+            cts.Cancel();
+            try { listener.Stop(); } catch { }
+            lock (sessions) foreach (var s in sessions) try { s.Client.Close(); } catch { }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]).
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace BraroDex.Server
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int webPort = 0, dbPort = 9600;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if ((args[i] == "--web-port" || args[i] == "--db-port") && i + 1 < args.Length && int.TryParse(args[i + 1], out int n))
+                {
+                    if (args[i] == "--web-port") webPort = n; else dbPort = n;
+                    i++;
+                }
+                else
+                {
+                    Console.Error.WriteLine("usage: BraroDex.Server [--web-port N] [--db-port N]   (0 = any free port)");
+                    return 2;
+                }
+            }
+            var stop = new ManualResetEventSlim();
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
+            using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stop.Set(); });
+            using (var host = ServerHost.Start(webPort, dbPort))
+            {
+                Console.WriteLine("web port: " + host.WebPort);
+                Console.WriteLine("db port: " + host.DbPort);
+                Console.WriteLine("web api: " + host.WebApiUrl);
+                Console.WriteLine("ready");
+                stop.Wait();
+                Console.WriteLine("stopping");
+            }
+            return 0;
+        }
+    }
+}

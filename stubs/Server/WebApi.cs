@@ -1,0 +1,309 @@
+// Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body) and the plain web pages.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace BraroDex.Server
+{
+    sealed class WebApi : IDisposable
+    {
+        readonly ServerHost host;
+        readonly HttpListener listener = new HttpListener();
+        readonly Dictionary<string, Func<JToken, HttpListenerRequest, object>> methods;
+        public int Port { get; }
+
+        Accounts Acc => host.Accounts;
+
+        public WebApi(ServerHost host, int port)
+        {
+            this.host = host;
+            for (int attempt = 0; ; attempt++)
+            {
+                int p = port != 0 ? port : ServerHost.FreePort();
+                try
+                {
+                    listener.Prefixes.Clear();
+                    listener.Prefixes.Add("http://127.0.0.1:" + p + "/");
+                    listener.Start();
+                    Port = p;
+                    break;
+                }
+                catch (HttpListenerException) when (port == 0 && attempt < 10) { }
+            }
+            methods = new Dictionary<string, Func<JToken, HttpListenerRequest, object>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["PlayerLogin"] = PlayerLogin,
+                ["GetMyIP"] = (p, r) => r.RemoteEndPoint?.Address.ToString() ?? "127.0.0.1",
+                ["GetGameList"] = (p, r) => new JObject { ["ObjGameListDetails"] = new JArray(Lobby.Games.Select(g => new JObject { ["GameID"] = g.Id, ["DisplayString"] = g.Name, ["GameName"] = g.Name })) },
+                ["GetCountry"] = (p, r) => new JArray(Lobby.Countries.Select(c => new JObject { ["CountryID"] = c.Id, ["CountryName"] = c.Name, ["ISDCode"] = c.Isd })),
+                ["SendRegisterEmailOTP"] = SendRegisterEmailOTP,
+                ["VerifyRegisterEmailOTP"] = (p, r) => Acc.CheckCode("REGEMAIL", Str(p, "UserEmailId"), Str(p, "UserOTP")) == Accounts.CodeCheck.Ok ? 1 : 0,
+                ["GenerateOTPCall"] = GenerateOTPCall,
+                ["VerifyRegisterMobileOTP"] = (p, r) => Acc.CheckCode("REGMOBILE", Accounts.MobileKey(Str(p, "UserMobileNumber")), Str(p, "UserOTP")) == Accounts.CodeCheck.Ok ? 1 : 0,
+                ["VerifyReferCode"] = (p, r) => ReferrerOf(Str(p, "UserRefreId")) != null ? 1 : 0,
+                ["RegisterPlayer"] = (p, r) => Register(p, false),
+                ["RegisterPlayerIPhone"] = (p, r) => Register(p, true),
+                ["ForgetPasswordOTP"] = ForgetPasswordOTP,
+                ["PasswordForget"] = PasswordForget,
+                ["VerificationCodeCheck"] = VerificationCodeCheck,
+                ["GetForgotPassword"] = GetForgotPassword,
+                ["SendEmailBindOTP"] = SendEmailBindOTP,
+                ["EmailVerifyAndBind"] = EmailVerifyAndBind,
+                ["GetRewards"] = (p, r) => host.Lobby.Rewards(host.BaseUrl),
+                ["GetBannerList"] = (p, r) => host.Lobby.Banners(host.BaseUrl),
+                ["GetNotificationBanner"] = (p, r) => host.Lobby.Notifications(host.BaseUrl),
+                ["GetRingGameTablesNew"] = (p, r) => host.Lobby.RingTables(p, UserOf(p)?.UserName),
+                ["ActiveTblListCount"] = (p, r) => host.Lobby.ActiveFor(UserOf(p)?.UserName).Count,
+                ["GetMyActiveTableData"] = GetMyActiveTableData,
+                ["GetHomeTabTourney"] = (p, r) => new JObject { ["TourneyList"] = new JArray(host.Lobby.Tourneys.Select(t => host.Lobby.TourneyRow(t, UserOf(p)?.UserName))) },
+            };
+            Task.Run(Loop);
+        }
+
+        #region HTTP
+        async Task Loop()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await listener.GetContextAsync(); }
+                catch { return; }
+                _ = Task.Run(() => Serve(ctx));
+            }
+        }
+
+        void Serve(HttpListenerContext ctx)
+        {
+            var req = ctx.Request;
+            int status = 200; string body, type = "application/json; charset=utf-8";
+            try
+            {
+                string path = req.Url.AbsolutePath;
+                string name = path.TrimEnd('/').Split('/').Last();
+                string raw;
+                using (var rd = new StreamReader(req.InputStream, Encoding.UTF8)) raw = rd.ReadToEnd();
+                if (methods.TryGetValue(name, out var m))
+                {
+                    ServerHost.Log($"[web] {req.HttpMethod} {name} {Shorten(raw)}");
+                    var result = m(Payload(raw), req);
+                    body = JsonConvert.SerializeObject(result);
+                    ServerHost.Log($"[web] {name} -> {Shorten(body)}");
+                }
+                else if (req.HttpMethod == "GET" || req.HttpMethod == "HEAD")
+                {
+                    ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
+                    type = "text/html; charset=utf-8";
+                    string enc = WebUtility.HtmlEncode(path);
+                    body = $"<!DOCTYPE html><html><head><title>BraroDex {enc}</title></head><body><h1>BraroDex</h1><p>Page {enc}</p></body></html>";
+                }
+                else
+                {
+                    ServerHost.Log($"[web] {req.HttpMethod} {path}: unknown method {name}");
+                    status = 404; type = "text/plain; charset=utf-8"; body = "Unknown method " + name;
+                }
+            }
+            catch (Exception ex)
+            {
+                ServerHost.Log($"[web] error: {ex}");
+                status = 500; type = "text/plain; charset=utf-8"; body = ex.Message;
+            }
+            try
+            {
+                var bytes = Encoding.UTF8.GetBytes(body);
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = type;
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch { }
+        }
+
+        static string Shorten(string s) => s == null ? "" : s.Length > 400 ? s.Substring(0, 400) + "..." : s;
+
+        /// <summary>The body as JSON: empty -> null; a JSON string holding JSON is unwrapped once; non-JSON text -> a string.</summary>
+        static JToken Payload(string raw)
+        {
+            if (string.IsNullOrWhiteSpace(raw)) return JValue.CreateNull();
+            JToken t;
+            try { t = JToken.Parse(raw); } catch { return new JValue(raw); }
+            if (t.Type == JTokenType.String)
+            {
+                string s = ((string)t).Trim();
+                if (s.StartsWith("{") || s.StartsWith("[")) try { return JToken.Parse(s); } catch { }
+            }
+            return t;
+        }
+
+        public static JToken Prop(JToken o, string name)
+            => (o as JObject)?.Properties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase))?.Value;
+
+        public static string Str(JToken o, string name)
+        {
+            var v = Prop(o, name);
+            return v == null || v.Type == JTokenType.Null ? "" : v.ToString().Trim();
+        }
+
+        static int Int(JToken o, string name) => int.TryParse(Str(o, name), out int i) ? i : 0;
+
+        public void Dispose()
+        {
+            try { listener.Stop(); listener.Close(); } catch { }
+        }
+        #endregion
+
+        Account UserOf(JToken p)
+        {
+            int id = Int(p, "UserId"); if (id == 0) id = Int(p, "PlayerID");
+            return (id != 0 ? Acc.ById(id) : null) ?? Acc.ByName(Str(p, "PlayerName"));
+        }
+
+        Account ReferrerOf(string code) => string.IsNullOrWhiteSpace(code) ? null : Acc.ByName(code) ?? Acc.ByAlias(code);
+
+        #region Login
+        object PlayerLogin(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.Login(Str(p, "UserName"), Prop(p, "UserPassword")?.ToString() ?? "");
+            if (a == null) { ServerHost.Log($"[web] login refused for '{Str(p, "UserName")}'"); return 0; }
+            lock (Acc)
+            {
+                if (Str(p, "IP").Length > 0) ServerHost.Log($"[web] {a.UserName} logged in from {Str(p, "IP")}");
+                return new JObject
+                {
+                    ["UserId"] = a.UserId, ["UserName"] = a.UserName, ["UserEmailID"] = a.Email, ["NickName"] = a.NickName, ["SkinID"] = a.SkinID,
+                    ["PlayerChip"] = a.PlayerChip, ["PlayerPlayChip"] = a.PlayerPlayChip, ["VIPChips"] = a.VIPChips, ["PlayerTourneyChips"] = a.PlayerTourneyChips,
+                    ["IsAdmin"] = a.IsAdmin, ["LoginDay"] = a.LoginDay, ["IsEmailVerified"] = a.IsEmailVerified, ["IsPlayMoneyUser"] = a.IsPlayMoneyUser,
+                };
+            }
+        }
+        #endregion
+
+        #region Registration
+        object SendRegisterEmailOTP(JToken p, HttpListenerRequest r)
+        {
+            string email = Str(p, "UserEmailId");
+            if (Acc.ByName(Str(p, "UserName")) != null) return 2;
+            if (Acc.ByEmail(email) != null) return 3;
+            if (email.Length == 0) return 0;
+            Acc.IssueCode("REGEMAIL", email, "Mail");
+            return 1;
+        }
+
+        object GenerateOTPCall(JToken p, HttpListenerRequest r)
+        {
+            string mobile = Accounts.MobileKey(Str(p, "UserMobileNumber"));
+            if (Acc.ByName(Str(p, "UserName")) != null) return 2;
+            if (Acc.ByMobile(mobile) != null) return 3;
+            if (mobile.Length == 0) return 0;
+            Acc.IssueCode("REGMOBILE", mobile, "SMS");
+            return 1;
+        }
+
+        /// <summary>RegisterPlayer: 2 ok, 1 user exists, 3 e-mail exists, 4 mobile exists, 5 bad referral, 6 alias exists. iPhone: 2 ok, 1 user exists.</summary>
+        object Register(JToken p, bool iPhone)
+        {
+            string user = Str(p, "UserName"), pwd = Str(p, "UserPassword");
+            if (user.Length == 0 || pwd.Length == 0) return 0;
+            lock (Acc)
+            {
+                if (Acc.ByName(user) != null) return 1;
+                var a = new Account { UserName = user, Password = pwd, SkinID = Int(p, "SkinId") == 0 ? 1 : Int(p, "SkinId"), Source = Str(p, "Source") };
+                if (iPhone)
+                    a.IsPlayMoneyUser = true;
+                else
+                {
+                    string email = Str(p, "UserEmailId"), mobile = Str(p, "UserMobileNumber"), alias = Str(p, "Alias").ToUpperInvariant(), referral = Str(p, "Referral");
+                    if (email.Length > 0 && Acc.ByEmail(email) != null) return 3;
+                    if (mobile.Length > 0 && Acc.ByMobile(mobile) != null) return 4;
+                    if (referral.Length > 0 && ReferrerOf(referral) == null) return 5;
+                    if (alias.Length > 0 && Acc.ByAlias(alias) != null) return 6;
+                    a.Email = email; a.Mobile = mobile; a.Alias = alias; a.Referral = referral;
+                    a.FirstName = Str(p, "FirstName"); a.LastName = Str(p, "LastName");
+                    a.IsEmailVerified = email.Length > 0 && Acc.IsProven("REGEMAIL", email);
+                }
+                Acc.Add(a);
+                ServerHost.Log($"[web] registered {a.UserName} (id {a.UserId}, e-mail '{a.Email}', mobile '{a.Mobile}', play money {a.IsPlayMoneyUser})");
+                return 2;
+            }
+        }
+        #endregion
+
+        #region Forgotten password
+        object ForgetPasswordOTP(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.ByMobile(Str(p, "UserMobileNumber"));
+            if (a == null) return 2;
+            Acc.IssueCode("FORGOTMOBILE", Accounts.MobileKey(a.Mobile), "SMS");
+            return 1;
+        }
+
+        object PasswordForget(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.ByEmail(Str(p, "Email"));
+            if (a == null) { ServerHost.Log($"[web] PasswordForget: no account with e-mail '{Str(p, "Email")}'"); return 0; }
+            Acc.IssueCode(Type(p), a.Email, "Mail");
+            return 1;
+        }
+
+        static string Type(JToken p) => Str(p, "Type").Length > 0 ? Str(p, "Type").ToUpperInvariant() : "FORGETPASSWORD";
+
+        object VerificationCodeCheck(JToken p, HttpListenerRequest r)
+        {
+            var c = Acc.CheckCode(Type(p), Str(p, "EmailId"), Str(p, "VerficationCode"));
+            string YN(bool b) => b ? "Y" : "N";
+            return new JObject
+            {
+                ["MainActive"] = YN(c == Accounts.CodeCheck.Ok), ["ExpActive"] = YN(c != Accounts.CodeCheck.Expired),
+                ["UseActive"] = YN(c != Accounts.CodeCheck.Used), ["ValidActive"] = YN(c != Accounts.CodeCheck.Wrong && c != Accounts.CodeCheck.NoCode),
+            };
+        }
+
+        object GetForgotPassword(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.ByNameOrEmail(Str(p, "UserName"));
+            if (a == null) return "NOTEXIST";
+            Acc.ResetPassword(a, host.BaseUrl + "app/resetpassword.asp?user=" + Uri.EscapeDataString(a.UserName));
+            return "EXIST";
+        }
+        #endregion
+
+        #region E-mail binding (profile)
+        object SendEmailBindOTP(JToken p, HttpListenerRequest r)
+        {
+            string email = Str(p, "UserEmailId");
+            var me = UserOf(p) ?? Acc.ByName(Str(p, "UserName"));
+            if (me == null || email.Length == 0) return 0;
+            var owner = Acc.ByEmail(email);
+            if (owner != null && owner != me) return 3;
+            Acc.IssueCode("BINDEMAIL", email, "Mail");
+            return 1;
+        }
+
+        object EmailVerifyAndBind(JToken p, HttpListenerRequest r)
+        {
+            string email = Str(p, "UserEmailId");
+            var me = UserOf(p);
+            if (me == null) return 0;
+            if (Acc.CheckCode("BINDEMAIL", email, Str(p, "UserOTP")) != Accounts.CodeCheck.Ok) return 2;
+            var owner = Acc.ByEmail(email);
+            if (owner != null && owner != me) return 3;
+            lock (Acc) { me.Email = email; me.IsEmailVerified = true; }
+            ServerHost.Log($"[web] {me.UserName} bound e-mail {email}");
+            return 1;
+        }
+        #endregion
+
+        object GetMyActiveTableData(JToken p, HttpListenerRequest r)
+        {
+            string user = UserOf(p)?.UserName;
+            var mtt = new JArray();
+            return new JObject { ["TableListAll"] = new JArray(host.Lobby.ActiveFor(user).Select(t => host.Lobby.Row(t, user))), ["MTTList"] = mtt };
+        }
+    }
+}
