@@ -247,7 +247,6 @@ namespace BraroDex.Views.Wallet { }
 namespace BraroDex.WebCall { }
 namespace BraroDex.WebService.JsonRequest { }
 namespace BraroDex.WebService.Socket { }
-namespace LanmeRen.UtilityClasses.AppServices { }
 namespace LanmeRen.ViewModels.CocossharpGameTable { }
 namespace CardTableCustomRenderer { }
 namespace CardTableCustomRenderer.CSTGameTable { }

@@ -217,15 +217,25 @@ namespace BraroDex.Phone
             var map = new Dictionary<Element, string>(ReferenceEqualityComparer.Instance);
             void Scan(object owner)
             {
-                for (var t = owner.GetType(); t != null && t.Assembly != typeof(Element).Assembly; t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.Contains('<') && f.GetValue(owner) is Element e && !map.ContainsKey(e))
-                            map[e] = f.Name;
+                foreach (var f in ElementFields(owner.GetType()))
+                    if (f.GetValue(owner) is Element e && !map.ContainsKey(e)) map[e] = f.Name;
             }
             Scan(page);
             foreach (var e in Descendants(page)) if (e.GetType().Assembly != typeof(Element).Assembly && !(e is Page)) Scan(e);
             return map;
         }
+
+        static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, FieldInfo[]> fieldCache = new System.Collections.Concurrent.ConcurrentDictionary<Type, FieldInfo[]>();
+
+        /// <summary>The Element-typed fields a project class declares (the x:Name fields), outside Xamarin.Forms itself.</summary>
+        static FieldInfo[] ElementFields(Type type) => fieldCache.GetOrAdd(type, t =>
+        {
+            var list = new List<FieldInfo>();
+            for (; t != null && t.Assembly != typeof(Element).Assembly; t = t.BaseType)
+                list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(f => typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.Contains('<')));
+            return list.ToArray();
+        });
 
         static IEnumerable<Element> Descendants(Element root)
         {
@@ -418,8 +428,7 @@ namespace BraroDex.Phone
             if (textOnly) key = key.Substring(1, key.Length - 2);
             else
             {
-                var byName = all.FirstOrDefault(x => NameOf(x, names) == key)
-                    ?? Descendants(top).FirstOrDefault(x => NameOf(x, names) == key);
+                var byName = all.FirstOrDefault(x => NameOf(x, names) == key);
                 if (byName != null) return byName;
             }
             string Text(Element x) => x switch
@@ -456,7 +465,14 @@ namespace BraroDex.Phone
             return error;
         }
 
-        static string NoElement(string key) => "?? no element " + key;
+        /// <summary>The error for a key that matched nothing visible: hidden, or absent.</summary>
+        string NoElement(string key)
+        {
+            var top = FindTop(out _);
+            var names = top == null ? null : NameMap(top);
+            bool hidden = top != null && Descendants(top).Any(x => NameOf(x, names) == key);
+            return hidden ? "?? " + key + " is not visible" : "?? no element " + key;
+        }
 
         /// <summary>Tap an element: a Button clicks, a TouchView completes, else the nearest tap gesture up the tree fires.</summary>
         public string Tap(string key) => Do(() =>

@@ -9,7 +9,7 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Geolocator;
 using System.Globalization;
-using LanmeRen.UtilityClasses.AppServices;
+using static LanmeRen.UtilityClasses.AppServices;
 using System.Net.Http;
 using System.Net.Http.Headers;
 

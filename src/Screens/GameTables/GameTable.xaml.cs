@@ -11,8 +11,6 @@ using BraroDex.UtilityClasses;
 using BraroDex.ViewModels;
 using BraroDex.Views.GameTables.SubViews;
 using BraroDex.Views.Menus.Tournament;
-using ProgressRing.Forms.Plugin;
-using ProgressRing.Forms.Plugin.Controls;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;

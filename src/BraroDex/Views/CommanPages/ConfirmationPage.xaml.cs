@@ -5,9 +5,10 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
 using TouchEffect;
+using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BraroDex.Views.CocossharpGameTable.POPUPPAGES;
+using BraroDex.Views.CocossharpGameTable.POPUPPAGES;
 
 namespace BraroDex.Views.CommanPages
 {

@@ -1,6 +1,6 @@
 using System;
 using BraroDex.UtilityClasses;
-using static BraroDex.Views.CocossharpGameTable.POPUPPAGES;
+using BraroDex.Views.CocossharpGameTable.POPUPPAGES;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
