@@ -226,6 +226,10 @@ namespace Xamarin.Forms
         public static Font Default => default(Font);
         public static Font SystemFontOfSize(double size) => new Font { FontSize = size };
         public static Font OfSize(string name, double size) => new Font { FontFamily = name, FontSize = size };
+        public static bool operator ==(Font a, Font b) => a.FontFamily == b.FontFamily && a.FontSize == b.FontSize && a.FontAttributes == b.FontAttributes;
+        public static bool operator !=(Font a, Font b) => !(a == b);
+        public override bool Equals(object obj) => obj is Font f && this == f;
+        public override int GetHashCode() => (FontFamily, FontSize, FontAttributes).GetHashCode();
     }
 
     [System.ComponentModel.TypeConverter(typeof(KeyboardTypeConverter))]
