@@ -66,6 +66,10 @@ namespace BraroDex
         public static double DefaultFontSize25 = 25;
         public static double DefaultFontSize30 = 30;
         public static double DefaultFontSize45 = 45;
+        public static double CadrLabelFontSize12 = 12;
+        public static double CadrLabelFontSize13 = 13;
+        public static double CadrLabelFontSize16 = 16;
+        public static string FontAwesomeRegular = "fa_regular";
 
         #endregion
         public static TranslateExtension translateExtension = new TranslateExtension();
@@ -81,6 +85,9 @@ namespace BraroDex
         public static ViewModels.Lobby.MainUserViewModel objMainUserViewModel;
       
         public static ObservableCollection<PlayerCards> PlayerCardsList = new ObservableCollection<PlayerCards>();
+        public static int ClubID = 0;
+        public static NavAccessLib objNavAccessLib = new NavAccessLib();
+        public static Rg.Plugins.Popup.Contracts.IPopupNavigation PopupNavigation { get { return Rg.Plugins.Popup.Services.PopupNavigation.Instance; } }
 
         public App()
         {
@@ -146,6 +153,23 @@ namespace BraroDex
         public static double ConvertHeightPixelsToDp(float pixelValue)
         {
             return pixelValue * DisplayScaleY / DSF;
+        }
+
+        public static async Task ShowPage(Page page, bool animated)
+        {
+            try
+            {
+                await Current.MainPage.Navigation.PushModalAsync(page, animated);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error App-ShowPage " + ex.Message);
+            }
+        }
+
+        public static void ErrLog(string msg, Exception ex)
+        {
+            ModCommon.TraceLog("Error " + msg + " " + ex?.Message);
         }
 
         public static async Task LoadDefaults()

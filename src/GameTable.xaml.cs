@@ -38,9 +38,6 @@ using BraroDex.UserControls.FirstPurchase;
 using BraroDex.Views.GamePromotions;
 using BraroDex.UserControls.Popup.StackWinOMHPopup;
 using BraroDex.UserControls.Popup.GameHand;
-using static BraroDex.Views.GameTables.GamePlayerControls.TablePlayerDirection;
-using static BraroDex.Views.GameTables.GameTableMain;
-using static BraroDex.Views.Settings.SettingPopup;
 
 namespace BraroDex.Views.GameTables
 {

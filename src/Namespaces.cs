@@ -75,7 +75,6 @@ namespace BraroDex.Models.GameGraphQL { }
 namespace BraroDex.Models.GameTable { }
 namespace BraroDex.Models.GameTables { }
 namespace BraroDex.Models.GameTablesJsonData { }
-namespace BraroDex.Models.PlayerCards { }
 namespace BraroDex.Models.Response { }
 namespace BraroDex.Models.SitAndGoMLTournament { }
 namespace BraroDex.Models.SocketioRes { }
@@ -254,3 +253,17 @@ namespace Common { }
 namespace ScbTournamentCore.WebRequestHandler.Models { }
 namespace Views.CustomControls.TurnTimer { }
 namespace System.Runtime.Remoting.Contexts { }
+namespace Android.App { }
+namespace Android.Content { }
+namespace Android.Graphics { }
+namespace Android.Graphics.Drawables { }
+namespace Android.Graphics.Drawables.Shapes { }
+namespace Android.Media { }
+namespace Android.Net.Rtp { }
+namespace Android.OS { }
+namespace Android.Runtime { }
+namespace Android.Util { }
+namespace Android.Views { }
+namespace Android.Widget { }
+namespace Java.Lang { }
+namespace Java.Net { }

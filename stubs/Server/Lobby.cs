@@ -25,8 +25,13 @@ namespace BraroDex.Server
         public string Name, Status = "Registering", Password = "", Limit = "NL", ColorCode = "#00abe1";
         public double BuyIn, Fee, Prize, StartChips;
         public DateTime StartUtc;
-        public bool IsFast, IsTurbo, IsBounty, IsReEntry, IsLateReg, ReBuys, AddOns;
+        public bool IsFast, IsTurbo, IsBounty, IsReEntry, IsLateReg, ReBuys, AddOns, AcceptTicket;
+        /// <summary>Other ways to pay the entry: tourney chips and VIP points (0: not accepted).</summary>
+        public double TourneyChips, VipPoints;
+        public int LevelMinutes = 10, MoveSeconds = 15, BonusSeconds = 30;
         public readonly List<string> Registered = new List<string>();
+        /// <summary>Entry tickets: ticket number -> owner's user name.</summary>
+        public readonly Dictionary<string, string> Tickets = new Dictionary<string, string>();
     }
 
     public sealed class Lobby
@@ -76,7 +81,7 @@ namespace BraroDex.Server
 
             var now = DateTime.UtcNow;
             Tourneys.Add(new Tourney { Id = 5001, Name = "Daily Freeroll", GameId = 9, BuyIn = 0, Fee = 0, Prize = 1000, StartChips = 3000, MaxPlayers = 100, StartUtc = now.AddHours(2), IsLateReg = true, ReBuys = true, AddOns = true });
-            Tourneys.Add(new Tourney { Id = 5002, Name = "Turbo Omaha SNG", GameId = 10, Limit = "PL", BuyIn = 50, Fee = 5, Prize = 300, StartChips = 1500, MaxPlayers = 6, StartUtc = now.AddMinutes(30), IsTurbo = true, IsFast = true, ColorCode = "#ffc875" });
+            Tourneys.Add(new Tourney { Id = 5002, Name = "Turbo Omaha SNG", GameId = 10, Limit = "PL", BuyIn = 50, Fee = 5, Prize = 300, StartChips = 1500, MaxPlayers = 6, StartUtc = now.AddMinutes(30), IsTurbo = true, IsFast = true, ColorCode = "#ffc875", AcceptTicket = true, TourneyChips = 55, VipPoints = 550 });
         }
 
         static string N(double d) => ServerHost.Num(d);
@@ -210,6 +215,79 @@ namespace BraroDex.Server
                     ["IsRegistered"] = userName != null && t.Registered.Contains(userName),
                 };
             }
+        }
+
+        public Tourney TourneyById(string id) => Tourneys.FirstOrDefault(t => t.Id.ToString() == id);
+
+        /// <summary>GetTournamentInfo: the tournament's entry terms and state as TournamentInfo; false when there is no such tournament.</summary>
+        public object TourneyInfo(string id)
+        {
+            var t = TourneyById(id);
+            if (t == null) return false;
+            lock (this)
+            {
+                bool stt = t.GameId == 8 || t.GameId == 10;
+                return new JObject
+                {
+                    ["Tournamentid"] = t.Id.ToString(), ["TourID"] = t.Id, ["TournamentName"] = t.Name, ["TourName"] = t.Name, ["tableid"] = "",
+                    ["GameID"] = t.GameId.ToString(), ["GameType"] = GameName(t.GameId.ToString()), ["TourType"] = stt ? "STT" : "MTT", ["MoneyType"] = "R",
+                    ["StakeType"] = t.Limit, ["Maxplayers"] = t.MaxPlayers.ToString(), ["Status"] = t.Status,
+                    ["TourStart"] = t.StartUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), ["CurrentLevel"] = Level(t).ToString(),
+                    ["LevelTime"] = t.LevelMinutes.ToString(), ["ReBuyChips"] = t.ReBuys ? N(t.StartChips) : "0", ["AddonChips"] = t.AddOns ? N(t.StartChips) : "0",
+                    ["BuyIn"] = t.BuyIn + t.Fee == 0 ? "FREEROLL" : N(t.BuyIn) + "-" + N(t.Fee), ["TourneyChips"] = t.TourneyChips, ["VipPoints"] = t.VipPoints,
+                    ["IsFreeRoll"] = t.BuyIn + t.Fee == 0 ? "Y" : "N", ["AcceptTicket"] = t.AcceptTicket ? "Y" : "N",
+                    ["GenericTicket"] = t.AcceptTicket ? "Y" : "N", ["SpecificTicket"] = t.AcceptTicket ? "Y" : "N",
+                    ["IsAllowRegWithTournyChip"] = t.TourneyChips > 0, ["IsAllowRegWithVIPPoints"] = t.VipPoints > 0,
+                };
+            }
+        }
+
+        /// <summary>Level reached by a running tournament (a new one every LevelMinutes from the start); 0 before the start.</summary>
+        static int Level(Tourney t)
+        {
+            if (t.Status != "Running") return 0;
+            return 1 + (int)Math.Max(0, (DateTime.UtcNow - t.StartUtc).TotalMinutes / t.LevelMinutes);
+        }
+
+        /// <summary>GetTourneyInfoData: the in-game tournament information panel.</summary>
+        public JObject TourneyInfoData(string id)
+        {
+            var t = TourneyById(id);
+            if (t == null) return new JObject();
+            lock (this)
+            {
+                int level = Level(t), players = t.Registered.Count;
+                return new JObject
+                {
+                    ["Gametype"] = GameName(t.GameId.ToString()), ["Limit"] = t.Limit, ["MoveTime"] = t.MoveSeconds.ToString(), ["BonusTime"] = t.BonusSeconds.ToString(),
+                    ["CurrentLevel"] = level.ToString(), ["NextLevel"] = (level + 1).ToString(), ["CurrentPlacesPaid"] = Math.Max(1, (players + 9) / 10).ToString(),
+                    ["TotalPrize"] = Math.Max(t.Prize, t.BuyIn * players), ["LargestStack"] = players > 0 ? N(t.StartChips) : "0", ["AverageStack"] = players > 0 ? N(t.StartChips) : "0",
+                };
+            }
+        }
+
+        /// <summary>GetTournamentRegStatus: whether the user may register (REGALWD Y/N), the entry cost, and whether no ticket is needed.</summary>
+        public JObject RegStatus(string id, string userName)
+        {
+            var t = TourneyById(id);
+            if (t == null) return new JObject { ["REGALWD"] = "N", ["MinLimit"] = "0", ["WithOutTicket"] = "false" };
+            lock (this)
+            {
+                bool open = t.Status == "Registering" || (t.Status == "Running" && t.IsLateReg);
+                bool allowed = open && userName != null && !t.Registered.Contains(userName) && t.Registered.Count < t.MaxPlayers;
+                return new JObject
+                {
+                    ["REGALWD"] = allowed ? "Y" : "N", ["MinLimit"] = N(t.BuyIn + t.Fee), ["WithOutTicket"] = t.BuyIn + t.Fee == 0 ? "true" : "false",
+                };
+            }
+        }
+
+        /// <summary>GetTourTicketList: the user's tickets for the tournament.</summary>
+        public JArray TicketList(string id, string userName)
+        {
+            var t = TourneyById(id);
+            lock (this)
+                return new JArray((t == null ? Enumerable.Empty<string>() : t.Tickets.Where(k => k.Value == userName).Select(k => k.Key)).Select(no => new JObject { ["TicketNo"] = no }));
         }
 
         #region Home content

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Xaml: the public face of the run-time XAML loader (LoadFromXaml), markup-extension interfaces and XamlParseException.
+// Stand-in for Xamarin.Forms.Xaml: the public face of the run-time XAML loader (LoadFromXaml), markup-extension interfaces, XamlParseException and Internals.XamlLoader.
 using System;
 using System.Xml;
 
@@ -12,6 +12,14 @@ namespace Xamarin.Forms.Xaml
             if (view == null) throw new ArgumentNullException(nameof(view));
             new XamlBuilder(view, xaml).Load();
             return view;
+        }
+
+        /// <summary>Loads the XAML that belongs to <paramref name="callingType"/>; here only a XamlLoader.XamlFileProvider can supply it (XamlG puts the text in InitializeComponent).</summary>
+        public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType)
+        {
+            var xaml = Internals.XamlLoader.XamlFileProvider?.Invoke(callingType);
+            if (xaml == null) throw new XamlParseException("No XAML found for type " + callingType?.FullName);
+            return LoadFromXaml(view, xaml);
         }
     }
 
@@ -56,5 +64,14 @@ namespace Xamarin.Forms.Xaml
 
         static string Format(string message, IXmlLineInfo li) =>
             li != null && li.HasLineInfo() ? "Position " + li.LineNumber + ":" + li.LinePosition + ". " + message : message;
+    }
+}
+
+namespace Xamarin.Forms.Xaml.Internals
+{
+    public static class XamlLoader
+    {
+        /// <summary>Supplies a page's XAML at run time (a previewer's hook); none is installed here.</summary>
+        public static Func<Type, string> XamlFileProvider { get; internal set; }
     }
 }

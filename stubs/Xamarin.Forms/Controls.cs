@@ -180,12 +180,14 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ReturnTypeProperty = BP.Create<Entry, ReturnType>(nameof(ReturnType), ReturnType.Default);
         public static readonly BindableProperty ReturnCommandProperty = BP.Create<Entry, ICommand>(nameof(ReturnCommand));
         public static readonly BindableProperty ClearButtonVisibilityProperty = BP.Create<Entry, ClearButtonVisibility>(nameof(ClearButtonVisibility), ClearButtonVisibility.Never);
+        public static readonly BindableProperty CursorPositionProperty = BP.Create<Entry, int>(nameof(CursorPosition), 0);
         public bool IsPassword { get => (bool)GetValue(IsPasswordProperty); set => SetValue(IsPasswordProperty, value); }
         public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
         public TextAlignment VerticalTextAlignment { get => (TextAlignment)GetValue(VerticalTextAlignmentProperty); set => SetValue(VerticalTextAlignmentProperty, value); }
         public ReturnType ReturnType { get => (ReturnType)GetValue(ReturnTypeProperty); set => SetValue(ReturnTypeProperty, value); }
         public ICommand ReturnCommand { get => (ICommand)GetValue(ReturnCommandProperty); set => SetValue(ReturnCommandProperty, value); }
         public ClearButtonVisibility ClearButtonVisibility { get => (ClearButtonVisibility)GetValue(ClearButtonVisibilityProperty); set => SetValue(ClearButtonVisibilityProperty, value); }
+        public int CursorPosition { get => (int)GetValue(CursorPositionProperty); set => SetValue(CursorPositionProperty, value); }
         public event EventHandler Completed;
 
         /// <summary>The user pressed the return key: raises Completed and runs ReturnCommand.</summary>

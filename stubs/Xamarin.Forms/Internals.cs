@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms: Internals (NameScope, IDataTemplate, PreserveAttribute, ResourceLoader), NameScopeExtensions, XamlCompilation attribute
+// Stand-in for Xamarin.Forms: Internals (NameScope, IDataTemplate, PreserveAttribute, ResourceLoader), NameScopeExtensions, XamlCompilation and XamlFilePath attributes
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -89,5 +89,12 @@ namespace Xamarin.Forms.Xaml
     {
         public XamlCompilationOptions XamlCompilationOptions { get; set; }
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public sealed class XamlFilePathAttribute : Attribute
+    {
+        public string FilePath { get; }
+        public XamlFilePathAttribute([System.Runtime.CompilerServices.CallerFilePath] string filePath = "") { FilePath = filePath; }
     }
 }

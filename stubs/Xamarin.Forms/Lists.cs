@@ -220,7 +220,9 @@ namespace Xamarin.Forms
         public double VerticalItemSpacing { get => (double)GetValue(VerticalItemSpacingProperty); set => SetValue(VerticalItemSpacingProperty, value); }
     }
 
-    public class CollectionView : ItemsView<View>
+    public abstract class ItemsView : ItemsView<View> { }
+
+    public class CollectionView : ItemsView
     {
         public static readonly BindableProperty ItemsLayoutProperty = BP.Create<CollectionView, ItemsLayout>(nameof(ItemsLayout));
         public static readonly BindableProperty SelectionModeProperty = BP.Create<CollectionView, SelectionMode>(nameof(SelectionMode), SelectionMode.None);

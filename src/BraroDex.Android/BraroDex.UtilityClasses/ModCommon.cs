@@ -142,6 +142,19 @@ namespace BraroDex.UtilityClasses
         internal static int myVIPLevel;
         public static bool isCheckedLocationPermission = false;
 
+        public static int MySeatNo = 0;
+        public static int MyLastSeat = 0;
+        public static int MyGameTableCount { get { return ActiveGameList.Values.Count(SeatNo => SeatNo > 0); } }
+        public static bool AutoSitAvailable = false;
+        public static bool IsMatchTable = false;
+        public static bool IsBackPressedFromAllPages = false;
+        public static string OWNTABLEID = "";
+        public static string SHOW = "SHOW";
+        public static string TournamentCloseAlert = "TOURNAMENTCLOSEALERT";
+        public static string WildPickUpEnabled = "N";
+        public static string OperatorUrl { get { return BaseURL; } }
+        public static string MyUsername { get { return GCurrentLogin; } }
+
         #endregion
 
         #region Public method
@@ -398,11 +411,61 @@ namespace BraroDex.UtilityClasses
             try
             {
                 msg = ModCommon.CurrentDevice + "- " + msg;
-                DBSocketManager.SendAsync(string.Format("APPSERRORLOG\t{0}\t1\t{1}\n", App.objMainUserViewModel.UserEmail, msg));
+                LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync(string.Format("APPSERRORLOG\t{0}\t1\t{1}\n", App.objMainUserViewModel.UserEmail, msg));
             }
             catch (Exception e)
             {
             }
+        }
+
+        public static void Give_Feed_Back(string FeedbackType)
+        {
+            try
+            {
+                Vibration.Vibrate(TimeSpan.FromMilliseconds(FeedbackType == "OnPress" ? 30 : 50));
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-Give_Feed_Back " + ex.Message);
+            }
+        }
+
+        public static int GetMilliSeconds(string TableSpeed)
+        {
+            switch (TableSpeed)
+            {
+                case "ST":
+                    return 10000;
+                case "T":
+                    return 15000;
+                default:
+                    return 20000;
+            }
+        }
+
+        public static string CanJoinTable(ErrorMessageType MessageType)
+        {
+            try
+            {
+                if (MessageType == ErrorMessageType.Table && ActiveGameList.Count > MaxTableOpenCount)
+                    return SettingsImplementationChanges.Lang == "es" ? "¡¡¡Puedes jugar " + MaxTableOpenCount + " mesas a la vez!!!" : "You can play " + MaxTableOpenCount + " tables at a time!!!";
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-CanJoinTable " + ex.Message);
+            }
+            return "Success";
+        }
+
+        public static bool IsAlreadyInSameTable(string TableId)
+        {
+            int SeatNo;
+            return ActiveGameList.TryGetValue(TableId, out SeatNo) && SeatNo > 0;
+        }
+
+        public static bool IsCanJoinDifferentCurrency(string TableId)
+        {
+            return true;
         }
 
         public static double GetRummyDeckCardHeight()

@@ -26,6 +26,9 @@ namespace BraroDex.UtilityClasses
 
         public bool IsConnected => _socket?.Connected ?? false;
 
+        public bool IsReconnected { get; set; }
+        private bool _hasConnected;
+
         /// <summary>
         /// Creates an instance which manages socket connection to Terminal Server
         /// </summary>
@@ -85,6 +88,8 @@ namespace BraroDex.UtilityClasses
                     }
                 });
 
+                IsReconnected = _hasConnected;
+                _hasConnected = true;
                 OnConnected?.Invoke();
                 return true;
             }

@@ -559,6 +559,19 @@ namespace BraroDex.ViewModels.Lobby
             }
         }
 
+        public async void FireGameTableForexEnquiry()
+        {
+            try
+            {
+                if (LanmeRen.UtilityClasses.AppServices.DBSocketManager != null)
+                    await LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync("CREDITINFO\t" + App.objMainUserViewModel.UserEmail + "\n");
+            }
+            catch (Exception e)
+            {
+                ModCommon.TraceLog("Error GameLobbyViewModel-FireGameTableForexEnquiry " + e.Message.ToString());
+            }
+        }
+
         #region MasterPage Binding Objects
 
         string _FormTitle;

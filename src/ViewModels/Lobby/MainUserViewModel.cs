@@ -109,6 +109,47 @@ namespace BraroDex.ViewModels.Lobby
             }
         }
 
+        /// <summary>
+        /// Asks the server for the current app version; a newer one opens the update page.
+        /// </summary>
+        public async void GetVersion()
+        {
+            try
+            {
+                ModCommon.IsVersionChecked = true;
+                string strData = await WebServiceCall.GetDataFromAPI("GetVersion", new CommonFilter { SkinId = SkinID });
+                string latestVersion = JsonConvert.DeserializeObject<string>(strData);
+                if (!string.IsNullOrEmpty(latestVersion) && !string.IsNullOrEmpty(ModCommon.CurrentVersion) && new Version(latestVersion) > new Version(ModCommon.CurrentVersion))
+                {
+                    Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "UpdateAppVesion", "UPDATE");
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-GetVersion " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Tells the main socket that the player leaves, then closes it.
+        /// </summary>
+        public async Task SendLogout()
+        {
+            try
+            {
+                if (AppServices.DBSocketManager != null && AppServices.DBSocketManager.IsConnected)
+                {
+                    await AppServices.DBSocketManager.SendAsync("LOGGEDOUTPLAYER\t" + UserEmail + "\n");
+                }
+                CloseSocketConnection();
+                ModCommon.GCurrentLogin = "NOT_LOGIN";
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-SendLogout " + ex.Message);
+            }
+        }
+
         public void CloseSocketConnection()
         {
             try

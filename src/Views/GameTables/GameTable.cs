@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Plugin.CurrentActivity;
+using BraroDex.Models;
 using BraroDex.Models.GameTables;
 using BraroDex.ViewModels.Common;
 using BraroDex.ViewModels.GameTables;
@@ -191,7 +192,7 @@ namespace BraroDex.Views.GameTables
                         if (ModCommon.IsGameTableOpen && !ObjShowOtherProfileData.IsPageOpen)
                         {
                             string PlayerName = GetPlayerComponent(SeatNo).PlayerDisplayName;
-                            int PlayerId = GetPlayerComponent(SeatNo).PlayerId;
+                            long PlayerId = GetPlayerComponent(SeatNo).PlayerId;
                             ObjShowOtherProfileData.IsPageOpen = true;
                             ObjShowOtherProfileData.objEmoji = SeatNo;
                             ObjShowOtherProfileData.PlayerID = PlayerId;
@@ -206,7 +207,7 @@ namespace BraroDex.Views.GameTables
                         if (ModCommon.IsGameTableOpen && !ObjShowOwnProfileData.IsPageOpen)
                         {
                             string PlayerName = GetPlayerComponent(objGameTablesViewModel.MySeatNo).PlayerDisplayName;
-                            int PlayerId = GetPlayerComponent(objGameTablesViewModel.MySeatNo).PlayerId;
+                            long PlayerId = GetPlayerComponent(objGameTablesViewModel.MySeatNo).PlayerId;
                             int PlayerEmojiCount = GetPlayerComponent(objGameTablesViewModel.MySeatNo).PlayerEmojiCount;
                             int PlayerTimeBankCount = GetPlayerComponent(objGameTablesViewModel.MySeatNo).PlayerTimeBankCount;
                             ObjShowOwnProfileData.IsPageOpen = true;

@@ -10,7 +10,6 @@ using BraroDex.Models;
 using BraroDex.UtilityClasses;
 using BraroDex.ViewModels;
 using Xamarin.Essentials;
-using static BraroDex.UtilityClasses.ModEnum;
 using Plugin.SimpleAudioPlayer;
 
 using Lottie.Forms;

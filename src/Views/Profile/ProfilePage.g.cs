@@ -205,7 +205,7 @@ namespace BraroDex.Views.Profile {
                 if (this.Navigation.ModalStack.Count == 0 || this.Navigation.ModalStack.Last().GetType() != typeof(BraroDex.Views.Career.Career))
                 {
                     App.objMainUserViewModel.isBackBtnVisible = true;
-                    this.Navigation.PushModalAsync(new BraroDex.Views.Career.Career());
+                    this.Navigation.PushModalAsync(new BraroDex.Views.Career.Career(new BraroDex.ViewModels.ProfileViewModels.CareerViewModel()));
                 }
             }
             catch (Exception ex)

@@ -98,6 +98,14 @@ namespace Xamarin.Essentials
         public static void BeginInvokeOnMainThread(Action action) => Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
     }
 
+    public static class Vibration
+    {
+        /// <summary>There is no motor here: the request is counted (VibrateCount) and ends at once.</summary>
+        public static int VibrateCount { get; private set; }
+
+        public static void Vibrate(TimeSpan duration) => VibrateCount++;
+    }
+
     public class SpeechOptions
     {
         public float? Volume { get; set; }

@@ -27,6 +27,18 @@ namespace Xamarin.RangeSlider.Forms
         public static readonly BindableProperty MinThumbHiddenProperty =
             BindableProperty.Create(nameof(MinThumbHidden), typeof(bool), typeof(RangeSlider), false);
 
+        public static readonly BindableProperty MaxThumbHiddenProperty =
+            BindableProperty.Create(nameof(MaxThumbHidden), typeof(bool), typeof(RangeSlider), false);
+
+        public static readonly BindableProperty MinThumbTextHiddenProperty =
+            BindableProperty.Create(nameof(MinThumbTextHidden), typeof(bool), typeof(RangeSlider), false);
+
+        public static readonly BindableProperty MaxThumbTextHiddenProperty =
+            BindableProperty.Create(nameof(MaxThumbTextHidden), typeof(bool), typeof(RangeSlider), false);
+
+        public static readonly BindableProperty ShowTextAboveThumbsProperty =
+            BindableProperty.Create(nameof(ShowTextAboveThumbs), typeof(bool), typeof(RangeSlider), false);
+
         public static readonly BindableProperty BarHeightProperty =
             BindableProperty.Create(nameof(BarHeight), typeof(int), typeof(RangeSlider), 0);
 
@@ -37,6 +49,10 @@ namespace Xamarin.RangeSlider.Forms
         public float StepValue { get => (float)GetValue(StepValueProperty); set => SetValue(StepValueProperty, value); }
         public bool StepValueContinuously { get => (bool)GetValue(StepValueContinuouslyProperty); set => SetValue(StepValueContinuouslyProperty, value); }
         public bool MinThumbHidden { get => (bool)GetValue(MinThumbHiddenProperty); set => SetValue(MinThumbHiddenProperty, value); }
+        public bool MaxThumbHidden { get => (bool)GetValue(MaxThumbHiddenProperty); set => SetValue(MaxThumbHiddenProperty, value); }
+        public bool MinThumbTextHidden { get => (bool)GetValue(MinThumbTextHiddenProperty); set => SetValue(MinThumbTextHiddenProperty, value); }
+        public bool MaxThumbTextHidden { get => (bool)GetValue(MaxThumbTextHiddenProperty); set => SetValue(MaxThumbTextHiddenProperty, value); }
+        public bool ShowTextAboveThumbs { get => (bool)GetValue(ShowTextAboveThumbsProperty); set => SetValue(ShowTextAboveThumbsProperty, value); }
         public int BarHeight { get => (int)GetValue(BarHeightProperty); set => SetValue(BarHeightProperty, value); }
 
         /// <summary>Raised when the user lets go of a thumb (not when the code sets a value).</summary>

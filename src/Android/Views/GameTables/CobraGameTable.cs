@@ -364,53 +364,6 @@ namespace BraroDex.Views.GameTables
             }
         }
 
-        private async void OnCustomActionBtnsClick(string ActionType, double ActionValue)
-        {
-            switch (ActionType)
-            {
-                case "DECLARE":
-                    {
-                        SpeekFrommethodAsync("Declaring hand");
-                        ObjCobraTableViewModel.CardsList.RemoveAt(0);
-                        try
-                        {
-                            ObjPlayerDeclarePopup.objCobraTableViewModel = ObjCobraTableViewModel;
-                            ObjPlayerDeclarePopup.AddMeldedvalues();
-                            ObjPlayerDeclarePopup.InitializeCardForDecalre();
-
-                        }
-                        catch (Exception ex)
-                        {
-
-                        }
-                        ObjCobraTableViewModel.IsMyTurn = false;
-                        ObjCobraTableViewModel.ActionButtons = false;
-                        ObjCobraTableViewModel.CardTextFrame = false;
-                        ObjPlayerDeclarePopup.IsVisible = false;
-                        ObjCobraTableViewModel.IsPanelVisible = true;
-                        ObjPlayerDeclarePopup.UpdateLayoutPopup();
-                        GameRoomHubProxyHelper.DeclareCards(ObjCobraTableViewModel.ObjRequestCobraDeclare);
-                        break;
-                    }
-                case "DISCARD":
-                    {
-                        SpeekFrommethodAsync("Card Discarded");
-                        ObjCobraTableViewModel.IsMyTurn = false;
-                        ObjCobraTableViewModel.ActionButtons = false;
-                        ObjCobraTableViewModel.CardTextFrame = false;
-                        GameRoomHubProxyHelper.DiscardCard(ObjCobraTableViewModel.ObjRequestCobraDiscard);
-                        break;
-                    }
-                case "RESTARTTABLE":
-                    {
-                        GameRoomHubProxyHelper.AdminRestartTable(ObjCobraTableViewModel.ObjAdminRestartRequest);
-                        break;
-                    }
-                default:
-                    break;
-            }
-        }
-
 
         async void SpeekFrommethodAsync(string SpeechText)
         {

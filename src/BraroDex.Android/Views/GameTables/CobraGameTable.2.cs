@@ -8,7 +8,7 @@ using DLToolkit.Forms.Controls;
 using BraroDex.UtilityClasses;
 using BraroDex.ViewModels;
 using BraroDex.ViewModels.CobraGameTable;
-using LanmeRen.UtilityClasses.AppServices;
+using static LanmeRen.UtilityClasses.AppServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Plugin.Permissions;
@@ -137,7 +137,7 @@ namespace BraroDex.Views.GameTables
                 switch (ActionType)
                 {
                     case "INVITEFRIEND":
-                        DBSocketManager.SendAsync($"BROADCASTINVITATION\t{App.objMainUserViewModel.SkinID}\t{App.objMainUserViewModel.UserEmail} invites you to join him at |{ObjGameTablesViewModel.TableName} | with fees {ObjCurrencyConverter.Convert(Convert.ToDouble(ObjGameTablesViewModel.CobraFees), typeof(string), null, App.CustCultureInfo)}\n");
+                        LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync($"BROADCASTINVITATION\t{App.objMainUserViewModel.SkinID}\t{App.objMainUserViewModel.UserEmail} invites you to join him at |{ObjGameTablesViewModel.TableName} | with fees {ObjCurrencyConverter.Convert(Convert.ToDouble(ObjGameTablesViewModel.CobraFees), typeof(string), null, App.CustCultureInfo)}\n");
                         ActionControl.OnDisableInviteFriendPanel(true);
                         break;
                     case "RESTARTGAME":

@@ -243,7 +243,7 @@ namespace BraroDex.Views.GameTables
                         {
                             this.ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
                             this.ActionControl.IsPlayerSitout = false;
-                            this.PlayerControl_OnSeatHereClicked(Convert.ToInt32(Param[2]), "SEATONTABLE");
+                            this.PlayerControl_OnSeatHereClicked("SEATONTABLE", Convert.ToInt32(Param[2]));
                         }
                         break;
                         

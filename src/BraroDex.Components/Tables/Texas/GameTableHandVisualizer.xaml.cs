@@ -13,7 +13,7 @@ using Lottie.Forms;
 using BraroDex.Components;
 using System.Drawing;
 using BraroDex.Services;
-using BraroDex.Models.PlayerCards;
+using static BraroDex.Models.PlayerCards;
 using BraroDex.Views.GameTables;
 using BraroDex.Views.PopUpPages;
 using SkiaSharp;

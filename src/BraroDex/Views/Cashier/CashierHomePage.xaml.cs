@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using LanmeRen.UtilityClasses.AppServices;
+using LanmeRen.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static BraroDex.ViewModels.Cashier.CashierViewModel;
@@ -110,8 +110,8 @@ namespace BraroDex.Views.Cashier
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        DBSocketManager.SendAsync(string.Format("REFILLPLAYMONEY\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n"));
-                        DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
+                        AppServices.DBSocketManager.SendAsync(string.Format("REFILLPLAYMONEY\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n"));
+                        AppServices.DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
                         CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgChipsNotAvalible"));
                     });
                 }

@@ -220,7 +220,7 @@ namespace BraroDex.Views.GameTables
                                 if (ModCommon.IsGameTableOpen && !ObjShowOtherProfileData.IsPageOpen)
                                 {
                                     string PlayerDisplayName = GetPlayerComponent(SeatNo).PlayerDisplayName;
-                                    int PlayerID = GetPlayerComponent(SeatNo).PlayerId;
+                                    long PlayerID = GetPlayerComponent(SeatNo).PlayerId;
                                     ObjShowOtherProfileData.IsPageOpen = true;
                                     ObjShowOtherProfileData.objEmoji = SeatNo;
                                     ObjShowOtherProfileData.PlayerID = PlayerID;
@@ -235,7 +235,7 @@ namespace BraroDex.Views.GameTables
                                 if (ModCommon.IsGameTableOpen && !ObjShowOwnProfileData.IsPageOpen)
                                 {
                                     string PlayerDisplayName = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo).PlayerDisplayName;
-                                    int PlayerID = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo).PlayerId;
+                                    long PlayerID = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo).PlayerId;
                                     int EmojiLeft = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo).PlayerEmojiCount;
                                     int TimeBank = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo).PlayerTimeBankCount;
                                     ObjShowOwnProfileData.IsPageOpen = true;

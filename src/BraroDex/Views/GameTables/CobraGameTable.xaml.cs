@@ -189,7 +189,7 @@ namespace BraroDex.Views.GameTables
 
         async void ActionControl_OnButtonClickEvent(string ActionType, double ActionValue )
         {
-            await OnActionButtonClick(ActionType);
+            ActionControl_OnButtonClickEvent(ActionType);
         }
 
         void OnCompleteSeatControlAnimation(double v1, bool v2)

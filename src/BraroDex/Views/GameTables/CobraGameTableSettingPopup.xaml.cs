@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
-using LanmeRen.UtilityClasses.AppServices;
+using static LanmeRen.UtilityClasses.AppServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroDex.UtilityClasses;
@@ -166,11 +166,11 @@ namespace BraroDex.Views.GameTables
             {
                 if (arg2)
                 {
-                    DBSocketManager.SendAsync($"BANCHAT\tNICKNAME\t{App.objMainUserViewModel.UserEmail}\n");
+                    LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync($"BANCHAT\tNICKNAME\t{App.objMainUserViewModel.UserEmail}\n");
                 }
                 else
                 {
-                    DBSocketManager.SendAsync($"UNBANCHAT\tNICKNAME\t{App.objMainUserViewModel.UserEmail}\n");
+                    LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync($"UNBANCHAT\tNICKNAME\t{App.objMainUserViewModel.UserEmail}\n");
                 }
             }
         }

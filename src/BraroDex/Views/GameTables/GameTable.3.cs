@@ -78,7 +78,7 @@ namespace BraroDex.Views.GameTables
                                                 objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(objcomm);
                                             }
 
-                                            ONBackStateChanged(false);
+                                            OnBackStateChanged(false);
                                         }
                                     }
                                     else
@@ -89,7 +89,7 @@ namespace BraroDex.Views.GameTables
                                             objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(objcomm);
                                         }
 
-                                        ONBackStateChanged(false);
+                                        OnBackStateChanged(false);
                                     }
                                 }
                                 else

@@ -26,12 +26,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using LanmeRen.UtilityClasses.AppServices;
+using AppServices = LanmeRen.UtilityClasses.AppServices;
 using Views.CustomControls.TurnTimer;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Prop = BraroDex.CrossPlatformService.Props;
 using Timer = System.Timers.Timer;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
@@ -73,7 +72,7 @@ namespace BraroDex.Views.GameTables
                             objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("RELOADCREDIT\t{0}\t{1}\t{2}\nBACK\t{0}\t{2}\n", App.objMainUserViewModel.UserEmail, objCommandParameter[2], objTable.tableid));
                         }
 
-                        DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
+                        AppServices.DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
 
                         break;
 
@@ -169,7 +168,7 @@ namespace BraroDex.Views.GameTables
                                 objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("LOGIN\t{0}\t{1}\t{2}\t{3}\t{4}\t{5}\t{6}\t{7}\t{8}\n", App.objMainUserViewModel.UserEmail, objCommandParameter[3], objGameTablesViewModel.GameID, objGameTablesViewModel.tableid, objCommandParameter[2], objGameTablesViewModel.MoneyType, objGameTablesViewModel.MinStake, objGameTablesViewModel.MaxStake, objGameTablesViewModel.Min_Limit));
                                 objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("AUTOPOSTBLINDON\t{0}\nAUTOMUCK\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, ObjTableSettingPopup.AUTOMUCK.ToString()));
                             }
-                            DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
+                            AppServices.DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
                         }
                         catch (Exception ex)
                         {

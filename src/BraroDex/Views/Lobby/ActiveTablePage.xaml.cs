@@ -25,7 +25,7 @@ namespace BraroDex.Views.Lobby
 
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             BackgroundColor = Color.Black;
-            ControlTemplate = (ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
+            ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
 
             var mainLayout = new RelativeLayout();
 
@@ -173,7 +173,7 @@ namespace BraroDex.Views.Lobby
             ActiveTableList.FlowItemTapped += Handle_ItemTapped;
             ActiveTableList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ActiveTableList.SetBinding(ListView.RefreshCommandProperty, "ActiveTableRefreshCommand");
-            ActiveTableList.FlowColumnTemplate = new DataTemplate(new ActiveTableTemplateLoader { root = this }.LoadDataTemplate);
+            ActiveTableList.FlowColumnTemplate = new DataTemplate(new fk { root = this }.LoadDataTemplate);
             grdActiveTab.Children.Add(ActiveTableList);
 
             FrameTourn = new BoxView

@@ -105,12 +105,12 @@ namespace BraroDex.Views.Lobby
                         if (GameTableMaster.Instance != null && GameTableMaster.Instance.Navigation != null)
                         {
                             await GameTableMaster.Instance.Navigation.PopAsync(false);
-                            ModCommon.GameTableMaster.Instance = null;
+                            GameTableMaster.Instance = null;
                         }
                         if (BraroDex.Models.GameModels.BottomUpTablePopup.Instance != null)
                         {
                             await BraroDex.Models.GameModels.BottomUpTablePopup.Instance.ClosePopup(false, true);
-                            ModCommon.BottomUpTablePopup.Instance = null;
+                            BraroDex.Models.GameModels.BottomUpTablePopup.Instance = null;
                         }
 
                         GameTablePopup TablePopupPage = new GameTablePopup();

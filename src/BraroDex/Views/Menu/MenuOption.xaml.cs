@@ -11,7 +11,7 @@ using BraroDex.Views.Profile;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LanmeRen.UtilityClasses.AppServices;
+using LanmeRen.UtilityClasses;
 using LanmeRen.ViewModels.CocossharpGameTable;
 
 namespace BraroDex.Views.Menu
@@ -140,7 +140,7 @@ namespace BraroDex.Views.Menu
             {
                 try
                 {
-                    await PopupNavigation.Instance.PushAsync(new SettingPopup(), true);
+                    await PopupNavigation.Instance.PushAsync(new Profile.SettingPopup(), true);
                     OnMenuClicked(false);
                 }
                 catch (Exception error)
@@ -281,8 +281,8 @@ namespace BraroDex.Views.Menu
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    DBSocketManager.SendAsync(string.Format("REFILLPLAYMONEY\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n"));
-                    DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
+                    AppServices.DBSocketManager.SendAsync(string.Format("REFILLPLAYMONEY\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n"));
+                    AppServices.DBSocketManager.SendAsync(string.Format("CREDITINFO\n"));
                     OnMenuClicked(false);
                     return;
                 });

@@ -11,7 +11,7 @@ using BraroDex.UtilityClasses;
 namespace BraroDex.Views.Profile
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class GeneralSettingPopupPage
+    public partial class GeneralSettingPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         ProfilePageViewModel vm = new ProfilePageViewModel();
 

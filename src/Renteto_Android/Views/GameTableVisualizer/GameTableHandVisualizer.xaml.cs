@@ -159,7 +159,7 @@ namespace BraroDex.Views.GameTableVisualizer
             }
         }
 
-        private async void OnSetAllPlayerAction(string obj)
+        private async void OnSetAllPlayerAction(string obj, string[] objCommandDetails)
         {
             {
                 try

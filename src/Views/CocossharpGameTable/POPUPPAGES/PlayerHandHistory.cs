@@ -23,7 +23,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES {
             Grid.SetColumnSpan(actions, 11);
             actions.SetBinding(BraroDex.CustomControls.RepeaterView.ItemsSourceProperty, new Binding("GHH"));
             actions.SetValue(BraroDex.CustomControls.RepeaterView.NoOfColumnsProperty, "1");
-            actions.SetValue(BraroDex.CustomControls.RepeaterView.ItemTemplateProperty, new DataTemplate(LoadPlayerActionTemplate));
+            actions.SetValue(BraroDex.CustomControls.RepeaterView.ItemTemplateProperty, CreatePlayerHandHistoryItemTemplate());
             grid.Children.Add(actions);
 
             var background = new BoxView { BackgroundColor = Color.FromRgb(38, 38, 50) };

@@ -317,7 +317,7 @@ Grid.SetColumn(BtnWaitGame, 2);
                     this.Animate("SHOWWINPANEL", new Xamarin.Forms.Animation((v) => {
                         IsPanelVisible = true;
                       
-                    }, 0, 1), length: 1, repeat: 1, easing: Xamarin.Forms.Easing.Linear);
+                    }, 0, 1), length: 1, repeat: () => false, easing: Xamarin.Forms.Easing.Linear);
                 }
             }
             catch (Exception PopupExec)
@@ -333,7 +333,7 @@ Grid.SetColumn(BtnWaitGame, 2);
                 this.Animate("HIDEWINNERPANEL", new Animation((v) =>
                 {
                     IsPanelVisible = false;
-                }, 0, 1), length: 1, repeat: 1, easing: Easing.Linear);
+                }, 0, 1), length: 1, repeat: () => false, easing: Easing.Linear);
             }
             catch (Exception PopupExec)
             {

@@ -329,7 +329,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                 FlowColumnCount = 4
             };
             EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
-            EmojiItemList.FlowColumnTemplate = new DataTemplate(LoadDataTemplate);
+            EmojiItemList.FlowColumnTemplate = CreateEmojiItemTemplate();
             AddToGrid(profileGrid, EmojiItemList, 8, 1, 2, 3);
             #endregion Taglines
 
@@ -501,7 +501,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                 {
                     if (Singleton<GSPopUpPopUps>.Instance.POPUPPAGES.ContainsKey("ReportAbuse"))
                     {
-                        PopupReportAbuse objPopupReportAbuse = (PopupReportAbuse)Singleton<GSPopUpPopUps>.Instance.POPUPPAGES["ReportAbuse"];
+                        OtherUserComplaintData objPopupReportAbuse = (OtherUserComplaintData)Singleton<GSPopUpPopUps>.Instance.POPUPPAGES["ReportAbuse"];
                         objPopupReportAbuse.ReportTitle.Text = "Report Abuse of "+objPlayers.PlayerName+" (ID : "+objPlayers.PlayerID+")";
                         objPopupReportAbuse.ShowLoading(Singleton<GSPopUpPopUps>.Instance.GetTranslationByKey("lblLoading"));
                         App.PopupNavigation.PushAsync(objPopupReportAbuse, true);

@@ -16,7 +16,7 @@ namespace BraroDex.Views.Lobby
 
     public class ObjInvokeGameTable
     {
-        public event NotifyChildDelegate UpdateMultiTable;
+        public event Action<dynamic> UpdateMultiTable;
 
         public void NotifyMultiGameTableControl(dynamic tableData)
         {

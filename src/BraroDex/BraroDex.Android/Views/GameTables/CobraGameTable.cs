@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Enum = BraroDex.Constants.Enum;
 
 namespace BraroDex.Views.GameTables
 {
@@ -72,11 +73,11 @@ namespace BraroDex.Views.GameTables
                             {
                                 CustomToast.CustomeTableAlert(ResultMsg, -160);
                             }
-                            else if (ModCommon.IsAlreadyInSameTable(ObjGameTablesViewModel.Tableid))
+                            else if (ModCommon.IsAlreadyInSameTable(ObjGameTablesViewModel.tableid))
                             {
                                 CustomToast.CustomeTableAlert(App.translateExtension.TranslateTextValue("TMsgTableAlreadyJoined"), -160);
                             }
-                            else if (!ModCommon.IsCanJoinDifferentCurrency(ObjGameTablesViewModel.Tableid))
+                            else if (!ModCommon.IsCanJoinDifferentCurrency(ObjGameTablesViewModel.tableid))
                             {
                                 CustomToast.CustomeTableAlert(App.translateExtension.TranslateTextValue("TMsgJoinSameCurrencyWithDiffGameType"), -160);
                             }
@@ -184,7 +185,7 @@ namespace BraroDex.Views.GameTables
                                 var arr = ObjGameTablesViewModel.PlayerCardNumbers.Split(',');
                                 var total = objBaseGameTable.objTableDesign.CalculateCobraHand(arr);
                                 if (total != 0)
-                                    await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("{0}~SCORE\t{1}\t{2}\t{3}\n", Enum.GameType.rummy, ModCommon.MySeatNo, ObjGameTablesViewModel.Tableid, total));
+                                    await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("{0}~SCORE\t{1}\t{2}\t{3}\n", Enum.GameType.rummy, ModCommon.MySeatNo, ObjGameTablesViewModel.tableid, total));
 
                                 await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("{0}~DECLARESHOW\t{1}\t{2}\t{3}\t{4}\n", Enum.GameType.rummy, ModCommon.OWNTABLEID, ModCommon.MySeatNo, ObjGameTablesViewModel.PlayerCardNumbers, ModCommon.SHOW));//Declare
                             }
@@ -212,8 +213,8 @@ namespace BraroDex.Views.GameTables
                             }
                             else
                             {
-                                if (ObjReEntryPopup.IsPopupActive == false)
-                                    await ObjReEntryPopup.ShowPopup();
+                                if (ObjReEntryPopup.IsPanelVisible == false)
+                                    ObjReEntryPopup.ShowReenntryPanel();
                             }
 
                         }
@@ -262,11 +263,11 @@ namespace BraroDex.Views.GameTables
                             {
                                 if (ModCommon.IsMatchTable)
                                 {
-                                    await App.ShowPage(new UpComingTournamentPage(true), true);
+                                    await App.ShowPage(new Lobby.NewTourneyLobby(), true);
                                 }
                                 else
                                 {
-                                    await App.ShowPage(new CustomTablePage(), true);
+                                    await App.ShowPage(new Lobby.NewGameLobby(), true);
 
                                 }
                             }
@@ -275,11 +276,11 @@ namespace BraroDex.Views.GameTables
                         {
                             if (ModCommon.IsMatchTable)
                             {
-                                await App.ShowPage(new UpComingTournamentPage(true), true);
+                                await App.ShowPage(new Lobby.NewTourneyLobby(), true);
                             }
                             else
                             {
-                                await App.ShowPage(new CustomTablePage(), true);
+                                await App.ShowPage(new Lobby.NewGameLobby(), true);
 
                             }
                         }
@@ -288,7 +289,7 @@ namespace BraroDex.Views.GameTables
                         ObjTableExitPopup.HidePopup();
                         break;
                     case "REEXIT":
-                        await App.ShowPage(new CustomTablePage(), true);
+                        await App.ShowPage(new Lobby.NewGameLobby(), true);
                         if (ObjGameTablesViewModel.MySeatNo > 0)
                         {
                             objBaseGameTable.Close_Table_Request();
@@ -297,6 +298,100 @@ namespace BraroDex.Views.GameTables
                     case "CLOSEWINNERPANEL":
                         ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
                         ObjCobraFinalWinnerPanel.HideWinnerPanel();
+                        break;
+                    case "KICK":
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync(($"KICK\t{objCommandParameter[1]}\n"));
+                        break;
+                    case "CREDIT":
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync((string.Format("RELOADCREDIT\t{0}\t{1}\t{2}\tBACK\t{0}\t{2}\n", App.objMainUserViewModel.UserEmail, objCommandParameter[2], this.objTable.tableid)));
+                        LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync($"CREDITINFO!");
+                        break;
+                    case "EMOJI":
+                        if (!SettingsImplementationChanges.DisableEmoticons)
+                        {
+                            if (objCommandParameter[3] == "ISOWNEMOJI")
+                            {
+                                if (this.ObjGameTablesViewModel.CobraSocketManager.IsConnected)
+                                {
+                                    this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"EMOJI\t{App.objMainUserViewModel.UserEmail}\t{objCommandParameter[1]}\t{objCommandParameter[2]}\n");
+                                }
+                            }
+                            else
+                            {
+                                if (this.ObjGameTablesViewModel.IsEmojiTimerEnds)
+                                {
+                                    if (this.ObjGameTablesViewModel.CobraSocketManager.IsConnected)
+                                    {
+                                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"EMOJI\t{App.objMainUserViewModel.UserEmail}\t{objCommandParameter[1]}\t{objCommandParameter[2]}\n");
+                                    }
+                                    this.ObjGameTablesViewModel.StartEmojiTimer();
+                                }
+                                else
+                                {
+                                    CustomToast.CustomeTableAlert("Please wait...!\nEmoji can not send so frequently", -160);
+                                }
+
+                            }
+                        }
+                        else
+                        {
+                            CustomToast.CustomeTableAlert("Emoticons Disable.", -160);
+                        }
+
+                        break;
+                    case "SEATONTABLE":
+                        try
+                        {
+
+                            this.ObjGameTablesViewModel.CobraSocketManager.SendAsync((string.Format("LOGIN\t{0}\t{1}\t{2}\t{3}\t{4}\t{5}\t{6}\t{7}\t{8}\n",
+                                                    App.objMainUserViewModel.UserEmail,
+                                                    objCommandParameter[3],
+                                                    this.ObjGameTablesViewModel.GameID,
+                                                    this.ObjGameTablesViewModel.tableid,
+                                                    objCommandParameter[2],
+                                                    this.ObjGameTablesViewModel.MoneyType,
+                                                    this.ObjGameTablesViewModel.MinStake,
+                                                    this.ObjGameTablesViewModel.MaxStake,
+                                                    this.ObjGameTablesViewModel.Min_Limit)));
+                            LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync($"CREDITINFO\n");
+                            IsBack = false;
+                        }
+                        catch (Exception e)
+                        {
+                            IsBack = false;
+                            ModCommon.TraceLog($"ERROR CMD SEATONTABLE : {e.Message} STACK STRACE : {e.StackTrace} ");
+                        }
+
+                        break;
+                    case "EXITTABLE":
+                        this.OnExitTable(true);
+                        break;
+                    case "CLOSETABLE":
+                        this.OnExitTable(true);
+                        break;
+                    case "REJOINNO":
+                        this.OnExitTable(true);
+                        break;
+                    case "CONFORMDECLARE":
+                        this.OnSetPlayerActionButtons("");
+                        this.ObjPlayerDeclarePopup.HideDeclarePanel();
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"DECLARE\t{this.ObjGameTablesViewModel.MySeatNo}\n");
+                        break;
+                    case "CONFORMREENTRY":
+                        this.ObjReEntryPopup.HideReentryPanel();
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"ACCEPT\t{this.ObjGameTablesViewModel.MySeatNo}\n");
+                        break;
+                    case "CANCLEREENTRY":
+                        this.ObjReEntryPopup.HideReentryPanel();
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"REJECT\n");
+                        break;
+                    case "NEWPLAYERACCEPT":
+                        this.ObjReEntryPopup.HideReentryPanel();
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"NEWPLAYERACCEPT\t{this.ObjGameTablesViewModel.MySeatNo}\n");
+                        break;
+                    case "NEWPLAYERREJECT":
+                        this.ObjReEntryPopup.HideReentryPanel();
+                        this.ObjGameTablesViewModel.CobraSocketManager.SendAsync($"NEWPLAYERREJECT\n");
                         break;
                     default:
                         action = true;
@@ -518,13 +613,13 @@ namespace BraroDex.Views.GameTables
                 {
                     if (obj.StartsWith("OPTIONALSHOW") || obj.StartsWith("OPTIONALMINIMUMSHOW") || obj.StartsWith("OPTIONALMIDDLESHOW") || obj.StartsWith("OPTIONALMAXIMUMSHOW"))
                     {
-                        await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("CHAT\t{0}\t{1}\t{2}\n", ModCommon.TournamentCloseAlert, ModCommon.MySeatNo, ObjGameTablesViewModel.Tableid));
+                        await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("CHAT\t{0}\t{1}\t{2}\n", ModCommon.TournamentCloseAlert, ModCommon.MySeatNo, ObjGameTablesViewModel.tableid));
                     }
                     else
                     {
                         var objResult = CustomMessageBox.Show(App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTable"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableYes"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableNo"), MessageBoxIcon.Info, MessageBoxResult.Yes);
                         if (objResult == MessageBoxResult.Yes)
-                            await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("CHAT\t{0}\t{1}\t{2}\n", ModCommon.TournamentCloseAlert, ModCommon.MySeatNo, ObjGameTablesViewModel.Tableid));
+                            await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("CHAT\t{0}\t{1}\t{2}\n", ModCommon.TournamentCloseAlert, ModCommon.MySeatNo, ObjGameTablesViewModel.tableid));
                     }
 
                     ObjGameTablesViewModel.DeclaredSeat = 0;

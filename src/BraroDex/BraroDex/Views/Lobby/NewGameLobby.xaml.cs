@@ -53,7 +53,7 @@ namespace BraroDex.Views.Lobby
 
             this.BackgroundColor = Color.FromRgba(0, 0, 0, 255);
             this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-            this.ControlTemplate = (ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
+            this.ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
 
             #region MainPage
             relativeLayout.Rotated += Cell_Rotated;
@@ -223,7 +223,7 @@ namespace BraroDex.Views.Lobby
             GameTableList.SeparatorColor = Color.Transparent;
             GameTableList.HasUnevenRows = true;
             var listItemTemplate = new DataTemplate();
-            var listItemLoader = new GameTableListItemTemplate
+            var listItemLoader = new TableCellTemplate
             {
                 root = this,
                 parentValues = new object[] { listItemTemplate, GameTableList, MainGrid, relativeLayout, this }
@@ -242,7 +242,7 @@ namespace BraroDex.Views.Lobby
             GameTableList2.FlowColumnCount = 2;
             GameTableList2.FlowItemTapped += Handle_ItemTapped;
             var flowItemTemplate = new DataTemplate();
-            var flowItemLoader = new GameTableFlowItemTemplate
+            var flowItemLoader = new TableCellTemplate
             {
                 root = this,
                 parentValues = new object[] { flowItemTemplate, GameTableList2, MainGrid, relativeLayout, this }

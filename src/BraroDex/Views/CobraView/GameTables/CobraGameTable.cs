@@ -25,7 +25,7 @@ namespace BraroDex.Views.GameTables
 
     using ActionButtonVisibleConverter = BraroDex.UtilityClasses.ActionButtonVisibleConverter;
     using CurrencyConverter = BraroDex.UtilityClasses.CurrencyConverter;
-    using PopupCloseDelegate = BraroDex.Views.CocossharpGameTable.POPUPPAGES.PopupCloseDelegate;
+    using PopupCloseDelegate = BraroDex.Views.PopupCloseDelegate;
     using TableExitPopup = BraroDex.Views.CocossharpGameTable.POPUPPAGES.TableExitPopup;
 
     using BraroDex.Views.Wallet;
@@ -235,7 +235,7 @@ namespace BraroDex.Views.GameTables
 
         bool IsReleaseMemory = false;
 
-        object objTable;
+        dynamic objTable;
 
         public bool IsBack;
         private int NewGameWattingTimeCounter;

@@ -8,7 +8,6 @@ using Rg.Plugins.Popup.Pages;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Android.Content.Res.Resources;
 using static BraroDex.UtilityClasses.ModCommon;
 
 namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES

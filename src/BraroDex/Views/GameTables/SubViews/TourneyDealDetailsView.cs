@@ -12,7 +12,7 @@ namespace BraroDex.Views.GameTables.SubViews
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TourneyDealDetailsView : ContentView
     {
-        public event POPUPPAGES.PopupCommandDelegate PopupCommand;
+        public event PopupCommandDelegate PopupCommand;
 
         ObservableCollection<DealDataClass> TourneyDealPlayerlist = new ObservableCollection<DealDataClass>();
  

@@ -259,7 +259,7 @@ namespace BraroDex.Views.GameTables
             {
 
                 #region======Exit popup==========
-                if (ObjTableExitPopup != null && ObjTableExitPopup.IsShowPopup)
+                if (ObjTableExitPopup != null && ObjTableExitPopup.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjTableExitPopup);
                 }
@@ -278,7 +278,7 @@ namespace BraroDex.Views.GameTables
                 }
                 #endregion
                 #region======Tourney Info==========
-                if (ObjTourneyInfo != null && ObjTourneyInfo.IsShowPopup)
+                if (ObjTourneyInfo != null && ObjTourneyInfo.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjTourneyInfo);
                 }
@@ -302,25 +302,25 @@ namespace BraroDex.Views.GameTables
                 }
                 #endregion
                 #region=====Own Profile Data=========
-                if (ObjShowOwnProfileData != null && ObjShowOwnProfileData.IsShowOwnProfileData)
+                if (ObjShowOwnProfileData != null && ObjShowOwnProfileData.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjShowOwnProfileData);
                 }
                 #endregion
                 #region======Other Profiel Data==========
-                if (ObjShowOtherProfileData != null && ObjShowOtherProfileData.IsShowOtherProfileData)
+                if (ObjShowOtherProfileData != null && ObjShowOtherProfileData.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjShowOtherProfileData);
                 }
                 #endregion
                 #region=======ChatBox============
-                if (ObjChatBox != null && ObjChatBox.IsShowPopup)
+                if (ObjChatBox != null && ObjChatBox.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjChatBox);
                 }
                 #endregion
                 #region==============Credit form=============
-                if (ObjTableCreditForm != null && ObjTableCreditForm.IsShowPopup)
+                if (ObjTableCreditForm != null && ObjTableCreditForm.IsPageOpen)
                 {
                     await App.objNavAccessLib.PlayPopPageAsync(ObjTableCreditForm);
                 }

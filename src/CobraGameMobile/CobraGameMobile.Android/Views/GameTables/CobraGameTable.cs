@@ -21,12 +21,12 @@ namespace BraroDex.Views.GameTables
                 if (this.ConformStartGameTimer != null)
                     this.ConformStartGameTimer.Elapsed += this.OnConformStartGameTimer;
                 this.ObjGameTablesViewModel = new CobraGameTableViewModel(objTable);
-                this.ObjGameTablesViewModel.UpdateGameTable += this.refreshtable;
-                this.ObjGameTablesViewModel.UpdateGameTableMove += this.refreshtablemove;
-                this.ObjGameTablesViewModel.UpdateGameTableAllCommands += this.RefreshTableAllCommands;
-                this.ObjGameTablesViewModel.UpdateGameTablePlayerCommands += this.RefreshTablePlayerCommands;
-                this.ObjGameTablesViewModel.NoInternetConnection += this.NoInternetConnection;
-                this.ObjGameTablesViewModel.IsTourneyWatcher += this.IsTourneyWatcher;
+                this.ObjGameTablesViewModel.UpdateGameTable += this.OnUpdateGameTable;
+                this.ObjGameTablesViewModel.UpdateGameTableMove += this.OnUpdateGameTableMove;
+                this.ObjGameTablesViewModel.UpdateGameTableAllCommands += this.OnUpdateGameTableAllCommands;
+                this.ObjGameTablesViewModel.UpdateGameTablePlayerCommands += this.OnUpdateGameTablePlayerCommands;
+                this.ObjGameTablesViewModel.NoInternetConnection += this.OnShowNoInternetView;
+                this.ObjGameTablesViewModel.IsTourneyWatcher += this.OnTournamentWatcherChanged;
                 this.ObjGameTablesViewModel.SetDefaultSponserSize += this.SetDefaultSponserSize;
 
                 this.objBaseGameTable = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));

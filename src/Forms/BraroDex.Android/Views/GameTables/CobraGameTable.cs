@@ -22,7 +22,7 @@ namespace BraroDex.Views.GameTables
 {
     public partial class CobraGameTable : ContentPage, IDisposable
     {
-		private async void OnCustomActionBtnsClick(string ActionType, int SeatNo)
+		private async void OnCustomActionBtnsClick(string ActionType, double SeatNo)
         {
             if (ModCommon.Istapped) return;
             ModCommon.Istapped = true;

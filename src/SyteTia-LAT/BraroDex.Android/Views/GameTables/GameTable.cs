@@ -15,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using PokerDetails = BraroDex.UtilityClasses.PokerDetails;
 using BraroDex.Models;
 using ProgressRingControl;
 using System.Timers;

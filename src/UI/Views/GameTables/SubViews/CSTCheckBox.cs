@@ -18,11 +18,18 @@ namespace BraroDex.Views.GameTables.SubViews
         BindableProperty.Create("CheckTextColor", typeof(string), typeof(CSTCheckBox), "#f5f5f5", BindingMode.TwoWay);
         public static readonly BindableProperty CheckIDProperty =
         BindableProperty.Create("CheckID", typeof(string), typeof(CSTCheckBox), "", BindingMode.TwoWay);
+        public static readonly BindableProperty CircleImageSourceProperty =
+        BindableProperty.Create("CircleImageSource", typeof(ImageSource), typeof(CSTCheckBox), null, BindingMode.OneWay,
+            propertyChanged: (bindable, oldValue, newValue) => { if (((CSTCheckBox)bindable).UnChecked != null) ((CSTCheckBox)bindable).UnChecked.Source = (ImageSource)newValue; });
+        public static readonly BindableProperty FilledImageSourceProperty =
+        BindableProperty.Create("FilledImageSource", typeof(ImageSource), typeof(CSTCheckBox), null, BindingMode.OneWay,
+            propertyChanged: (bindable, oldValue, newValue) => { if (((CSTCheckBox)bindable).Checked != null) ((CSTCheckBox)bindable).Checked.Source = (ImageSource)newValue; });
         Image Checked;
         Image UnChecked;
         Label ChkLable;
         private bool disposed;
         public event Action<string, bool> OnCheckedChanged;
+        public event EventHandler<string[]> BoardcastCheckedBtnUpdate;
         private TapGestureRecognizer OnCheckboxCheckRecognizer = new TapGestureRecognizer();
         private System.Runtime.InteropServices.SafeHandle handle =
             new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
@@ -113,6 +120,7 @@ namespace BraroDex.Views.GameTables.SubViews
                     CSTBase.UnChecked.Opacity = 1;
                     CSTBase.Checked.Opacity = 0;
                 }
+                CSTBase.BoardcastCheckedBtnUpdate?.Invoke(CSTBase, new string[] { IsChecked.ToString(), CSTBase.CheckID });
             }
             catch (Exception ex)
             {

@@ -314,7 +314,7 @@ namespace BraroDex.Views.GameTables
 
             internal void OnSeatAnimationFinished(double v, bool c)
             {
-                Table.OnCompleteSeatControlAnimation(firstPlayer);
+                Table.OnCompleteSeatControlAnimation(firstPlayer, false);
             }
         }
         private class SeatRotationMoves
@@ -419,7 +419,7 @@ namespace BraroDex.Views.GameTables
 
             internal void OnSeatAnimationFinished(double v, bool c)
             {
-                Table.OnCompleteSeatControlAnimation(firstPlayer);
+                Table.OnCompleteSeatControlAnimation(firstPlayer, false);
             }
         }
         private partial class SeatResetMoves

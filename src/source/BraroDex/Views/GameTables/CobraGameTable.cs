@@ -202,7 +202,7 @@ namespace BraroDex.Views.GameTables
 								{
 									if (e.playerSeatNo > 0)
 									{
-										int PlayerID = GetPlayerComponent(e.playerSeatNo)?.PlayerId ?? -1;
+										long PlayerID = GetPlayerComponent(e.playerSeatNo)?.PlayerId ?? -1;
 										if (SettingsImplementationChanges.ObjPlayerNote.ContainsKey(PlayerID))
 										{
 											PlayerNoteDetails playerNoteDetails = SettingsImplementationChanges.ObjPlayerNote[PlayerID];

@@ -980,6 +980,7 @@ namespace BraroDex.ViewModels.GameTables
         }
         public CobraGameTableViewModel(dynamic tempObj)
         {
+            Instance = this;
             #region SHOW UI CONTROLS
             try
             {
@@ -2702,6 +2703,179 @@ namespace BraroDex.ViewModels.GameTables
             set
             {
                 SetProperty(ref _IsVisibleIamback, value);
+            }
+        }
+        private bool _IsOpenPlayerSeatControlVisible;
+        public bool IsOpenPlayerSeatControlVisible
+        {
+            get { return _IsOpenPlayerSeatControlVisible; }
+            set { SetProperty(ref _IsOpenPlayerSeatControlVisible, value); }
+        }
+        private bool _IsSeatControlVisibleWithContainer;
+        public bool IsSeatControlVisibleWithContainer
+        {
+            get { return _IsSeatControlVisibleWithContainer; }
+            set { SetProperty(ref _IsSeatControlVisibleWithContainer, value); }
+        }
+        private bool _IsVisiblePlayerSeatControlIcon;
+        public bool IsVisiblePlayerSeatControlIcon
+        {
+            get { return _IsVisiblePlayerSeatControlIcon; }
+            set { SetProperty(ref _IsVisiblePlayerSeatControlIcon, value); }
+        }
+        private bool _IsPlayerView;
+        public bool IsPlayerView
+        {
+            get { return _IsPlayerView; }
+            set { SetProperty(ref _IsPlayerView, value); }
+        }
+        private bool _IsObserveLeavingTable;
+        public bool IsObserveLeavingTable
+        {
+            get { return _IsObserveLeavingTable; }
+            set { SetProperty(ref _IsObserveLeavingTable, value); }
+        }
+        private bool _IsVisibleObserverLeavingMessage;
+        public bool IsVisibleObserverLeavingMessage
+        {
+            get { return _IsVisibleObserverLeavingMessage; }
+            set { SetProperty(ref _IsVisibleObserverLeavingMessage, value); }
+        }
+        private string _ObserveLeavingMessage = "";
+        public string ObserveLeavingMessage
+        {
+            get { return _ObserveLeavingMessage; }
+            set { SetProperty(ref _ObserveLeavingMessage, value); }
+        }
+        private bool _IsTableGameStarted;
+        public bool IsTableGameStarted
+        {
+            get { return _IsTableGameStarted; }
+            set { SetProperty(ref _IsTableGameStarted, value); }
+        }
+        private bool _IsVisibleShowDeclarePanel;
+        public bool IsVisibleShowDeclarePanel
+        {
+            get { return _IsVisibleShowDeclarePanel; }
+            set { SetProperty(ref _IsVisibleShowDeclarePanel, value); }
+        }
+        private bool _IsPlayerActionButtonsVisible;
+        public bool IsPlayerActionButtonsVisible
+        {
+            get { return _IsPlayerActionButtonsVisible; }
+            set { SetProperty(ref _IsPlayerActionButtonsVisible, value); }
+        }
+        private bool _IsVisibleAutoDeclareButton;
+        public bool IsVisibleAutoDeclareButton
+        {
+            get { return _IsVisibleAutoDeclareButton; }
+            set { SetProperty(ref _IsVisibleAutoDeclareButton, value); }
+        }
+        private bool _IsDiscardButtonVisible;
+        public bool IsDiscardButtonVisible
+        {
+            get { return _IsDiscardButtonVisible; }
+            set { SetProperty(ref _IsDiscardButtonVisible, value); }
+        }
+        private int _ShowActionButtons;
+        public int ShowActionButtons
+        {
+            get { return _ShowActionButtons; }
+            set { SetProperty(ref _ShowActionButtons, value); }
+        }
+        private bool _TableGameSettingsPopup;
+        public bool TableGameSettingsPopup
+        {
+            get { return _TableGameSettingsPopup; }
+            set { SetProperty(ref _TableGameSettingsPopup, value); }
+        }
+        private bool _TableGameExitPopup;
+        public bool TableGameExitPopup
+        {
+            get { return _TableGameExitPopup; }
+            set { SetProperty(ref _TableGameExitPopup, value); }
+        }
+        private int _Tim1;
+        public int Tim1
+        {
+            get { return _Tim1; }
+            set { SetProperty(ref _Tim1, value); }
+        }
+        private int _Tim2;
+        public int Tim2
+        {
+            get { return _Tim2; }
+            set { SetProperty(ref _Tim2, value); }
+        }
+        public bool AutoDeclareValidation { get; set; }
+        public int DeclaredSeat { get; set; }
+        public string PlayerCardNumbers { get; set; } = "";
+        public string WildCardNo { get; set; } = "";
+        public string TableSpeed { get; set; } = "";
+        public int WaitingState { get; set; }
+        public BraroDex.Constants.Enum.eHeaderStatus PlayerStatus { get; set; }
+        public string RummyImagesPath { get; set; } = "";
+        #endregion
+        #region TABLE VIEW
+        public static CobraGameTableViewModel Instance { get; private set; }
+
+        public Task<CobraGameTableViewModel> InitCobraGame(Grid PlayerContainer, StackLayout TopPNLPlayerControl, Image OuterRingImage1,
+            Grid TablePlayerseatContainer, ContentView ReBuyPopUp, Label PNLTotalWin, Label PNLTotalLost, StackLayout ChatPasteBoard,
+            BraroDex.Views.Chat.ChatBox ObjChatBox, ContentView TopReserveNotifyBox, Label PlayerPointsControl, Grid CloseChatPasteBoardMaster,
+            BraroDex.Views.CocossharpGameTable.POPUPPAGES.ShowOwnProfileDataForCobra ObjShowOwnProfileData, StackLayout StackChatPopup,
+            Grid ClosedDeckSelectedGrid, Grid ReserveViewPortForSeatControl, BraroDex.Views.CocossharpGameTable.POPUPPAGES.TableExitPopup ObjTableExitPopup,
+            BraroDex.Views.GameTables.CobraGameTableSettingPopup ObjTableSetttings, Grid TableControlGrid,
+            BraroDex.Views.CocossharpGameTable.POPUPPAGES.TableWattchers ObjplayerWattchers,
+            BraroDex.Views.CocossharpGameTable.POPUPPAGES.ShowOtherProfileDataForCobra ObjShowOtherProfileData, Page ObjLobbyPage,
+            BraroDex.Views.GameTables.CobraGameTable ObjCobraGameTable, Func<Task> HideDeclareOpenTip,
+            BraroDex.Views.GameTables.CobraSubViews.CobraReEntryPanel ObjReEntryPopup)
+        {
+            try
+            {
+                TableGameExitPopup = false;
+                TableGameSettingsPopup = false;
+                IsOpenPlayerSeatControlVisible = false;
+                IsSeatControlVisibleWithContainer = false;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CobraGameTableViewModel-InitCobraGame " + ex.Message);
+            }
+            return Task.FromResult(this);
+        }
+        #endregion
+        #region PLAYER SIT COMMANDS
+        public void SendingIAMIN()
+        {
+            try
+            {
+                CobraSocketManager?.SendAsync(string.Format("BACK\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, tableid));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CobraGameTableViewModel-SendingIAMIN " + ex.Message);
+            }
+        }
+        public void SendingSITIN()
+        {
+            try
+            {
+                CobraSocketManager?.SendAsync(string.Format("BACK\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, tableid));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CobraGameTableViewModel-SendingSITIN " + ex.Message);
+            }
+        }
+        public void SendingSITOUT()
+        {
+            try
+            {
+                CobraSocketManager?.SendAsync(string.Format("SITOUT\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, tableid));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CobraGameTableViewModel-SendingSITOUT " + ex.Message);
             }
         }
         #endregion

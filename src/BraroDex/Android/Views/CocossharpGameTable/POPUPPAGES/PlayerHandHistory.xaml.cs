@@ -15,7 +15,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        public ObservableCollection<object> objHandHistoryList;
+        public ObservableCollection<dynamic> objHandHistoryList;
         public bool IsPageOpen = false;
         public bool IsTourney = false;
         //this is Last Hand Details

@@ -85,7 +85,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                                     declaringType: typeof(CobraReEntryPanel),
                                     defaultValue: App.translateExtension.TranslateTextValue("lblReject"), BindingMode.TwoWay);
 
-        public event BraroDex.Views.CocossharpGameTable.POPUPPAGES.PopupCommandDelegate PopupCommand;
+        public event BraroDex.Views.PopupCommandDelegate PopupCommand;
 
         public CobraReEntryPanel()
         {

@@ -14,7 +14,6 @@ using BraroDex.Views.GameTables.CobraSubViews;
 using BraroDex.SocketHandler;
 using BraroDex.UtilityClasses;
 using static BraroDex.UtilityClasses.ModCommon;
-using static BraroDex.Models.CobraModels.CobraJoinTourney;
 
 namespace BraroDex.Views.GameTables
 {

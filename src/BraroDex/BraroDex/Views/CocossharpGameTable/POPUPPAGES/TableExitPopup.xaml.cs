@@ -6,8 +6,8 @@ using TouchEffect;
 using Xamarin.Forms;
 namespace BraroDex.Views
 {
-    public delegate void PopupCloseDelegate();
-    public delegate void PopupCommandDelegate(string[] obj);
+    public delegate System.Threading.Tasks.Task PopupCloseDelegate();
+    public delegate System.Threading.Tasks.Task PopupCommandDelegate(string[] obj);
 }
 
 namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES

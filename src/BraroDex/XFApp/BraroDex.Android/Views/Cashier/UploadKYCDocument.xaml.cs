@@ -29,7 +29,7 @@ namespace BraroDex.Views.Cashier
 
         void OnCloseClick(object sender, EventArgs e)
         {
-            DismissPopup();
+            OnClosePopup();
             if (Device.RuntimePlatform == "Android")
             {
                 Navigation.InsertPageBefore(new TermsAndCondition_EkoKyc_Page(), this);

@@ -191,7 +191,7 @@ namespace BraroDex.Views.GameTables
                 PlayerControlSet.ColumnDefinitions.Insert(0, new ColumnDefinition { Width = new GridLength(100, GridUnitType.Star) });
 
 
-                MultiTableTabBarView = new Views.GameTables.SubViews.CSTMultiTableTabBar
+                MultiTableTabBarView = new BraroDex.Views.GameTables.SubViews.CSTMultiTableTabBar
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.Start,
@@ -213,7 +213,7 @@ namespace BraroDex.Views.GameTables
                 //--Added Multi Table bar view
                 PlayerControlSet.Children.Add(MultiTableTabBarView, 0, 0);
 
-                Player1 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player1 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 1,
                     PlayerControlState = PlayerState.HIDE,
@@ -224,7 +224,7 @@ namespace BraroDex.Views.GameTables
 
                 };
 
-                Player2 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player2 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 2,
                     PlayerControlState = PlayerState.HIDE,
@@ -234,7 +234,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player3 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player3 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 3,
                     PlayerControlState = PlayerState.HIDE,
@@ -244,7 +244,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player4 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player4 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 4,
                     PlayerControlState = PlayerState.HIDE,
@@ -254,7 +254,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player5 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player5 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 5,
                     PlayerControlState = PlayerState.HIDE,
@@ -265,7 +265,7 @@ namespace BraroDex.Views.GameTables
 
                 };
 
-                Player6 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player6 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 6,
                     PlayerControlState = PlayerState.HIDE,
@@ -276,7 +276,7 @@ namespace BraroDex.Views.GameTables
 
                 };
 
-                Player7 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player7 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 7,
                     PlayerControlState = PlayerState.HIDE,
@@ -286,7 +286,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player8 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player8 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 8,
                     PlayerControlState = PlayerState.HIDE,
@@ -296,7 +296,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player9 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player9 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 9,
                     PlayerControlState = PlayerState.HIDE,
@@ -306,7 +306,7 @@ namespace BraroDex.Views.GameTables
                     TranslationY = 0
 
                 };
-                Player10 = new Views.GameTables.CobraSubViews.CSTCobraPlayerControl
+                Player10 = new BraroDex.Views.GameTables.CobraSubViews.CSTCobraPlayerControl
                 {
                     PlayerSeatPosition = 10,
                     PlayerControlState = PlayerState.HIDE,

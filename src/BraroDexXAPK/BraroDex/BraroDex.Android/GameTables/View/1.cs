@@ -20,7 +20,6 @@ using BraroDex.CustomStyle.Droid;
 using Java.Lang;
 //Endusing For AutoseqExtvsUsgsPopup
 using Android.Graphics.Drawables.Shapes;
-using static Android.Graphics.Shader;
 using BraroDex.Models.Response;
 using System.Threading.Tasks;
 using BraroDex.ViewModels.GameTables;

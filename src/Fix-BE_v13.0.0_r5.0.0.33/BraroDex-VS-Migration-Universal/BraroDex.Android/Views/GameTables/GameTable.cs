@@ -25,14 +25,13 @@ using BraroDex.Views.SignalRViews;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BraroDex.Effects.TouchEffects;
 using static BraroDex.UtilityClasses.ModCommon;
 
 namespace BraroDex.Views.GameTables
 {
     public partial class GameTable : ContentPage, IDisposable
     {
-        private async Task InitializeComponent()
+        private async Task InitializeComponentAsync()
         {
             try
             {

@@ -285,7 +285,7 @@ namespace BraroDex.Views.GameTables
 
 				objGameTablesViewModel.SetDrawCommunityCards += async (obj, obj1, obj2, obj3, obj4) =>
 				{
-					await DrawCommunityCards(obj, obj1, obj2, obj3,obj4);
+					await DrawCommunityCards1(obj, obj1, obj2, obj3,obj4);
 				};
 
 				PlayerDealerCoordinate =AnimationCLS.GetPlayerDealerCordinateNew(Convert.ToInt32(objGameTablesViewModel.Maxplayers));

@@ -734,7 +734,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                 }
                 if (ActionType != "")
                 {
-                    this.OnSeatHereClicked(PlayerSeatPosition, ActionType);
+                    this.OnSeatHereClicked(ActionType, PlayerSeatPosition);
                 }
             }
             catch (Exception ex)
@@ -746,7 +746,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         {
             try
             {
-                OBJPlayerModel.PlayerStatus = value;
+                OBJPlayerModel.PlayerCalloutText = value;
                 Animation CallOutScaleAnimation = new Animation();
                 CallOutScaleAnimation.Add(0, 0.15, new Animation((v) => PlayerCallout.Scale = v, 0, 1.0, Easing.CubicOut) { });
                 CallOutScaleAnimation.Add(0.8, 0.9, new Animation((v) => PlayerCallout.Scale = v, 1.0, 0.0, Easing.CubicIn) { });
@@ -1299,6 +1299,19 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         public void SetBaseTableEvent(BaseGameTable baseGameTable)
         {
             baseGameTable.UpdatePlayerControl += async (CmdEventArgs obj) => await BaseGameTable_UpdatePlayerControl(obj);
+        }
+
+        public void SetLocation(PlayerChipCoOrdinates Location)
+        {
+            try
+            {
+                this.TranslationX = Location.X;
+                this.TranslationY = Location.Y;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTCobraPlayerControl-SetLocation " + ex.Message);
+            }
         }
 
         Task BaseGameTable_UpdatePlayerControl(CmdEventArgs e)

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using BraroDex.Models;
 using BraroDex.UtilityClasses;
 using BraroDex.WebCall;
-using LanmeRen.UtilityClasses.AppServices;
+using LanmeRen.UtilityClasses;
 using Xamarin.Forms;
 
 namespace BraroDex.ViewModels.DailyRewards
@@ -75,7 +75,7 @@ namespace BraroDex.ViewModels.DailyRewards
                     Result = JsonConvert.DeserializeObject(ObjList.ToString());
 
                     var credit = string.Format("CREDITINFO\n");
-                    DBSocketManager.SendAsync(credit);
+                    AppServices.DBSocketManager.SendAsync(credit);
                 }
             }
             catch (Exception ex)

@@ -44,7 +44,7 @@ namespace BraroDex.Views.Lobby {
             };
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             BackgroundColor = Color.FromRgb(15, 15, 15);
-            ControlTemplate = (ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
+            ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
 
             mainLayout.Rotated += Cell_Rotated;
 
@@ -171,7 +171,7 @@ namespace BraroDex.Views.Lobby {
             TourneyList2.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             TourneyList2.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
             var tourneyGridTemplate = new DataTemplate();
-            var tourneyGridTemplateLoader = new TourneyGridCellTemplate {
+            var tourneyGridTemplateLoader = new TourneyItemTemplate {
                 parentValues = new object[] { tourneyGridTemplate, TourneyList2, MainGrid, mainLayout, this },
                 root = this
             };

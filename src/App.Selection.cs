@@ -1,0 +1,7 @@
+namespace BraroDex
+{
+    public partial class App
+    {
+        public static long SelectedPlayerID = 0;
+    }
+}

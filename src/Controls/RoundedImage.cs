@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace BraroDex.Controls
+{
+    public class RoundedImage : Image
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BraroDex.Helpers
+{
+    public class GSPlayMusic
+    {
+        public static Dictionary<int, long> Dict_MutePlayersList = new Dictionary<int, long>();
+    }
+}

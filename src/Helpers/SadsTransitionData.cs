@@ -1,0 +1,6 @@
+namespace BraroDex.Helpers
+{
+    public class SadsTransitionData
+    {
+    }
+}

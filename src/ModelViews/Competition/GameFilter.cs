@@ -1,0 +1,12 @@
+namespace BraroDex.ModelViews.Competition
+{
+    public class GameFilter
+    {
+        public enum TournamentFilter
+        {
+            All,
+            Texas,
+            Omaha
+        }
+    }
+}

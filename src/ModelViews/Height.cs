@@ -1,0 +1,21 @@
+namespace BraroDex.ModelViews
+{
+    public class Height
+    {
+        public class TourneyTabs
+        {
+        }
+
+        public class TournamentLobbyHeight
+        {
+        }
+
+        public class TournamentsHeader
+        {
+        }
+
+        public class JoinTournamentheight
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroDex.Models
+{
+    public interface AppVersionBuild
+    {
+        string GetVersionNumber();
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroDex.Models
+{
+    public class CancelPendingRequestFilter
+    {
+        public int SkinId { get; set; }
+        public string RequestId { get; set; }
+        public string TransactionId { get; set; }
+        public string NickName { get; set; }
+        public string IPAddress { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BraroDex.Models
+{
+    public class FeedBackData
+    {
+        public List<FeedBackDetails> ObjFeedBackList { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BraroDex.Models
+{
+    public class ForgetPasswordChange
+    {
+        public int SkinId { get; set; }
+        public string UserName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraroDex.Models
+{
+    public class HomeTable
+    {
+    }
+}

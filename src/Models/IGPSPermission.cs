@@ -1,0 +1,8 @@
+namespace BraroDex.Models
+{
+    public interface IGPSPermission
+    {
+        bool IsLocationEnabled();
+        void EnableGPS();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BraroDex.Models
+{
+    public class MTTTables
+    {
+        public List<TournamentInfo> TourneyList { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroDex.Models
+{
+    public class OnSuccesCall
+    {
+        public string Message { get; set; }
+    }
+}

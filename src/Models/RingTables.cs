@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BraroDex.Models
+{
+    public class RingTables
+    {
+        public List<Table> RingGameTables { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroDex.Models
+{
+    public class TourTicket
+    {
+        public string TicketNo { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BraroDex.Models
+{
+    public class VerifyReferId
+    {
+        public int SkinId { get; set; }
+        public string UserRefreId { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace BraroDex.NativeControls
+{
+    public class NativeProfileImage : Image
+    {
+        public NativeProfileImage()
+        {
+            Aspect = Aspect.AspectFill;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace BraroDex.NativeControls
+{
+    public class RippleViewCell : ViewCell
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraroDex.ResponseResources.Cashier
+{
+    public class PlayerGateWayBanks
+    {
+    }
+}

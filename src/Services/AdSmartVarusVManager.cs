@@ -1,0 +1,6 @@
+namespace BraroDex.Services
+{
+    public class AdSmartVarusVManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraroDex.Services
+{
+    public static class BrarodexConstantsManager
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroDex.UtilityClasses
+{
+    public enum ErrorMessageType
+    {
+        Table
+    }
+}

@@ -1,0 +1,4 @@
+namespace BraroDex.Views.Cashier
+{
+    public delegate void RefreshWithdrawTabDelegate();
+}

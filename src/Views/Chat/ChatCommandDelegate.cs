@@ -1,0 +1,4 @@
+namespace BraroDex.Views.Chat
+{
+    public delegate void ChatCommandDelegate(string[] cmdArray);
+}

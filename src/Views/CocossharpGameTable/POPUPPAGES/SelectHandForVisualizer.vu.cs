@@ -1,0 +1,13 @@
+using Rg.Plugins.Popup.Pages;
+
+namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
+{
+    public partial class SelectHandForVisualizer : PopupPage
+    {
+        private sealed partial class vu
+        {
+            internal object[] parentValues;
+            internal SelectHandForVisualizer root;
+        }
+    }
+}

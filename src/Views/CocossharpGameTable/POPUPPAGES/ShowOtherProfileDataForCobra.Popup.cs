@@ -1,0 +1,28 @@
+using System;
+using System.Threading.Tasks;
+using BraroDex.UtilityClasses;
+using Rg.Plugins.Popup.Services;
+
+namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
+{
+    public partial class ShowOtherProfileDataForCobra
+    {
+        public async Task ShowProfilePopup(string UserName, string UserID)
+        {
+            try
+            {
+                PlayerName = UserName;
+                PlayerID = UserID;
+                if (!IsPageOpen)
+                {
+                    IsPageOpen = true;
+                    await PopupNavigation.Instance.PushAsync(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ShowOtherProfileDataForCobra-ShowProfilePopup " + ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace BraroDex.Views.CommanPages
+{
+    public delegate void GpsDisallowClickEvent(string Command);
+}

@@ -1,0 +1,8 @@
+using Rg.Plugins.Popup.Pages;
+
+namespace BraroDex.Views.CommanPages
+{
+    public partial class LoadingPagePopup : PopupPage
+    {
+    }
+}

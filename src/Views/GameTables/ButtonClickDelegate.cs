@@ -1,0 +1,4 @@
+namespace BraroDex.Views.GameTables
+{
+    public delegate void ButtonClickDelegate(string ButtonType, double ButtonValue);
+}

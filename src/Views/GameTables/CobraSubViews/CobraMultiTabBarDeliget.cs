@@ -1,0 +1,4 @@
+namespace BraroDex.Views.GameTables.CobraSubViews
+{
+    public delegate void CobraMultiTabBarDeliget(string Action);
+}

@@ -1,0 +1,10 @@
+namespace BraroDex.Views.GameTables.CobraSubViews
+{
+    public enum PopUpEvents
+    {
+        STARTGAME,
+        WAITGAME,
+        RESTARTGAME,
+        EXITGAME
+    }
+}

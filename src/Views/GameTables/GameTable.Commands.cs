@@ -1,0 +1,82 @@
+using System;
+using System.Threading.Tasks;
+using BraroDex.UtilityClasses;
+using BraroDex.Views.GameTables.SubViews;
+using Xamarin.Forms;
+
+namespace BraroDex.Views.GameTables
+{
+    public partial class GameTable
+    {
+        private async Task ObjGameTablesViewModel_UpdateGameTableMove(CmdEventArgs e)
+        {
+            try
+            {
+                if (e.command == "MOVEPLAYERACTION")
+                {
+                    int SeatNo = Convert.ToInt32(e.objCommandDetails[1]);
+                    objBaseGamePlayerAllCommandAction?.NotifyPlayerControl(SeatNo, e.command, e.objCommandDetails);
+                    if (SeatNo == objGameTablesViewModel.MySeatNo)
+                    {
+                        await OnActionTaken(e);
+                    }
+                    else
+                    {
+                        HideActionControlButtons();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable - ObjGameTablesViewModel_UpdateGameTableMove " + ex.Message + ex.StackTrace);
+            }
+        }
+
+        private async Task ObjBaseGameTableAllCommandAction_UpdatePlayerControl(CmdEventArgs e)
+        {
+            try
+            {
+                switch (e.command)
+                {
+                    case "DEALERBTN":
+                        await SetDealerChip(Convert.ToInt32(e.objCommandDetails[1]));
+                        break;
+                    case "POTAMT":
+                        ObjMainPot = Convert.ToDouble(e.objCommandDetails[1]);
+                        MainPot.PlayerChipValue = ObjMainPot;
+                        break;
+                    case "EMOJI":
+                        await PlayOtherPlayerEmoji(e.objCommandDetails);
+                        break;
+                    case "CLEARTABLE":
+                        ClearTableOnDisconnect();
+                        break;
+                    case "CLOSETABLE":
+                    case "CLOSETBL":
+                        HideActionControlButtons();
+                        ObjCloseGameTableView.UpdateCloseTableStatus(e.objCommandDetails.Length > 1 ? e.objCommandDetails[1] : string.Empty);
+                        ObjCloseGameTableView.IsVisible = true;
+                        break;
+                    case "LOGOUT":
+                        if (e.objCommandDetails.Length > 4 && Convert.ToInt32(e.objCommandDetails[4]) == objGameTablesViewModel.MySeatNo)
+                        {
+                            HideActionControlButtons();
+                            ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                        }
+                        break;
+                    case "POSTBIGBLIND":
+                        ActionControl.ControlPNLType = GameActionPanel.POSTBBBLINDPANEL;
+                        break;
+                    case "POSTSMALLBLIND":
+                        ActionControl.ControlPNLType = GameActionPanel.POSTSBBLINDPANEL;
+                        break;
+                }
+                objBaseGameTableAllCommandAction?.NotifyPlayerControl(e.playerSeatNo, e.command, e.objCommandDetails);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable - ObjBaseGameTableAllCommandAction_UpdatePlayerControl " + ex.Message + ex.StackTrace);
+            }
+        }
+    }
+}

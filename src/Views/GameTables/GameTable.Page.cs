@@ -1,0 +1,65 @@
+using System;
+using BraroDex.Models;
+using BraroDex.UtilityClasses;
+using Xamarin.Forms;
+
+namespace BraroDex.Views.GameTables
+{
+    public partial class GameTable : ContentPage, IDisposable
+    {
+        public GameTable(object TempObj)
+        {
+            try
+            {
+                objTable = TempObj;
+                SetGameType((GameType)Convert.ToInt32(objTable.GameID));
+                ObjPlayerCards = new PlayerCards();
+                BackgroundColor = Color.FromRgb(19, 22, 25);
+                defualtCardYLocation = Math.Round(App.DisplayScaleY * -120.0f, 1);
+
+                InitializeComponent();
+
+                DealCards();
+                AddCommunityCards();
+                EmojiMover();
+                AddActionButtons();
+                AddPREPOSTActionButtons();
+                AddPopups();
+                AddSmallTableTabBar();
+                LoadGameTable();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-GameTable " + ex.Message + ex.StackTrace);
+            }
+        }
+
+        private void SetGameType(GameType objGameType)
+        {
+            IsTourney = objGameType == GameType.TEXASSTT || objGameType == GameType.TEXASMTT || objGameType == GameType.OMAHASTT || objGameType == GameType.OMAHAMTT;
+            IsOmahaTable = objGameType == GameType.OMAHA || objGameType == GameType.OMAHAHILO || objGameType == GameType.OMAHARIT;
+            IsOmahaTourney = objGameType == GameType.OMAHASTT || objGameType == GameType.OMAHAMTT;
+            IsOmahaTable5 = objGameType == GameType.OMAHA5 || objGameType == GameType.OMAHA5RIT;
+            IsOmahaTable6 = objGameType == GameType.OMAHA6 || objGameType == GameType.OMAHA6RIT;
+            IsOmahaTable7 = objGameType == GameType.OMAHA7 || objGameType == GameType.OMAHA7RIT;
+            IsRITTable = objGameType == GameType.TEXASRIT || objGameType == GameType.OMAHARIT || objGameType == GameType.OMAHA5RIT || objGameType == GameType.OMAHA6RIT || objGameType == GameType.OMAHA7RIT;
+        }
+
+        private async void LoadGameTable()
+        {
+            try
+            {
+                await InitializeComponentAsync();
+                if (objGameTablesViewModel != null)
+                {
+                    IsAnonymous = objGameTablesViewModel.IsAnonymous;
+                    SetGameTypeToPlayerControl();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-LoadGameTable " + ex.Message + ex.StackTrace);
+            }
+        }
+    }
+}

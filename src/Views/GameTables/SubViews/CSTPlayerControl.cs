@@ -1,0 +1,203 @@
+using System;
+using System.Threading.Tasks;
+using BraroDex.Models;
+using BraroDex.UtilityClasses;
+using Xamarin.Forms;
+
+namespace BraroDex.Views.GameTables.SubViews
+{
+    public class CSTPlayerControl : Grid, IDisposable
+    {
+        public static readonly BindableProperty PlayerModelProperty =
+            BindableProperty.Create("PlayerModel", typeof(PlayerModel), typeof(CSTPlayerControl), null, BindingMode.TwoWay);
+
+        public PlayerModel OBJPlayerModel
+        {
+            get { return (PlayerModel)GetValue(PlayerModelProperty); }
+            set { SetValue(PlayerModelProperty, value); }
+        }
+
+        public static readonly BindableProperty PlayerSeatPositionProperty =
+            BindableProperty.Create(nameof(PlayerSeatPosition), typeof(int), typeof(CSTPlayerControl), -1, BindingMode.OneWay);
+
+        public int PlayerSeatPosition
+        {
+            get { return (int)GetValue(PlayerSeatPositionProperty); }
+            set { SetValue(PlayerSeatPositionProperty, value); }
+        }
+
+        private Image PlayerAvatar;
+        private Label txtPlayerName, txtPlayerCredit;
+        private CSTImageFrame Card1, Card2, Card3, Card4, Card5, Card6, Card7;
+        private StackLayout PlayerCards;
+        private readonly ProfileImageFromURL SetProfileImage = new ProfileImageFromURL();
+        private BaseGameTable objBaseGameTable;
+
+        public CSTPlayerControl()
+        {
+            try
+            {
+                OBJPlayerModel = new PlayerModel();
+                OBJPlayerModel.PlayerColorNote = Color.Transparent;
+                AddPlayerControl();
+                this.BindingContext = this;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-CSTPlayerControl " + ex.Message);
+            }
+        }
+
+        public void AddPlayerControl()
+        {
+            try
+            {
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+                PlayerCards = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = -20, HorizontalOptions = LayoutOptions.Center };
+                Card1 = new CSTImageFrame { IsVisible = false };
+                Card2 = new CSTImageFrame { IsVisible = false };
+                Card3 = new CSTImageFrame { IsVisible = false };
+                Card4 = new CSTImageFrame { IsVisible = false };
+                Card5 = new CSTImageFrame { IsVisible = false };
+                Card6 = new CSTImageFrame { IsVisible = false };
+                Card7 = new CSTImageFrame { IsVisible = false };
+                PlayerCards.Children.Add(Card1);
+                PlayerCards.Children.Add(Card2);
+                PlayerCards.Children.Add(Card3);
+                PlayerCards.Children.Add(Card4);
+                PlayerCards.Children.Add(Card5);
+                PlayerCards.Children.Add(Card6);
+                PlayerCards.Children.Add(Card7);
+                Children.Add(PlayerCards, 0, 0);
+
+                PlayerAvatar = new Image { HorizontalOptions = LayoutOptions.Center, Aspect = Aspect.AspectFill };
+                PlayerAvatar.SetBinding(Image.SourceProperty, new Binding("OBJPlayerModel.PlayerImageURL", BindingMode.OneWay, SetProfileImage));
+                Children.Add(PlayerAvatar, 0, 1);
+
+                txtPlayerName = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.White };
+                txtPlayerName.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerDisplayName");
+                Children.Add(txtPlayerName, 0, 2);
+
+                txtPlayerCredit = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.White };
+                txtPlayerCredit.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerCredit");
+                Children.Add(txtPlayerCredit, 0, 3);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-AddPlayerControl " + ex.Message);
+            }
+        }
+
+        private CSTImageFrame GetCard(int cardPos)
+        {
+            switch (cardPos)
+            {
+                case 1: return Card1;
+                case 2: return Card2;
+                case 3: return Card3;
+                case 4: return Card4;
+                case 5: return Card5;
+                case 6: return Card6;
+                case 7: return Card7;
+                default: return null;
+            }
+        }
+
+        public Task ShowPlayerCard(int cardPos, int CardNo)
+        {
+            try
+            {
+                CSTImageFrame Card = GetCard(cardPos);
+                if (Card != null)
+                {
+                    Card.IsVisible = true;
+                    if (CardNo == -1 || CardNo == -2)
+                        Card.SetCardValue("SETBACKCARD");
+                    else
+                        Card.SetCardValue(CardNo.ToString());
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-ShowPlayerCard " + ex.Message);
+            }
+            return Task.CompletedTask;
+        }
+
+        private void ClearPlayerCards()
+        {
+            for (int cardPos = 1; cardPos <= 7; cardPos++)
+            {
+                CSTImageFrame Card = GetCard(cardPos);
+                Card.SetCardValue("CLEARIMAGE");
+            }
+        }
+
+        public void SetBaseTableEvent(BaseGameTable baseGameTable)
+        {
+            objBaseGameTable = baseGameTable;
+            baseGameTable.UpdatePlayerControl += BaseGameTable_UpdatePlayerControl;
+        }
+
+        private Task BaseGameTable_UpdatePlayerControl(CmdEventArgs e)
+        {
+            try
+            {
+                if (PlayerSeatPosition == e.playerSeatNo || e.playerSeatNo == 0)
+                {
+                    switch (e.command)
+                    {
+                        case "CLEARDETAILS":
+                            ClearPlayerCards();
+                            OBJPlayerModel.PlayerName = string.Empty;
+                            OBJPlayerModel.PlayerDisplayName = string.Empty;
+                            OBJPlayerModel.PlayerImageURL = string.Empty;
+                            OBJPlayerModel.PlayerCredit = 0;
+                            OBJPlayerModel.PlayerId = 0;
+                            OBJPlayerModel.IsDealer = false;
+                            OBJPlayerModel.PlayerStatus = e.objCommandDetails != null && e.objCommandDetails.Length > 0 && e.objCommandDetails[0] == "1" ? PlayerState.NOTAVIALABLETOSEAT : PlayerState.AVIALABLETOSEAT;
+                            break;
+                        case "HIDECARDS":
+                            ClearPlayerCards();
+                            break;
+                        case "CHANGETHEME":
+                        case "CHANGEFACECARDTHEME":
+                            for (int cardPos = 1; cardPos <= 7; cardPos++)
+                            {
+                                CSTImageFrame Card = GetCard(cardPos);
+                                if (Card.CardSource != GameTableCard.BLANKIMAGE)
+                                    Card.SetCardValue("CHANGETHEME");
+                            }
+                            break;
+                        case "SITBACK":
+                            OBJPlayerModel.PlayerStatus = PlayerState.SEATED;
+                            break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-BaseGameTable_UpdatePlayerControl " + ex.Message);
+            }
+            return Task.CompletedTask;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (objBaseGameTable != null)
+                    objBaseGameTable.UpdatePlayerControl -= BaseGameTable_UpdatePlayerControl;
+                objBaseGameTable = null;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-Dispose " + ex.Message);
+            }
+        }
+    }
+}

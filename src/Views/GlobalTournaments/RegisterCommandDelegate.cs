@@ -1,0 +1,4 @@
+namespace BraroDex.Views.GlobalTournaments
+{
+    public delegate void RegisterCommandDelegate();
+}

@@ -1,0 +1,4 @@
+namespace BraroDex.Views.Menu
+{
+    public delegate void GlobalMenunDelegate(bool IsClick);
+}
