@@ -18,6 +18,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public ContentResolver ContentResolver { get; } = new ContentResolver();
+        public Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
     }
 
     /// <summary>Passed to Settings.Secure.GetString; holds nothing.</summary>
@@ -40,8 +41,21 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
-    /// <summary>Imported by ScreenHelper; nothing of it is called.</summary>
-    public class Resources { }
+    /// <summary>The stand-in phone's screen: 1080 x 1920 pixels at density 3.</summary>
+    public class Resources
+    {
+        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Density = 3f };
+    }
+}
+
+namespace Android.Util
+{
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public int WidthPixels { get; set; }
+        public int HeightPixels { get; set; }
+        public float Density { get; set; }
+    }
 }
 
 namespace Android.App

@@ -63,6 +63,12 @@ namespace BraroDex.Phone
             var host = new PhoneHost();
             host.OnUi(() =>
             {
+                if (Application.Current != null)
+                {
+                    // a relaunch: the previous app's subscriptions and popups go, as with a new process
+                    MessagingCenter.ClearSubscriptions();
+                    if (PopupNavigation.Instance.PopupStack.Count > 0) PopupNavigation.Instance.PopAllAsync(false);
+                }
                 host.Activity = (Activity)Activator.CreateInstance(type, nonPublic: true);
                 host.Activity.PerformCreate(null);
             });
@@ -252,7 +258,7 @@ namespace BraroDex.Phone
             !string.IsNullOrEmpty(e.StyleId) ? e.StyleId : names != null && names.TryGetValue(e, out var n) ? n : null;
 
         static bool HasTap(Element e) =>
-            e is Button || e is TouchEffect.TouchView || TapRecognizer(e) != null || SpanTap(e) != null;
+            e is Button || e is CheckBox || e is TouchEffect.TouchView || TapRecognizer(e) != null || SpanTap(e) != null;
 
         static TapGestureRecognizer TapRecognizer(Element e) =>
             (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
@@ -483,6 +489,7 @@ namespace BraroDex.Phone
             {
                 case Button b: b.SendClicked(); return null;
                 case TouchEffect.TouchView tv: tv.SendCompleted(); return null;
+                case CheckBox cb: cb.IsChecked = !cb.IsChecked; return null;
             }
             for (var x = e; x != null && !(x is Page); x = x.Parent)
             {

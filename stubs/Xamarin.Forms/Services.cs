@@ -287,6 +287,12 @@ namespace Xamarin.Forms
 
         public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
             => Remove(message, typeof(TSender), null, subscriber);
+
+        /// <summary>Host hook: the phone drops every subscription when it relaunches the app, as a new process starts with none.</summary>
+        public static void ClearSubscriptions()
+        {
+            lock (s_subs) s_subs.Clear();
+        }
     }
 
     /// <summary>One global instance per registered implementation; implementations come from Register or [assembly: Dependency].</summary>

@@ -15,6 +15,14 @@ namespace BraroDex.Droid
             base.OnCreate(savedInstanceState);
             global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
 
+            var metrics = Resources.DisplayMetrics;
+            App.DSF = metrics.Density;
+            App.DisplayScreenWidth = metrics.WidthPixels / metrics.Density;
+            App.DisplayScreenHeight = metrics.HeightPixels / metrics.Density;
+            App.DisplayScaleX = metrics.WidthPixels / 1080f;
+            App.DisplayScaleY = metrics.HeightPixels / 1920f;
+            App.DisplayScale = System.Math.Min(App.DisplayScaleX, App.DisplayScaleY);
+
             DependencyService.Register<IDevice, UniqueIdAndroid>();
             DependencyService.Register<IScreen, ScreenHelper>();
             DependencyService.Register<IScreenshotManager, ScreenshotManager>();
