@@ -34,6 +34,12 @@ namespace BraroDex.Server
         public readonly Dictionary<string, string> Tickets = new Dictionary<string, string>();
     }
 
+    public sealed class HomeItem
+    {
+        public int Id, SkinId;
+        public string Title, Text, Image, Page;
+    }
+
     public sealed class Lobby
     {
         public readonly List<RingTable> Tables = new List<RingTable>();
@@ -291,21 +297,45 @@ namespace BraroDex.Server
         }
 
         #region Home content
-        public JObject Rewards(string baseUrl) => new JObject { ["Title"] = "Daily Rewards", ["PageLink"] = baseUrl + "app/rewards.asp", ["Version"] = 1 };
-
-        public JObject Banners(string baseUrl) => new JObject
+        /// <summary>The home page's content per skin: reward pages (the id is the page's version), banners and notifications; links are paths under the web root.</summary>
+        public readonly List<HomeItem> RewardPages = new List<HomeItem>
         {
-            ["BannerList"] = new JArray(
-                new JObject { ["BannerID"] = 1, ["Title"] = "Daily Freeroll", ["ImageURL"] = baseUrl + "APP/mobile/banners/freeroll.png", ["PageLink"] = baseUrl + "APP/mobile/topbanner-android.asp" },
-                new JObject { ["BannerID"] = 2, ["Title"] = "Cobra Cash", ["ImageURL"] = baseUrl + "APP/mobile/banners/cobra.png", ["PageLink"] = baseUrl + "cobra.asp" }),
+            new HomeItem { Id = 1, SkinId = 1, Title = "Daily Rewards", Page = "app/rewards.asp" },
+        };
+        public readonly List<HomeItem> Banners = new List<HomeItem>
+        {
+            new HomeItem { Id = 1, SkinId = 1, Title = "Daily Freeroll", Image = "APP/mobile/banners/freeroll.png", Page = "APP/mobile/topbanner-android.asp" },
+            new HomeItem { Id = 2, SkinId = 1, Title = "Cobra Cash", Image = "APP/mobile/banners/cobra.png", Page = "cobra.asp" },
+        };
+        public readonly List<HomeItem> Notifications = new List<HomeItem>
+        {
+            new HomeItem { Id = 1, SkinId = 1, Title = "Welcome to BraroDex", Text = "Pick a table in the lobby to start playing.", Page = "app/AppNotification.asp" },
+            new HomeItem { Id = 2, SkinId = 1, Title = "Daily Freeroll", Text = "The Daily Freeroll starts in two hours.", Page = "app/AppNotification.asp" },
         };
 
-        public JObject Notifications(string baseUrl) => new JObject
+        /// <summary>GetRewards: the skin's newest reward page, or null when it has none.</summary>
+        public JObject Rewards(int skinId, string baseUrl)
         {
-            ["NotificationList"] = new JArray(
-                new JObject { ["NotificationID"] = 1, ["Title"] = "Welcome to BraroDex", ["Message"] = "Pick a table in the lobby to start playing.", ["PageLink"] = baseUrl + "app/AppNotification.asp" },
-                new JObject { ["NotificationID"] = 2, ["Title"] = "Daily Freeroll", ["Message"] = "The Daily Freeroll starts in two hours.", ["PageLink"] = baseUrl + "app/AppNotification.asp" }),
-        };
+            lock (this)
+            {
+                var r = RewardPages.Where(x => x.SkinId == skinId).OrderByDescending(x => x.Id).FirstOrDefault();
+                return r == null ? null : new JObject { ["Title"] = r.Title, ["PageLink"] = baseUrl + r.Page, ["Version"] = r.Id };
+            }
+        }
+
+        /// <summary>GetBannerList: the skin's banners.</summary>
+        public JObject BannerList(int skinId, string baseUrl)
+        {
+            lock (this)
+                return new JObject { ["BannerList"] = new JArray(Banners.Where(x => x.SkinId == skinId).Select(x => new JObject { ["BannerID"] = x.Id, ["Title"] = x.Title, ["ImageURL"] = baseUrl + x.Image, ["PageLink"] = baseUrl + x.Page })) };
+        }
+
+        /// <summary>GetNotificationBanner: the skin's notifications.</summary>
+        public JObject NotificationList(int skinId, string baseUrl)
+        {
+            lock (this)
+                return new JObject { ["NotificationList"] = new JArray(Notifications.Where(x => x.SkinId == skinId).Select(x => new JObject { ["NotificationID"] = x.Id, ["Title"] = x.Title, ["Message"] = x.Text, ["PageLink"] = baseUrl + x.Page })) };
+        }
         #endregion
     }
 }

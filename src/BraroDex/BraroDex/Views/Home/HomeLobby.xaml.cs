@@ -473,6 +473,10 @@ namespace BraroDex.Views.Home
                         LobbyFilters.Moneytype = "R";
                         MessagingCenter.Send((App)Application.Current, "SETCOBRACASHGAMEPAGE");
                     }
+                    else
+                    {
+                        await ShowContactPanel();
+                    }
 
                 }
                 catch (Exception ex)
