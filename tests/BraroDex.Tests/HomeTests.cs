@@ -33,17 +33,17 @@ namespace BraroDex.Tests
                 && s.Contains("#WV_AppGift " + server.BaseUrl + "app/weekend-rewards.asp"), Timeout), phone.Screen());
             phone.Tap("ImgClosePopup");
 
-            (string Tap, string Opens)[] shortcuts =
+            (string Tap, string Opens, string Back)[] shortcuts =
             {
-                ("btnbrarodex", "== NewGameLobby"), ("btnplayFreeGames", "== NewGameLobby"), ("btnTournies", "== NewTourneyLobby"),
-                ("imgBell", "== NotificationBaners"), ("lblNickName", "== ProfilePage"),
+                ("btnbrarodex", "== NewGameLobby", null), ("btnplayFreeGames", "== NewGameLobby", null), ("btnTournies", "== NewTourneyLobby", null),
+                ("imgBell", "== NotificationBaners", "ImgClosePopup"), ("lblNickName", "== ProfilePage", "imgCashierBack"),
             };
-            foreach (var (tap, opens) in shortcuts)
+            foreach (var (tap, opens, back) in shortcuts)
             {
                 Assert.True(phone.WaitFor(s => s.StartsWith("== HomeLobby"), Timeout), tap + "\n" + phone.Screen());
                 phone.Tap(tap);
                 Assert.True(phone.WaitFor(s => s.StartsWith(opens), Timeout), tap + "\n" + phone.Screen());
-                if (opens.Contains("Lobby")) phone.Tab("2"); else phone.Back();
+                if (back == null) phone.Tab("2"); else phone.Tap(back);
             }
 
             Assert.True(phone.WaitFor(s => s.StartsWith("== HomeLobby"), Timeout), phone.Screen());
