@@ -16,7 +16,10 @@ namespace BraroDex.UtilityClasses
                 {
                     return string.Empty;
                 }
-                return ModCommon.ToKMB(System.Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                string[] Parts = System.Convert.ToString(value, CultureInfo.InvariantCulture).Split('/');
+                for (int i = 0; i < Parts.Length; i++)
+                    Parts[i] = ModCommon.ToKMB(System.Convert.ToDouble(Parts[i], CultureInfo.InvariantCulture));
+                return string.Join("/", Parts);
             }
             catch (Exception ex)
             {

@@ -242,7 +242,7 @@ namespace BraroDex.Views.Lobby
             GameTableList2.FlowColumnCount = 2;
             GameTableList2.FlowItemTapped += Handle_ItemTapped;
             var flowItemTemplate = new DataTemplate();
-            var flowItemLoader = new TableCellTemplate
+            var flowItemLoader = new GameTableFlowItemTemplate
             {
                 root = this,
                 parentValues = new object[] { flowItemTemplate, GameTableList2, MainGrid, relativeLayout, this }
