@@ -502,6 +502,16 @@ namespace BraroDex.Phone
             return "?? nothing to tap at " + key;
         });
 
+        /// <summary>Turn two fingers on an element: the nearest MR.Gestures layout up the tree raises Rotated.</summary>
+        public string Rotate(string key) => Do(() =>
+        {
+            var e = Find(key);
+            if (e == null) return NoElement(key);
+            for (var x = e; x != null && !(x is Page); x = x.Parent)
+                if (x is MR.Gestures.RelativeLayout layout) { layout.SendRotated(); return null; }
+            return "?? nothing to rotate at " + key;
+        });
+
         /// <summary>Type into an Entry or Editor: set its text (TextChanged fires), then complete it.</summary>
         public string Type(string key, string text) => Do(() =>
         {

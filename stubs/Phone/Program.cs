@@ -6,7 +6,7 @@ namespace BraroDex.Phone
 {
     public static class Program
     {
-        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, back, show, wait <ms>, quit";
+        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, back, show, wait <ms>, quit";
 
         public static int Main(string[] args)
         {
@@ -78,6 +78,7 @@ namespace BraroDex.Phone
             {
                 case "show": return null;
                 case "tap": return rest.Length == 0 ? Help : phone.Tap(rest);
+                case "rotate": return rest.Length == 0 ? Help : phone.Rotate(rest);
                 case "back": return phone.Back();
                 case "tab": return rest.Length == 0 ? Help : phone.Tab(Unquote(rest));
                 case "type":

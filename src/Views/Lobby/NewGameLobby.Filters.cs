@@ -19,6 +19,7 @@ namespace BraroDex.Views.Lobby
                         LobbyFilters.b_HideEmptyTbl = IsChecked;
                         break;
                 }
+                LoadLobbydata();
             }
             catch (Exception ex)
             {
