@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BraroDex.UtilityClasses;
+using BraroDex.Views.IPhone;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -65,9 +66,10 @@ namespace BraroDex.Views.LOGIN
         {
             try
             {
-                if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(RegisterPage))
+                bool iOS = Device.RuntimePlatform == Device.iOS;
+                if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != (iOS ? typeof(IPhoneRegister) : typeof(RegisterPage)))
                 {
-                    Navigation.PushModalAsync(new RegisterPage());
+                    Navigation.PushModalAsync(iOS ? new IPhoneRegister() : (Page)new RegisterPage());
                 }
             }
             catch (Exception ex)

@@ -1,0 +1,122 @@
+using System;
+using BraroDex.Phone;
+using BraroDex.Server;
+using Xunit;
+
+namespace BraroDex.Tests
+{
+    [Collection("Program")]
+    public class RegisterTests
+    {
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+        readonly ProgramFixture fixture;
+
+        public RegisterTests(ProgramFixture fixture) => this.fixture = fixture;
+
+        static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());
+
+        static void WaitForPage(PhoneHost phone, string page) => Assert.True(phone.WaitFor(s => s.StartsWith("== " + page), Timeout), phone.Screen());
+
+        static void WaitForMessage(PhoneHost phone, string message) => Assert.True(phone.WaitFor(s => s.Contains("\"" + message + "\""), Timeout), phone.Screen());
+
+        static PhoneHost FillRegisterPage(string userName, string password, string alias, string email, string mobile, bool accept)
+        {
+            var phone = PhoneHost.Launch();
+            Do(phone, phone.Tap("lblRegister"));
+            WaitForPage(phone, "RegisterPage");
+            Do(phone, phone.Type("Email", userName));
+            Do(phone, phone.Type("txt_Password", password));
+            Do(phone, phone.Type("RAlis", alias));
+            Do(phone, phone.Type("EmailAddress", email));
+            Do(phone, phone.Type("MobileNo", mobile));
+            if (accept)
+                Do(phone, phone.Tap("AcceptBtn"));
+            Do(phone, phone.Tap("Btn_RegisterUser"));
+            return phone;
+        }
+
+        static void LogInAndSeeHome(PhoneHost phone, string userName, string password)
+        {
+            Do(phone, phone.Type("txtUserName", userName));
+            Do(phone, phone.Type("txtPassword", password));
+            Do(phone, phone.Tap("btnLogin"));
+            WaitForPage(phone, "NotificationBaners");
+            Do(phone, phone.Tap("ImgClosePopup"));
+            Assert.True(phone.WaitFor(s => s.StartsWith("== HomeLobby") && s.Contains("#lblNickName \"" + userName + "\""), Timeout), phone.Screen());
+        }
+
+        [Fact]
+        public void ANewPlayerRegistersAndLogsInWithTheNewAccount()
+        {
+            using var phone = FillRegisterPage("carol1", "carol123", "car", "carol1@example.com", "9876500001", accept: true);
+            WaitForMessage(phone, "Registration successfull");
+            WaitForPage(phone, "LoginPage");
+
+            LogInAndSeeHome(phone, "carol1", "carol123");
+        }
+
+        [Theory]
+        [InlineData("alice", "erin@example.com", false, "Read privercy policy")]
+        [InlineData("alice", "erin@example.com", true, "User name alredy exits")]
+        [InlineData("erin01", "bob@example.com", true, "Email already exits")]
+        public void ARefusedRegistrationShowsTheMessageAndStaysOnTheRegisterPage(string userName, string email, bool accept, string message)
+        {
+            using var phone = FillRegisterPage(userName, "erin123", "eri", email, "9876500002", accept);
+            WaitForMessage(phone, message);
+            WaitForPage(phone, "RegisterPage");
+            Assert.Null(fixture.Server.Accounts.ByMobile("9876500002"));
+        }
+
+        static PhoneHost SendVerificationCode(string email)
+        {
+            var phone = PhoneHost.Launch();
+            Do(phone, phone.Tap("lblForgotPassword"));
+            WaitForPage(phone, "NewForgotPassword");
+            Do(phone, phone.Type("txtEmailId", email));
+            Do(phone, phone.Tap("btnSendVerificationCode"));
+            return phone;
+        }
+
+        static void CheckCode(PhoneHost phone, string code)
+        {
+            WaitForPage(phone, "NewForgotPassword");
+            Do(phone, phone.Type("txtVerificationCode", code));
+            Do(phone, phone.Tap("btnCheckVerificationCode"));
+        }
+
+        [Fact]
+        public void APlayerResetsAForgottenPasswordWithTheMailedCodeAndLogsInWithTheNewOne()
+        {
+            fixture.Server.Accounts.Add(new Account { UserName = "doreen", Password = "doreen123", Email = "doreen@example.com", Mobile = "9876500003", Alias = "DOR" });
+            using var phone = SendVerificationCode("doreen@example.com");
+            WaitForMessage(phone, "If email exits");
+            CheckCode(phone, fixture.Server.Accounts.LastSentTo("doreen@example.com"));
+            Assert.True(phone.WaitFor(s => s.Contains("#ResetPasswordBox") && !s.Contains("#VerificationCodeBox"), Timeout), phone.Screen());
+
+            Do(phone, phone.Type("txtUserName", "doreen"));
+            Do(phone, phone.Tap("btnUpdatePassword"));
+            WaitForMessage(phone, "Reset link send to email");
+            WaitForPage(phone, "LoginPage");
+
+            string newPassword = fixture.Server.Accounts.LastSentTo("doreen");
+            Assert.NotEqual("doreen123", newPassword);
+            LogInAndSeeHome(phone, "doreen", newPassword);
+        }
+
+        [Theory]
+        [InlineData("alice@@example", false, "Invalid email")]
+        [InlineData("alice@example.com", true, "Invalid varificaton code")]
+        public void AnInvalidEmailOrAWrongCodeIsRefusedOnTheForgotPasswordPage(string email, bool checkWrongCode, string message)
+        {
+            using var phone = SendVerificationCode(email);
+            if (checkWrongCode)
+            {
+                WaitForMessage(phone, "If email exits");
+                string code = fixture.Server.Accounts.LastSentTo(email);
+                CheckCode(phone, ((int.Parse(code) + 1) % 1000000).ToString("000000"));
+            }
+            WaitForMessage(phone, message);
+            Assert.True(phone.WaitFor(s => s.StartsWith("== NewForgotPassword") && !s.Contains("#ResetPasswordBox"), Timeout), phone.Screen());
+        }
+    }
+}
