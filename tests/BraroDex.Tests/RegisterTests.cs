@@ -19,7 +19,7 @@ namespace BraroDex.Tests
 
         static void WaitForMessage(PhoneHost phone, string message) => Assert.True(phone.WaitFor(s => s.Contains("\"" + message + "\""), Timeout), phone.Screen());
 
-        static PhoneHost FillRegisterPage(string userName, string password, string alias, string email, string mobile, bool accept)
+        static PhoneHost OpenRegisterPage(string userName, string password, string alias, string email)
         {
             var phone = PhoneHost.Launch();
             Do(phone, phone.Tap("lblRegister"));
@@ -28,11 +28,20 @@ namespace BraroDex.Tests
             Do(phone, phone.Type("txt_Password", password));
             Do(phone, phone.Type("RAlis", alias));
             Do(phone, phone.Type("EmailAddress", email));
+            return phone;
+        }
+
+        static void Register(PhoneHost phone, string mobile, bool accept, bool confirmEmail)
+        {
             Do(phone, phone.Type("MobileNo", mobile));
             if (accept)
                 Do(phone, phone.Tap("AcceptBtn"));
             Do(phone, phone.Tap("Btn_RegisterUser"));
-            return phone;
+            if (confirmEmail)
+            {
+                WaitForPage(phone, "AcceptRejectPanel");
+                Do(phone, phone.Tap("ImgYes"));
+            }
         }
 
         static void LogInAndSeeHome(PhoneHost phone, string userName, string password)
@@ -46,11 +55,31 @@ namespace BraroDex.Tests
         }
 
         [Fact]
-        public void ANewPlayerRegistersAndLogsInWithTheNewAccount()
+        public void ANewPlayerVerifiesTheEmailAndMobileCodesRegistersAndLogsInWithTheNewAccount()
         {
-            using var phone = FillRegisterPage("carol1", "carol123", "car", "carol1@example.com", "9876500001", accept: true);
+            using var phone = OpenRegisterPage("carol1", "carol123", "car", "carol1@example.com");
+            Assert.True(phone.WaitFor(s => s.Contains("#CountryPicker \"India\""), Timeout), phone.Screen());
+            Do(phone, phone.Tap("Btn_SendEmailOTP"));
+            WaitForMessage(phone, "Otp send to email");
+            WaitForPage(phone, "RegisterPage");
+            Do(phone, phone.Type("EmailOTP", fixture.Server.Accounts.LastSentTo("carol1@example.com")));
+            Do(phone, phone.Tap("Btn_VerifyEmailOTP"));
+            WaitForMessage(phone, "Email verified");
+            WaitForPage(phone, "RegisterPage");
+
+            Do(phone, phone.Type("MobileNo", "9876500001"));
+            Do(phone, phone.Tap("Btn_SendMobileOTP"));
+            WaitForMessage(phone, "Otp send to mobileno");
+            WaitForPage(phone, "RegisterPage");
+            Do(phone, phone.Type("MobileOTP", fixture.Server.Accounts.LastSentTo("9876500001")));
+            Do(phone, phone.Tap("Btn_VerifyMobileOTP"));
+            WaitForMessage(phone, "Mobile no verified");
+            WaitForPage(phone, "RegisterPage");
+
+            Register(phone, "9876500001", accept: true, confirmEmail: true);
             WaitForMessage(phone, "Registration successfull");
             WaitForPage(phone, "LoginPage");
+            Assert.True(fixture.Server.Accounts.ByName("carol1").IsEmailVerified);
 
             LogInAndSeeHome(phone, "carol1", "carol123");
         }
@@ -59,9 +88,11 @@ namespace BraroDex.Tests
         [InlineData("alice", "erin@example.com", false, "Read privercy policy")]
         [InlineData("alice", "erin@example.com", true, "User name alredy exits")]
         [InlineData("erin01", "bob@example.com", true, "Email already exits")]
+        [InlineData("erin01", "erin@@example", true, "Invalid email")]
         public void ARefusedRegistrationShowsTheMessageAndStaysOnTheRegisterPage(string userName, string email, bool accept, string message)
         {
-            using var phone = FillRegisterPage(userName, "erin123", "eri", email, "9876500002", accept);
+            using var phone = OpenRegisterPage(userName, "erin123", "eri", email);
+            Register(phone, "9876500002", accept, confirmEmail: message != "Invalid email");
             WaitForMessage(phone, message);
             WaitForPage(phone, "RegisterPage");
             Assert.Null(fixture.Server.Accounts.ByMobile("9876500002"));

@@ -289,18 +289,18 @@ namespace BraroDex.ViewModels
         {
             try
             {
-                if (!string.IsNullOrEmpty(RefreID))
+                if (!string.IsNullOrEmpty(RegReferralID))
                 {
                     ShowHideRegistrationLoader.Invoke("REGISTERCLICK", true);
                     VerifyReferId obj = new VerifyReferId();
                     obj.SkinId = App.objMainUserViewModel.SkinID;
-                    obj.UserRefreId = RefreID.Trim();
+                    obj.UserRefreId = RegReferralID.Trim();
 
                     var res = JsonConvert.DeserializeObject(await WebServiceCall.GetDataFromAPI("VerifyReferCode", obj));
 
                     if (res.ToString() == "0")
                     {
-                        RefreID = "";
+                        RegReferralID = "";
                         CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgEnterValidRefid"));
                     }                    
                     ShowHideRegistrationLoader.Invoke("REGISTERCLICK", false);

@@ -36,10 +36,53 @@ namespace BraroDex.Views.LOGIN
 					ShowPageLoders(LoaderName, IsShow);
 				};
 				ObjAcceptRejectPanel.MessageText = "";
+				LoadCountryList();
 			}
 			catch (Exception ex)
 			{
 				ModCommon.TraceLog("Error Register-RegisterPage " + ex.Message.ToString());
+			}
+		}
+
+		private async void LoadCountryList()
+		{
+			try
+			{
+				await vm.GetCountryList();
+				CountryPicker.Items.Clear();
+				foreach (var country in vm.RegCountryList)
+				{
+					CountryPicker.Items.Add(country.DisplayString);
+				}
+				CountryPicker.SelectedIndex = vm.RegCountryList.FindIndex(country => country.IsSelected);
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error Register-LoadCountryList " + ex.Message.ToString());
+			}
+		}
+
+		private void OnCountrySelected(object sender, EventArgs e)
+		{
+			try
+			{
+				if (CountryPicker.SelectedIndex >= 0)
+				{
+					vm.RegSelCountryID = vm.RegCountryList[CountryPicker.SelectedIndex].Value;
+					vm.RegSelCountryName = vm.RegCountryList[CountryPicker.SelectedIndex].DisplayString;
+				}
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error Register-OnCountrySelected " + ex.Message.ToString());
+			}
+		}
+
+		private async void OnRegisterUserClick(object sender, EventArgs e)
+		{
+			if (vm.CheckEmailValidationReg(vm.RegUserEmailId))
+			{
+				await ShowAcceptRejectPanel();
 			}
 		}
 

@@ -17,8 +17,15 @@ namespace BraroDex.Views.LOGIN
         private Image EyeOff;
         private NativeEntry RAlis;
         private NativeEntry EmailAddress;
+        private Image Btn_SendEmailOTP;
+        private NativeEntry EmailOTP;
+        private SubmitImage Btn_VerifyEmailOTP;
+        private Picker CountryPicker;
         private NativeEntry ISDNo;
         private NativeEntry MobileNo;
+        private Image Btn_SendMobileOTP;
+        private NativeEntry MobileOTP;
+        private SubmitImage Btn_VerifyMobileOTP;
         private NativeEntry RFName;
         private NativeEntry RLName;
         private NativeEntry RRefranceId;
@@ -100,7 +107,7 @@ namespace BraroDex.Views.LOGIN
             Grid.SetColumnSpan(scroll, 3);
 
             var formGrid = new Grid();
-            for (int row = 0; row < 8; row++)
+            for (int row = 0; row < 11; row++)
             {
                 formGrid.RowDefinitions.Add(CreateScaledRow());
             }
@@ -157,6 +164,22 @@ namespace BraroDex.Views.LOGIN
             EmailAddress.Margin = IosTopMargin();
             formGrid.Children.Add(EmailAddress);
             formGrid.Children.Add(CreateIcon("iconEMAIL", 3, 1));
+            Btn_SendEmailOTP = CreateSendOTPButton(3, "SendEmailOTP");
+            formGrid.Children.Add(Btn_SendEmailOTP);
+
+            EmailOTP = new NativeEntry();
+            PlaceEntry(EmailOTP, 4, 1, "EmailOTP", App.DefaultFontSize14, 560d);
+            EmailOTP.Placeholder = Translate("lblVerificationCode");
+            EmailOTP.SetValue(NativeEntry.IsMobileNumbersProperty, true);
+            formGrid.Children.Add(EmailOTP);
+            Btn_VerifyEmailOTP = CreateVerifyOTPButton(4, "VerifyEmailOTP");
+            formGrid.Children.Add(Btn_VerifyEmailOTP);
+
+            CountryPicker = new Picker { Title = "Country", HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
+            Grid.SetRow(CountryPicker, 5);
+            Grid.SetColumn(CountryPicker, 1);
+            CountryPicker.SelectedIndexChanged += OnCountrySelected;
+            formGrid.Children.Add(CountryPicker);
 
             var mobileGrid = new Grid
             {
@@ -165,7 +188,7 @@ namespace BraroDex.Views.LOGIN
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            Grid.SetRow(mobileGrid, 4);
+            Grid.SetRow(mobileGrid, 6);
             Grid.SetColumn(mobileGrid, 1);
             mobileGrid.RowDefinitions.Add(CreateScaledRow());
             mobileGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30, GridUnitType.Star) });
@@ -191,9 +214,19 @@ namespace BraroDex.Views.LOGIN
             mobileGrid.Children.Add(MobileNo);
             mobileGrid.Children.Add(CreateIcon("iconMobile", 0, 0));
             formGrid.Children.Add(mobileGrid);
+            Btn_SendMobileOTP = CreateSendOTPButton(6, "SendMobileOTP");
+            formGrid.Children.Add(Btn_SendMobileOTP);
+
+            MobileOTP = new NativeEntry();
+            PlaceEntry(MobileOTP, 7, 1, "UserMobileOPT", App.DefaultFontSize14, 560d);
+            MobileOTP.Placeholder = Translate("lblVerificationCode");
+            MobileOTP.SetValue(NativeEntry.IsMobileNumbersProperty, true);
+            formGrid.Children.Add(MobileOTP);
+            Btn_VerifyMobileOTP = CreateVerifyOTPButton(7, "VerifyMobileOTP");
+            formGrid.Children.Add(Btn_VerifyMobileOTP);
 
             var verifyOverlay = new BoxView { BackgroundColor = Color.Transparent };
-            Grid.SetRow(verifyOverlay, 4);
+            Grid.SetRow(verifyOverlay, 6);
             Grid.SetRowSpan(verifyOverlay, 2);
             Grid.SetColumn(verifyOverlay, 0);
             Grid.SetColumnSpan(verifyOverlay, 3);
@@ -201,28 +234,29 @@ namespace BraroDex.Views.LOGIN
             formGrid.Children.Add(verifyOverlay);
 
             RFName = new NativeEntry();
-            PlaceEntry(RFName, 5, 1, "RegFirstName", App.DefaultFontSize16, 830d);
+            PlaceEntry(RFName, 8, 1, "RegFirstName", App.DefaultFontSize16, 830d);
             RFName.Placeholder = "First Name";
             RFName.MaxLength = 20;
             RFName.Keyboard = Keyboard.Email;
             formGrid.Children.Add(RFName);
-            formGrid.Children.Add(CreateIcon("icon_user.png", 5, 1));
+            formGrid.Children.Add(CreateIcon("icon_user.png", 8, 1));
 
             RLName = new NativeEntry();
-            PlaceEntry(RLName, 6, 1, "RegLastName", App.DefaultFontSize16, 830d);
+            PlaceEntry(RLName, 9, 1, "RegLastName", App.DefaultFontSize16, 830d);
             RLName.Placeholder = "Last Name";
             RLName.MaxLength = 20;
             RLName.Keyboard = Keyboard.Email;
             formGrid.Children.Add(RLName);
-            formGrid.Children.Add(CreateIcon("icon_user.png", 6, 1));
+            formGrid.Children.Add(CreateIcon("icon_user.png", 9, 1));
 
             RRefranceId = new NativeEntry();
-            PlaceEntry(RRefranceId, 7, 1, "RegReferralID", App.DefaultFontSize16, 830d);
+            PlaceEntry(RRefranceId, 10, 1, "RegReferralID", App.DefaultFontSize16, 830d);
             RRefranceId.Placeholder = Translate("RegisterRefrrel");
             RRefranceId.MaxLength = 15;
             RRefranceId.Keyboard = Keyboard.Email;
+            RRefranceId.Unfocused += ReferID_Unfocused;
             formGrid.Children.Add(RRefranceId);
-            formGrid.Children.Add(CreateIcon("icon_RFID.png", 7, 1));
+            formGrid.Children.Add(CreateIcon("icon_RFID.png", 10, 1));
 
             scroll.Content = formGrid;
             MainGrid.Children.Add(scroll);
@@ -258,7 +292,7 @@ namespace BraroDex.Views.LOGIN
             Grid.SetRow(Btn_RegisterUser, 4);
             Grid.SetColumn(Btn_RegisterUser, 1);
             SetupSubmitImage(Btn_RegisterUser, Translate("lblRegister"), "btnSignUp.png");
-            Btn_RegisterUser.SetBinding(SubmitImage.CommandProperty, "RegisterUser");
+            Btn_RegisterUser.Completed += OnRegisterUserClick;
             MainGrid.Children.Add(Btn_RegisterUser);
 
             var linksGrid = new Grid
@@ -369,6 +403,33 @@ namespace BraroDex.Views.LOGIN
             tap.Tapped += OnTapPass;
             eye.GestureRecognizers.Add(tap);
             return eye;
+        }
+
+        private static Image CreateSendOTPButton(int row, string commandPath)
+        {
+            var button = new Image
+            {
+                Source = "SendOTP",
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.EndAndExpand
+            };
+            Grid.SetRow(button, row);
+            Grid.SetColumn(button, 1);
+            var tap = new TapGestureRecognizer();
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
+            button.GestureRecognizers.Add(tap);
+            return button;
+        }
+
+        private static SubmitImage CreateVerifyOTPButton(int row, string commandPath)
+        {
+            var button = new SubmitImage();
+            Grid.SetRow(button, row);
+            Grid.SetColumn(button, 1);
+            SetupSubmitImage(button, Translate("lblVerify"), "btnRegister.png");
+            button.HorizontalOptions = LayoutOptions.EndAndExpand;
+            button.SetBinding(SubmitImage.CommandProperty, commandPath);
+            return button;
         }
 
         private Image CreateCheckBox(string source, double opacity)
