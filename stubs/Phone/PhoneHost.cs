@@ -26,6 +26,7 @@ namespace BraroDex.Phone
         Uri openedUri;                                       // the last URI opened since the last screen
         readonly Action<Uri> onUriOpened;
         readonly Action<AlertRequest> onAlert;
+        readonly Queue<string> answers = new Queue<string>();  // buttons to answer the next alerts and action sheets with
 
         PhoneHost()
         {
@@ -36,6 +37,7 @@ namespace BraroDex.Phone
                     ? "!! actions: " + a.Title + " / " + string.Join(" | ", a.Buttons)
                     : "!! alert: " + a.Title + " / " + a.Message;
                 lock (alerts) alerts.Add(text);
+                lock (answers) if (answers.Count > 0) a.Answer(answers.Dequeue());
             };
             Device.UriOpened += onUriOpened;
             Page.AlertShown += onAlert;
@@ -485,6 +487,7 @@ namespace BraroDex.Phone
         {
             var e = Find(key);
             if (e == null) return NoElement(key);
+            if (!HasTap(e)) e = Overlay(e);
             switch (e)
             {
                 case Button b: b.SendClicked(); return null;
@@ -501,6 +504,69 @@ namespace BraroDex.Phone
             }
             return "?? nothing to tap at " + key;
         });
+
+        /// <summary>What a finger on e (which has no tap of its own) hits: a later child of an enclosing grid that fills e's cell and has a tap; else e.</summary>
+        static Element Overlay(Element e)
+        {
+            for (var x = e; x != null && !(x is Page); x = x.Parent)
+            {
+                if (!(x.Parent is Grid g) || !(x is View v)) continue;
+                bool Covers(View o) => Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o)
+                    && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o);
+                var hit = g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o.IsVisible && !o.InputTransparent && HasTap(o) && Covers(o)
+                    && o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill);
+                if (hit != null) return hit;
+            }
+            return e;
+        }
+
+        /// <summary>The nearest recognizer of type T up the tree from e that takes the gesture, and the view it sits on.</summary>
+        static T Recognizer<T>(Element e, Func<T, bool> takes, out View on) where T : GestureRecognizer
+        {
+            for (var x = e; x != null && !(x is Page); x = x.Parent)
+            {
+                var r = (x as View)?.GestureRecognizers.OfType<T>().FirstOrDefault(takes);
+                if (r != null) { on = (View)x; return r; }
+            }
+            on = null;
+            return null;
+        }
+
+        /// <summary>Swipe a finger over an element: the nearest swipe recognizer up the tree that takes the direction fires.</summary>
+        public string Swipe(string key, string direction) => Do(() =>
+        {
+            if (!Enum.TryParse<SwipeDirection>(direction, true, out var dir)) return "?? no direction " + direction;
+            var e = Find(key);
+            if (e == null) return NoElement(key);
+            var swipe = Recognizer<SwipeGestureRecognizer>(e, r => r.Direction == 0 || (r.Direction & dir) != 0, out var on);
+            if (swipe == null) return "?? nothing to swipe at " + key;
+            swipe.SendSwiped(on, dir);
+            return null;
+        });
+
+        /// <summary>Drag an element onto another: DragStarting on the first, Drop (with the dragged data) on the second, DropCompleted.</summary>
+        public string Drag(string key, string target) => Do(() =>
+        {
+            var e = Find(key);
+            if (e == null) return NoElement(key);
+            var t = Find(target);
+            if (t == null) return NoElement(target);
+            var drag = Recognizer<DragGestureRecognizer>(e, r => r.CanDrag, out var on);
+            if (drag == null) return "?? nothing to drag at " + key;
+            var drop = Recognizer<DropGestureRecognizer>(t, r => r.AllowDrop, out _);
+            if (drop == null) return "?? nothing takes a drop at " + target;
+            var args = drag.SendDragStarting(on);
+            if (args.Cancel) return null;
+            drop.SendDrop(args.Data);
+            drag.SendDropCompleted();
+            return null;
+        });
+
+        /// <summary>The next alert or action sheet is answered with this button (instead of Cancel).</summary>
+        public void Answer(string button) { lock (answers) answers.Enqueue(button); }
+
+        /// <summary>The next photo the camera or the library gives (Plugin.Media) is this file.</summary>
+        public void Photo(string path) => Plugin.Media.MediaImplementation.NextPhotoPath = System.IO.Path.GetFullPath(path);
 
         /// <summary>Turn two fingers on an element: the nearest MR.Gestures layout up the tree raises Rotated.</summary>
         public string Rotate(string key) => Do(() =>

@@ -173,7 +173,9 @@ namespace Xamarin.Forms.Xaml
                     return ConvertTo(text, type, null, e);                                // <Color>#fff</Color>, <x:Double>..</x:Double>
                 var obj = Instantiate(type, e, ctx, out var consumed);
                 Populate(obj, e, ctx, consumed);
-                return obj;
+                // An element-form markup extension (<ConstraintExpression .../>) stands for the value it provides.
+                var provide = obj is BindingBase || obj is BindableObject ? null : type.GetMethod("ProvideValue", new[] { typeof(IServiceProvider) });
+                return provide == null ? obj : provide.Invoke(obj, new object[] { new ServiceProvider(this, null, null, e) });
             }
             catch (Exception ex) { throw Error(e, "element <" + e.Name.LocalName + ">", ex); }
         }
@@ -265,7 +267,8 @@ namespace Xamarin.Forms.Xaml
         static bool IsTemplateType(Type t)
         {
             for (var b = t; b != null; b = b.BaseType)
-                if (b.FullName == "Xamarin.Forms.DataTemplate" || b.FullName == "Xamarin.Forms.ControlTemplate" || b.FullName == "Xamarin.Forms.ElementTemplate") return true;
+                if (b.FullName == "Xamarin.Forms.DataTemplateSelector") return false;     // a selector is a plain object with its own templates
+                else if (b.FullName == "Xamarin.Forms.DataTemplate" || b.FullName == "Xamarin.Forms.ControlTemplate" || b.FullName == "Xamarin.Forms.ElementTemplate") return true;
             return false;
         }
 

@@ -54,7 +54,7 @@ namespace Xamarin.Forms
         {
             if (item == null) throw new ArgumentNullException(nameof(item));
             if (item.Parent is Layout<T> old && old != _owner) old.Children.Remove(item);
-            else if (Contains(item)) Remove(item);
+            else if (Contains(item)) { Remove(item); index = Math.Min(index, Count); }   // added again: it moves, once in the list
             base.InsertItem(index, item);
             _owner.ChildInserted(item, index);
         }

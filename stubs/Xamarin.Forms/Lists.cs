@@ -109,7 +109,10 @@ namespace Xamarin.Forms
         internal ItemsRealizer Realizer => _realizer ??= new ItemsRealizer(this, item => CreateDefault(item) as Element);
 
         /// <summary>Creates (or reuses) the element of each item, in ItemsSource order; they are also this view's LogicalChildren.</summary>
-        public IReadOnlyList<Element> RealizeItems() => Realizer.Realize(ItemsSource);
+        public IReadOnlyList<Element> RealizeItems() => Realizer.Realize(RealizedSource);
+
+        /// <summary>What gets an element each: the items (a grouped CollectionView: each group's header, then its items).</summary>
+        internal virtual IEnumerable RealizedSource => ItemsSource;
 
         protected virtual TVisual CreateDefault(object item)
         {
@@ -248,7 +251,19 @@ namespace Xamarin.Forms
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
         protected override View CreateDefault(object item)
-            => base.CreateDefault(item) ?? (ItemTemplate == null ? new Label { Text = item?.ToString() } : null);
+            => IsGrouped && GroupHeaderTemplate != null && ItemsSource.Cast<object>().Contains(item) ? GroupHeaderTemplate.CreateContent() as View
+             : base.CreateDefault(item) ?? (ItemTemplate == null ? new Label { Text = item?.ToString() } : null);
+
+        internal override IEnumerable RealizedSource
+        {
+            get
+            {
+                if (!IsGrouped || ItemsSource == null) return ItemsSource;
+                Realizer.Dirty = true;                                                          // a group's own items may have changed
+                return ItemsSource.Cast<object>().SelectMany(g => (GroupHeaderTemplate != null ? new[] { g } : new object[0])
+                    .Concat((g as IEnumerable)?.Cast<object>() ?? new object[0])).ToList();
+            }
+        }
 
         /// <summary>The user tapped item: selects it (when SelectionMode allows).</summary>
         public void NotifyItemTapped(object item)
