@@ -19,10 +19,35 @@ namespace Android.Content
     {
         public ContentResolver ContentResolver { get; } = new ContentResolver();
         public Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
+        public const string LocationService = "location";
+        static readonly Android.Locations.LocationManager locationManager = new Android.Locations.LocationManager();
+
+        /// <summary>A system service by name: here only the location manager.</summary>
+        public Java.Lang.Object GetSystemService(string name) => name == LocationService ? locationManager : null;
+
+        /// <summary>The activities started (a settings screen): nothing here shows them.</summary>
+        public System.Collections.Generic.List<Intent> StartedActivities { get; } = new System.Collections.Generic.List<Intent>();
+        public void StartActivity(Intent intent) => StartedActivities.Add(intent);
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public Intent(string action) { Action = action; }
+        public string Action { get; }
     }
 
     /// <summary>Passed to Settings.Secure.GetString; holds nothing.</summary>
     public class ContentResolver : Java.Lang.Object { }
+}
+
+namespace Android.Locations
+{
+    /// <summary>The phone's location providers: the stand-in phone has its location switched on.</summary>
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public bool IsProviderEnabled(string provider) => provider == GpsProvider;
+    }
 }
 
 namespace Android.OS

@@ -562,6 +562,18 @@ namespace BraroDex.Phone
             return null;
         });
 
+        /// <summary>Drag a slider's thumb (a range slider's upper thumb) to value.</summary>
+        public string Slide(string key, double value) => Do(() =>
+        {
+            switch (Find(key))
+            {
+                case Slider sl: sl.SendDrag(value); return null;
+                case Xamarin.RangeSlider.Forms.RangeSlider rs: rs.SendUpperValueChanged((float)value); return null;
+                case null: return NoElement(key);
+                default: return "?? " + key + " is not a slider";
+            }
+        });
+
         /// <summary>The next alert or action sheet is answered with this button (instead of Cancel).</summary>
         public void Answer(string button) { lock (answers) answers.Enqueue(button); }
 

@@ -6,7 +6,7 @@ namespace BraroDex.Phone
 {
     public static class Program
     {
-        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, swipe <name> <up|down|left|right>, drag <name> <target>, answer <button>, photo <file>, back, show, wait <ms>, quit";
+        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, slide <name> <value>, swipe <name> <up|down|left|right>, drag <name> <target>, answer <button>, photo <file>, back, show, wait <ms>, quit";
 
         public static int Main(string[] args)
         {
@@ -80,6 +80,11 @@ namespace BraroDex.Phone
                 case "tap": return rest.Length == 0 ? Help : phone.Tap(rest);
                 case "rotate": return rest.Length == 0 ? Help : phone.Rotate(rest);
                 case "back": return phone.Back();
+                case "slide":
+                {
+                    var (name, value) = Split(rest);
+                    return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? phone.Slide(name, v) : Help;
+                }
                 case "swipe":
                 {
                     var (name, direction) = Split(rest);

@@ -182,7 +182,7 @@ namespace BraroDex.Views.GameTables
                 try
                 {
                     ActionButtons = obj[2];
-                    if ((objTable.StakeType == "BL"))
+                    if ((objTable.StakeType != "BL"))
                     {
                         BetBar.ChangeBetBarValues(obj[2], obj[16], obj[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, obj[10]);
                         PlayerPREPOSTActionButton.ChangeBetBarValues(obj[2], obj[16], obj[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, obj[10]);

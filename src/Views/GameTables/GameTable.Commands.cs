@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BraroDex.Models;
 using BraroDex.UtilityClasses;
 using BraroDex.Views.GameTables.SubViews;
 using Xamarin.Forms;
@@ -69,6 +70,16 @@ namespace BraroDex.Views.GameTables
                         break;
                     case "POSTSMALLBLIND":
                         ActionControl.ControlPNLType = GameActionPanel.POSTSBBLINDPANEL;
+                        break;
+                    case "MAINCREDIT":
+                        ObjCreditData = new AskCreditData { Min_Limit = Convert.ToDouble(e.objCommandDetails[2]), Max_Limit = Convert.ToDouble(e.objCommandDetails[3]), Credit = Convert.ToDouble(e.objCommandDetails[4]) };
+                        break;
+                    case "ASK_CREDIT":
+                        await OnOpenCustomCreditPopup();
+                        break;
+                    case "SEATAVAILABLE":
+                        if (App.objMainUserViewModel.UserEmail.ToUpper() == e.objCommandDetails[1].Trim().ToUpper() && GetPlayerComponent(Convert.ToInt32(e.objCommandDetails[2]))?.PlayerStatus == PlayerState.AVIALABLETOSEAT)
+                            PlayerControl_OnSeatHereClicked(Convert.ToInt32(e.objCommandDetails[2]), "SEATONTABLE");
                         break;
                 }
                 objBaseGameTableAllCommandAction?.NotifyPlayerControl(e.playerSeatNo, e.command, e.objCommandDetails);

@@ -62,6 +62,7 @@ namespace BraroDex.Views.GameTables
         private CSTActionButtons PlayerActionButton;
         private CSTPreAndPostFlopActionButtons PlayerPREPOSTActionButton;
         private CSTPrePlayButton PlayerPrePlayButton;
+        private CSTGameTableSlideUpPanel slideUp;
         private SwipeGestureRecognizer SwipeUpGeasture = new SwipeGestureRecognizer { Direction = SwipeDirection.Up };
         #endregion
 
@@ -78,6 +79,7 @@ namespace BraroDex.Views.GameTables
         private RunningTourneyInfo ObjrunningTourneyInfo;
         private TableExitPopup ObjTableExitPopup;
         private CreditForm ObjTableCreditForm;
+        private AskCreditData ObjCreditData;
         #endregion
 
         private bool disposed = false;

@@ -1,6 +1,7 @@
 using System;
 using BraroDex.Models;
 using BraroDex.UtilityClasses;
+using BraroDex.Views.GameTables.SubViews;
 using Xamarin.Forms;
 
 namespace BraroDex.Views.GameTables
@@ -18,6 +19,10 @@ namespace BraroDex.Views.GameTables
                 defualtCardYLocation = Math.Round(App.DisplayScaleY * -120.0f, 1);
 
                 InitializeComponent();
+                slideUp = new CSTGameTableSlideUpPanel(IsRITTable, IsTourney) { IsVisible = false, VerticalOptions = LayoutOptions.End };
+                MainGridLayout.Children.Insert(MainGridLayout.Children.IndexOf(ObjCloseGameTableView), slideUp);
+                foreach (CSTPlayerControl Player in new[] { Player1, Player2, Player3, Player4, Player5, Player6, Player7, Player8, Player9, Player10 })
+                    Player.OnSeatHereClicked += PlayerControl_OnSeatHereClicked;
 
                 DealCards();
                 AddCommunityCards();
@@ -32,6 +37,20 @@ namespace BraroDex.Views.GameTables
             {
                 ModCommon.TraceLog("Error GameTable-GameTable " + ex.Message + ex.StackTrace);
             }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (objGameTablesViewModel != null)
+                objGameTablesViewModel.IsGameTabActive = true;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (objGameTablesViewModel != null)
+                objGameTablesViewModel.IsGameTabActive = false;
         }
 
         private void SetGameType(GameType objGameType)

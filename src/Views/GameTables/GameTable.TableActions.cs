@@ -60,7 +60,7 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                for (int SeatNo = 1; SeatNo <= 10; SeatNo++)
+                for (int SeatNo = 1; SeatNo <= Convert.ToInt32(objGameTablesViewModel.Maxplayers); SeatNo++)
                 {
                     PlayerModel objPlayer = GetPlayerComponent(SeatNo);
                     if (objPlayer != null && string.IsNullOrEmpty(objPlayer.PlayerName) && objPlayer.PlayerStatus != PlayerState.RESERVED)
@@ -133,7 +133,7 @@ namespace BraroDex.Views.GameTables
             {
                 ClearTableOnDisconnect();
                 HideActionControlButtons();
-                for (int SeatNo = 1; SeatNo <= 10; SeatNo++)
+                for (int SeatNo = 1; SeatNo <= Convert.ToInt32(objGameTablesViewModel.Maxplayers); SeatNo++)
                     OnSetPlayerChipsAction(SeatNo, 0);
                 ObjMainPot = 0;
                 MainPot.PlayerChipValue = 0;
@@ -198,18 +198,19 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
+                bool IsSeated = objGameTablesViewModel.MySeatNo > 0;
                 PlayerModel objPlayer = GetPlayerComponent(objGameTablesViewModel.MySeatNo);
                 AskCreditData CreditData = new AskCreditData
                 {
-                    SeatNo = objGameTablesViewModel.MySeatNo,
-                    Credit = IsTourney ? App.objMainUserViewModel.PlayerTourneyChips : App.objMainUserViewModel.PlayerChip,
+                    SeatNo = IsSeated ? objGameTablesViewModel.MySeatNo : objGameTablesViewModel.SeatNoForReserve,
+                    Credit = ObjCreditData?.Credit ?? (IsTourney ? App.objMainUserViewModel.PlayerTourneyChips : objGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip),
                     TableCredit = objPlayer != null ? objPlayer.PlayerCredit : 0,
-                    Min_Limit = Convert.ToDouble(objGameTablesViewModel.Min_Limit),
-                    Max_Limit = Convert.ToDouble(objGameTablesViewModel.Max_Limit),
+                    Min_Limit = ObjCreditData?.Min_Limit ?? Convert.ToDouble(objGameTablesViewModel.Min_Limit),
+                    Max_Limit = ObjCreditData?.Max_Limit ?? Convert.ToDouble(objGameTablesViewModel.Max_Limit),
                     BigBlind = objGameTablesViewModel.BigBlind,
                     IsManually = true
                 };
-                OpenCreditPopup(CreditData, false, 0);
+                OpenCreditPopup(CreditData, !IsSeated, 0);
             }
             catch (Exception ex)
             {

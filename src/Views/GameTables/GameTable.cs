@@ -55,7 +55,7 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                if (objTable.StakeType == "BL")
+                if (objTable.StakeType != "BL")
                 {
                     BetBar.ResetBetbar();
                     if (isShow)

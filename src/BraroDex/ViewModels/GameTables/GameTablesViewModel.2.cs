@@ -17,13 +17,26 @@ namespace BraroDex.ViewModels.GameTables
 
         public Task ProcessAllCommands()
         {
+            // Called from the socket thread and from SetAnimationDuration: one caller at a time works the queue, in order.
+            do
+            {
+                if (!System.Threading.Monitor.TryEnter(MessageQueue))
+                    return Task.CompletedTask;
+                try { ProcessQueuedCommands(); }
+                finally { System.Threading.Monitor.Exit(MessageQueue); }
+            } while (MessageQueue.Count != 0 && !IsAnimating);
+            return Task.CompletedTask;
+        }
+
+        private Task ProcessQueuedCommands()
+        {
             try
             {
                 while (MessageQueue.Count != 0 && !IsAnimating)
                 {
                     string command = string.Empty;
-                    if (MessageQueue != null)
-                        MessageQueue.TryDequeue(out command);
+                    if (MessageQueue == null || !MessageQueue.TryDequeue(out command))
+                        break;
                     string[] cmd = command.Split('\t').ToArray();
                     CaptureCommand = cmd[0];
                     Console.WriteLine("GAME COMMAND ->" + command);

@@ -26,8 +26,11 @@ namespace BraroDex.Views.GameTables.SubViews
             set { SetValue(PlayerSeatPositionProperty, value); }
         }
 
-        private Image PlayerAvatar;
-        private Label txtPlayerName, txtPlayerCredit;
+        private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl;
+        private Label txtPlayerName, txtPlayerCredit, txtPlayerCallout;
+        private readonly StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
+        private readonly TapGestureRecognizer AddPlayerControlRecognizer = new TapGestureRecognizer();
+        public event Action<int, string> OnSeatHereClicked;
         private CSTImageFrame Card1, Card2, Card3, Card4, Card5, Card6, Card7;
         private StackLayout PlayerCards;
         private readonly ProfileImageFromURL SetProfileImage = new ProfileImageFromURL();
@@ -84,11 +87,45 @@ namespace BraroDex.Views.GameTables.SubViews
 
                 txtPlayerCredit = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.White };
                 txtPlayerCredit.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerCredit");
+                txtPlayerCredit.SetBinding(VisualElement.IsVisibleProperty, new Binding("OBJPlayerModel.PlayerStatus", BindingMode.OneWay, stringToBooleanConverter, "SEATED,OCCUPIED,SITOUT"));
                 Children.Add(txtPlayerCredit, 0, 3);
+
+                txtPlayerCallout = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
+                txtPlayerCallout.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerCalloutText");
+                Children.Add(txtPlayerCallout, 0, 0);
+
+                ImgPlayerReserve = new Image { HorizontalOptions = LayoutOptions.Center, Source = AnimationCLS.PlayerControl_Reserve };
+                ImgPlayerReserve.SetBinding(VisualElement.IsVisibleProperty, new Binding("OBJPlayerModel.PlayerStatus", BindingMode.OneWay, stringToBooleanConverter, "RESERVED"));
+                Children.Add(ImgPlayerReserve, 0, 1);
+
+                ImgPlayerControl = new Image { HorizontalOptions = LayoutOptions.Center, Source = AnimationCLS.EmptyPositionImgSrc };
+                ImgPlayerControl.SetBinding(VisualElement.IsVisibleProperty, new Binding("OBJPlayerModel.PlayerStatus", BindingMode.OneWay, stringToBooleanConverter, "AVIALABLETOSEAT"));
+                Children.Add(ImgPlayerControl, 0, 1);
+
+                AddPlayerControlRecognizer.Tapped += (sender, e) => SitAtTable();
+                GestureRecognizers.Add(AddPlayerControlRecognizer);
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error CSTPlayerControl-AddPlayerControl " + ex.Message);
+            }
+        }
+
+        public void SitAtTable()
+        {
+            try
+            {
+                string ActionType = "";
+                if (OBJPlayerModel.PlayerStatus == PlayerState.AVIALABLETOSEAT)
+                    ActionType = "SEATONTABLE";
+                else if (OBJPlayerModel.PlayerStatus != PlayerState.HIDE && OBJPlayerModel.PlayerStatus != PlayerState.NOTAVIALABLETOSEAT && OBJPlayerModel.PlayerStatus != PlayerState.RESERVED)
+                    ActionType = "EMOJIBOX";
+                if (ActionType != "")
+                    OnSeatHereClicked?.Invoke(PlayerSeatPosition, ActionType);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CSTPlayerControl-SitAtTable " + ex.Message);
             }
         }
 
@@ -159,6 +196,7 @@ namespace BraroDex.Views.GameTables.SubViews
                             OBJPlayerModel.PlayerCredit = 0;
                             OBJPlayerModel.PlayerId = 0;
                             OBJPlayerModel.IsDealer = false;
+                            OBJPlayerModel.PlayerCalloutText = string.Empty;
                             OBJPlayerModel.PlayerStatus = e.objCommandDetails != null && e.objCommandDetails.Length > 0 && e.objCommandDetails[0] == "1" ? PlayerState.NOTAVIALABLETOSEAT : PlayerState.AVIALABLETOSEAT;
                             break;
                         case "HIDECARDS":
@@ -175,6 +213,24 @@ namespace BraroDex.Views.GameTables.SubViews
                             break;
                         case "SITBACK":
                             OBJPlayerModel.PlayerStatus = PlayerState.SEATED;
+                            break;
+                        case "SETDETAILS":
+                            OBJPlayerModel.PlayerStatus = Convert.ToBoolean(e.objCommandDetails[8]) ? PlayerState.SITOUT : PlayerState.SEATED;
+                            OBJPlayerModel.PlayerName = e.objCommandDetails[4];
+                            if (App.objMainUserViewModel.UserEmail == OBJPlayerModel.PlayerName)
+                                OBJPlayerModel.MySeatNo = PlayerSeatPosition;
+                            OBJPlayerModel.PlayerDisplayName = OBJPlayerModel.IsAnonymousTable && OBJPlayerModel.MySeatNo != PlayerSeatPosition ? "ANONYM" + e.objCommandDetails[3] : e.objCommandDetails[4];
+                            OBJPlayerModel.IsDealer = Convert.ToBoolean(e.objCommandDetails[5]);
+                            OBJPlayerModel.PlayerCredit = Convert.ToDouble(e.objCommandDetails[6]);
+                            OBJPlayerModel.PlayerVIPLevel = e.objCommandDetails[11];
+                            OBJPlayerModel.PlayerId = Convert.ToInt32(e.objCommandDetails[16]);
+                            OBJPlayerModel.PlayerImageURL = OBJPlayerModel.IsAnonymousTable ? "Annonymus_Avatar.png" : e.objCommandDetails[17];
+                            break;
+                        case "PLAYERCREDIT":
+                            OBJPlayerModel.PlayerCredit = Convert.ToDouble(e.objCommandDetails[1]);
+                            break;
+                        case "CALLOUT":
+                            OBJPlayerModel.PlayerCalloutText = e.objCommandDetails[0];
                             break;
                     }
                 }

@@ -27,6 +27,7 @@ namespace BraroDex.Droid
             DependencyService.Register<IScreen, ScreenHelper>();
             DependencyService.Register<IScreenshotManager, ScreenshotManager>();
             DependencyService.Register<ISwitchAccount, SwitchAccount>();
+            DependencyService.Register<IGPSPermission, GPSPermission>();
 
             LoadApplication(new App());
         }

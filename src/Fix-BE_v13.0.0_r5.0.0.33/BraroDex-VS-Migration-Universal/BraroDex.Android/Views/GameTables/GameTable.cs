@@ -85,7 +85,6 @@ namespace BraroDex.Views.GameTables
                 {
                     if (!objGameTablesViewModel.objAsyncSocketClient.Connected)
                     {
-                        await Navigation.PopModalAsync();
                         OnReloadTable(App.translateExtension.TranslateTextValue("lblCouldntConnecttoServer"));
                     }
                 }
@@ -97,7 +96,6 @@ namespace BraroDex.Views.GameTables
             }
             catch (Exception ex)
             {
-                await Navigation.PopModalAsync();
                 OnReloadTable(App.translateExtension.TranslateTextValue("lblCouldntConnecttoServer"));
                 TraceLog("Error Gametable InitializeComponent" + ex.Message);
 
