@@ -79,12 +79,9 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                string FirstPlayer = PlayerCards.FirstOrDefault(s => s.Contains('&'));
-                if (FirstPlayer == null)
-                    return;
-                int CardCount = FirstPlayer.Split('&').Length - 1;
-                for (int cardIndex = 1; cardIndex <= CardCount; cardIndex++)
-                    await RunCardAniationNew(PlayerCards.ToList(), cardIndex);
+                // the deal itself runs from UpdateGameTable's ALLPLAYERCARDS: the last hand's cards go first
+                objBaseGameTable?.NotifyPlayerControl(0, "HIDECARDS", new string[] { "HIDECARDS" });
+                await Task.CompletedTask;
             }
             catch (Exception ex)
             {
@@ -131,7 +128,8 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                ClearTableOnDisconnect();
+                foreach (CSTImageFrame TableCard in new[] { TableCard1, TableCard2, TableCard3, TableCard4, TableCard5, TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5 })
+                    TableCard?.SetCardValue(GameCardValues.CLEARIMAGE);
                 HideActionControlButtons();
                 for (int SeatNo = 1; SeatNo <= Convert.ToInt32(objGameTablesViewModel.Maxplayers); SeatNo++)
                     OnSetPlayerChipsAction(SeatNo, 0);

@@ -25,6 +25,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
 
         StackLayout PREPLAYBUTTONS;
+        public event ButtonClickDelegate OnButtonClickEvent;
 
         CSTPrePlayCheckbox chkFold, chkCheck, chkCall, chkCheckFold,chkCallAny;
         StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
@@ -176,6 +177,7 @@ namespace BraroDex.Views.GameTables.SubViews
         }
         public void OnButtonClickClicked(string ButtonType, double ButtonValue)
         {         
+            OnButtonClickEvent?.Invoke(ButtonType, ButtonValue);
             ActionType = "HIDEPREPLAY";
 
             OnRadioCheckedChanged("HIDEPREPLAY", 0);     

@@ -59,6 +59,10 @@ namespace BraroDex.Views.GameTables
                 VerticalOptions = LayoutOptions.Center,
                 Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp((float)25))
             };
+            PlayerPrePlayButton.OnButtonClickEvent += (obj1, obj2) =>
+            {
+                OnButtonClickEvent(obj1, obj2);
+            };
             Grid.SetRow(PlayerPrePlayButton, 1);
             Grid.SetColumn(PlayerPrePlayButton, 0);
             MainGridLayout.Children.Add(PlayerPrePlayButton);
