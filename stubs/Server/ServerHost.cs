@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the host that starts the web API and the main ("DB") socket on 127.0.0.1.
+// Stand-in for BraroDex's game server and web API: the host that starts the web API, the main ("DB") socket and the ring-game table sockets on 127.0.0.1.
 using System;
 using System.Globalization;
 using System.Net;
@@ -18,13 +18,15 @@ namespace BraroDex.Server
         public string WebApiUrl => BaseUrl + "API/webapi.aspx/";
         public Accounts Accounts { get; } = new Accounts();
         public Lobby Lobby { get; } = new Lobby();
+        /// <summary>The ring-game table sockets (fixed ports 9801-9817), their turn timer and the hands played.</summary>
+        public TableServer TableServer { get; private set; }
 
         WebApi web;
         DbSocketServer db;
 
         ServerHost() { }
 
-        /// <summary>Starts both servers; a port of 0 picks a free one.</summary>
+        /// <summary>Starts the servers; a port of 0 picks a free one (the table ports are fixed).</summary>
         public static ServerHost Start(int webPort = 0, int dbPort = 9600)
         {
             var h = new ServerHost();
@@ -34,6 +36,7 @@ namespace BraroDex.Server
                 h.DbPort = h.db.Port;
                 h.web = new WebApi(h, webPort);
                 h.WebPort = h.web.Port;
+                h.TableServer = new TableServer(h);
                 return h;
             }
             catch
@@ -47,6 +50,7 @@ namespace BraroDex.Server
         {
             try { web?.Dispose(); } catch { }
             try { db?.Dispose(); } catch { }
+            try { TableServer?.Dispose(); } catch { }
         }
 
         /// <summary>A port nobody listens on right now.</summary>
