@@ -562,13 +562,13 @@ namespace BraroDex.Phone
             return null;
         });
 
-        /// <summary>Drag a slider's thumb (a range slider's upper thumb) to value.</summary>
+        /// <summary>Drag a slider's thumb (the range slider's thumb the app listens to) to value.</summary>
         public string Slide(string key, double value) => Do(() =>
         {
             switch (Find(key))
             {
                 case Slider sl: sl.SendDrag(value); return null;
-                case Xamarin.RangeSlider.Forms.RangeSlider rs: rs.SendUpperValueChanged((float)value); return null;
+                case Xamarin.RangeSlider.Forms.RangeSlider rs: rs.SendValueChanged((float)value); return null;
                 case null: return NoElement(key);
                 default: return "?? " + key + " is not a slider";
             }

@@ -161,6 +161,7 @@ namespace BraroDex.Views.GameTables.SubViews
                     try
                     {
                         string[] objCallCmdDet = e.objCommandDetails[1].Split(',');
+                        btnRaiseA.IsVisible = e.objCommandDetails[0].Contains("R");
                         switch (e.objCommandDetails[0])
                         {
                             #region "F,K,R Cases"

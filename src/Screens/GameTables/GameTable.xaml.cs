@@ -184,6 +184,7 @@ namespace BraroDex.Views.GameTables
                     ActionButtons = obj[2];
                     if ((objTable.StakeType != "BL"))
                     {
+                        ShowHideBetBar(obj[2].Contains("R") || obj[2].Contains("B"));
                         BetBar.ChangeBetBarValues(obj[2], obj[16], obj[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, obj[10]);
                         PlayerPREPOSTActionButton.ChangeBetBarValues(obj[2], obj[16], obj[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, obj[10]);
                     }

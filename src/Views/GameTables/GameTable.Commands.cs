@@ -71,6 +71,27 @@ namespace BraroDex.Views.GameTables
                     case "POSTSMALLBLIND":
                         ActionControl.ControlPNLType = GameActionPanel.POSTSBBLINDPANEL;
                         break;
+                    case "WINNER":
+                        MovePotToWinner(Convert.ToInt32(e.objCommandDetails[3]));
+                        break;
+                    case "POTCHIP":
+                        ObjMainPot = Convert.ToDouble(e.objCommandDetails[1]);
+                        MainPot.PlayerChipValue = ObjMainPot;
+                        break;
+                    case "SIDEPOT":
+                        {
+                            CSTImageChip SidePot = new[] { MainPot, SidePot1, SidePot2, SidePot3, SidePot4, SidePot5, SidePot6, SidePot7, SidePot8, SidePot9 }[Convert.ToInt32(e.objCommandDetails[1])];
+                            SidePot.PlayerChipValue = Convert.ToDouble(e.objCommandDetails[2]);
+                            SidePot.IsVisible = true;
+                        }
+                        break;
+                    case "MOVESIDEPOT":
+                        moveSidePotArray[Convert.ToInt32(e.objCommandDetails[1])] = Convert.ToInt32(e.objCommandDetails[2]);
+                        break;
+                    case "SPLIPLAYERCHIP":
+                        SplitPotCount++;
+                        splitPotList[Convert.ToInt32(e.objCommandDetails[2])] = (float)Convert.ToDouble(e.objCommandDetails[1]);
+                        break;
                     case "MAINCREDIT":
                         ObjCreditData = new AskCreditData { Min_Limit = Convert.ToDouble(e.objCommandDetails[2]), Max_Limit = Convert.ToDouble(e.objCommandDetails[3]), Credit = Convert.ToDouble(e.objCommandDetails[4]) };
                         break;

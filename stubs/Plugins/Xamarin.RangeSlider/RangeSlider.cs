@@ -73,6 +73,13 @@ namespace Xamarin.RangeSlider.Forms
             UpperValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Host hook: the user drags the thumb the app listens to (the upper one when it has a handler, else the lower one).</summary>
+        public void SendValueChanged(float value)
+        {
+            if (UpperValueChanged != null || LowerValueChanged == null) SendUpperValueChanged(value);
+            else SendLowerValueChanged(value);
+        }
+
         float Fit(float value)
         {
             float min = MinimumValue, max = Math.Max(MinimumValue, MaximumValue);

@@ -414,8 +414,8 @@ namespace BraroDex.ViewModels.GameTables
                                 break;
                             case "MOVE":
                                 SetAnimationDuration(50);
-                                UpdateGameTableMove?.Invoke(new CmdEventArgs(0, command: "MOVEPLAYERACTION", cmd));
                                 UpdateGameTablePlayerCommands?.Invoke(new CmdEventArgs(Convert.ToInt32(cmd[1]), "MOVEPLAYERACTION", cmd));
+                                UpdateGameTableMove?.Invoke(new CmdEventArgs(0, command: "MOVEPLAYERACTION", cmd));
                                 break;
                             case "PREPLAYBTNS":
                                 SetAnimationDuration(50);

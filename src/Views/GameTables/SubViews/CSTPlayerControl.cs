@@ -27,7 +27,7 @@ namespace BraroDex.Views.GameTables.SubViews
         }
 
         private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl;
-        private Label txtPlayerName, txtPlayerCredit, txtPlayerCallout;
+        private Label txtPlayerName, txtPlayerCredit, txtPlayerCallout, txtWinnerHandStrength;
         private readonly StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
         private readonly TapGestureRecognizer AddPlayerControlRecognizer = new TapGestureRecognizer();
         public event Action<int, string> OnSeatHereClicked;
@@ -93,6 +93,10 @@ namespace BraroDex.Views.GameTables.SubViews
                 txtPlayerCallout = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
                 txtPlayerCallout.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerCalloutText");
                 Children.Add(txtPlayerCallout, 0, 0);
+
+                txtWinnerHandStrength = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
+                txtWinnerHandStrength.SetBinding(Label.TextProperty, "OBJPlayerModel.WinnerHandStrength");
+                Children.Add(txtWinnerHandStrength, 0, 2);
 
                 ImgPlayerReserve = new Image { HorizontalOptions = LayoutOptions.Center, Source = AnimationCLS.PlayerControl_Reserve };
                 ImgPlayerReserve.SetBinding(VisualElement.IsVisibleProperty, new Binding("OBJPlayerModel.PlayerStatus", BindingMode.OneWay, stringToBooleanConverter, "RESERVED"));
@@ -197,10 +201,12 @@ namespace BraroDex.Views.GameTables.SubViews
                             OBJPlayerModel.PlayerId = 0;
                             OBJPlayerModel.IsDealer = false;
                             OBJPlayerModel.PlayerCalloutText = string.Empty;
+                            OBJPlayerModel.WinnerHandStrength = string.Empty;
                             OBJPlayerModel.PlayerStatus = e.objCommandDetails != null && e.objCommandDetails.Length > 0 && e.objCommandDetails[0] == "1" ? PlayerState.NOTAVIALABLETOSEAT : PlayerState.AVIALABLETOSEAT;
                             break;
                         case "HIDECARDS":
                             ClearPlayerCards();
+                            OBJPlayerModel.PlayerCalloutText = OBJPlayerModel.WinnerHandStrength = string.Empty;
                             break;
                         case "CHANGETHEME":
                         case "CHANGEFACECARDTHEME":
@@ -231,6 +237,12 @@ namespace BraroDex.Views.GameTables.SubViews
                             break;
                         case "CALLOUT":
                             OBJPlayerModel.PlayerCalloutText = e.objCommandDetails[0];
+                            OBJPlayerModel.WinnerHandStrength = e.objCommandDetails.Length > 1 ? e.objCommandDetails[1] : string.Empty;
+                            break;
+                        case "ALLPLAYERCARDS":
+                            for (int cardPos = 1; cardPos + 1 < e.objCommandDetails.Length; cardPos++)
+                                if (int.TryParse(e.objCommandDetails[cardPos + 1], out int CardNo))
+                                    ShowPlayerCard(cardPos, CardNo);
                             break;
                     }
                 }
