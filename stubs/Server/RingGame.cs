@@ -33,6 +33,7 @@ namespace BraroDex.Server
 
     /// <summary>
     /// One ring table. Every member runs under the table's lock; lines go out in the order the game makes them.
+    /// A lone human plays against the house player (TableServer.HouseName), who checks or calls and stands up when a second human sits down.
     /// Omaha Hi-Lo (GameID 3) is played for the high hand only. The run-it-twice games (13, 14, 19, 24, 26) are dealt once.
     /// </summary>
     sealed class RingGame
@@ -41,7 +42,7 @@ namespace BraroDex.Server
         {
             public int No; public Account Account; public string Name; public TableSession Session;
             public double Chips, BuyIn, PendingReload;
-            public bool SittingOut, LeaveAfterHand, WatchAfter;
+            public bool SittingOut, LeaveAfterHand, WatchAfter, House;
         }
 
         sealed class Player
@@ -66,10 +67,11 @@ namespace BraroDex.Server
         readonly List<TableSession> sessions = new List<TableSession>();
         readonly SortedDictionary<int, Seat> seats = new SortedDictionary<int, Seat>();
         readonly SortedDictionary<int, string> reserved = new SortedDictionary<int, string>();     // seat -> account user name
-        readonly Dictionary<string, Prefs> prefs = new Dictionary<string, Prefs>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<Account, Prefs> prefs = new Dictionary<Account, Prefs>();
         Phase phase;
         int timerGen, button, planButton, planSb, planBb;
         readonly HashSet<int> blindAsk = new HashSet<int>();
+        Account houseAccount;
 
         // the hand being played
         HandRecord rec;
@@ -95,9 +97,9 @@ namespace BraroDex.Server
         static string N(double d) => ServerHost.Num(d);
         static double R(double d) => Math.Round(d, 2);
         void Log(string text) => ServerHost.Log($"[table {Table.Id}] {text}");
-        Prefs Pref(Account a) { if (!prefs.TryGetValue(a.UserName, out var p)) prefs[a.UserName] = p = new Prefs(); return p; }
+        Prefs Pref(Account a) { if (!prefs.TryGetValue(a, out var p)) prefs[a] = p = new Prefs(); return p; }
         Player InHand(Seat s) => s == null ? null : hand.FirstOrDefault(h => h.Seat == s);
-        List<Seat> Eligible() => seats.Values.Where(p => !p.SittingOut && p.Chips > 0 && p.Session != null).ToList();
+        List<Seat> Eligible() => seats.Values.Where(p => !p.SittingOut && p.Chips > 0 && (p.Session != null || p.House)).ToList();
 
         #region Sending and timer
         void To(TableSession s, string line)
@@ -252,7 +254,11 @@ namespace BraroDex.Server
                 mine.LeaveAfterHand = true;
                 Log($"{mine.Name} left seat {mine.No} during the hand: the seat stays until the hand ends");
             }
-            else StandUp(mine, false);
+            else
+            {
+                StandUp(mine, false);
+                ScheduleStart();
+            }
         }
 
         /// <summary>Every table verb after JOINTBL.</summary>
@@ -268,11 +274,7 @@ namespace BraroDex.Server
                     case "RESERVE": Reserve(s, me, Int(f, 2)); break;
                     case "UNRESERVE": Unreserve(s, Int(f, 2)); break;
                     case "LOGIN": Login(s, me, Int(f, 2), Dbl(f, 5)); break;
-                    case "FOLD": case "CHECK": case "CALL": case "CALLANY": case "C/F": case "BET": case "RAISE":
-                        var h = InHand(me);
-                        if (phase != Phase.Betting || h == null || toAct != h) Log($"{s.Ident}: {verb} out of turn, ignored");
-                        else Act(h, verb, Dbl(f, 3));
-                        break;
+                    case "FOLD": case "CHECK": case "CALL": case "CALLANY": case "C/F": case "BET": case "RAISE": Move(s.Ident, me, verb, Dbl(f, 3)); break;
                     case "POSTSMALLBLIND": case "POSTBIGBLIND": BlindPosted(me, verb == "POSTSMALLBLIND"); break;
                     case "SHOWCARDS": case "MUCKCARDS": ShowOrMuck(me, verb == "SHOWCARDS"); break;
                     case "SITOUT": SitOut(me, true); break;
@@ -392,7 +394,7 @@ namespace BraroDex.Server
             }
             me.SittingOut = sitOut;
             All((sitOut ? "IS_SITOUT\t" : "IS_BACK\t") + me.No);
-            if (!sitOut) ScheduleStart();
+            ScheduleStart();
         }
 
         /// <summary>RELOADCREDIT: adds up to the table maximum from the account; during a hand the chips join the stack when the hand ends.</summary>
@@ -459,13 +461,13 @@ namespace BraroDex.Server
             if (played != null) played.EndChips = p.Chips;
             double back = R(p.Chips + p.PendingReload);
             p.Chips = p.PendingReload = 0;
-            if (back > 0) AddToAccount(p.Account, back);
+            if (back > 0 && !p.House) AddToAccount(p.Account, back);
             lock (host.Lobby)
             {
                 Table.Seats.Remove(p.No);
                 if (toWatcher && p.Session != null && !Table.Watchers.Contains(p.Account.UserName)) Table.Watchers.Add(p.Account.UserName);
             }
-            Log($"{p.Name} stands up from seat {p.No}: {N(back)} back to the account");
+            Log($"{p.Name} stands up from seat {p.No}: {N(back)} {(p.House ? "leaves the table" : "back to the account")}");
             All($"LOGOUT\t{p.Name}\t{Table.Id}\t{N(back)}\t{p.No}");
             string first;
             lock (host.Lobby) first = Table.Waiting.FirstOrDefault();
@@ -501,9 +503,29 @@ namespace BraroDex.Server
         #region Starting a hand
         void ScheduleStart()
         {
+            HouseCheck();
             if (phase != Phase.Idle || Eligible().Count < 2) return;
             phase = Phase.Starting;
             Schedule(server.HandPause, BeginHand);
+        }
+
+        /// <summary>Between hands: exactly one seated human (not sitting out) gets the house player, with the table's maximum buy-in from no account; otherwise it stands up.</summary>
+        void HouseCheck()
+        {
+            if (phase != Phase.Idle) return;
+            int humans = seats.Values.Count(p => !p.House && !p.SittingOut && p.Session != null);
+            var house = seats.Values.FirstOrDefault(p => p.House);
+            if (house != null && humans != 1) StandUp(house, false);
+            if (house != null || humans != 1) return;
+            int no = Enumerable.Range(1, Table.MaxPlayers).FirstOrDefault(n => !seats.ContainsKey(n) && !reserved.ContainsKey(n));
+            if (no == 0) return;
+            houseAccount ??= new Account { UserName = server.HouseName, NickName = server.HouseName };      // in no account list: its chips come from nowhere and go nowhere
+            var p = new Seat { No = no, Account = houseAccount, Name = houseAccount.UserName, Chips = Table.MaxBuy, BuyIn = Table.MaxBuy, House = true };
+            seats[no] = p;
+            lock (host.Lobby) Table.Seats[no] = p.Name;
+            Log($"the house player sits at seat {no} with {N(p.Chips)}");
+            All(PlayersLine(p, null));
+            All($"CREDIT\t{N(p.Chips)}\t{no}");
         }
 
         static Seat After(List<Seat> list, int no) => list.FirstOrDefault(p => p.No > no) ?? list[0];
@@ -512,6 +534,7 @@ namespace BraroDex.Server
         void BeginHand()
         {
             phase = Phase.Idle;
+            HouseCheck();
             var el = Eligible();
             if (el.Count < 2) return;
             var btn = After(el, button);
@@ -521,7 +544,7 @@ namespace BraroDex.Server
             blindAsk.Clear();
             foreach (var (p, small) in new[] { (sb, true), (bb, false) })
             {
-                if (Pref(p.Account).AutoPost) continue;
+                if (p.House || Pref(p.Account).AutoPost) continue;
                 blindAsk.Add(p.No);
                 To(p.Session, $"{(small ? "POSTSMALLBLIND" : "POSTBIGBLIND")}\t{p.Name}\t{N(small ? Table.SB : Table.BB)}\t{Table.Id}\t{p.No}");
             }
@@ -677,12 +700,25 @@ namespace BraroDex.Server
                     var xo = Offer(x);
                     To(x.Seat.Session, $"PREPLAYBTNS\t{x.No}\t{xo.Buttons}\t{N(xo.Call)}");
                 }
+            if (h.Seat.House)
+            {
+                Schedule(server.HouseThink, () => Move(h.Seat.Name, h.Seat, currentBet - h.Bet <= 0 ? "CHECK" : "CALL", 0));      // a call beyond its stack is all-in
+                return;
+            }
             Schedule(server.TurnTimeout, () =>
             {
                 if (phase != Phase.Betting || toAct != h) return;
                 Log($"{h.Seat.Name} at seat {h.No} timed out");
                 Act(h, currentBet - h.Bet <= 0 ? "CHECK" : "FOLD", 0);
             });
+        }
+
+        /// <summary>FOLD, CHECK, CALL, BET, RAISE... from a seat's socket or from the house player: played if it is the seat's turn.</summary>
+        void Move(string who, Seat me, string verb, double amount)
+        {
+            var h = InHand(me);
+            if (phase != Phase.Betting || h == null || toAct != h) Log($"{who}: {verb} out of turn, ignored");
+            else Act(h, verb, amount);
         }
 
         /// <summary>The acting player's verb; an illegal one is logged and ignored (the turn and its timer go on).</summary>
@@ -956,7 +992,13 @@ namespace BraroDex.Server
             phase = Phase.Idle;
             foreach (var p in seats.Values.ToList())
             {
-                if (p.LeaveAfterHand || p.Session == null) { StandUp(p, p.WatchAfter && p.Session != null); continue; }
+                if (p.LeaveAfterHand || (p.Session == null && !p.House)) { StandUp(p, p.WatchAfter && p.Session != null); continue; }
+                if (p.House && p.Chips <= 0)
+                {
+                    p.Chips = Table.MaxBuy;
+                    Log($"the house player is topped up to {N(p.Chips)}");
+                    All($"CREDIT\t{N(p.Chips)}\t{p.No}");
+                }
                 if (p.PendingReload > 0)
                 {
                     p.Chips = R(p.Chips + p.PendingReload);

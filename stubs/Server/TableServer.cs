@@ -61,6 +61,10 @@ namespace BraroDex.Server
         public TimeSpan TurnTimeout { get; set; } = TimeSpan.FromSeconds(30);
         /// <summary>The pause before a hand starts and between the end of a hand and CLEARTABLE.</summary>
         public TimeSpan HandPause { get; set; } = TimeSpan.FromSeconds(2);
+        /// <summary>How long the house player (seated against a lone human) thinks before it checks or calls.</summary>
+        public TimeSpan HouseThink { get; set; } = TimeSpan.FromMilliseconds(500);
+        /// <summary>The house player's name at every table; it plays from no account.</summary>
+        public string HouseName { get; set; } = "house";
         /// <summary>Every hand played, filed at its CLEARTABLE, oldest first; lock the list while reading it.</summary>
         public readonly List<HandRecord> Hands = new List<HandRecord>();
 
