@@ -14,8 +14,8 @@ namespace BraroDex.Server
     public sealed class HandSeatRecord { public int Seat, UserId; public string User; public double StartChips, EndChips; public List<int> Cards = new List<int>(); }
     /// <summary>Street PREFLOP/FLOP/TURN/RIVER; Verb SB, BB, STRADDLE, FOLD, CHECK, CALL, BET, RAISE or RETURN (uncalled chips back); Amount = chips put in (given back for RETURN); BetTo = the player's bet on the street after it.</summary>
     public sealed class HandActionRecord { public string Street, User, Verb; public int Seat; public double Amount, BetTo; public bool AllIn; }
-    /// <summary>Pot 0 is the main pot; HandName is empty when everyone else folded.</summary>
-    public sealed class HandWinRecord { public int Pot, Seat; public string User, HandName = ""; public double Amount; public List<int> Cards = new List<int>(); }
+    /// <summary>Pot 0 is the main pot; HandName is empty when everyone else folded; Run is 2 for the second board of a hand run twice.</summary>
+    public sealed class HandWinRecord { public int Pot, Seat, Run = 1; public string User, HandName = ""; public double Amount; public List<int> Cards = new List<int>(); }
     public sealed class HandRecord
     {
         public long HandNo;
@@ -25,6 +25,8 @@ namespace BraroDex.Server
         public DateTime Started, Ended;
         public readonly List<HandSeatRecord> Players = new List<HandSeatRecord>();
         public readonly List<int> Board = new List<int>();
+        /// <summary>The second board of a hand run twice (its first cards shared with Board), else empty.</summary>
+        public readonly List<int> Board2 = new List<int>();
         public readonly List<HandActionRecord> Actions = new List<HandActionRecord>();
         public readonly List<HandWinRecord> Winners = new List<HandWinRecord>();
         public readonly List<SentLine> Verbs = new List<SentLine>();
@@ -34,7 +36,8 @@ namespace BraroDex.Server
     /// <summary>
     /// One ring table. Every member runs under the table's lock; lines go out in the order the game makes them.
     /// A lone human plays against the house player (TableServer.HouseName), who checks or calls and stands up when a second human sits down.
-    /// Omaha Hi-Lo (GameID 3) is played for the high hand only. The run-it-twice games (13, 14, 19, 24, 26) are dealt once.
+    /// Omaha Hi-Lo (GameID 3) is played for the high hand only. In the run-it-twice games (13, 14, 19, 24, 26) an all-in before the river
+    /// asks the humans still in the hand (the house accepts); if all accept, the rest of the board is dealt twice and each pot split in halves.
     /// </summary>
     sealed class RingGame
     {
@@ -76,7 +79,9 @@ namespace BraroDex.Server
         // the hand being played
         HandRecord rec;
         readonly List<Player> hand = new List<Player>();   // seats after the button first, the button last
-        readonly List<int> board = new List<int>();
+        readonly List<int> board = new List<int>(), board2 = new List<int>();
+        readonly Dictionary<Player, bool?> ritAnswers = new Dictionary<Player, bool?>();     // the humans asked to run it twice -> their answer
+        bool ritAsked, ritWaiting, twice;
         int[] deck;
         int deckPos, street, fullRaises, betCount;
         double pot, currentBet, lastRaise;
@@ -93,6 +98,7 @@ namespace BraroDex.Server
         bool Fixed => Table.StakeType == "FL" || Table.StakeType == "BL";
         bool PotLimit => Table.StakeType == "PL";
         double FixedSize => street < 2 ? Table.BB : 2 * Table.BB;
+        bool RunTwiceGame => Table.GameId is "13" or "14" or "19" or "24" or "26";
         int HoleCount => Table.GameId switch { "2" or "3" or "14" => 4, "18" or "19" => 5, "23" or "24" => 6, "25" or "26" => 7, _ => 2 };
         static string N(double d) => ServerHost.Num(d);
         static double R(double d) => Math.Round(d, 2);
@@ -221,6 +227,7 @@ namespace BraroDex.Server
                 {
                     foreach (var h in hand.Where(h => h.Bet > 0)) To(s, $"VIEWCHIPS\t{h.No}\t{N(h.Bet)}");
                     if (toAct != null && toAct.Seat == mine) To(s, MoveLine(toAct, Offer(toAct)));
+                    if (ritWaiting && InHand(mine) is Player ph && ritAnswers.TryGetValue(ph, out var answer) && answer == null) To(s, AllowLine(ph));
                 }
             }
         }
@@ -277,6 +284,7 @@ namespace BraroDex.Server
                     case "FOLD": case "CHECK": case "CALL": case "CALLANY": case "C/F": case "BET": case "RAISE": Move(s.Ident, me, verb, Dbl(f, 3)); break;
                     case "POSTSMALLBLIND": case "POSTBIGBLIND": BlindPosted(me, verb == "POSTSMALLBLIND"); break;
                     case "SHOWCARDS": case "MUCKCARDS": ShowOrMuck(me, verb == "SHOWCARDS"); break;
+                    case "RUNITTWICEACCEPT": case "RUNITTWICEREJECT": RunTwiceAnswer(me, verb == "RUNITTWICEACCEPT"); break;
                     case "SITOUT": SitOut(me, true); break;
                     case "BACK": SitOut(me, false); break;
                     case "STANDUPWATCHER":
@@ -587,6 +595,9 @@ namespace BraroDex.Server
             hand.Clear();
             hand.AddRange(el.Where(p => p.No > button).Concat(el.Where(p => p.No <= button)).Select(p => new Player { Seat = p, No = p.No, Start = p.Chips }));
             board.Clear();
+            board2.Clear();
+            ritAnswers.Clear();
+            ritAsked = ritWaiting = twice = false;
             pot = 0; street = 0; flopSeen = false; toAct = null;
             deck = Enumerable.Range(0, 52).ToArray();
             RandomNumberGenerator.Shuffle(deck.AsSpan());
@@ -802,6 +813,12 @@ namespace BraroDex.Server
             toAct = null;
             Collect();
             if (street == 3) { Showdown(); return; }
+            if (AskRunTwice()) return;
+            NextStreet();
+        }
+
+        void NextStreet()
+        {
             street++;
             if (street == 1)
             {
@@ -819,6 +836,45 @@ namespace BraroDex.Server
             foreach (var h in hand) h.Acted = false;
             var first = NextToAct(0);
             if (first == null) EndStreet(); else Prompt(first);
+        }
+
+        /// <summary>RUNITTWICEALLOW [1] seat [2] user [3] ms to answer (RUNITTWICEACCEPT / RUNITTWICEREJECT).</summary>
+        string AllowLine(Player h) => $"RUNITTWICEALLOW\t{h.No}\t{h.Seat.Name}\t{(long)server.TurnTimeout.TotalMilliseconds}";
+
+        /// <summary>Once a hand at a run-it-twice table: with two or more players in, nobody left to bet (all all-in, or all but one) and the river not dealt,
+        /// asks every human still in the hand; the house player accepts, a player who is gone rejects.</summary>
+        bool AskRunTwice()
+        {
+            var live = hand.Where(h => !h.Folded).ToList();
+            if (!RunTwiceGame || ritAsked || live.Count < 2 || live.Count(h => !h.AllIn) > 1) return false;
+            ritAsked = ritWaiting = true;
+            foreach (var h in live.Where(h => !h.Seat.House)) ritAnswers[h] = h.Seat.Session == null ? false : null;
+            Log($"asking {string.Join(", ", ritAnswers.Keys.Select(h => h.Seat.Name))} to run it twice");
+            foreach (var h in ritAnswers.Where(a => a.Value == null).Select(a => a.Key)) To(h.Seat.Session, AllowLine(h));
+            Schedule(server.TurnTimeout, RunTwiceDecided);      // no answer is a reject
+            if (ritAnswers.Values.All(a => a != null)) RunTwiceDecided();
+            return true;
+        }
+
+        void RunTwiceAnswer(Seat me, bool accept)
+        {
+            var h = InHand(me);
+            if (!ritWaiting || phase != Phase.Betting || h == null || !ritAnswers.TryGetValue(h, out var a) || a != null) { Log($"{me?.Name}: {(accept ? "RUNITTWICEACCEPT" : "RUNITTWICEREJECT")} not expected, ignored"); return; }
+            ritAnswers[h] = accept;
+            Log($"{me.Name} {(accept ? "accepts" : "rejects")} running it twice");
+            if (ritAnswers.Values.All(x => x != null)) RunTwiceDecided();
+        }
+
+        /// <summary>RUNITTWICECLOSE [1] True when the rest of the board runs twice (everybody asked accepted), False when once; then the run-out goes on.</summary>
+        void RunTwiceDecided()
+        {
+            CancelTimer();
+            ritWaiting = false;
+            twice = ritAnswers.Values.All(a => a == true);
+            if (twice) board2.AddRange(board);      // the cards out so far are on both boards
+            Log(twice ? "running it twice" : "running it once");
+            All($"RUNITTWICECLOSE\t{twice}");
+            NextStreet();
         }
 
         void Deal(int n)
@@ -898,26 +954,47 @@ namespace BraroDex.Server
             All($"RAKE\t{N(rake)}");
         }
 
+        /// <summary>Shows the live hands and awards the pots; a hand run twice first deals the second board and splits every pot in halves, one per board.</summary>
         void Showdown()
         {
             var live = hand.Where(h => !h.Folded).ToList();
-            var best = new Dictionary<Player, (long Score, int[] Cards)>();
+            if (twice)
+            {
+                while (board2.Count < 5) board2.Add(deck[deckPos++]);
+                rec.Board2.AddRange(board2);
+                All($"RUNNINGTWICEROUND1\t{board2[0]}\t{board2[1]}\t{board2[2]}");
+                All($"RUNNINGTWICEROUND2\t{board2[3]}");
+                All($"RUNNINGTWICEROUND3\t{board2[4]}");
+            }
             foreach (var h in live)
             {
                 h.Shown = true;
                 All($"ALLPLAYERCARDS\t{h.No}\t{string.Join("\t", h.Cards)}");
-                best[h] = HandEvaluator.Best(h.Cards, board, HoleCount > 2);
             }
             var pots = Pots();
             TakeRake(pots);
             var winners = new List<Player>();
+            var second = pots.Select(p => twice ? Cents(p.Amount / 2) : 0).ToList();      // the odd chip stays on the first board
+            Award(pots, pots.Select((p, i) => R(p.Amount - second[i])).ToList(), board, 1, winners);
+            if (twice) Award(pots, second, board2, 2, winners);
+            foreach (var w in winners) All($"CREDIT\t{N(w.Seat.Chips)}\t{w.No}");
+            Finish();
+        }
+
+        static double Cents(double d) => Math.Floor(d * 100 + 1e-6) / 100;
+
+        /// <summary>Each pot's amount to its best hands on one board: run 1 the board (WINNER lines), run 2 the second board, one line a pot:
+        /// WINNERRIT [1] Pot&lt;n&gt;:&lt;seat,seat&gt;; [2] text#hand [3] pot [4] the pot's half.</summary>
+        void Award(List<Pot> pots, List<double> amounts, List<int> cards, int run, List<Player> winners)
+        {
+            var best = hand.Where(h => !h.Folded).ToDictionary(h => h, h => HandEvaluator.Best(h.Cards, cards, HoleCount > 2));
             for (int i = 0; i < pots.Count; i++)
             {
                 var p = pots[i];
                 long top = p.Eligible.Max(h => best[h].Score);
                 var won = p.Eligible.Where(h => best[h].Score == top).ToList();     // hand order: the first after the button gets the odd chip
-                double share = Math.Floor(p.Amount * 100 / won.Count) / 100, odd = R(p.Amount - share * won.Count);
-                string split = won.Count > 1 ? $"Pot{i}:{string.Join(",", won.Select(w => w.No))};" : "";
+                double share = Cents(amounts[i] / won.Count), odd = R(amounts[i] - share * won.Count);
+                string label = $"Pot{i}:{string.Join(",", won.Select(w => w.No))};";
                 string name = HandEvaluator.Name(top);
                 if (pots.Count > 1) All($"MOVESIDEPOT\t{i}\t{won[0].No}");
                 for (int k = 0; k < won.Count; k++)
@@ -927,12 +1004,12 @@ namespace BraroDex.Server
                     w.Seat.Chips = R(w.Seat.Chips + amount);
                     if (won.Count > 1) All($"SPLIPLAYERCHIP\t{N(amount)}\t{w.No}");
                     All($"CRDCOMBINATION\t{name}\t{string.Join(" ", best[w].Cards)}\t{w.No}");
-                    Winner(w, amount, i, name, best[w].Cards, split);
+                    Winner(w, amount, i, name, best[w].Cards, won.Count > 1 ? label : "", run);
                     if (!winners.Contains(w)) winners.Add(w);
                 }
+                if (run == 2)
+                    All($"WINNERRIT\t{label}\t{string.Join(", ", won.Select(w => w.Seat.Name))} {(won.Count > 1 ? "split" : "wins")} {N(amounts[i])} with {name} on the second board#{name}\t{i}\t{N(amounts[i])}");
             }
-            foreach (var w in winners) All($"CREDIT\t{N(w.Seat.Chips)}\t{w.No}");
-            Finish();
         }
 
         void Uncontested(Player w)
@@ -950,14 +1027,15 @@ namespace BraroDex.Server
             Finish();
         }
 
-        /// <summary>WINNER [1] user [2] amount [3] seat [4] text#hand [5] pot [6] hand name [7] five cards [8] stack [9] hand no [10] table [11] - [12] split seats.</summary>
-        void Winner(Player w, double amount, int potNo, string handName, int[] cards, string split)
+        /// <summary>WINNER [1] user [2] amount [3] seat [4] text#hand [5] pot [6] hand name [7] five cards [8] stack [9] hand no [10] table [11] - [12] split seats.
+        /// The second board of a hand run twice has WINNERRIT lines instead (sent by Award), and is recorded with Run 2.</summary>
+        void Winner(Player w, double amount, int potNo, string handName, int[] cards, string split, int run = 1)
         {
-            string text = $"{w.Seat.Name} wins {N(amount)}" + (handName != null ? " with " + handName : "");
+            string text = $"{w.Seat.Name} wins {N(amount)}" + (handName != null ? " with " + handName : "") + (twice ? (run == 1 ? " on the first board" : " on the second board") : "");
             string shown = cards == null ? "" : string.Join(" ", cards);
             Log(text + (cards != null ? $" ({shown})" : ""));
-            All(string.Join("\t", "WINNER", w.Seat.Name, N(amount), w.No, text + "#" + handName, potNo, handName ?? "", shown, N(w.Seat.Chips), rec.HandNo, Table.Id, "", split));
-            rec.Winners.Add(new HandWinRecord { Pot = potNo, Seat = w.No, User = w.Seat.Name, HandName = handName ?? "", Amount = amount, Cards = cards?.ToList() ?? new List<int>() });
+            if (run == 1) All(string.Join("\t", "WINNER", w.Seat.Name, N(amount), w.No, text + "#" + handName, potNo, handName ?? "", shown, N(w.Seat.Chips), rec.HandNo, Table.Id, "", split));
+            rec.Winners.Add(new HandWinRecord { Pot = potNo, Seat = w.No, Run = run, User = w.Seat.Name, HandName = handName ?? "", Amount = amount, Cards = cards?.ToList() ?? new List<int>() });
         }
 
         void ShowOrMuck(Seat me, bool show)
