@@ -88,7 +88,8 @@ namespace BraroDex.UtilityClasses
             catch (Exception ex)
             {
                 args.SocketError = SocketError.ConnectionReset;
-                ModCommon.TraceLog("Error AsyncSocketClient-Receive " + ex.Message);
+                if (socket == ObjSocket)
+                    ModCommon.TraceLog("Error AsyncSocketClient-Receive " + ex.Message);
             }
             if (socket == ObjSocket)
             {

@@ -48,7 +48,8 @@ namespace BraroDex.UtilityClasses
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error DBSocketManager-SendAsync " + ex.Message);
+                if (!message.StartsWith("APPSERRORLOG"))   // the error log goes over this socket: no log of its own failure
+                    ModCommon.TraceLog("Error DBSocketManager-SendAsync " + ex.Message);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using BraroDex.Phone;
 using BraroDex.Server;
 using Xunit;
@@ -30,8 +31,20 @@ namespace BraroDex.Tests
             return string.Join("\n", lines.Skip(start + 1).TakeWhile(l => !l.Contains("CSTPlayerControl") && !l.Contains("CSTMultiTableTabBar")));
         }
 
-        /// <summary>Tina (a real-money player of her own, so the other tests' balances stay) logs in and opens the lobby row at index.</summary>
-        static PhoneHost OpenTable(int row)
+        /// <summary>From the Home tab, the real-money lobby with all its games; then the row of the table.</summary>
+        public static void OpenLobbyTable(PhoneHost phone, string table)
+        {
+            Do(phone, phone.Tap("btnbrarodex"));
+            Assert.True(phone.WaitFor(s => s.StartsWith("== NewGameLobby"), Timeout), phone.Screen());
+            Do(phone, phone.Tap("BtnAllGames"));
+            int row = -1;
+            Assert.True(phone.WaitFor(s => (row = Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #GameTableList")).Skip(2).ToArray(),
+                l => l.Contains("] \"" + table + "\""))) >= 0, Timeout), phone.Screen());
+            Do(phone, phone.Pick("GameTableList", row));
+        }
+
+        /// <summary>Tina (a real-money player of her own, so the other tests' balances stay) logs in and opens the table.</summary>
+        static PhoneHost OpenTable(string table)
         {
             var phone = PhoneHost.Launch();
             phone.Type("txtUserName", "tina");
@@ -39,9 +52,7 @@ namespace BraroDex.Tests
             phone.Tap("btnLogin");
             Assert.True(phone.WaitFor(s => s.StartsWith("== NotificationBaners"), Timeout), phone.Screen());
             phone.Tap("ImgClosePopup");
-            phone.Tab("1");
-            Assert.True(phone.WaitFor(s => s.Contains("9 items"), Timeout), phone.Screen());
-            Do(phone, phone.Pick("GameTableList", row));
+            OpenLobbyTable(phone, table);
             Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player2 [tap]"), Timeout), phone.Screen());
             return phone;
         }
@@ -57,6 +68,15 @@ namespace BraroDex.Tests
                 && Seat(s, seat).Contains("#txtPlayerCredit \"" + seated + "\""), Timeout), phone.Screen());
         }
 
+        /// <summary>Leaves the table on top by the tab bar's close icon (confirming when seated); the player's chips go back to the account.</summary>
+        public static void Leave(PhoneHost phone)
+        {
+            if (phone.Screen().StartsWith("== CreditForm")) Do(phone, phone.Back());     // a busted player's top-up form
+            Do(phone, phone.Tap("IconClose"));
+            if (phone.Screen().StartsWith("== TableExitPopup")) Do(phone, phone.Tap("ImgExit"));
+            Assert.True(phone.WaitFor(s => !s.StartsWith("== GameTable") && !s.StartsWith("== TableExitPopup"), Timeout), phone.Screen());
+        }
+
         [Fact]
         public void APlayerTakesASeatWithABuyInAtAHoldemAndAnOmahaTableAndTheFormKeepsTheMinimum()
         {
@@ -64,13 +84,20 @@ namespace BraroDex.Tests
             double before;
             lock (fixture.Server.Accounts) before = tina.PlayerChip;
 
-            using (var phone = OpenTable(0))                                   // Texas Starter, 40/200
+            using (var phone = OpenTable("Texas Starter"))                                   // Texas Starter, 40/200
+            {
                 BuyIn(phone, 2, "40", "200", 100, "100");
-            lock (fixture.Server.Accounts) Assert.Equal(before - 100, tina.PlayerChip);
+                lock (fixture.Server.Accounts) Assert.Equal(before - 100, tina.PlayerChip);
+                Leave(phone);
+            }
 
-            using (var phone = OpenTable(3))                                   // Omaha Classic, 40/200: 10 is below the minimum
+            using (var phone = OpenTable("Omaha Classic"))                                   // Omaha Classic, 40/200: 10 is below the minimum
+            {
                 BuyIn(phone, 3, "40", "200", 10, "40");
-            lock (fixture.Server.Accounts) Assert.Equal(before - 140, tina.PlayerChip);
+                lock (fixture.Server.Accounts) Assert.Equal(before - 40, tina.PlayerChip);
+                Leave(phone);
+            }
+            Assert.True(SpinWait.SpinUntil(() => { lock (fixture.Server.Accounts) return tina.PlayerChip == before; }, Timeout), "the chips went back");
         }
     }
 }

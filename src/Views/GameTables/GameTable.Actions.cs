@@ -203,6 +203,9 @@ namespace BraroDex.Views.GameTables
                     return;
                 SendLogout();
                 ReleaseGameTableMemory();
+                MessagingCenter.Send<App, string>((App)Application.Current, "CloseTab", Convert.ToString(objGameTablesViewModel.tableid));
+                objGameTablesViewModel.CloseSocketConnection();
+                LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync("CREDITINFO\n");
                 if (Navigation.ModalStack.Count > 0)
                     await Navigation.PopModalAsync();
             }
@@ -210,6 +213,26 @@ namespace BraroDex.Views.GameTables
             {
                 ModCommon.TraceLog("Error GameTable - OnExitTable " + ex.Message + ex.StackTrace);
             }
+        }
+
+        private async void OnCloseClicked()
+        {
+            try
+            {
+                if (objGameTablesViewModel.MySeatNo > 0)
+                    await ObjTableExitPopup.ShowPopup();
+                else
+                    OnExitTable(true);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable - OnCloseClicked " + ex.Message + ex.StackTrace);
+            }
+        }
+
+        private void OnLobbyClicked(object sender, EventArgs args)
+        {
+            MessagingCenter.Send<App, bool>((App)Application.Current, "ShowTableGameTable", false);
         }
         #endregion
 

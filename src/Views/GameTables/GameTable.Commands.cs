@@ -71,6 +71,12 @@ namespace BraroDex.Views.GameTables
                     case "POSTSMALLBLIND":
                         ActionControl.ControlPNLType = GameActionPanel.POSTSBBLINDPANEL;
                         break;
+                    case "RUNITTWICEALLOW":
+                        ActionControl.ControlPNLType = GameActionPanel.RITPANEL;
+                        break;
+                    case "RUNITTWICECLOSE":
+                        ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                        break;
                     case "WINNER":
                         MovePotToWinner(Convert.ToInt32(e.objCommandDetails[3]));
                         break;

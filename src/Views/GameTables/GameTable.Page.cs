@@ -31,6 +31,10 @@ namespace BraroDex.Views.GameTables
                 AddPREPOSTActionButtons();
                 AddPopups();
                 AddSmallTableTabBar();
+                MultiTableTabBarView.CloseBtnClicked += OnCloseClicked;
+                MultiTableTabBarView.LobbyClicked += OnLobbyClicked;
+                MultiTableTabBarView.TabCardCommand += TabCardCommand;
+                MultiTableTabBarView.AddMessaginCenterForTopCards();
                 LoadGameTable();
             }
             catch (Exception ex)

@@ -1,0 +1,136 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using BraroDex.Phone;
+using BraroDex.Server;
+using Xunit;
+
+namespace BraroDex.Tests
+{
+    [Collection("Program")]
+    public class HandTests
+    {
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+        readonly ProgramFixture fixture;
+        TableServer Tables => fixture.Server.TableServer;
+
+        public HandTests(ProgramFixture fixture)
+        {
+            this.fixture = fixture;
+            if (fixture.Server.Accounts.ByNameOrEmail("ursula") == null)
+                fixture.Server.Accounts.Add(new Account { UserName = "ursula", Password = "ursula123", Email = "ursula@example.com", Mobile = "9876500011", PlayerChip = 20000 });
+            Tables.HouseThink = TimeSpan.FromMilliseconds(100);
+        }
+
+        static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());
+
+        static string Seat(string screen, int seat)
+        {
+            var lines = screen.Split('\n');
+            int start = Array.FindIndex(lines, l => l.Contains("CSTPlayerControl #Player" + seat + " "));
+            return start < 0 ? "" : string.Join("\n", lines.Skip(start + 1).TakeWhile(l => !l.Contains("CSTPlayerControl") && !l.Contains("CSTMultiTableTabBar")));
+        }
+
+        static bool MyTurn(string screen) => screen.Contains("Button #btnFold \"Fold\" [tap]");
+
+        int HandCount(int tableId) { lock (Tables.Hands) return Tables.Hands.Count(h => h.TableId == tableId); }
+
+        HandRecord LastHand(int tableId) { lock (Tables.Hands) return Tables.Hands.Last(h => h.TableId == tableId); }
+
+        /// <summary>Ursula opens the lobby row and buys in at a seat.</summary>
+        static PhoneHost SitDown(string table, int seat, double amount)
+        {
+            var phone = PhoneHost.Launch();
+            phone.Type("txtUserName", "ursula");
+            phone.Type("txtPassword", "ursula123");
+            phone.Tap("btnLogin");
+            Assert.True(phone.WaitFor(s => s.StartsWith("== NotificationBaners"), Timeout), phone.Screen());
+            phone.Tap("ImgClosePopup");
+            TableTests.OpenLobbyTable(phone, table);
+            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player" + seat + " [tap]"), Timeout), phone.Screen());
+            Do(phone, phone.Tap("Player" + seat));
+            Assert.True(phone.WaitFor(s => s.StartsWith("== CreditForm"), Timeout), phone.Screen());
+            Do(phone, phone.Slide("BlindsRangeSlider", amount));
+            Do(phone, phone.Tap("ImgSeatOnTable"));
+            return phone;
+        }
+
+        /// <summary>Plays one hand to its end, taking act on each of ursula's turns; then the seats show the chips the server's record ends with,
+        /// and the pot went to the winner the server computed.</summary>
+        HandRecord PlayHand(PhoneHost phone, int tableId, Action<string> act)
+        {
+            int before = HandCount(tableId);
+            while (HandCount(tableId) == before)
+            {
+                Assert.True(phone.WaitFor(s => MyTurn(s) || HandCount(tableId) > before, Timeout), phone.Screen());
+                var screen = phone.Screen();
+                if (MyTurn(screen) && HandCount(tableId) == before) act(screen);
+                phone.Wait(300);
+            }
+            var hand = LastHand(tableId);
+            Assert.Equal(hand.Players.Sum(p => p.StartChips), hand.Players.Sum(p => p.EndChips) + hand.Rake, 2);
+            foreach (var w in hand.Winners)
+                Assert.True(hand.Players.Single(p => p.Seat == w.Seat).EndChips >= w.Amount, "winner " + w.User);
+            Assert.True(phone.WaitFor(s => hand.Players.All(p => Seat(s, p.Seat).Contains("#txtPlayerCredit \"" + p.EndChips.ToString(CultureInfo.InvariantCulture) + "\"")), Timeout),
+                string.Join(",", hand.Players.Select(p => p.User + "=" + p.EndChips)) + "\n" + phone.Screen());
+            return hand;
+        }
+
+        static void CheckOrCall(PhoneHost phone, string screen) => Do(phone, phone.Tap(screen.Contains("#btnCheck") ? "btnCheck" : "btnCall"));
+
+        static void BetOrRaise(PhoneHost phone, string screen, double amount)
+        {
+            Do(phone, phone.Slide("betbar", amount));
+            Do(phone, phone.Tap(phone.Screen().Contains("#btnRaiseA") ? "btnRaiseA" : "btnBetA"));
+        }
+
+        static HandActionRecord Action(HandRecord hand, string verb) => hand.Actions.FirstOrDefault(a => a.User == "ursula" && a.Verb == verb);
+
+        [Fact]
+        public void APlayerPlaysHandsAgainstTheHousePlayerAndTheServersWinnerGetsThePot()
+        {
+            Tables.HandPause = TimeSpan.FromSeconds(2);
+            using (var phone = SitDown("Texas High Roller", 1, 2000))                                      // Texas High Roller, 25/50 NL, house player joins
+            {
+                var hand = PlayHand(phone, 103, s => Do(phone, phone.Tap("btnFold")));
+                Assert.NotNull(Action(hand, "FOLD"));
+                Assert.Contains(hand.Actions, a => a.User == "ursula" && (a.Verb == "SB" || a.Verb == "BB"));
+
+                hand = PlayHand(phone, 103, s => CheckOrCall(phone, s));
+                Assert.Equal(5, hand.Board.Count);
+                Assert.True(hand.Players.All(p => p.Cards.Count == 2));
+
+                bool raised = false;
+                hand = PlayHand(phone, 103, s => { if (raised) CheckOrCall(phone, s); else { raised = true; BetOrRaise(phone, s, 1); } });
+                var raise = hand.Actions.First(a => a.User == "ursula" && (a.Verb == "RAISE" || a.Verb == "BET"));
+                Assert.True(raise.BetTo >= 50, "a raise below the minimum is raised to it: " + raise.BetTo);
+
+                hand = PlayHand(phone, 103, s => BetOrRaise(phone, s, 1000000));
+                Assert.Contains(hand.Actions, a => a.User == "ursula" && a.AllIn);
+                TableTests.Leave(phone);
+            }
+
+            Environment.SetEnvironmentVariable("BRARODEX_LAT", "19.07");                   // the phone's position fix, which a GPS-checked table reads
+            Environment.SetEnvironmentVariable("BRARODEX_LON", "72.88");
+            using (var phone = SitDown("Five Card Omaha", 2, 100))                                       // Five Card Omaha, GPS checked, PL
+            {
+                var hand = PlayHand(phone, 110, s => CheckOrCall(phone, s));
+                Assert.True(hand.Players.All(p => p.Cards.Count == 5));
+                Assert.All(hand.Winners, w => Assert.Equal(5, w.Cards.Count));
+                TableTests.Leave(phone);
+            }
+
+            using (var phone = SitDown("Texas Twice", 3, 1000))                                      // Texas Twice: an all-in offers run it twice
+            {
+                int before = HandCount(108);
+                Assert.True(phone.WaitFor(MyTurn, Timeout), phone.Screen());
+                BetOrRaise(phone, phone.Screen(), 1000000);
+                Assert.True(phone.WaitFor(s => s.Contains("#btnRuntwiceAccept"), Timeout), phone.Screen());
+                Do(phone, phone.Tap("btnRuntwiceAccept"));
+                Assert.True(phone.WaitFor(s => HandCount(108) > before, Timeout), phone.Screen());
+                Assert.Equal(5, LastHand(108).Board2.Count);
+                TableTests.Leave(phone);
+            }
+        }
+    }
+}
