@@ -92,7 +92,11 @@ namespace BraroDex.Tests
             Tables.HandPause = TimeSpan.FromSeconds(2);
             using (var phone = SitDown("Texas High Roller", 1, 2000))                                      // Texas High Roller, 25/50 NL, house player joins
             {
-                var hand = PlayHand(phone, 103, s => Do(phone, phone.Tap("btnFold")));
+                var hand = PlayHand(phone, 103, s =>
+                {
+                    Do(phone, phone.Tap("btnFold"));
+                    if (phone.Screen().StartsWith("== FoldCheckPopup")) Do(phone, phone.Tap("\"Fold\""));   // it could have checked: asked first
+                });
                 Assert.NotNull(Action(hand, "FOLD"));
                 Assert.Contains(hand.Actions, a => a.User == "ursula" && (a.Verb == "SB" || a.Verb == "BB"));
 

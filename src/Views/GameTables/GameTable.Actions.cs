@@ -92,6 +92,12 @@ namespace BraroDex.Views.GameTables
                 if (string.IsNullOrEmpty(ActionType) || objGameTablesViewModel.objAsyncSocketClient?.SendCommand == null)
                     return;
                 string Verb = ActionType.ToUpper().Replace(" ", "");
+                if (Verb == "FOLD" && ActionButtons.Contains("K") && !ObjFoldCheckPopup.IsShowPopup)
+                {
+                    ObjFoldCheckPopup.TableId = Convert.ToString(objGameTablesViewModel.tableid);
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjFoldCheckPopup);
+                    return;
+                }
                 objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("{0}\t{1}\t{2}\t{3}\n", Verb, App.objMainUserViewModel.UserEmail, objGameTablesViewModel.tableid, ActionValue));
                 IsActionTaken = true;
                 HideActionControlButtons();

@@ -10,6 +10,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
     {
         public event PopupCommandDelegate PopupCommand;
         public bool IsShowPopup;
+        public string TableId;
         private readonly StackLayout PopupContent;
 
         public FoldCheckPopup()
@@ -32,7 +33,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                 btnCheck.Clicked += async (sender, e) =>
                 {
                     if (PopupCommand != null)
-                        await PopupCommand.Invoke(new string[] { "CHECK", App.objMainUserViewModel.UserEmail, "0" });
+                        await PopupCommand.Invoke(new string[] { "CHECK", App.objMainUserViewModel.UserEmail, TableId });
                     OnBtnClosePopup(sender, e);
                 };
                 PopupContent.Children.Add(btnCheck);
