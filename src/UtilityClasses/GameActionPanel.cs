@@ -20,6 +20,9 @@ namespace BraroDex.UtilityClasses
         POSTMISBBLINDPANEL,
         POSTMISSBLINDPANEL,
         REUBUYPANEL,
-        ADDONPANEL
+        ADDONPANEL,
+        JOINWAITLISTPANEL,
+        WAITRANKPANEL,
+        WININGPANEL
     }
 }

@@ -223,6 +223,7 @@ namespace BraroDex.Server
                 To(s, "RESERVEDSEATS\t" + string.Join(",", reserved.Keys));
                 To(s, $"GAMERAKE\t{N(Table.RakePercent)}\t{N(Table.MaxRake)}");
                 To(s, $"OK\t{s.Ident}\t{mine?.No ?? -1}\t{s.Id}");
+                if (mine == null && IsFull) To(s, "TABLEFULL");
                 if (phase == Phase.Betting)
                 {
                     foreach (var h in hand.Where(h => h.Bet > 0)) To(s, $"VIEWCHIPS\t{h.No}\t{N(h.Bet)}");
@@ -388,8 +389,12 @@ namespace BraroDex.Server
             To(s, $"OK\t{s.Ident}\t{no}\t{s.Id}");
             All(PlayersLine(p, null));
             All($"CREDIT\t{N(p.Chips)}\t{no}");
+            if (IsFull) All("TABLEFULL");
             ScheduleStart();
         }
+
+        /// <summary>Every seat taken (the house player's too): watchers are offered the waiting list.</summary>
+        bool IsFull => seats.Count >= Table.MaxPlayers;
 
         void SitOut(Seat me, bool sitOut)
         {
@@ -477,6 +482,7 @@ namespace BraroDex.Server
             }
             Log($"{p.Name} stands up from seat {p.No}: {N(back)} {(p.House ? "leaves the table" : "back to the account")}");
             All($"LOGOUT\t{p.Name}\t{Table.Id}\t{N(back)}\t{p.No}");
+            if (seats.Count == Table.MaxPlayers - 1) All("NOTTABLEFULL");
             string first;
             lock (host.Lobby) first = Table.Waiting.FirstOrDefault();
             var waiter = first == null ? null : sessions.FirstOrDefault(x => x.Account.UserName == first);
@@ -534,6 +540,7 @@ namespace BraroDex.Server
             Log($"the house player sits at seat {no} with {N(p.Chips)}");
             All(PlayersLine(p, null));
             All($"CREDIT\t{N(p.Chips)}\t{no}");
+            if (IsFull) All("TABLEFULL");
         }
 
         static Seat After(List<Seat> list, int no) => list.FirstOrDefault(p => p.No > no) ?? list[0];

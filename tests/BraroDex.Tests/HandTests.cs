@@ -62,17 +62,22 @@ namespace BraroDex.Tests
             int before = HandCount(tableId);
             while (HandCount(tableId) == before)
             {
-                Assert.True(phone.WaitFor(s => MyTurn(s) || HandCount(tableId) > before, Timeout), phone.Screen());
+                Assert.True(phone.WaitFor(s => MyTurn(s) || s.Contains("#btnPostBigBlind") || s.Contains("#btnPostSmallBlind") || HandCount(tableId) > before, Timeout), phone.Screen());
                 var screen = phone.Screen();
-                if (MyTurn(screen) && HandCount(tableId) == before) act(screen);
+                if (screen.Contains("#btnPostBigBlind") || screen.Contains("#btnPostSmallBlind"))       // auto-post off: the blind is asked for
+                    Do(phone, phone.Tap(screen.Contains("#btnPostBigBlind") ? "btnPostBigBlind" : "btnPostSmallBlind"));
+                else if (MyTurn(screen) && HandCount(tableId) == before) act(screen);
                 phone.Wait(300);
             }
             var hand = LastHand(tableId);
             Assert.Equal(hand.Players.Sum(p => p.StartChips), hand.Players.Sum(p => p.EndChips) + hand.Rake, 2);
             foreach (var w in hand.Winners)
                 Assert.True(hand.Players.Single(p => p.Seat == w.Seat).EndChips >= w.Amount, "winner " + w.User);
-            Assert.True(phone.WaitFor(s => hand.Players.All(p => Seat(s, p.Seat).Contains("#txtPlayerCredit \"" + p.EndChips.ToString(CultureInfo.InvariantCulture) + "\"")), Timeout),
-                string.Join(",", hand.Players.Select(p => p.User + "=" + p.EndChips)) + "\n" + phone.Screen());
+            bool SeatsShow(string s) => hand.Players.All(p => Seat(s, p.Seat).Contains("#txtPlayerCredit \"" + p.EndChips.ToString(CultureInfo.InvariantCulture) + "\"")
+                || p.User != "ursula" && !Seat(s, p.Seat).Contains("\"" + p.User + "\""));          // the house player may have stood up since
+            Assert.True(phone.WaitFor(s => SeatsShow(s) || s.StartsWith("== CreditForm"), Timeout), phone.Screen());
+            if (phone.Screen().StartsWith("== CreditForm")) Do(phone, phone.Back());      // busted: the top-up form is declined
+            Assert.True(phone.WaitFor(SeatsShow, Timeout), string.Join(",", hand.Players.Select(p => p.User + "=" + p.EndChips)) + "\n" + phone.Screen());
             return hand;
         }
 

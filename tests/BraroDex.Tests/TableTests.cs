@@ -23,7 +23,7 @@ namespace BraroDex.Tests
         static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());
 
         /// <summary>The lines the seat control of this seat shows on the table page.</summary>
-        static string Seat(string screen, int seat)
+        public static string Seat(string screen, int seat)
         {
             var lines = screen.Split('\n');
             int start = Array.FindIndex(lines, l => l.Contains("CSTPlayerControl #Player" + seat + " "));
@@ -83,6 +83,13 @@ namespace BraroDex.Tests
             var tina = fixture.Server.Accounts.ByNameOrEmail("tina");
             double before;
             lock (fixture.Server.Accounts) before = tina.PlayerChip;
+            fixture.Server.TableServer.HandPause = TimeSpan.FromSeconds(60);            // no hand with the house player before she leaves
+            try { SitAndLeave(tina, before); }
+            finally { fixture.Server.TableServer.HandPause = TimeSpan.FromSeconds(2); }
+        }
+
+        void SitAndLeave(Account tina, double before)
+        {
 
             using (var phone = OpenTable("Texas Starter"))                                   // Texas Starter, 40/200
             {

@@ -3,6 +3,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using BraroDex.Models;
 using BraroDex.UtilityClasses;
+using BraroDex.Views.Cashier;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace BraroDex.Views.GameTables
@@ -179,6 +182,16 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
+                if (!IsShow && slideUp.IsVisible)
+                {
+                    // the panel closes: its straddle and sit-out boxes go to the server
+                    SendTourenySettingsCommand();
+                    if (slideUp.IsSitoutInNextHand && !IsTourney)
+                    {
+                        slideUp.IsSitoutInNextHand = false;
+                        ActionControl_OnButtonClickEvent("SITOUT", 0);
+                    }
+                }
                 slideUp.Animate("SLIDEUPPANEL", new Animation((v) => slideUp.IsVisible = IsShow, 0, 1), 1, 1, Easing.Linear, null, () => false);
             }
             catch (Exception ex)
@@ -218,6 +231,45 @@ namespace BraroDex.Views.GameTables
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error GameTable - OnExitTable " + ex.Message + ex.StackTrace);
+            }
+        }
+
+        private async void PlayerMenuControl_OnNewSliderClicked(string Command)
+        {
+            try
+            {
+                ShowMenuControl(false);
+                switch (Command)
+                {
+                    case "CREDIT":
+                        await OnOpenCustomCreditPopup();
+                        break;
+                    case "STATS":
+                        await PopupNavigation.Instance.PushAsync(ObjplayerRealtimeResult);
+                        break;
+                    case "HANDHISTORY":
+                        await PopupNavigation.Instance.PushAsync(ObjPlayerHandHistory);
+                        break;
+                    case "SITOUT":
+                        ActionControl_OnButtonClickEvent("SITOUT", 0);
+                        break;
+                    case "CASHIER":
+                        await Navigation.PushModalAsync(new CashierHomePage("DASHBOARD"));
+                        break;
+                    case "SETTINGS":
+                        await PopupNavigation.Instance.PushAsync(ObjTableSettingPopup);
+                        break;
+                    case "INFO":
+                        await PopupNavigation.Instance.PushAsync(IsTourney ? (PopupPage)ObjTourneyInfo : ObjgameTableInfoPopup);
+                        break;
+                    case "VISUALIZER":
+                        MessagingCenter.Send<App, string[]>((App)Application.Current, "OPENVISUALIZERFILTER", new string[] { "1", objGameTablesViewModel.SessionID.ToString(), Convert.ToString(objGameTablesViewModel.tableid) });
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable - PlayerMenuControl_OnNewSliderClicked " + Command + " " + ex.Message + ex.StackTrace);
             }
         }
 

@@ -71,6 +71,34 @@ namespace BraroDex.Views.GameTables
                     case "POSTSMALLBLIND":
                         ActionControl.ControlPNLType = GameActionPanel.POSTSBBLINDPANEL;
                         break;
+                    case "TABLEFULL":
+                        if (objGameTablesViewModel.MySeatNo <= 0)
+                            ActionControl.ControlPNLType = GameActionPanel.JOINWAITLISTPANEL;
+                        break;
+                    case "NOTTABLEFULL":
+                    case "CLEARJOINWAITLIST":
+                        if (ActionControl.ControlPNLType == GameActionPanel.JOINWAITLISTPANEL || ActionControl.ControlPNLType == GameActionPanel.WAITRANKPANEL)
+                            ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                        break;
+                    case "WAITRANK":
+                        ActionControl.JoinWaitListText = e.objCommandDetails[1];
+                        ActionControl.ControlPNLType = GameActionPanel.WAITRANKPANEL;
+                        break;
+                    case "IS_SITOUT":
+                    case "IS_BACK":
+                    case "BACK1":
+                        {
+                            bool IsSitout = e.command == "IS_SITOUT";
+                            int SeatNo = Convert.ToInt32(e.objCommandDetails[1]);
+                            SetSeatState(SeatNo, IsSitout ? PlayerState.SITOUT : PlayerState.SEATED);
+                            if (SeatNo == objGameTablesViewModel.MySeatNo)
+                                Device.BeginInvokeOnMainThread(() =>      // after the sit-out or back button's own panel change
+                                {
+                                    ActionControl.IsPlayerSitout = IsSitout;
+                                    ActionControl.ControlPNLType = IsSitout ? GameActionPanel.IAMBACKPANEL : GameActionPanel.HIDEPANEL;
+                                });
+                        }
+                        break;
                     case "RUNITTWICEALLOW":
                         ActionControl.ControlPNLType = GameActionPanel.RITPANEL;
                         break;

@@ -35,6 +35,10 @@ namespace BraroDex.Views.GameTables
                 MultiTableTabBarView.LobbyClicked += OnLobbyClicked;
                 MultiTableTabBarView.TabCardCommand += TabCardCommand;
                 MultiTableTabBarView.AddMessaginCenterForTopCards();
+                TapGestureRecognizer SliderRecognizer = new TapGestureRecognizer();
+                SliderRecognizer.Tapped += (sender, e) => ShowMenuControl(true);
+                imgSlider.GestureRecognizers.Add(SliderRecognizer);
+                PlayerMenuControl.OnNewSliderClicked += PlayerMenuControl_OnNewSliderClicked;
                 LoadGameTable();
             }
             catch (Exception ex)
