@@ -71,8 +71,13 @@ namespace BraroDex.Tests
         /// <summary>Leaves the table on top by the tab bar's close icon (confirming when seated); the player's chips go back to the account.</summary>
         public static void Leave(PhoneHost phone)
         {
-            if (phone.Screen().StartsWith("== CreditForm")) Do(phone, phone.Back());     // a busted player's top-up form
-            Do(phone, phone.Tap("IconClose"));
+            string error = "?? not tried";
+            for (int i = 0; i < 3 && error != null; i++)
+            {
+                if (phone.Screen().StartsWith("== CreditForm")) Do(phone, phone.Back());     // a busted player's top-up form, declined
+                error = phone.Tap("IconClose");
+            }
+            Do(phone, error);
             if (phone.Screen().StartsWith("== TableExitPopup")) Do(phone, phone.Tap("ImgExit"));
             Assert.True(phone.WaitFor(s => !s.StartsWith("== GameTable") && !s.StartsWith("== TableExitPopup"), Timeout), phone.Screen());
         }
