@@ -1045,7 +1045,7 @@ namespace BraroDex.Views.GameTables.SubViews
         {
             Dispose();
         }
-        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private bool disposed = false;
         public void Dispose()
         {

@@ -83,6 +83,6 @@ namespace BraroDex.Views.GameTables
         #endregion
 
         private bool disposed = false;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
     }
 }

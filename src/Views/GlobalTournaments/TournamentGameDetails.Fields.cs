@@ -10,7 +10,7 @@ namespace BraroDex.Views.GlobalTournaments
         TournamentGameViewModel tvm => BindingContext as TournamentGameViewModel;
         bool IsTapped = false;
         bool disposed = false;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         SharedTimer TournamentLobbyRefreshTimer;
         SharedTimer TournamentTimer;
 

@@ -17,7 +17,7 @@ namespace BraroDex.Views.Lobby
         bool isBlindsAscDscClicked = false;
         bool isBuyInAscDscClicked = false;
         bool disposed = false;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         Grid MainGrid;
         Image BackgroungBG;

@@ -14,7 +14,7 @@ namespace BraroDex.Views.Lobby
         MTTTables ObjTourneyTables;
         bool IsTapped = false;
         bool disposed = false;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         ContentPage ContentPageLobby;
         Grid MainGrid;

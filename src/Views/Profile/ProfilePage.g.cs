@@ -20,7 +20,7 @@ namespace BraroDex.Views.Profile {
         
         BraroDex.ViewModels.Profile.ProfilePageViewModel vm = new BraroDex.ViewModels.Profile.ProfilePageViewModel();
         
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public ProfilePage() {
             this.BindingContext = vm;

@@ -159,7 +159,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
             Dispose();
         }
 
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public void Dispose()
         {

@@ -253,7 +253,7 @@ namespace BraroDex.Views.GameTables.SubViews
 			GC.SuppressFinalize(this);
 		}
 
-		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 		protected virtual void Dispose(bool disposing)
 		{
 			if (this.disposed)

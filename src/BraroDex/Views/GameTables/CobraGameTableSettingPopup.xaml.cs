@@ -199,7 +199,7 @@ namespace BraroDex.Views.GameTables
         }
 
         bool disposed;
-        readonly SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        readonly SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         protected virtual void Dispose(bool disposing)
         {

@@ -662,7 +662,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             }
         }
 
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private bool disposed = false; // To detect redundant calls
         /// <summary> 
         /// Releases the held handle once

@@ -59,7 +59,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCommandDelegate PopupCommand;
         public event PopupCloseDelegate PopupClose;
         GameTablePopupViewModel vm = new GameTablePopupViewModel();
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         private bool disposed = false;
         public dynamic objEmoji;
         public dynamic PlayerName;

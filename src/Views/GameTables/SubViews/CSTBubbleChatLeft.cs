@@ -93,7 +93,7 @@ namespace BraroDex.Views.GameTables.SubViews
             GC.SuppressFinalize(this);
         }
 
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         bool disposed;
 

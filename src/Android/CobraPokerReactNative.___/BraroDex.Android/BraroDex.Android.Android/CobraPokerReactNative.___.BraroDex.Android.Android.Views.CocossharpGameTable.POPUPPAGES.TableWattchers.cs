@@ -36,7 +36,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCloseDelegate PopupClose;
         public event PopupCommandDelegate PopupCommand;
         private bool disposed;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public TableWattchers()
         {

@@ -79,7 +79,7 @@ namespace BraroDex.Views.GameTables.SubViews
         public int RebuyChips, AddonChips;
         public bool IsRebuyEnable = true, IsAddOnEnable = true;
         public bool DealPropertyChanged;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         #endregion
         public event SlideUpMenuCloseEvent OnCloseSlideUp;
         public CSTGameTableSlideUpPanel(bool IsRITTable, bool IsToureny)

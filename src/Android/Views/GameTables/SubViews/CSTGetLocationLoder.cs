@@ -8,7 +8,7 @@ namespace BraroDex.Views.GameTables.SubViews
 	internal class CSTGetLocationLoder : Grid, IDisposable
 	{
         bool disposed = false;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public CSTGetLocationLoder()
         {
             AddControl();

@@ -345,7 +345,7 @@ Grid.SetColumn(BtnWaitGame, 2);
 
         #region IDISPOSABLE
         bool disposed = false;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         ~CobraDeclarePanel()
         {

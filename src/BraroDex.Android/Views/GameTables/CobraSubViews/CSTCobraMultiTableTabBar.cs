@@ -169,7 +169,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
 
         #region IDisposable Support
         bool disposed = false; // To detect redundant calls
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         // Clean up after your self
         ~CSTCobraMultiTableTabBar()

@@ -169,7 +169,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
             }
         }
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         static CancellationTokenSource actionPanelCancel;
         // Track whether Dispose has been called.
         bool disposed = false;

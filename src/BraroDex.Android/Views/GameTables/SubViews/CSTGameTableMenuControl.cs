@@ -10,7 +10,7 @@ namespace BraroDex.Views.GameTables.SubViews
     public delegate void SliderControlMenuClickEvent(string MenuName);
     public class CSTGameTableMenuControl : Grid, IDisposable
     {
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         TapGestureRecognizer panel_btn_gesture;
 

@@ -30,7 +30,7 @@ namespace BraroDex.Views.GameTables.SubViews
         CSTPrePlayCheckbox chkFold, chkCheck, chkCall, chkCheckFold,chkCallAny;
         StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
         StringToBooleanConverter2 stringToBooleanConverter2 = new StringToBooleanConverter2();
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public CSTPrePlayButton()
         {

@@ -236,7 +236,7 @@ namespace BraroDex.Views.GameTables.SubViews
       #region IDisposable Support
       private bool disposed;
 
-      private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+      private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
       ~TourneyWinnerPanel()
       {

@@ -25,7 +25,7 @@ namespace BraroDex.Views.GameTables
 
         private bool disposed = false;
         private System.Runtime.InteropServices.SafeHandle handle =
-       new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+       new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public CSTImageFrame()
         {
             try

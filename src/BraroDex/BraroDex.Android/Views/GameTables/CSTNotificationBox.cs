@@ -30,7 +30,7 @@ namespace BraroDex.Views.GameTables
         }
         private bool disposed = false;
         private System.Runtime.InteropServices.SafeHandle handle =
-       new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+       new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public CSTNotificationBox()
         {
             try

@@ -165,7 +165,7 @@ namespace BraroDex.Views.Home
 
         bool disposed;
 
-        readonly SafeFileHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        readonly SafeFileHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         #endregion
 

@@ -40,7 +40,7 @@ namespace BraroDex.Views.Home
         UrlWebViewSource BottomBannerSource;
         HtmlWebViewSource htmlSource;
         private bool disposed;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public HomeLobby()
         {
             TopBannerSource = new UrlWebViewSource();

@@ -20,7 +20,7 @@ namespace BraroDex.Views.Lobby
         bool IsTapped;
 
         private bool disposed = false;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         #region Constructor
         public ActiveTablePage()
         {

@@ -451,7 +451,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         }
 
         bool disposed;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public void Dispose()
         {

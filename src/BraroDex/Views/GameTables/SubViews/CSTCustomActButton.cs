@@ -251,7 +251,7 @@ namespace BraroDex.Views.GameTables.SubViews
         bool disposed = false;
         // Instantiate a SafeHandle instance.
         System.Runtime.InteropServices.SafeHandle handle =
-          new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+          new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         #endregion
     }
 }

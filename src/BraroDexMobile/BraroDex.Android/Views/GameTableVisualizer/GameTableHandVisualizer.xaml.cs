@@ -465,7 +465,7 @@ namespace BraroDex.Views.GameTableVisualizer
         private bool OpenCardGroup2;
         private bool isRoundCommand;
         private bool disposed;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         #endregion
 
         #region "Commnads"

@@ -57,7 +57,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
         private bool disposed = false;
         private System.Runtime.InteropServices.SafeHandle handle =
-            new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+            new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public void Dispose()
         {
             Dispose(true);

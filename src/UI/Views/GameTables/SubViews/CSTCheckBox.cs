@@ -32,7 +32,7 @@ namespace BraroDex.Views.GameTables.SubViews
         public event EventHandler<string[]> BoardcastCheckedBtnUpdate;
         private TapGestureRecognizer OnCheckboxCheckRecognizer = new TapGestureRecognizer();
         private System.Runtime.InteropServices.SafeHandle handle =
-            new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+            new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public CSTCheckBox()
         {
             try

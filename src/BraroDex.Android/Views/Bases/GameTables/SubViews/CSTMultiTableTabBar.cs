@@ -35,7 +35,7 @@ namespace BraroDex.Views.GameTables.SubViews
         TapGestureRecognizer HomeIconRecognizer = new TapGestureRecognizer();
         TapGestureRecognizer CloseIconRecognizer = new TapGestureRecognizer();
         TapGestureRecognizer CardItemRecognizer = new TapGestureRecognizer() { NumberOfTapsRequired = 1 };
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public string CobraTableIconSource
         {
             get { return (string)GetValue(IsCobraTableProperty); }

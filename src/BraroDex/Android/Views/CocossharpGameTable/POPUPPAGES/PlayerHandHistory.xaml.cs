@@ -24,7 +24,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public String HandGameId = "";
         public string TourneyId = "";
         GameTablePopupViewModel vm = new GameTablePopupViewModel();
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         // Track whether Dispose has been called.
         private bool disposed = false;

@@ -23,7 +23,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 
         public bool IsPageOpen; 
         private bool disposed;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public static readonly BindableProperty _TableExitMessage = BindableProperty.Create("TableExitMessage", typeof(string), typeof(TableExitPopup), "", BindingMode.OneWay);
         public string TableExitMessage { get { return (string)GetValue(_TableExitMessage); } set { SetValue(_TableExitMessage, value); } }
 

@@ -9,7 +9,7 @@ namespace BraroDex.Views.GameTables.SubViews
     public class CSTNoInternetView : Grid, IDisposable
     {
         private bool disposed;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public CSTNoInternetView()
         {

@@ -1753,7 +1753,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         // Create an unmanaged handle to your resources
         // SafeHandle is best here because CriticalFinalizerObject protects you from AppDomain unloads
         // and the CLR will no longer 'handle' your safe handle.
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public void Dispose()
         {

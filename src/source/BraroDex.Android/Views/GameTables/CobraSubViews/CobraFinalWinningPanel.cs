@@ -248,7 +248,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         }
 
         #region Dispose
-        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         // use C# destructor syntax for finalization code
         ~CobraFinalWinningPanel()

@@ -26,7 +26,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCloseDelegate PopupClose;
         public event PopupCommandDelegate PopupCommand;
         private GameTablePopupViewModel vm = new GameTablePopupViewModel();
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ShowOtherProfileDataForCobra()
         {
             try

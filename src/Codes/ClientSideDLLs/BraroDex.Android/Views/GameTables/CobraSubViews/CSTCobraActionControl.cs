@@ -28,7 +28,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         private bool disposed;
         public event ButtonClickDelegate OnButtonClickEvent;
         StringToBooleanConverter ObjStringToBoolConverter = new StringToBooleanConverter();
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public static readonly BindableProperty TableWattingPlayerTimeTextType = BindableProperty.Create("TableNewGameWattingTimeText", typeof(string), typeof(CSTCobraActionControl), "", BindingMode.TwoWay);
         public string TableNewGameWattingTimeText

@@ -390,7 +390,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
            
         }
 
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public void Dispose()
         {
             try
