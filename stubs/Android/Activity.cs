@@ -25,15 +25,13 @@ namespace Android.Content
         /// <summary>A system service by name: here only the location manager.</summary>
         public Java.Lang.Object GetSystemService(string name) => name == LocationService ? locationManager : null;
 
-        /// <summary>The activities started (a settings screen): nothing here shows them.</summary>
-        public System.Collections.Generic.List<Intent> StartedActivities { get; } = new System.Collections.Generic.List<Intent>();
-        public void StartActivity(Intent intent) => StartedActivities.Add(intent);
+        /// <summary>Starts an activity (the location settings screen): the stand-in phone has none to show.</summary>
+        public void StartActivity(Intent intent) { }
     }
 
     public class Intent : Java.Lang.Object
     {
-        public Intent(string action) { Action = action; }
-        public string Action { get; }
+        public Intent(string action) { }
     }
 
     /// <summary>Passed to Settings.Secure.GetString; holds nothing.</summary>

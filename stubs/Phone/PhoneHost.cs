@@ -26,7 +26,6 @@ namespace BraroDex.Phone
         Uri openedUri;                                       // the last URI opened since the last screen
         readonly Action<Uri> onUriOpened;
         readonly Action<AlertRequest> onAlert;
-        readonly Queue<string> answers = new Queue<string>();  // buttons to answer the next alerts and action sheets with
 
         PhoneHost()
         {
@@ -37,7 +36,6 @@ namespace BraroDex.Phone
                     ? "!! actions: " + a.Title + " / " + string.Join(" | ", a.Buttons)
                     : "!! alert: " + a.Title + " / " + a.Message;
                 lock (alerts) alerts.Add(text);
-                lock (answers) if (answers.Count > 0) a.Answer(answers.Dequeue());
             };
             Device.UriOpened += onUriOpened;
             Page.AlertShown += onAlert;
@@ -544,24 +542,6 @@ namespace BraroDex.Phone
             return null;
         });
 
-        /// <summary>Drag an element onto another: DragStarting on the first, Drop (with the dragged data) on the second, DropCompleted.</summary>
-        public string Drag(string key, string target) => Do(() =>
-        {
-            var e = Find(key);
-            if (e == null) return NoElement(key);
-            var t = Find(target);
-            if (t == null) return NoElement(target);
-            var drag = Recognizer<DragGestureRecognizer>(e, r => r.CanDrag, out var on);
-            if (drag == null) return "?? nothing to drag at " + key;
-            var drop = Recognizer<DropGestureRecognizer>(t, r => r.AllowDrop, out _);
-            if (drop == null) return "?? nothing takes a drop at " + target;
-            var args = drag.SendDragStarting(on);
-            if (args.Cancel) return null;
-            drop.SendDrop(args.Data);
-            drag.SendDropCompleted();
-            return null;
-        });
-
         /// <summary>Drag a slider's thumb (the range slider's thumb the app listens to) to value.</summary>
         public string Slide(string key, double value) => Do(() =>
         {
@@ -573,12 +553,6 @@ namespace BraroDex.Phone
                 default: return "?? " + key + " is not a slider";
             }
         });
-
-        /// <summary>The next alert or action sheet is answered with this button (instead of Cancel).</summary>
-        public void Answer(string button) { lock (answers) answers.Enqueue(button); }
-
-        /// <summary>The next photo the camera or the library gives (Plugin.Media) is this file.</summary>
-        public void Photo(string path) => Plugin.Media.MediaImplementation.NextPhotoPath = System.IO.Path.GetFullPath(path);
 
         /// <summary>Turn two fingers on an element: the nearest MR.Gestures layout up the tree raises Rotated.</summary>
         public string Rotate(string key) => Do(() =>

@@ -9,8 +9,6 @@ using System.Threading.Tasks;
 namespace BraroDex.Server
 {
     #region Hand records
-    /// <summary>One line the table sent during a hand: To is the user (as the client names itself) it went to, null when it went to everyone at the table.</summary>
-    public sealed class SentLine { public string To, Line; }
     public sealed class HandSeatRecord { public int Seat, UserId; public string User; public double StartChips, EndChips; public List<int> Cards = new List<int>(); }
     /// <summary>Street PREFLOP/FLOP/TURN/RIVER; Verb SB, BB, STRADDLE, FOLD, CHECK, CALL, BET, RAISE or RETURN (uncalled chips back); Amount = chips put in (given back for RETURN); BetTo = the player's bet on the street after it.</summary>
     public sealed class HandActionRecord { public string Street, User, Verb; public int Seat; public double Amount, BetTo; public bool AllIn; }
@@ -22,14 +20,12 @@ namespace BraroDex.Server
         public int TableId, Button, SmallBlindSeat, BigBlindSeat;
         public string TableName, GameId, MoneyType, StakeType;
         public double SmallBlind, BigBlind, Rake;
-        public DateTime Started, Ended;
         public readonly List<HandSeatRecord> Players = new List<HandSeatRecord>();
         public readonly List<int> Board = new List<int>();
         /// <summary>The second board of a hand run twice (its first cards shared with Board), else empty.</summary>
         public readonly List<int> Board2 = new List<int>();
         public readonly List<HandActionRecord> Actions = new List<HandActionRecord>();
         public readonly List<HandWinRecord> Winners = new List<HandWinRecord>();
-        public readonly List<SentLine> Verbs = new List<SentLine>();
     }
     #endregion
 
@@ -112,13 +108,11 @@ namespace BraroDex.Server
         {
             if (s == null) return;
             s.Send(line);
-            rec?.Verbs.Add(new SentLine { To = s.Ident, Line = line });
         }
 
         void All(string line)
         {
             foreach (var s in sessions.ToList()) s.Send(line);
-            rec?.Verbs.Add(new SentLine { Line = line });
         }
 
         /// <summary>Runs the action after the delay unless another Schedule or CancelTimer came first.</summary>
@@ -613,7 +607,7 @@ namespace BraroDex.Server
             rec = new HandRecord
             {
                 HandNo = no, TableId = Table.Id, TableName = Table.Name, GameId = Table.GameId, MoneyType = Table.MoneyType, StakeType = Table.StakeType,
-                SmallBlind = Table.SB, BigBlind = Table.BB, Button = button, SmallBlindSeat = planSb, BigBlindSeat = planBb, Started = DateTime.Now,
+                SmallBlind = Table.SB, BigBlind = Table.BB, Button = button, SmallBlindSeat = planSb, BigBlindSeat = planBb,
             };
             phase = Phase.Betting;
             Log($"hand {no}: button {button}, blinds {planSb}/{planBb}, players {string.Join(", ", hand.Select(h => h.Seat.Name + "@" + h.No))}");
@@ -1057,7 +1051,6 @@ namespace BraroDex.Server
         {
             phase = Phase.Ending;
             toAct = null;
-            rec.Ended = DateTime.Now;
             foreach (var h in hand)
                 if (seats.TryGetValue(h.No, out var p) && p == h.Seat) rec.Players.First(r => r.Seat == h.No).EndChips = p.Chips;
             Schedule(server.HandPause, ClearAndNext);

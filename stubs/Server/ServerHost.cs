@@ -1,8 +1,12 @@
 // Stand-in for BraroDex's game server and web API: the host that starts the web API, the main ("DB") socket and the ring-game table sockets on 127.0.0.1.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace BraroDex.Server
 {
@@ -61,6 +65,28 @@ namespace BraroDex.Server
             int p = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return p;
+        }
+
+        /// <summary>Reads a client's text lines until it closes; each non-blank line (without its \r) goes to handle.</summary>
+        internal static async Task ReadLines(Stream stream, CancellationToken token, Action<string> handle)
+        {
+            var buf = new byte[4096];
+            var pending = new StringBuilder();
+            while (!token.IsCancellationRequested)
+            {
+                int n = await stream.ReadAsync(buf, 0, buf.Length, token);
+                if (n <= 0) return;
+                pending.Append(Encoding.UTF8.GetString(buf, 0, n));
+                string text = pending.ToString();
+                int nl;
+                while ((nl = text.IndexOf('\n')) >= 0)
+                {
+                    string line = text.Substring(0, nl).TrimEnd('\r');
+                    text = text.Substring(nl + 1);
+                    if (line.Trim().Length > 0) handle(line);
+                }
+                pending.Clear().Append(text);
+            }
         }
 
         internal static string Num(double d) => d.ToString("0.##", CultureInfo.InvariantCulture);

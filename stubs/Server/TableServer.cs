@@ -100,25 +100,9 @@ namespace BraroDex.Server
 
         async Task ReadLoop(TableSession s)
         {
-            var buf = new byte[4096];
-            var pending = new StringBuilder();
             try
             {
-                while (!cts.IsCancellationRequested)
-                {
-                    int n = await s.Stream.ReadAsync(buf, 0, buf.Length, cts.Token);
-                    if (n <= 0) break;
-                    pending.Append(Encoding.UTF8.GetString(buf, 0, n));
-                    string text = pending.ToString();
-                    int nl;
-                    while ((nl = text.IndexOf('\n')) >= 0)
-                    {
-                        string line = text.Substring(0, nl).TrimEnd('\r');
-                        text = text.Substring(nl + 1);
-                        if (line.Trim().Length > 0) Handle(s, line);
-                    }
-                    pending.Clear().Append(text);
-                }
+                await ServerHost.ReadLines(s.Stream, cts.Token, line => Handle(s, line));
             }
             catch (Exception ex) when (!(ex is OperationCanceledException) && !s.Closed) { ServerHost.Log($"[table:{s.Port} {s.Peer}] error: {ex.Message}"); }
             catch { }
