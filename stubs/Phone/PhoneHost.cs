@@ -372,7 +372,7 @@ namespace BraroDex.Phone
                 case CollectionView cv:
                 {
                     var views = cv.RealizeItems();
-                    items = ToList(cv.ItemsSource);
+                    items = cv.IsGrouped ? views.Select(v => v?.BindingContext).ToList() : ToList(cv.ItemsSource);     // grouped: each header, then its items
                     row = i => i < views.Count ? views[i] : null;
                     return true;
                 }
@@ -408,14 +408,17 @@ namespace BraroDex.Phone
         static string RowText(object item, Element root)
         {
             var parts = new List<string>();
+            var images = new List<string>();
             void Collect(Element x)
             {
                 if (x is VisualElement v && !v.IsVisible) return;
                 var s = x is Label || x is Button || x is Entry || x is Editor ? Shows(x) : null;
                 if (!string.IsNullOrEmpty(s) && s != "\"\"") parts.Add(s);
+                if (x is Image i && !string.IsNullOrEmpty(SourceText(i.Source))) images.Add(SourceText(i.Source));
                 foreach (var c in x.LogicalChildren) Collect(c);
             }
             if (root != null) Collect(root);
+            if (parts.Count == 0 && images.Count > 0) return string.Join(" ", images);        // a row of pictures only (a card)
             return parts.Count == 0 ? Quote(item?.ToString()) : string.Join(" ", parts);
         }
 
@@ -587,9 +590,14 @@ namespace BraroDex.Phone
                 p.SelectedIndex = index;
                 return null;
             }
-            if (!ListOf(e, out var items, out _)) return "?? " + key + " is not a list";
+            if (!ListOf(e, out var items, out var row)) return "?? " + key + " is not a list";
             if (index < 0 || index >= items.Count) return "?? no item " + index;
             var item = items[index];
+            if (e is CollectionView && row(index) is View shown && Descendants(shown).Prepend(shown).FirstOrDefault(x => TapRecognizer(x) != null) is View tapped)
+            {
+                TapRecognizer(tapped).SendTapped(tapped);                                       // the finger lands on the item's own tap
+                return null;
+            }
             switch (e)
             {
                 case DLToolkit.Forms.Controls.FlowListView flow: flow.NotifyFlowItemTapped(item); break;

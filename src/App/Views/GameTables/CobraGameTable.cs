@@ -182,6 +182,7 @@ namespace BraroDex.Views.GameTables
                     
                 };
 
+                CadrCollection.ItemTemplate = new DataTemplate(CreateCollectionCardView);     // the cards of CobraCard, as the hand shows them
                 CadrCollection.SetBinding(ItemsView.ItemsSourceProperty, "GroupedCobraCards");
                 CadrCollection.SetBinding(VisualElement.IsVisibleProperty, "IsCardCollectionVisible");
 

@@ -459,10 +459,8 @@ namespace BraroDex.Views.GameTables
             try
             {
                 InflateLayout();
-                GameViewHolder.BindingContext = ObjGameTablesViewModel = await CobraGameTableViewModel.Instance.InitCobraGame(PlayerContainer, TopPNLPlayerControl, OuterRingImage1,
-                    TablePlayerseatContainer, ReBuyPopUp, PNLTotalWin, PNLTotalLost, ChatPasteBoard, ObjChatBox, TopReserveNotifyBox, PlayerPointsControl,
-                    CloseChatPasteBoardMaster, ObjShowOwnProfileData, StackChatPopup, ClosedDeckSelectedGrid, ReserveViewPortForSeatControl, ObjTableExitPopup, ObjTableSetttings,
-                    TableControlGrid, ObjplayerWattchers, ObjShowOtherProfileData, LobbyPage.objCustomTablePage, this, () => { return All_PopupCommand(new[] { "HIDEDECLAREOPENTIP" }); }, ObjReEntryPopup);
+                await InitializeComponentAsync();
+                GameViewHolder.BindingContext = ObjGameTablesViewModel;
 
                 ModCommon.IsBackPressedFromAllPages = false;
                 ObjGameTablesViewModel.UpdateGameTableMove -= ObjGameTablesViewModel_UpdateGameTableMove;
@@ -573,6 +571,7 @@ namespace BraroDex.Views.GameTables
                 ObjGameTablesViewModel.SetClearTableActionWithAnimation += () => { OnSetClearTableActionWithAnimation(); };
                 ObjGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj, obj2); };
                 ObjGameTablesViewModel.SetPlayerActionButtons += (obj) => { OnSetPlayerActionButtons(obj); };
+                ObjGameTablesViewModel.SetPlayerActionButtons += (obj) => { OnSetActionButtons(obj); };
                 ObjGameTablesViewModel.SetDrawOpenDeckCards += async (obj1) => { await DrawOpenDeckCards(obj1); };
 
                 PlayerDealerCoordinate = AnimationCLS.GetPlayerRUMMYDealerCordinates(Convert.ToInt32(ObjGameTablesViewModel.Maxplayers));

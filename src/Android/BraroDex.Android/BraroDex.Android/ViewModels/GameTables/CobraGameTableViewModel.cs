@@ -980,7 +980,6 @@ namespace BraroDex.ViewModels.GameTables
         }
         public CobraGameTableViewModel(dynamic tempObj)
         {
-            Instance = this;
             #region SHOW UI CONTROLS
             try
             {
@@ -2815,34 +2814,6 @@ namespace BraroDex.ViewModels.GameTables
         public int WaitingState { get; set; }
         public BraroDex.Constants.Enum.eHeaderStatus PlayerStatus { get; set; }
         public string RummyImagesPath { get; set; } = "";
-        #endregion
-        #region TABLE VIEW
-        public static CobraGameTableViewModel Instance { get; private set; }
-
-        public Task<CobraGameTableViewModel> InitCobraGame(Grid PlayerContainer, StackLayout TopPNLPlayerControl, Image OuterRingImage1,
-            Grid TablePlayerseatContainer, ContentView ReBuyPopUp, Label PNLTotalWin, Label PNLTotalLost, StackLayout ChatPasteBoard,
-            BraroDex.Views.Chat.ChatBox ObjChatBox, ContentView TopReserveNotifyBox, Label PlayerPointsControl, Grid CloseChatPasteBoardMaster,
-            BraroDex.Views.CocossharpGameTable.POPUPPAGES.ShowOwnProfileDataForCobra ObjShowOwnProfileData, StackLayout StackChatPopup,
-            Grid ClosedDeckSelectedGrid, Grid ReserveViewPortForSeatControl, BraroDex.Views.CocossharpGameTable.POPUPPAGES.TableExitPopup ObjTableExitPopup,
-            BraroDex.Views.GameTables.CobraGameTableSettingPopup ObjTableSetttings, Grid TableControlGrid,
-            BraroDex.Views.CocossharpGameTable.POPUPPAGES.TableWattchers ObjplayerWattchers,
-            BraroDex.Views.CocossharpGameTable.POPUPPAGES.ShowOtherProfileDataForCobra ObjShowOtherProfileData, Page ObjLobbyPage,
-            BraroDex.Views.GameTables.CobraGameTable ObjCobraGameTable, Func<Task> HideDeclareOpenTip,
-            BraroDex.Views.GameTables.CobraSubViews.CobraReEntryPanel ObjReEntryPopup)
-        {
-            try
-            {
-                TableGameExitPopup = false;
-                TableGameSettingsPopup = false;
-                IsOpenPlayerSeatControlVisible = false;
-                IsSeatControlVisibleWithContainer = false;
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error CobraGameTableViewModel-InitCobraGame " + ex.Message);
-            }
-            return Task.FromResult(this);
-        }
         #endregion
         #region PLAYER SIT COMMANDS
         public void SendingIAMIN()

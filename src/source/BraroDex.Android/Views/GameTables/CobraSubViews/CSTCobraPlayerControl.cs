@@ -221,7 +221,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                 };
                 BiDi.SetHeight(ImgPlayerControl, 94);
                 BiDi.SetWidth(ImgPlayerControl, 94);
-                ImgPlayerControl.SetBinding(VisualElement.IsVisibleProperty, new Binding("PlayerControlState", mode: BindingMode.OneWay, converter: stringToBooleanConverter, converterParameter: "AVIALABLETOSEAT"));
+                ImgPlayerControl.SetBinding(VisualElement.IsVisibleProperty, new Binding("PlayerControlState", mode: BindingMode.OneWay, converter: stringToBooleanConverter, converterParameter: "AVIALABLETOSEAT,FREE"));
                 ImgPlayerControl.GestureRecognizers.Add(AddPlayerControlRecognizer);
                 grdPlayerControl.Children.Add(ImgPlayerControl, 0, 0);
 
@@ -724,7 +724,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
             try
             {
                 ActionType = "";
-                if (PlayerControlState == PlayerState.AVIALABLETOSEAT)
+                if (PlayerControlState == PlayerState.AVIALABLETOSEAT || PlayerControlState == PlayerState.FREE)
                 {
                     ActionType = "SEATONTABLE";
                 }
