@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the host that starts the web API, the main ("DB") socket and the ring-game table sockets on 127.0.0.1.
+// Stand-in for BraroDex's game server and web API: the host that starts the web API, the main ("DB") socket, the ring-game table sockets and the Cobra table socket on 127.0.0.1.
 using System;
 using System.Globalization;
 using System.IO;
@@ -24,6 +24,8 @@ namespace BraroDex.Server
         public Lobby Lobby { get; } = new Lobby();
         /// <summary>The ring-game table sockets (fixed ports 9801-9817), their turn timer and the hands played.</summary>
         public TableServer TableServer { get; private set; }
+        /// <summary>The Cobra table socket (fixed port 9101), its timings and rule limits.</summary>
+        public CobraServer CobraServer { get; private set; }
 
         WebApi web;
         DbSocketServer db;
@@ -41,6 +43,7 @@ namespace BraroDex.Server
                 h.web = new WebApi(h, webPort);
                 h.WebPort = h.web.Port;
                 h.TableServer = new TableServer(h);
+                h.CobraServer = new CobraServer(h);
                 return h;
             }
             catch
@@ -55,6 +58,7 @@ namespace BraroDex.Server
             try { web?.Dispose(); } catch { }
             try { db?.Dispose(); } catch { }
             try { TableServer?.Dispose(); } catch { }
+            try { CobraServer?.Dispose(); } catch { }
         }
 
         /// <summary>A port nobody listens on right now.</summary>
