@@ -83,6 +83,7 @@ namespace BraroDex.Server
         {
             Closed = true;
             try { Client.Close(); } catch { }
+            lock (sendLock) encryption.Dispose();      // Write checks Closed first
         }
     }
 
