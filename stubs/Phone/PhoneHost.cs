@@ -506,16 +506,25 @@ namespace BraroDex.Phone
             return "?? nothing to tap at " + key;
         });
 
-        /// <summary>What a finger on e (which has no tap of its own) hits: a later child of an enclosing grid that fills e's cell and has a tap; else e.</summary>
+        /// <summary>What a finger on e (which has no tap of its own) hits: the topmost of its visible inner views with a tap; a later child of an enclosing grid
+        /// that fills e's cell and has a tap; else e.</summary>
         static Element Overlay(Element e)
         {
+            static bool Fills(View o) => o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill;
+            bool Shown(View o)
+            {
+                for (var a = o; a != e; a = (View)a.Parent) if (!a.IsVisible || a.InputTransparent) return false;
+                return true;
+            }
+            var inner = Descendants(e).OfType<View>().LastOrDefault(o => TapRecognizer(o) != null && Shown(o));
+            if (inner != null) return inner;
             for (var x = e; x != null && !(x is Page); x = x.Parent)
             {
                 if (!(x.Parent is Grid g) || !(x is View v)) continue;
                 bool Covers(View o) => Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o)
                     && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o);
                 var hit = g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o.IsVisible && !o.InputTransparent && HasTap(o) && Covers(o)
-                    && o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill);
+                    && Fills(o));
                 if (hit != null) return hit;
             }
             return e;

@@ -491,6 +491,7 @@ namespace BraroDex.Server
             Log($"round {handNo}: dealer {dealer}, points {string.Join(", ", players.Select(p => p.Name + " " + p.Points))}");
             All($"THISHAND\t{handNo}");
             All("SHUFFLECARDS");
+            All("BACKCARDS\tbackcard3.png");                                          // the closed deck's back, as the client's deck card starts
             All($"DEALERBTN\t{dealer}");
             foreach (var p in players) To(p.Session, $"SORTEDCARDS\t{string.Join(",", p.Cards)}");
             foreach (var p in players) All($"CARDSCOUNT\t{p.No}\t{p.Cards.Count}");
