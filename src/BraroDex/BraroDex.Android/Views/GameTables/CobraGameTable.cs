@@ -571,7 +571,6 @@ namespace BraroDex.Views.GameTables
                 ObjGameTablesViewModel.SetClearTableActionWithAnimation += () => { OnSetClearTableActionWithAnimation(); };
                 ObjGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj, obj2); };
                 ObjGameTablesViewModel.SetPlayerActionButtons += (obj) => { OnSetPlayerActionButtons(obj); };
-                ObjGameTablesViewModel.SetPlayerActionButtons += (obj) => { OnSetActionButtons(obj); };
                 ObjGameTablesViewModel.SetDrawOpenDeckCards += async (obj1) => { await DrawOpenDeckCards(obj1); };
 
                 PlayerDealerCoordinate = AnimationCLS.GetPlayerRUMMYDealerCordinates(Convert.ToInt32(ObjGameTablesViewModel.Maxplayers));
@@ -702,6 +701,7 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
+                OnSetActionButtons(obj);
                 if (!string.IsNullOrWhiteSpace(obj) && !IsReleaseMemory)
                 {
                     ObjGameTablesViewModel.IsPlayerActionButtonsVisible = true;
