@@ -273,6 +273,23 @@ namespace BraroDex.Views.GameTables
             }
         }
 
+        /// <summary>The chat icon opens the table's chat box (as the Cobra table's does).</summary>
+        private async void OnChatIconTapped(object sender, EventArgs e)
+        {
+            try
+            {
+                if (ModCommon.IsGameTableOpen && !ObjChatBox.IsPageOpen)
+                {
+                    ObjChatBox.IsPageOpen = true;
+                    await PopupNavigation.Instance.PushAsync(ObjChatBox);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnChatIconTapped " + ex.Message);
+            }
+        }
+
         private async void OnCloseClicked()
         {
             try
