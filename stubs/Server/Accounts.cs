@@ -21,6 +21,8 @@ namespace BraroDex.Server
         public bool IsAdmin, IsEmailVerified, IsPlayMoneyUser;
         public DateTime LastLogin = DateTime.MinValue;
         public string Latitude = "", Longitude = "";
+        /// <summary>BANCHAT / UNBANCHAT on the main socket: the player's table CHAT is not relayed.</summary>
+        public bool ChatBanned;
     }
 
     /// <summary>A one-time code kept against an address (e-mail or mobile) for one purpose.</summary>

@@ -332,6 +332,10 @@ namespace BraroDex.Server
                         Detach(s);
                         s.Game = null;
                         break;
+                    case "CHAT": { string line = TableTalk.Chat(f, s.Account, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
+                    case "EMOJI": { string line = TableTalk.Emoji(f, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
+                    case "WATCHERINFO": To(s, TableTalk.Watchers(sessions.Where(x => !seats.Values.Any(p => p.Account == x.Account)).Select(x => x.Ident))); break;
+                    case "KICK": Kick(s, f.Length > 1 ? f[1].Trim() : ""); break;
                     default: Log($"{s.Ident}: verb {verb} not handled by the Cobra table, ignored"); break;
                 }
                 FlushAll();
@@ -403,6 +407,16 @@ namespace BraroDex.Server
             CheckReEntry();
             CheckAgain();
             ScheduleStart();
+        }
+
+        /// <summary>KICK user-or-seat from an administrator: the player leaves as with EXITGAME (out of a running game, LOGOUT to the table) and the chat log says why.</summary>
+        void Kick(CobraSession s, string who)
+        {
+            var p = seats.Values.FirstOrDefault(x => TableTalk.Names(who, x.Name, x.Account.UserName, x.No));
+            if (!s.Account.IsAdmin || p == null) { Log($"{s.Ident}: KICK '{who}' {(s.Account.IsAdmin ? "names nobody seated" : "from a player who is no administrator")}, ignored"); return; }
+            Log($"{s.Ident} (administrator) kicks {p.Name} from seat {p.No}");
+            Leave(p);
+            All(TableTalk.Kicked(p.Name));
         }
 
         /// <summary>Between games only: exactly one seated human gets the house player (its fee from nowhere); otherwise it stands up.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for BraroDex's game server and web API: the main ("DB") socket - tab-separated text lines, one command per line.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -96,10 +97,36 @@ namespace BraroDex.Server
                 case "PLAYERLOCAITON":
                     if (s.Account != null && f.Length > 2) lock (host.Accounts) { s.Account.Latitude = f[1]; s.Account.Longitude = f[2]; }
                     break;
+                case "BROADCASTINVITATION": Invite(s, f); break;
+                case "BANCHAT": case "UNBANCHAT": BanChat(s, f, f[0].Trim().ToUpperInvariant() == "BANCHAT"); break;
                 default:
                     ServerHost.Log($"[db {s.Peer}] unknown verb {f[0]} ignored");
                     break;
             }
+        }
+
+        /// <summary>BROADCASTINVITATION skin, text: GSMBROADCASTINVITATION [1] text on the table sockets (ring and Cobra) of the other players of the skin
+        /// logged in here; the client reads it only at its tables.</summary>
+        void Invite(DbSession s, string[] f)
+        {
+            string text = string.Join(" ", f.Skip(2)).Trim();
+            if (s.Account == null || text.Length == 0) { ServerHost.Log($"[db {s.Peer}] BROADCASTINVITATION {(s.Account == null ? "before CREDITINFO" : "without a text")}, ignored"); return; }
+            int skin = f.Length > 1 && int.TryParse(f[1].Trim(), out int k) ? k : s.Account.SkinID;
+            List<Account> others;
+            lock (sessions) others = sessions.Select(x => x.Account).Where(a => a != null && a != s.Account && a.SkinID == skin).Distinct().ToList();
+            string line = "GSMBROADCASTINVITATION\t" + text;
+            int sockets = others.Sum(a => host.TableServer.SendTo(a, line) + host.CobraServer.SendTo(a, line));
+            ServerHost.Log($"[db {s.Peer}] {s.Account.UserName} invites: {others.Count} other players logged in, {sockets} table sockets");
+        }
+
+        /// <summary>BANCHAT / UNBANCHAT NICKNAME user: sets the account's chat ban (its table CHAT is not relayed); for oneself (the client's
+        /// "block chat" setting) or, from an administrator, for anyone.</summary>
+        void BanChat(DbSession s, string[] f, bool ban)
+        {
+            var a = f.Length > 2 && f[1].Trim().ToUpperInvariant() == "NICKNAME" ? host.Accounts.ByNameOrEmail(f[2].Trim()) : null;
+            if (a == null || s.Account == null || (a != s.Account && !s.Account.IsAdmin)) { ServerHost.Log($"[db {s.Peer}] {f[0]} for '{(f.Length > 2 ? f[2] : "")}' ignored ({(a == null ? "no such player" : "not allowed")})"); return; }
+            lock (host.Accounts) a.ChatBanned = ban;
+            ServerHost.Log($"[db {s.Peer}] {a.UserName}'s table chat is {(ban ? "banned" : "allowed again")}");
         }
 
         void SendCredit(DbSession s, Account a)

@@ -299,6 +299,10 @@ namespace BraroDex.Server
                     case "AUTOPOSTBLINDON": case "AUTOPOSTBLINDOFF": Pref(s.Account).AutoPost = verb == "AUTOPOSTBLINDON"; break;
                     case "STRADDLE": Pref(s.Account).Straddle = Bool(f, 1); break;
                     case "RELOADCHK": case "RELOADCHKFALSE": Pref(s.Account).AutoReload = verb == "RELOADCHK"; break;
+                    case "CHAT": { string line = TableTalk.Chat(f, s.Account, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
+                    case "EMOJI": { string line = TableTalk.Emoji(f, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
+                    case "WATCHERINFO": To(s, TableTalk.Watchers(sessions.Where(x => !seats.Values.Any(p => p.Account == x.Account)).Select(x => x.Ident))); break;
+                    case "KICK": Kick(s, f.Length > 1 ? f[1].Trim() : ""); break;
                     default: Log($"{s.Ident}: verb {f[0]} not handled by the table, ignored"); break;
                 }
             }
@@ -481,6 +485,16 @@ namespace BraroDex.Server
             lock (host.Lobby) first = Table.Waiting.FirstOrDefault();
             var waiter = first == null ? null : sessions.FirstOrDefault(x => x.Account.UserName == first);
             if (waiter != null) To(waiter, $"SEATAVAILABLE\t{waiter.Ident}\t{p.No}");
+        }
+
+        /// <summary>KICK user-or-seat from an administrator: the player stands up as with STANDUPWATCHER (LOGOUT to the table) and the chat log says why.</summary>
+        void Kick(TableSession s, string who)
+        {
+            var p = seats.Values.FirstOrDefault(x => TableTalk.Names(who, x.Name, x.Account.UserName, x.No));
+            if (!s.Account.IsAdmin || p == null) { Log($"{s.Ident}: KICK '{who}' {(s.Account.IsAdmin ? "names nobody seated" : "from a player who is no administrator")}, ignored"); return; }
+            Log($"{s.Ident} (administrator) kicks {p.Name} from seat {p.No}");
+            Leave(p, true);
+            All(TableTalk.Kicked(p.Name));
         }
 
         void JoinWait(TableSession s, Seat me, bool join)

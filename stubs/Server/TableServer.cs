@@ -147,6 +147,15 @@ namespace BraroDex.Server
             game.Join(s);
         }
 
+        /// <summary>Sends a line on each of the account's sockets joined to a table; how many.</summary>
+        internal int SendTo(Account a, string line)
+        {
+            List<TableSession> to;
+            lock (sessions) to = sessions.Where(s => s.Account == a && s.Game != null).ToList();
+            foreach (var s in to) s.Send(line);
+            return to.Count;
+        }
+
         public void Dispose()
         {
             cts.Cancel();
