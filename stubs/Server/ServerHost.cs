@@ -1,5 +1,6 @@
 // Stand-in for BraroDex's game server and web API: the host that starts the web API, the main ("DB") socket, the ring-game table sockets and the Cobra table socket on 127.0.0.1.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -26,6 +27,10 @@ namespace BraroDex.Server
         public TableServer TableServer { get; private set; }
         /// <summary>The Cobra table socket (fixed port 9101), its timings and rule limits.</summary>
         public CobraServer CobraServer { get; private set; }
+        /// <summary>The reports of abuse (OtherUserComplaint), oldest first; lock the list while reading it.</summary>
+        public readonly List<Complaint> Complaints = new List<Complaint>();
+        /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
+        public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
 
         WebApi web;
         DbSocketServer db;

@@ -66,6 +66,9 @@ namespace BraroDex.Server
                 ["GetTourneyInfoData"] = (p, r) => host.Lobby.TourneyInfoData(Str(p, "TourId")),
                 ["GetTournamentRegStatus"] = (p, r) => host.Lobby.RegStatus(Str(p, "TourId"), UserOf(p)?.UserName),
                 ["GetTourTicketList"] = (p, r) => host.Lobby.TicketList(Str(p, "TourId"), UserOf(p)?.UserName),
+                ["GetProfileDataOnTable"] = GetProfileDataOnTable,
+                ["GetClubPlayerNote"] = GetClubPlayerNote,
+                ["OtherUserComplaint"] = OtherUserComplaint,
             };
             Task.Run(Loop);
         }
@@ -299,6 +302,50 @@ namespace BraroDex.Server
             if (owner != null && owner != me) return 3;
             lock (Acc) { me.Email = email; me.IsEmailVerified = true; }
             ServerHost.Log($"[web] {me.UserName} bound e-mail {email}");
+            return 1;
+        }
+        #endregion
+
+        #region Players at a table (profile pop-ups)
+        /// <summary>ProfileDataOnTable as the pop-ups read it: the account's id; gender and age, which no registration asks, empty; the club's note if any.</summary>
+        static JObject Profile(Account a, ClubNote n) => new JObject
+        {
+            ["PlayerID"] = a.UserId, ["Gender"] = "", ["Age"] = "",
+            ["PlayerColorCode"] = n?.Colour ?? "", ["PlayerTagText"] = n?.Text ?? "", ["IsMutePlayer"] = n?.Mute ?? false,
+        };
+
+        /// <summary>{PlayerID, SkinID} -> ProfileDataOnTable, or null for no such player (the house player has no account).</summary>
+        object GetProfileDataOnTable(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.ById(Int(p, "PlayerID"));
+            if (a == null) ServerHost.Log($"[web] GetProfileDataOnTable: no player with id {Str(p, "PlayerID")}");
+            return a == null ? null : Profile(a, null);
+        }
+
+        /// <summary>{club_internalid, player_internalid} -> ProfileDataOnTable with the club's note on the player; {} when there is none (the pop-up then keeps its own note).</summary>
+        object GetClubPlayerNote(JToken p, HttpListenerRequest r)
+        {
+            var a = Acc.ById(Int(p, "player_internalid"));
+            ClubNote n = null;
+            lock (host.ClubNotes) if (a != null) host.ClubNotes.TryGetValue((Int(p, "club_internalid"), a.UserId), out n);
+            return a == null || n == null ? new JObject() : Profile(a, n);
+        }
+
+        /// <summary>{UserId, ComplaintUserId, ComplaintUserName, ComplaintText, SkinID} -> 1 when filed in host.Complaints, 0 without a known reporter or a text.
+        /// The client reads only that the call succeeded.</summary>
+        object OtherUserComplaint(JToken p, HttpListenerRequest r)
+        {
+            var me = Acc.ById(Int(p, "UserId"));
+            string text = Str(p, "ComplaintText");
+            if (me == null || text.Length == 0) { ServerHost.Log($"[web] OtherUserComplaint refused: {(me == null ? "unknown reporter " + Str(p, "UserId") : "no text")}"); return 0; }
+            var who = Acc.ById(Int(p, "ComplaintUserId"));
+            var c = new Complaint
+            {
+                Made = DateTime.Now, UserId = me.UserId, User = me.UserName, SkinId = Int(p, "SkinID"), Text = text,
+                ComplaintUserId = who?.UserId ?? Int(p, "ComplaintUserId"), ComplaintUserName = who?.UserName ?? Str(p, "ComplaintUserName"),
+            };
+            lock (host.Complaints) host.Complaints.Add(c);
+            ServerHost.Log($"[web] {c.User} reports {c.ComplaintUserName} (id {c.ComplaintUserId}): {text}");
             return 1;
         }
         #endregion
