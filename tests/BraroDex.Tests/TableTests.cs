@@ -31,15 +31,22 @@ namespace BraroDex.Tests
             return string.Join("\n", lines.Skip(start + 1).TakeWhile(l => !l.Contains("CSTPlayerControl") && !l.Contains("CSTMultiTableTabBar")));
         }
 
-        /// <summary>From the Home tab, the real-money lobby with all its games; then the row of the table.</summary>
+        /// <summary>From the Home tab (or the lobby), the real-money lobby with all its games; then the row of the table.</summary>
         public static void OpenLobbyTable(PhoneHost phone, string table)
         {
-            Do(phone, phone.Tap("btnbrarodex"));
-            Assert.True(phone.WaitFor(s => s.StartsWith("== NewGameLobby"), Timeout), phone.Screen());
+            if (!phone.Screen().StartsWith("== NewGameLobby"))                                           // a table left returns to the lobby
+            {
+                Do(phone, phone.Tap("btnbrarodex"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== NewGameLobby"), Timeout), phone.Screen());
+            }
             Do(phone, phone.Tap("BtnAllGames"));
+            int Row(string s) => Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #GameTableList")).Skip(2).ToArray(), l => l.Contains("] \"" + table + "\""));
             int row = -1;
-            Assert.True(phone.WaitFor(s => (row = Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #GameTableList")).Skip(2).ToArray(),
-                l => l.Contains("] \"" + table + "\""))) >= 0, Timeout), phone.Screen());
+            for (int seen = 0; seen < 3; seen = Row(phone.Screen()) == row ? seen + 1 : 0)         // the row stays put: no late list load moves it
+            {
+                Assert.True(phone.WaitFor(s => (row = Row(s)) >= 0, Timeout), phone.Screen());
+                phone.Wait(200);
+            }
             Do(phone, phone.Pick("GameTableList", row));
         }
 

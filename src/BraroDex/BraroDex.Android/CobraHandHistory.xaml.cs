@@ -40,7 +40,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         // Instantiate a SafeHandle instance.
         private SafeHandle handle =
             new Microsoft.Win32.SafeHandles.SafeFileHandle(
-                IntPtr.Zero, true);
+                IntPtr.Zero, false);
 
         public CobraHandHistory()
         {

@@ -85,7 +85,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES {
 		protected override bool OnBackButtonPressed () { return false; }
 		#region IDISPOSE
 		~ShowOwnProfileData () { Dispose (); }
-		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle (IntPtr.Zero, true);
+		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle (IntPtr.Zero, false);
 		private bool disposed = false;
 		public void Dispose () {
 			Dispose (true);

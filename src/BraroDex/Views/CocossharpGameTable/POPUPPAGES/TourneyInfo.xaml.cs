@@ -22,7 +22,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public string MyRank = string.Empty;
         private bool disposed = false;
         readonly CurrencyConverter ObjCurrencyConverter = new CurrencyConverter();
-        private readonly SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(global::System.IntPtr.Zero, true);
+        private readonly SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(global::System.IntPtr.Zero, false);
 
         public TourneyInfo()
         {

@@ -441,7 +441,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         #region IDisposable Support
 
         private Microsoft.Win32.SafeHandles.SafeFileHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(
-        IntPtr.Zero, true);
+        IntPtr.Zero, false);
         bool disposed;
 
         ~CobraReEntryPanel()
