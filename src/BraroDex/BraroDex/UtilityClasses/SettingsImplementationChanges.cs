@@ -412,7 +412,7 @@ namespace BraroDex.UtilityClasses
             set => AppSettings.AddOrUpdateValue(nameof(IsAutopPostBlind), value);
         }
 
-        public static Dictionary<long, BraroDex.Models.PlayerNoteDetails> ObjPlayerNote = new Dictionary<long, Models.PlayerNoteDetails>();
+        public static Dictionary<long, BraroDex.Models.PlayerNoteDetails> ObjPlayerNote = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<long, Models.PlayerNoteDetails>>(PlayerNoteData) ?? new Dictionary<long, Models.PlayerNoteDetails>();
         public static string PlayerNoteData
         {
             get => AppSettings.GetValueOrDefault(nameof(PlayerNoteData), string.Empty);

@@ -128,6 +128,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         {
             try
             {
+                await SetPlayerViewWithSettingChanges();                                // the colour, tag and mute kept for this player
             }
             catch (Exception ex)
             {
@@ -442,7 +443,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 
         private void OnReportAbuse(TouchEffect.TouchView sender, TouchCompletedEventArgs args)
         {
-
+            OnReportAbuse((VisualElement)sender, args);
         }
 
         ~ShowOtherProfileData()
