@@ -167,7 +167,7 @@ namespace BraroDex.Tests
             TableTests.OpenLobbyTable(phone, "Cobra Cash");                                         // 112
             WaitFor(phone, s => s.StartsWith("== CobraGameTable") && s.Contains("CSTCobraPlayerControl #Player3"));
             using var eddie = new SocketPlayer(9101, true);
-            eddie.Send("JOINTBL\teddie\t27\t112\tR\tNL\t4\t127.0.0.1\t0");
+            eddie.Send("JOINTBL\teddie\t27\t112\tR\tNL\t4\t127.0.0.1\t" + fixture.Server.Accounts.ByNameOrEmail("eddie").UserId);
 
             Chat(phone, "may I?", s => s.Contains("\"Observer not allow tochat\""));
             eddie.Send("RESERVE\teddie\t1\t27\t112\t0\tR\t0.5\t1\t50\t0.0\t0.0");
@@ -181,6 +181,10 @@ namespace BraroDex.Tests
             WaitFor(phone, s => s.Contains("\"eddie : hi dora\""));
             Do(phone, phone.Back());
 
+            Do(phone, phone.Tap("Player1"));                                                        // eddie's profile, by his id
+            var id = fixture.Server.Accounts.ByNameOrEmail("eddie").UserId;
+            WaitFor(phone, s => s.StartsWith("== ShowOtherProfileDataForCobra") && s.Contains("User ID : " + id));
+            Do(phone, phone.Back());
             Do(phone, phone.Tap("Player6"));
             WaitFor(phone, s => s.StartsWith("== ShowOwnProfileDataForCobra"));
             Do(phone, phone.Pick("OwnEmojiItemList", 0));

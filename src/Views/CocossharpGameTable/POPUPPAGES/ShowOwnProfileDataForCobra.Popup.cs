@@ -12,7 +12,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             try
             {
                 PlayerName = UserName;
-                PlayerID = UserID;
+                PlayerID = Convert.ToInt64(UserID);                                     // the popup's view model keeps the id as a number
                 if (!IsPageOpen)
                 {
                     IsPageOpen = true;
