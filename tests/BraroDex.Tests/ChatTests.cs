@@ -149,6 +149,7 @@ namespace BraroDex.Tests
             Assert.True(eddie.Heard("CHAT\tdora>hello eddie\t3", Timeout));
             Assert.Equal(1, eddie.HeardCount("CHAT"));
             eddie.Send("CHAT\thi dora\t1");
+            WaitFor(phone, s => TableTests.Seat(s, 1).Contains("\"hi dora\""));                     // his seat's bubble
             Do(phone, phone.Tap("IconChat"));
             WaitFor(phone, s => s.Contains("\"eddie : hi dora\""));
             Do(phone, phone.Back());

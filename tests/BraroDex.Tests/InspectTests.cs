@@ -79,6 +79,7 @@ namespace BraroDex.Tests
                 WaitFor(phone, s => s.Contains("\"fred : quiet table\""));
                 Assert.DoesNotContain("can you hear me", phone.Screen());
                 Do(phone, phone.Back());
+                Assert.DoesNotContain("can you hear me", phone.Screen());                           // nor on her seat
                 TableTests.Leave(phone);
                 phone.Dispose();
 

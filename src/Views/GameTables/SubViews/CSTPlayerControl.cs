@@ -32,6 +32,7 @@ namespace BraroDex.Views.GameTables.SubViews
         private readonly TapGestureRecognizer AddPlayerControlRecognizer = new TapGestureRecognizer();
         public event Action<int, string> OnSeatHereClicked;
         private CSTImageFrame Card1, Card2, Card3, Card4, Card5, Card6, Card7;
+        private CSTChatBubble frmChatMsg;
         private StackLayout PlayerCards;
         private readonly ProfileImageFromURL SetProfileImage = new ProfileImageFromURL();
         private BaseGameTable objBaseGameTable;
@@ -93,6 +94,9 @@ namespace BraroDex.Views.GameTables.SubViews
                 txtPlayerCallout = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
                 txtPlayerCallout.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerCalloutText");
                 Children.Add(txtPlayerCallout, 0, 0);
+
+                frmChatMsg = new CSTChatBubble { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start };
+                Children.Add(frmChatMsg, 0, 0);
 
                 txtWinnerHandStrength = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
                 txtWinnerHandStrength.SetBinding(Label.TextProperty, "OBJPlayerModel.WinnerHandStrength");
@@ -238,6 +242,14 @@ namespace BraroDex.Views.GameTables.SubViews
                         case "CALLOUT":
                             OBJPlayerModel.PlayerCalloutText = e.objCommandDetails[0];
                             OBJPlayerModel.WinnerHandStrength = e.objCommandDetails.Length > 1 ? e.objCommandDetails[1] : string.Empty;
+                            break;
+                        case "CHAT":                                                                    // the player's chat bubble, unless he is muted, for 5 s
+                            if (SettingsImplementationChanges.ObjPlayerNote.TryGetValue(OBJPlayerModel.PlayerId, out PlayerNoteDetails Note) && Note.IsMutePlayer)
+                                break;
+                            frmChatMsg.PlayerChatText = OBJPlayerModel.PlayerMessage = e.objCommandDetails[1].Substring(e.objCommandDetails[1].IndexOf('>') + 1).Replace("//n", "\n");
+                            frmChatMsg.IsVisible = true;
+                            string Shown = frmChatMsg.PlayerChatText;
+                            Device.StartTimer(TimeSpan.FromSeconds(5), () => { if (frmChatMsg.PlayerChatText == Shown) frmChatMsg.IsVisible = false; return false; });
                             break;
                         case "ALLPLAYERCARDS":
                             for (int cardPos = 1; cardPos + 1 < e.objCommandDetails.Length; cardPos++)
