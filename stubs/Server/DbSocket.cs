@@ -106,16 +106,22 @@ namespace BraroDex.Server
         }
 
         /// <summary>BROADCASTINVITATION skin, text: GSMBROADCASTINVITATION [1] text on the table sockets (ring and Cobra) of the other players of the skin
-        /// logged in here; the client reads it only at its tables.</summary>
+        /// logged in here, or on the main socket of one at no table.</summary>
         void Invite(DbSession s, string[] f)
         {
             string text = string.Join(" ", f.Skip(2)).Trim();
             if (s.Account == null || text.Length == 0) { ServerHost.Log($"[db {s.Peer}] BROADCASTINVITATION {(s.Account == null ? "before CREDITINFO" : "without a text")}, ignored"); return; }
             int skin = f.Length > 1 && int.TryParse(f[1].Trim(), out int k) ? k : s.Account.SkinID;
-            List<Account> others;
-            lock (sessions) others = sessions.Select(x => x.Account).Where(a => a != null && a != s.Account && a.SkinID == skin).Distinct().ToList();
+            List<DbSession> others;
+            lock (sessions) others = sessions.Where(x => x.Account != null && x.Account != s.Account && x.Account.SkinID == skin).ToList();
             string line = "GSMBROADCASTINVITATION\t" + text;
-            int sockets = others.Sum(a => host.TableServer.SendTo(a, line) + host.CobraServer.SendTo(a, line));
+            int sockets = 0;
+            foreach (var o in others)                                                          // at a table: there; else (the lobby) on the main socket
+            {
+                int n = host.TableServer.SendTo(o.Account, line) + host.CobraServer.SendTo(o.Account, line);
+                if (n == 0) o.Send(line);
+                sockets += n;
+            }
             ServerHost.Log($"[db {s.Peer}] {s.Account.UserName} invites: {others.Count} other players logged in, {sockets} table sockets");
         }
 

@@ -115,6 +115,12 @@ namespace BraroDex.Tests
                 phone.Tap("btnLogin");
                 WaitFor(phone, s => s.StartsWith("== NotificationBaners"));
                 phone.Tap("ImgClosePopup");
+                using (var main = new TcpClient("127.0.0.1", server.DbPort))                        // eddie's invitation reaches her in the lobby
+                {
+                    main.GetStream().Write(Encoding.UTF8.GetBytes("CREDITINFO\teddie\nBROADCASTINVITATION\t1\teddie invites you to join him at |Texas Starter|\n"));
+                    WaitFor(phone, s => s.Contains("\"eddie invites you to join him at |Texas Starter|\""));
+                    WaitFor(phone, s => !s.StartsWith("== CustomToast"));
+                }
                 Holdem(phone);
                 Cobra(phone);
             }

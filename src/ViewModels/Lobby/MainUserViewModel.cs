@@ -101,6 +101,9 @@ namespace BraroDex.ViewModels.Lobby
                         VIPChips = Convert.ToDouble(cmd[3], App.CustCultureInfo);
                         PlayerTourneyChips = Convert.ToDouble(cmd[4], App.CustCultureInfo);
                         break;
+                    case "GSMBROADCASTINVITATION":                                              // another player's invitation, as the tables show it
+                        CustomToast.ShortMessage(cmd[1]);
+                        break;
                 }
             }
             catch (Exception ex)
