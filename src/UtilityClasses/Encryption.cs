@@ -26,13 +26,13 @@ namespace BraroDex.UtilityClasses
         public string Encrypt(string plainText)
         {
             byte[] data = Encoding.UTF8.GetBytes(plainText ?? "");
-            lock (this) return Convert.ToHexString(aes.EncryptCbc(data, IV));           // one socket's heartbeat and sends come from several threads
+            return Convert.ToHexString(aes.EncryptCbc(data, IV));
         }
 
         public string Decrypt(string cipherText)
         {
             byte[] data = Convert.FromHexString(cipherText.Trim());
-            lock (this) return Encoding.UTF8.GetString(aes.DecryptCbc(data, IV));
+            return Encoding.UTF8.GetString(aes.DecryptCbc(data, IV));
         }
 
         public void Dispose()
