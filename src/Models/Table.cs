@@ -47,7 +47,7 @@ namespace BraroDex.Models
         public double MaxStake { get { return _MaxStake; } set { SetProperty(ref _MaxStake, value); } }
         public double Ante { get { return _Ante; } set { SetProperty(ref _Ante, value); } }
         public double PotValue { get { return _PotValue; } set { SetProperty(ref _PotValue, value); } }
-        public int MySeatNo { get { return _MySeatNo; } set { SetProperty(ref _MySeatNo, value); } }
+        public int MySeatNo { get { return _MySeatNo; } set { SetProperty(ref _MySeatNo, value); if (tableid != null && UtilityClasses.ModCommon.ActiveGameList.ContainsKey(tableid)) UtilityClasses.ModCommon.ActiveGameList[tableid] = value; } }
         public long SessionID { get { return _SessionID; } set { SetProperty(ref _SessionID, value); } }
         public long HandNumber { get { return _HandNumber; } set { SetProperty(ref _HandNumber, value); } }
         public string TableDetails { get { return _TableDetails; } set { SetProperty(ref _TableDetails, value); } }

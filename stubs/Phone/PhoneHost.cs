@@ -204,7 +204,8 @@ namespace BraroDex.Phone
                 if (where != null) sb.Append(" (").Append(where).Append(')');
                 sb.Append('\n');
                 foreach (var tabs in path.OfType<TabbedPage>())
-                    sb.Append("tabs: ").Append(string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? "*" + c.Title + "*" : c.Title))).Append('\n');
+                    sb.Append("tabs: ").Append(string.Join(" | ", tabs.Children.Select(c => (c == tabs.CurrentPage ? "*" + c.Title + "*" : c.Title)
+                        + (string.IsNullOrEmpty(Plugin.Badge.Abstractions.TabBadge.GetBadgeText(c)) ? "" : " (" + Plugin.Badge.Abstractions.TabBadge.GetBadgeText(c) + ")")))).Append('\n');
                 var names = NameMap(top);
                 Write(sb, top, 0, names, true);
             }
@@ -598,6 +599,13 @@ namespace BraroDex.Phone
                 if (index < 0 || index >= p.Items.Count && (p.ItemsSource == null || index >= p.ItemsSource.Count)) return "?? no item " + index;
                 p.SelectedIndex = index;
                 return null;
+            }
+            if (e is StackLayout stack && !ListOf(e, out _, out _))                                 // a row of views (the tab bar's table cards): the finger lands on the nth
+            {
+                if (index < 0 || index >= stack.Children.Count) return "?? no item " + index;
+                var child = stack.Children[index];
+                if (Descendants(child).Prepend(child).FirstOrDefault(x => TapRecognizer(x) != null) is View hit) { TapRecognizer(hit).SendTapped(hit); return null; }
+                return "?? nothing to tap in item " + index;
             }
             if (!ListOf(e, out var items, out var row)) return "?? " + key + " is not a list";
             if (index < 0 || index >= items.Count) return "?? no item " + index;

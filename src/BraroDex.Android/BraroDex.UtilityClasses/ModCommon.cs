@@ -627,10 +627,10 @@ namespace BraroDex.UtilityClasses
                 MessagingCenter.Unsubscribe<App>(Application.Current, "UPDATEHOMELOBBYTABES");
                 MessagingCenter.Unsubscribe<App, string>(Application.Current, "ShowLogoutPage");
                 MessagingCenter.Unsubscribe<App, string>(Application.Current, "CloseTab");
-                MessagingCenter.Unsubscribe<App, object>(Application.Current, "CardTabInfo");
+                MessagingCenter.Unsubscribe<App, string>(Application.Current, "CardTabInfo");
                 MessagingCenter.Unsubscribe<App, object>(Application.Current, "ShowTableFromActiveList");
-                MessagingCenter.Unsubscribe<App, object>(Application.Current, "CloseTableFromActiveList");
-                MessagingCenter.Unsubscribe<App, string[]>(Application.Current, "ActiveTableList");
+                MessagingCenter.Unsubscribe<App, string>(Application.Current, "CloseTableFromActiveList");
+                MessagingCenter.Unsubscribe<App>(Application.Current, "ActiveTableList");
                 MessagingCenter.Unsubscribe<App, string>(Application.Current, "UpdateAppVesion");
                 MessagingCenter.Unsubscribe<App>(Application.Current, "CHANGETABLEID");
                 MessagingCenter.Unsubscribe<App, TournamentInfo>(Application.Current, "AddTourneyWatcherTables");

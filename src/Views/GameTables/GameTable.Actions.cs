@@ -214,7 +214,7 @@ namespace BraroDex.Views.GameTables
             }
         }
 
-        private async void OnExitTable(bool IsExit)
+        public async void OnExitTable(bool IsExit)
         {
             try
             {
@@ -222,7 +222,7 @@ namespace BraroDex.Views.GameTables
                     return;
                 SendLogout();
                 ReleaseGameTableMemory();
-                MessagingCenter.Send<App, string>((App)Application.Current, "CloseTab", Convert.ToString(objGameTablesViewModel.tableid));
+                MessagingCenter.Send<App, string>((App)Application.Current, "CloseTab", RefererID);
                 objGameTablesViewModel.CloseSocketConnection();
                 LanmeRen.UtilityClasses.AppServices.DBSocketManager.SendAsync("CREDITINFO\n");
                 if (Navigation.ModalStack.Count > 0)

@@ -30,11 +30,11 @@ namespace BraroDex.Views.GameTables
                 AddActionButtons();
                 AddPREPOSTActionButtons();
                 AddPopups();
+                MultiTableTabBarView.AddMessaginCenterForTopCards();
                 AddSmallTableTabBar();
                 MultiTableTabBarView.CloseBtnClicked += OnCloseClicked;
                 MultiTableTabBarView.LobbyClicked += OnLobbyClicked;
                 MultiTableTabBarView.TabCardCommand += TabCardCommand;
-                MultiTableTabBarView.AddMessaginCenterForTopCards();
                 TapGestureRecognizer SliderRecognizer = new TapGestureRecognizer();
                 SliderRecognizer.Tapped += (sender, e) => ShowMenuControl(true);
                 imgSlider.GestureRecognizers.Add(SliderRecognizer);

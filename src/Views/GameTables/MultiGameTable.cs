@@ -20,7 +20,7 @@ namespace BraroDex.Views.GameTables
 
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CardTabInfo", (sender, tableId) => ShowTable(tableId));
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTab", (sender, tableId) => CloseTable(tableId));
-            MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTableFromActiveList", (sender, tableId) => CloseTable(tableId));
+            MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTableFromActiveList", (sender, tableId) => ExitTable(tableId));
             MessagingCenter.Subscribe<App, object>((App)Application.Current, "ShowTableFromActiveList", (sender, tableData) => OpenGameTable(tableData));
         }
 
@@ -28,6 +28,13 @@ namespace BraroDex.Views.GameTables
         {
             base.OnAppearing();
             ModCommon.IsGameTableOpen = true;
+        }
+
+        /// <summary>The device back at a table goes to the lobby, as the tab bar's lobby icon does.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            MessagingCenter.Send<App, bool>((App)Application.Current, "ShowTableGameTable", false);
+            return true;
         }
 
         protected override void OnDisappearing()
@@ -40,13 +47,16 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                string tableId = Convert.ToString(tableData.tableid);
+                int gameId = Convert.ToInt32(tableData.GameID);
+                bool tourney = gameId >= (int)GameType.TEXASSTT && gameId <= (int)GameType.OMAHAMTT;        // keyed as the tables' RefererID
+                string tableId = tourney ? Convert.ToString(tableData.Tournamentid) + "-" + Convert.ToString(tableData.tableid) : Convert.ToString(tableData.tableid);
                 if (!ModCommon.ActiveGameList.ContainsKey(tableId))
                 {
-                    Page table = Convert.ToInt32(tableData.GameID) == (int)GameType.COBRA ? new CobraGameTable(tableData) : new GameTable(tableData);
+                    Page table = gameId == (int)GameType.COBRA ? new CobraGameTable(tableData) : new GameTable(tableData);
                     table.StyleId = tableId;
                     ModCommon.ActiveGameList.TryAdd(tableId, -1);
                     Children.Add(table);
+                    MessagingCenter.Send((App)Application.Current, "ActiveTableList");
                 }
                 ShowTable(tableId);
             }
@@ -66,12 +76,28 @@ namespace BraroDex.Views.GameTables
             }
         }
 
+        /// <summary>A table closed from the active tables list leaves as its own close icon does (the server is told, the tab closes).</summary>
+        private void ExitTable(string tableId)
+        {
+            Page table = Children.FirstOrDefault(page => page.StyleId == tableId);
+            if (table is GameTable gameTable)
+                gameTable.OnExitTable(true);
+            else if (table is CobraGameTable cobraTable)
+                cobraTable.OnExitTable(true);
+            else
+                CloseTable(tableId);
+        }
+
         private void CloseTable(string tableId)
         {
             try
             {
                 Page table = Children.FirstOrDefault(page => page.StyleId == tableId);
                 ModCommon.ActiveGameList.TryRemove(tableId, out _);
+                foreach (PlayerCards cards in App.PlayerCardsList.Where(cards => cards.TableID == tableId).ToList())
+                    App.PlayerCardsList.Remove(cards);
+                MessagingCenter.Send((App)Application.Current, "ChangeTopHeader");
+                MessagingCenter.Send((App)Application.Current, "ActiveTableList");
                 if (table == null)
                     return;
                 Children.Remove(table);

@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Badge (TabBadge and BadgeView are in stubs/Android with the Droid code that uses them): namespaces the code imports but uses nothing of (one internal placeholder each).
+// Stand-in for Plugin.Badge (TabBadge is in TabBadge.cs; BadgeView is in stubs/Android with the Droid code that uses it): a namespace the code imports but uses nothing of.
 
 namespace Plugin.Badge
 {
@@ -6,8 +6,3 @@ namespace Plugin.Badge
     internal static class PluginBadgePlaceholder { }
 }
 
-namespace Plugin.Badge.Abstractions
-{
-    /// <summary>Placeholder: the code imports this namespace but uses nothing of it.</summary>
-    internal static class PluginBadgeAbstractionsPlaceholder { }
-}

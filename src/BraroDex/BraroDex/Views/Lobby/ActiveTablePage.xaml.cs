@@ -26,6 +26,7 @@ namespace BraroDex.Views.Lobby
         {
             this.BindingContext = vm;
             InitializeComponent();
+            this.SetBinding(Plugin.Badge.Abstractions.TabBadge.BadgeTextProperty, "ActiveTableCount");
             vm.UpdateActiveTableLobby += () =>
             {
                 BindDataToListView();
@@ -238,7 +239,7 @@ namespace BraroDex.Views.Lobby
             {
                 try
                 {
-
+                    OpenTableFromActive(this, EventArgs.Empty);
                     IsTapped = false;
 
                 }

@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Badge (Abstractions): TabBadge's attached badge properties, read by the Droid BadgeViewExtensions.
+// Stand-in for Plugin.Badge (Abstractions): TabBadge's attached badge properties, set by ActiveTablePage and read by the Droid BadgeViewExtensions and the phone.
 using Xamarin.Forms;
 
 namespace Plugin.Badge.Abstractions
