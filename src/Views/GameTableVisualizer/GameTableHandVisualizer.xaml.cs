@@ -449,6 +449,7 @@ namespace BraroDex.Views.GameTableVisualizer
             }
             catch (Exception ex)
             {
+                ModCommon.TraceLog("Error GameTableHandVisualizer VisualizerDetails " + ex.Message.ToString() + ex.StackTrace);
             }
         }
 

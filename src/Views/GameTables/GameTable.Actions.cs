@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using BraroDex.Models;
@@ -248,6 +249,11 @@ namespace BraroDex.Views.GameTables
                         await PopupNavigation.Instance.PushAsync(ObjplayerRealtimeResult);
                         break;
                     case "HANDHISTORY":
+                        ObjPlayerHandHistory.objHandHistoryList = new ObservableCollection<dynamic>(tablePlayerHandList);
+                        ObjPlayerHandHistory.HandGameId = objGameTablesViewModel.GameID;
+                        ObjPlayerHandHistory.Blinds = objGameTablesViewModel.Blinds;
+                        ObjPlayerHandHistory.TourneyId = objGameTablesViewModel.TourneyID;
+                        ObjPlayerHandHistory.IsTourney = IsTourney;
                         await PopupNavigation.Instance.PushAsync(ObjPlayerHandHistory);
                         break;
                     case "SITOUT":

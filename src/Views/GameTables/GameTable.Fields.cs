@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using BraroDex.Models;
 using BraroDex.UtilityClasses;
 using BraroDex.ViewModels.GameTables;
@@ -36,6 +37,7 @@ namespace BraroDex.Views.GameTables
         private string ActionButtons = string.Empty;
         private string[] TempArryForBetbarchange;
         private LastHandDetailsList CurrentHandDeatials;
+        private ObservableCollection<LastHandDetailsList> tablePlayerHandList = new ObservableCollection<LastHandDetailsList>();
         private PlayerCards ObjPlayerCards = new PlayerCards();
         private List<int> PlayerPositionArray = new List<int>();
         private Dictionary<int, int> moveSidePotArray = new Dictionary<int, int>();

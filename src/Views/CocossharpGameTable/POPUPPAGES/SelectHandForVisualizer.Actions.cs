@@ -74,7 +74,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             try
             {
                 IsOpenFromTable = true;
-                SetDefaultFilters();
+                await SetDefaultFilters();
                 objCommonPagesViewModel.EnableVisualizerFilters = false;
                 objCommonPagesViewModel.CurrentSessionId = TableDetails.Length > 1 ? Convert.ToInt32(TableDetails[1]) : 0;
                 objCommonPagesViewModel.CurrentTableId = TableDetails.Length > 2 ? Convert.ToInt32(TableDetails[2]) : 0;
@@ -83,10 +83,12 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             catch (Exception ex) { ModCommon.TraceLog("Error SelectHandForVisualizer-GetVisualizerSessionData " + ex.Message); }
         }
 
-        private void SetDefaultFilters()
+        private async System.Threading.Tasks.Task SetDefaultFilters()
         {
             try
             {
+                if (ModCommon.ObjGameTypeList == null)
+                    await ModCommon.GetGameList();                                             // the game list may not be loaded yet on the first opening
                 DateTime today = DateTime.Today;
                 SetFilterDate(today.AddDays(-7), false);
                 SetFilterDate(today, true);

@@ -382,7 +382,7 @@ namespace BraroDex.Views.GameTableVisualizer
         public BaseGameTable objBaseGameTable;
         public BaseGameTable objBaseGameTableAllCommandAction;
         public BaseGameTable objBaseGamePlayerAllCommandAction;
-        private List<int> PlayerPositionArray;
+        private List<int> PlayerPositionArray = new List<int>();
         public Dictionary<int, PlayerChipCoOrdinates> PlayerDealerCoordinate;
         public Dictionary<int, PlayerChipCoOrdinates> TempPlayerDealerCoordinate;
         public Dictionary<int, PlayerChipCoOrdinates> PlayerChipCoordinate;

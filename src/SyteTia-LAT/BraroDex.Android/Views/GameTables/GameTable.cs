@@ -118,6 +118,8 @@ namespace BraroDex.Views.GameTables
                                         }
                                         CurrentHandDeatials = new LastHandDetailsList();
                                         CurrentHandDeatials.PlayerName = App.objMainUserViewModel.UserEmail;
+                                        CurrentHandDeatials.HandNumber = objGameTablesViewModel.HandNumber;
+                                        tablePlayerHandList.Insert(0, CurrentHandDeatials);
                                         CurrentHandDeatials.MyCard1 = ModCommon.GetDeckCard(Convert.ToInt32(splitString[0]));
                                         CurrentHandDeatials.MyCard4 = ModCommon.GetDeckCard(Convert.ToInt32(splitString[1]));
                                         if (IsOmahaTable == true || IsOmahaTourney == true || IsOmahaTable5 == true || IsOmahaTable6 == true || IsOmahaTable7 == true)
