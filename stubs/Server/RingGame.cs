@@ -11,7 +11,7 @@ namespace BraroDex.Server
     #region Hand records
     public sealed class HandSeatRecord { public int Seat, UserId; public string User; public double StartChips, EndChips; public List<int> Cards = new List<int>(); }
     /// <summary>Street PREFLOP/FLOP/TURN/RIVER; Verb SB, BB, STRADDLE, FOLD, CHECK, CALL, BET, RAISE or RETURN (uncalled chips back); Amount = chips put in (given back for RETURN); BetTo = the player's bet on the street after it.</summary>
-    public sealed class HandActionRecord { public string Street, User, Verb; public int Seat; public double Amount, BetTo; public bool AllIn; }
+    public sealed class HandActionRecord { public string Street, User, Verb; public int Seat; public double Amount, BetTo; public bool AllIn; public DateTime At = DateTime.Now; }
     /// <summary>Pot 0 is the main pot; HandName is empty when everyone else folded; Run is 2 for the second board of a hand run twice.</summary>
     public sealed class HandWinRecord { public int Pot, Seat, Run = 1; public string User, HandName = ""; public double Amount; public List<int> Cards = new List<int>(); }
     public sealed class HandRecord
@@ -20,6 +20,7 @@ namespace BraroDex.Server
         public int TableId, Button, SmallBlindSeat, BigBlindSeat;
         public string TableName, GameId, MoneyType, StakeType;
         public double SmallBlind, BigBlind, Rake;
+        public DateTime Started = DateTime.Now, Ended;
         public readonly List<HandSeatRecord> Players = new List<HandSeatRecord>();
         public readonly List<int> Board = new List<int>();
         /// <summary>The second board of a hand run twice (its first cards shared with Board), else empty.</summary>
@@ -1065,6 +1066,7 @@ namespace BraroDex.Server
         {
             phase = Phase.Ending;
             toAct = null;
+            rec.Ended = DateTime.Now;
             foreach (var h in hand)
                 if (seats.TryGetValue(h.No, out var p) && p == h.Seat) rec.Players.First(r => r.Seat == h.No).EndChips = p.Chips;
             Schedule(server.HandPause, ClearAndNext);

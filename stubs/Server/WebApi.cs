@@ -1,6 +1,7 @@
 // Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body) and the plain web pages.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -69,6 +70,8 @@ namespace BraroDex.Server
                 ["GetProfileDataOnTable"] = GetProfileDataOnTable,
                 ["GetClubPlayerNote"] = GetClubPlayerNote,
                 ["OtherUserComplaint"] = OtherUserComplaint,
+                ["GetHandDetailsData"] = (p, r) => HandDetails(p, false),
+                ["GetTourneyHandDetailsData"] = (p, r) => HandDetails(p, true),
             };
             Task.Run(Loop);
         }
@@ -348,6 +351,64 @@ namespace BraroDex.Server
             ServerHost.Log($"[web] {c.User} reports {c.ComplaintUserName} (id {c.ComplaintUserId}): {text}");
             return 1;
         }
+        #endregion
+
+        #region Hand history (from TableServer.Hands)
+        static string Date(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        static readonly string[] Streets = { "PREFLOP", "FLOP", "TURN", "RIVER" };
+
+        /// <summary>{HandId, GameId, TournamentId} -> {ObjGamestatus: rows}, one row a street the hand reached (GameStatus 0 pre-flop .. 3 river) and one for
+        /// the result (4): ActionValues the board so far as card numbers ("" before the flop), or the winning hand's name on the result row; ActionAmount
+        /// the pot as the street starts, the whole pot on the result row; TransDate when the street began; GHH the players' actions (ActionType the
+        /// recorded verb, ALLIN for an all-in, WINNER on the result row) with PlayerCurrentCredit the stack after it. No such hand: an empty ObjGamestatus.
+        /// The table server plays no tournament tables, so GetTourneyHandDetailsData finds none of its hands.</summary>
+        object HandDetails(JToken p, bool tourney)
+        {
+            long no = long.TryParse(Str(p, "HandId"), out long n) ? n : 0;
+            int game = Int(p, "GameId");
+            HandRecord h;
+            lock (host.TableServer.Hands) h = tourney ? null : host.TableServer.Hands.FirstOrDefault(x => x.HandNo == no && (game == 0 || x.GameId == game.ToString()));
+            var rows = new JArray();
+            if (h == null) { ServerHost.Log($"[web] {(tourney ? "tournament " + Str(p, "TournamentId") + " " : "")}hand {no} of GameID {game}: not found"); return new JObject { ["ObjGamestatus"] = rows }; }
+            var stack = h.Players.ToDictionary(x => x.Seat, x => x.StartChips);
+            var userId = h.Players.ToDictionary(x => x.Seat, x => x.UserId.ToString());
+            string Position(int seat) => seat == h.Button ? "D" : seat == h.SmallBlindSeat ? "SB" : seat == h.BigBlindSeat ? "BB" : "";
+            JObject Row(int seat, string user, string type, double amount, double credit) => new JObject
+            {
+                ["Userid"] = userId.TryGetValue(seat, out var id) ? id : "", ["Nickname"] = user, ["PlayerPosition"] = Position(seat),
+                ["PlayerCurrentCredit"] = credit, ["ActionType"] = type, ["ActionAmount"] = amount,
+            };
+            double pot = 0;
+            DateTime at = h.Started;
+            for (int street = 0; street < 4 && (street == 0 || h.Board.Count >= street + 2); street++)
+            {
+                var acts = h.Actions.Where(a => a.Street == Streets[street]).ToList();
+                if (street > 0 && acts.Count > 0) at = acts[0].At;
+                var ghh = new JArray();
+                double put = 0;
+                foreach (var a in acts)
+                {
+                    double d = a.Verb == "RETURN" ? -a.Amount : a.Amount;
+                    stack[a.Seat] = Math.Round(stack[a.Seat] - d, 2);
+                    put += d;
+                    ghh.Add(Row(a.Seat, a.User, a.AllIn ? "ALLIN" : a.Verb, a.Amount, stack[a.Seat]));
+                }
+                rows.Add(new JObject
+                {
+                    ["GameStatus"] = street.ToString(), ["ActionValues"] = string.Join(" ", h.Board.Take(street == 0 ? 0 : street + 2)),
+                    ["ActionAmount"] = Math.Round(pot, 2), ["TransDate"] = Date(at), ["GHH"] = ghh,
+                });
+                pot += put;
+            }
+            rows.Add(new JObject
+            {
+                ["GameStatus"] = "4", ["ActionValues"] = h.Winners.Select(w => w.HandName).FirstOrDefault() ?? "",
+                ["ActionAmount"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2), ["TransDate"] = Date(h.Ended),
+                ["GHH"] = new JArray(h.Winners.Select(w => Row(w.Seat, w.User, "WINNER", w.Amount, h.Players.First(x => x.Seat == w.Seat).EndChips))),
+            });
+            return new JObject { ["ObjGamestatus"] = rows };
+        }
+
         #endregion
 
         object GetMyActiveTableData(JToken p, HttpListenerRequest r)
