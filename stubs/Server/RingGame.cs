@@ -9,7 +9,8 @@ using System.Threading.Tasks;
 namespace BraroDex.Server
 {
     #region Hand records
-    public sealed class HandSeatRecord { public int Seat, UserId; public string User; public double StartChips, EndChips; public List<int> Cards = new List<int>(); }
+    /// <summary>SessionId: the id of the table socket the seat played from (the client's SessionID, sent in OK), 0 for the house player.</summary>
+    public sealed class HandSeatRecord { public int Seat, UserId; public long SessionId; public string User; public double StartChips, EndChips; public List<int> Cards = new List<int>(); }
     /// <summary>Street PREFLOP/FLOP/TURN/RIVER; Verb SB, BB, STRADDLE, FOLD, CHECK, CALL, BET, RAISE or RETURN (uncalled chips back); Amount = chips put in (given back for RETURN); BetTo = the player's bet on the street after it.</summary>
     public sealed class HandActionRecord { public string Street, User, Verb; public int Seat; public double Amount, BetTo; public bool AllIn; public DateTime At = DateTime.Now; }
     /// <summary>Pot 0 is the main pot; HandName is empty when everyone else folded; Run is 2 for the second board of a hand run twice.</summary>
@@ -17,8 +18,9 @@ namespace BraroDex.Server
     public sealed class HandRecord
     {
         public long HandNo;
-        public int TableId, Button, SmallBlindSeat, BigBlindSeat;
+        public int TableId, MaxPlayers, Button, SmallBlindSeat, BigBlindSeat;
         public string TableName, GameId, MoneyType, StakeType;
+        public bool Anonymous;
         public double SmallBlind, BigBlind, Rake;
         public DateTime Started = DateTime.Now, Ended;
         public readonly List<HandSeatRecord> Players = new List<HandSeatRecord>();
@@ -27,6 +29,14 @@ namespace BraroDex.Server
         public readonly List<int> Board2 = new List<int>();
         public readonly List<HandActionRecord> Actions = new List<HandActionRecord>();
         public readonly List<HandWinRecord> Winners = new List<HandWinRecord>();
+        /// <summary>The table lines of the hand as a watcher saw them: the PLAYERS line of every seat at its start, then every line sent to the whole table
+        /// up to CLEARTABLE (without it), with PLAYERCARDS showing no card. The hand visualizer replays them.</summary>
+        public readonly List<string> Lines = new List<string>();
+
+        /// <summary>Lines as the player at the seat saw them: his own cards in PLAYERCARDS.</summary>
+        public IEnumerable<string> LinesSeenBy(int seat)
+            => Lines.Select(l => !l.StartsWith("PLAYERCARDS\t") ? l
+                : "PLAYERCARDS\t" + string.Concat(Players.Select(p => p.Seat + "&" + string.Join("&", p.Cards.Select(c => p.Seat == seat ? c : -1)) + "\t")));
     }
     #endregion
 
@@ -114,6 +124,7 @@ namespace BraroDex.Server
         void All(string line)
         {
             foreach (var s in sessions.ToList()) s.Send(line);
+            rec?.Lines.Add(line);
         }
 
         /// <summary>Runs the action after the delay unless another Schedule or CancelTimer came first.</summary>
@@ -623,7 +634,9 @@ namespace BraroDex.Server
             {
                 HandNo = no, TableId = Table.Id, TableName = Table.Name, GameId = Table.GameId, MoneyType = Table.MoneyType, StakeType = Table.StakeType,
                 SmallBlind = Table.SB, BigBlind = Table.BB, Button = button, SmallBlindSeat = planSb, BigBlindSeat = planBb,
+                MaxPlayers = Table.MaxPlayers, Anonymous = Table.Anonymous,
             };
+            rec.Lines.AddRange(seats.Values.Select(p => PlayersLine(p, null)));
             phase = Phase.Betting;
             Log($"hand {no}: button {button}, blinds {planSb}/{planBb}, players {string.Join(", ", hand.Select(h => h.Seat.Name + "@" + h.No))}");
             All($"THISHAND\t{no}");
@@ -647,8 +660,9 @@ namespace BraroDex.Server
             for (int c = 0; c < HoleCount; c++)
                 foreach (var h in hand) h.Cards.Add(deck[deckPos++]);
             foreach (var h in hand)
-                rec.Players.Add(new HandSeatRecord { Seat = h.No, User = h.Seat.Name, UserId = h.Seat.Account.UserId, StartChips = h.Start, Cards = h.Cards.ToList() });
+                rec.Players.Add(new HandSeatRecord { Seat = h.No, User = h.Seat.Name, UserId = h.Seat.Account.UserId, SessionId = h.Seat.Session?.Id ?? 0, StartChips = h.Start, Cards = h.Cards.ToList() });
             foreach (var s in sessions.ToList()) To(s, CardsLine(s));
+            rec.Lines.Add(CardsLine(null));
             var first = NextToAct(hand.IndexOf(last) + 1);
             if (first == null) EndStreet(); else Prompt(first);
         }
@@ -1072,13 +1086,13 @@ namespace BraroDex.Server
             Schedule(server.HandPause, ClearAndNext);
         }
 
-        /// <summary>CLEARTABLE; the hand is filed; leavers stand up, reloads join the stacks, a busted player sits out; then the next hand.</summary>
+        /// <summary>The hand is filed; CLEARTABLE; leavers stand up, reloads join the stacks, a busted player sits out; then the next hand.</summary>
         void ClearAndNext()
         {
-            All("CLEARTABLE");
             var done = rec;
             rec = null;
             lock (server.Hands) server.Hands.Add(done);
+            All("CLEARTABLE");
             hand.Clear();
             board.Clear();
             pot = currentBet = 0;

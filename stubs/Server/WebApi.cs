@@ -72,6 +72,7 @@ namespace BraroDex.Server
                 ["OtherUserComplaint"] = OtherUserComplaint,
                 ["GetHandDetailsData"] = (p, r) => HandDetails(p, false),
                 ["GetTourneyHandDetailsData"] = (p, r) => HandDetails(p, true),
+                ["GetHandVisualizerData"] = GetHandVisualizerData,
             };
             Task.Run(Loop);
         }
@@ -353,7 +354,7 @@ namespace BraroDex.Server
         }
         #endregion
 
-        #region Hand history (from TableServer.Hands)
+        #region Hand history and visualizer (from TableServer.Hands)
         static string Date(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         static readonly string[] Streets = { "PREFLOP", "FLOP", "TURN", "RIVER" };
 
@@ -409,6 +410,47 @@ namespace BraroDex.Server
             return new JObject { ["ObjGamestatus"] = rows };
         }
 
+        /// <summary>{SkinID, GameID, UserId, StartDate, EndDate (yyyy-MM-dd, both days included), WonHands, LostHands, SessionId, TableId}
+        /// -> {ObjHandVisualizerList: the player's hands, newest first}. With a SessionId (and/or TableId), as the popup opened at a table sends, the hands
+        /// of that table session, whatever the game and dates; else the hands of GameID between the dates. WonHands: those he won a pot of; LostHands:
+        /// the others. Each hand's HandCommands are its table lines as he saw them (his own cards dealt face up); WinnerCards the main pot winner's hole
+        /// cards when he saw them. No hand: an empty ObjHandVisualizerList, which the client answers with "no hand found".</summary>
+        object GetHandVisualizerData(JToken p, HttpListenerRequest r)
+        {
+            var me = Acc.ById(Int(p, "UserId"));
+            long session = long.TryParse(Str(p, "SessionId"), out long s) ? s : 0;
+            int table = Int(p, "TableId"), game = Int(p, "GameID");
+            bool won = Str(p, "WonHands").ToLowerInvariant() == "true", lost = Str(p, "LostHands").ToLowerInvariant() == "true";
+            DateTime? Day(string name) => DateTime.TryParseExact(Str(p, name), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
+            DateTime? from = Day("StartDate"), to = Day("EndDate");
+            List<(HandRecord Hand, HandSeatRecord Seat)> hands;
+            lock (host.TableServer.Hands)
+                hands = host.TableServer.Hands
+                    .Select(h => (Hand: h, Seat: me == null ? null : h.Players.FirstOrDefault(x => x.UserId == me.UserId)))
+                    .Where(x => x.Seat != null)
+                    .Where(x => session > 0 || table > 0
+                        ? (session == 0 || x.Seat.SessionId == session) && (table == 0 || x.Hand.TableId == table)
+                        : (game == 0 || x.Hand.GameId == game.ToString()) && (from == null || x.Hand.Started.Date >= from) && (to == null || x.Hand.Started.Date <= to))
+                    .Where(x => won == lost || x.Hand.Winners.Any(w => w.Seat == x.Seat.Seat) == won)
+                    .Reverse().ToList();
+            ServerHost.Log($"[web] GetHandVisualizerData: {hands.Count} hand(s) of {me?.UserName ?? "unknown player " + Str(p, "UserId")}");
+            return new JObject { ["ObjHandVisualizerList"] = new JArray(hands.Select(x => VisualizerHand(x.Hand, x.Seat))) };
+        }
+
+        static JObject VisualizerHand(HandRecord h, HandSeatRecord me)
+        {
+            var main = h.Winners.FirstOrDefault();
+            bool seen = main != null && (main.Seat == me.Seat || h.Lines.Any(l => l.StartsWith("ALLPLAYERCARDS\t" + main.Seat + "\t")));
+            return new JObject
+            {
+                ["HandID"] = h.HandNo.ToString(), ["WinnerName"] = string.Join(", ", h.Winners.Select(w => w.User).Distinct()),
+                ["PotValue"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2),
+                ["WinnerCards"] = seen ? string.Join(" ", h.Players.First(x => x.Seat == main.Seat).Cards) : "",
+                ["GameID"] = h.GameId, ["tableid"] = h.TableId, ["TableName"] = h.TableName, ["Maxplayers"] = h.MaxPlayers, ["IsAnonymous"] = h.Anonymous,
+                ["Blinds"] = ServerHost.Num(h.SmallBlind) + "/" + ServerHost.Num(h.BigBlind), ["SessionId"] = me.SessionId, ["TourneyID"] = 0, ["TourneyName"] = "",
+                ["HandCommands"] = new JArray(h.LinesSeenBy(me.Seat)),
+            };
+        }
         #endregion
 
         object GetMyActiveTableData(JToken p, HttpListenerRequest r)
