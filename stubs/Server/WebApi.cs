@@ -1,6 +1,7 @@
 // Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body) and the plain web pages.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -69,6 +70,9 @@ namespace BraroDex.Server
                 ["GetProfileDataOnTable"] = GetProfileDataOnTable,
                 ["GetClubPlayerNote"] = GetClubPlayerNote,
                 ["OtherUserComplaint"] = OtherUserComplaint,
+                ["GetHandDetailsData"] = (p, r) => HandDetails(p, false),
+                ["GetTourneyHandDetailsData"] = (p, r) => HandDetails(p, true),
+                ["GetHandVisualizerData"] = GetHandVisualizerData,
             };
             Task.Run(Loop);
         }
@@ -347,6 +351,105 @@ namespace BraroDex.Server
             lock (host.Complaints) host.Complaints.Add(c);
             ServerHost.Log($"[web] {c.User} reports {c.ComplaintUserName} (id {c.ComplaintUserId}): {text}");
             return 1;
+        }
+        #endregion
+
+        #region Hand history and visualizer (from TableServer.Hands)
+        static string Date(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        static readonly string[] Streets = { "PREFLOP", "FLOP", "TURN", "RIVER" };
+
+        /// <summary>{HandId, GameId, TournamentId} -> {ObjGamestatus: rows}, one row a street the hand reached (GameStatus 0 pre-flop .. 3 river) and one for
+        /// the result (4): ActionValues the board so far as card numbers ("" before the flop), or the winning hand's name on the result row; ActionAmount
+        /// the pot as the street starts, the whole pot on the result row; TransDate when the street began; GHH the players' actions (ActionType the
+        /// recorded verb, ALLIN for an all-in, WINNER on the result row) with PlayerCurrentCredit the stack after it. No such hand: an empty ObjGamestatus.
+        /// The table server plays no tournament tables, so GetTourneyHandDetailsData finds none of its hands.</summary>
+        object HandDetails(JToken p, bool tourney)
+        {
+            long no = long.TryParse(Str(p, "HandId"), out long n) ? n : 0;
+            int game = Int(p, "GameId");
+            HandRecord h;
+            lock (host.TableServer.Hands) h = tourney ? null : host.TableServer.Hands.FirstOrDefault(x => x.HandNo == no && (game == 0 || x.GameId == game.ToString()));
+            var rows = new JArray();
+            if (h == null) { ServerHost.Log($"[web] {(tourney ? "tournament " + Str(p, "TournamentId") + " " : "")}hand {no} of GameID {game}: not found"); return new JObject { ["ObjGamestatus"] = rows }; }
+            var stack = h.Players.ToDictionary(x => x.Seat, x => x.StartChips);
+            var userId = h.Players.ToDictionary(x => x.Seat, x => x.UserId.ToString());
+            string Position(int seat) => seat == h.Button ? "D" : seat == h.SmallBlindSeat ? "SB" : seat == h.BigBlindSeat ? "BB" : "";
+            JObject Row(int seat, string user, string type, double amount, double credit) => new JObject
+            {
+                ["Userid"] = userId.TryGetValue(seat, out var id) ? id : "", ["Nickname"] = user, ["PlayerPosition"] = Position(seat),
+                ["PlayerCurrentCredit"] = credit, ["ActionType"] = type, ["ActionAmount"] = amount,
+            };
+            double pot = 0;
+            DateTime at = h.Started;
+            for (int street = 0; street < 4 && (street == 0 || h.Board.Count >= street + 2); street++)
+            {
+                var acts = h.Actions.Where(a => a.Street == Streets[street]).ToList();
+                if (street > 0 && acts.Count > 0) at = acts[0].At;
+                var ghh = new JArray();
+                double put = 0;
+                foreach (var a in acts)
+                {
+                    double d = a.Verb == "RETURN" ? -a.Amount : a.Amount;
+                    stack[a.Seat] = Math.Round(stack[a.Seat] - d, 2);
+                    put += d;
+                    ghh.Add(Row(a.Seat, a.User, a.AllIn ? "ALLIN" : a.Verb, a.Amount, stack[a.Seat]));
+                }
+                rows.Add(new JObject
+                {
+                    ["GameStatus"] = street.ToString(), ["ActionValues"] = string.Join(" ", h.Board.Take(street == 0 ? 0 : street + 2)),
+                    ["ActionAmount"] = Math.Round(pot, 2), ["TransDate"] = Date(at), ["GHH"] = ghh,
+                });
+                pot += put;
+            }
+            rows.Add(new JObject
+            {
+                ["GameStatus"] = "4", ["ActionValues"] = h.Winners.Select(w => w.HandName).FirstOrDefault() ?? "",
+                ["ActionAmount"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2), ["TransDate"] = Date(h.Ended),
+                ["GHH"] = new JArray(h.Winners.Select(w => Row(w.Seat, w.User, "WINNER", w.Amount, h.Players.First(x => x.Seat == w.Seat).EndChips))),
+            });
+            return new JObject { ["ObjGamestatus"] = rows };
+        }
+
+        /// <summary>{SkinID, GameID, UserId, StartDate, EndDate (yyyy-MM-dd, both days included), WonHands, LostHands, SessionId, TableId}
+        /// -> {ObjHandVisualizerList: the player's hands, newest first}. With a SessionId (and/or TableId), as the popup opened at a table sends, the hands
+        /// of that table session, whatever the game and dates; else the hands of GameID between the dates. WonHands: those he won a pot of; LostHands:
+        /// the others. Each hand's HandCommands are its table lines as he saw them (his own cards dealt face up); WinnerCards the main pot winner's hole
+        /// cards when he saw them. No hand: an empty ObjHandVisualizerList, which the client answers with "no hand found".</summary>
+        object GetHandVisualizerData(JToken p, HttpListenerRequest r)
+        {
+            var me = Acc.ById(Int(p, "UserId"));
+            long session = long.TryParse(Str(p, "SessionId"), out long s) ? s : 0;
+            int table = Int(p, "TableId"), game = Int(p, "GameID");
+            bool won = Str(p, "WonHands").ToLowerInvariant() == "true", lost = Str(p, "LostHands").ToLowerInvariant() == "true";
+            DateTime? Day(string name) => DateTime.TryParseExact(Str(p, name), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
+            DateTime? from = Day("StartDate"), to = Day("EndDate");
+            List<(HandRecord Hand, HandSeatRecord Seat)> hands;
+            lock (host.TableServer.Hands)
+                hands = host.TableServer.Hands
+                    .Select(h => (Hand: h, Seat: me == null ? null : h.Players.FirstOrDefault(x => x.UserId == me.UserId)))
+                    .Where(x => x.Seat != null)
+                    .Where(x => session > 0 || table > 0
+                        ? (session == 0 || x.Seat.SessionId == session) && (table == 0 || x.Hand.TableId == table)
+                        : (game == 0 || x.Hand.GameId == game.ToString()) && (from == null || x.Hand.Started.Date >= from) && (to == null || x.Hand.Started.Date <= to))
+                    .Where(x => won == lost || x.Hand.Winners.Any(w => w.Seat == x.Seat.Seat) == won)
+                    .Reverse().ToList();
+            ServerHost.Log($"[web] GetHandVisualizerData: {hands.Count} hand(s) of {me?.UserName ?? "unknown player " + Str(p, "UserId")}");
+            return new JObject { ["ObjHandVisualizerList"] = new JArray(hands.Select(x => VisualizerHand(x.Hand, x.Seat))) };
+        }
+
+        static JObject VisualizerHand(HandRecord h, HandSeatRecord me)
+        {
+            var main = h.Winners.FirstOrDefault();
+            bool seen = main != null && (main.Seat == me.Seat || h.Lines.Any(l => l.StartsWith("ALLPLAYERCARDS\t" + main.Seat + "\t")));
+            return new JObject
+            {
+                ["HandID"] = h.HandNo.ToString(), ["WinnerName"] = string.Join(", ", h.Winners.Select(w => w.User).Distinct()),
+                ["PotValue"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2),
+                ["WinnerCards"] = seen ? string.Join(" ", h.Players.First(x => x.Seat == main.Seat).Cards) : "",
+                ["GameID"] = h.GameId, ["tableid"] = h.TableId, ["TableName"] = h.TableName, ["Maxplayers"] = h.MaxPlayers, ["IsAnonymous"] = h.Anonymous,
+                ["Blinds"] = ServerHost.Num(h.SmallBlind) + "/" + ServerHost.Num(h.BigBlind), ["SessionId"] = me.SessionId, ["TourneyID"] = 0, ["TourneyName"] = "",
+                ["HandCommands"] = new JArray(h.LinesSeenBy(me.Seat)),
+            };
         }
         #endregion
 
