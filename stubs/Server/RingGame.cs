@@ -662,6 +662,8 @@ namespace BraroDex.Server
             foreach (var h in hand)
                 rec.Players.Add(new HandSeatRecord { Seat = h.No, User = h.Seat.Name, UserId = h.Seat.Account.UserId, SessionId = h.Seat.Session?.Id ?? 0, StartChips = h.Start, Cards = h.Cards.ToList() });
             foreach (var s in sessions.ToList()) To(s, CardsLine(s));
+            foreach (var h in hand.Where(h => h.Seat.Session != null))      // each player's own seat line with his cards: the client keeps the hand for its history
+                To(h.Seat.Session, PlayersLine(h.Seat, h.Seat.Session));
             rec.Lines.Add(CardsLine(null));
             var first = NextToAct(hand.IndexOf(last) + 1);
             if (first == null) EndStreet(); else Prompt(first);
