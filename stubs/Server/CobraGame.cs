@@ -56,7 +56,7 @@ namespace BraroDex.Server
         readonly SortedDictionary<int, Seat> seats = new SortedDictionary<int, Seat>();
         Phase phase;
         int timerGen, dealer;
-        long handNo;
+        long gameNo, handNo;
         double pool;
         Account houseAccount;
 
@@ -269,6 +269,7 @@ namespace BraroDex.Server
                 foreach (var p in seats.Values) To(s, PlayersLine(p, s));
                 if (dealer > 0) To(s, $"DEALERBTN\t{dealer}");
                 To(s, $"OK\t{s.Ident}\t{mine?.No ?? -1}\t{s.Id}");
+                if (Running || phase == Phase.Over) { To(s, $"UNIQUECODE\t{gameNo}"); To(s, $"THISHAND\t{handNo}"); }     // the ids the history pages' sids carry
                 if (phase == Phase.Turn)
                 {
                     To(s, TblCards());
@@ -470,7 +471,7 @@ namespace BraroDex.Server
                 p.Paid = false;
                 pool += Table.CobraFee;
             }
-            long gameNo = server.NextGameNo();
+            gameNo = server.NextGameNo();
             Log($"game {gameNo}: {string.Join(", ", players.Select(p => p.Name + "@" + p.No))}, prize {N(pool)}");
             All("CLEARINSTANCE");
             All($"UNIQUECODE\t{gameNo}");
