@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: one Cobra table's game - seats paid with the table's fee, rounds of seven cards (discard a card, a set or a run, then pick from the open or the closed deck), declares, game points, re-entry and the final winner.
+// Stand-in for BraroDex's game server and web API: one Cobra table's game - seats paid with the table's fee, rounds of seven cards (discard a card, a set or a run, then pick from the open or the closed deck), declares, game points, re-entry and the final winner, and the records of its games.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,6 +8,29 @@ using System.Threading.Tasks;
 
 namespace BraroDex.Server
 {
+    #region Game records
+    /// <summary>A player's hand in a round: the cards shown at the declare, their points, what the round scored and the total after it (cards empty and points 0 until the declare).</summary>
+    public sealed class CobraHandRecord { public int Seat, UserId, HandPoints, Score, Total; public string User; public List<int> Cards = new List<int>(); }
+    /// <summary>A round (THISHAND): Declarer, Cobra (0 when nobody caught the declarer) and Winner are seats; Ended is null while it is played, and stays null when a leaver cut it short.</summary>
+    public sealed class CobraRoundRecord { public long HandNo; public int Dealer, Declarer, Cobra, Winner; public DateTime Started; public DateTime? Ended; public readonly List<CobraHandRecord> Hands = new List<CobraHandRecord>(); }
+    /// <summary>A player in a game: the fees paid into its prize (the seat, each re-entry) and, once out or over, Points and Result WINNER, OUT or LEFT.</summary>
+    public sealed class CobraEntryRecord { public int Seat, UserId, Points; public string User, Result = ""; public double Fees; }
+    /// <summary>A game (UNIQUECODE): Ended, Winner and Prize set when it is over (Winner null if nobody was left).</summary>
+    public sealed class CobraGameRecord
+    {
+        public long GameNo;
+        public int TableId;
+        public string TableName, MoneyType, Winner;
+        public double Fee, Prize;
+        public DateTime Started;
+        public DateTime? Ended;
+        public readonly List<CobraEntryRecord> Players = new List<CobraEntryRecord>();
+        public readonly List<CobraRoundRecord> Rounds = new List<CobraRoundRecord>();
+    }
+    /// <summary>A human's stay at a Cobra seat, from the seat taken to standing up (Left null while seated): the games it played, the fees they took and the prizes won.</summary>
+    public sealed class CobraStayRecord { public int TableId, Seat, UserId; public string TableName, User, MoneyType; public DateTime Sat; public DateTime? Left; public double Fees, Won; public readonly List<long> Games = new List<long>(); }
+    #endregion
+
     /// <summary>
     /// One Cobra table. Every member runs under the table's lock; the lines of one step go out together (CobraSession.Flush).
     /// Taking a seat (RESERVE, or LOGIN) takes the table's CobraFee from the account; the fees of a game make its prize, which the last player
@@ -36,6 +59,8 @@ namespace BraroDex.Server
             public int Points;
             public List<int> Cards = new List<int>();
             public readonly HashSet<int> Checked = new HashSet<int>();
+            public CobraEntryRecord Entry;      // in the running game's record
+            public CobraStayRecord Stay;        // a human's
         }
 
         enum Phase { Idle, Starting, Turn, Shown, ReEntry, Over }
@@ -59,6 +84,8 @@ namespace BraroDex.Server
         long gameNo, handNo;
         double pool;
         Account houseAccount;
+        CobraGameRecord record;
+        CobraRoundRecord thisRound;
 
         // the round being played
         List<int> deck = new List<int>(), open = new List<int>(), dead = new List<int>(), discard;
@@ -209,6 +236,22 @@ namespace BraroDex.Server
                 return null;
             }
         }
+
+        /// <summary>The seat's fee goes into the game's prize, on its entry in the game's record and on its stay.</summary>
+        void IntoPool(Seat p)
+        {
+            pool += Table.CobraFee;
+            lock (server.Games)
+            {
+                if (p.Entry == null) record.Players.Add(p.Entry = new CobraEntryRecord { Seat = p.No, UserId = p.Account.UserId, User = p.Name });
+                p.Entry.Fees += Table.CobraFee;
+                p.Entry.Points = p.Points;
+                p.Entry.Result = "";
+                if (p.Stay == null) return;
+                p.Stay.Fees += Table.CobraFee;
+                if (!p.Stay.Games.Contains(record.GameNo)) p.Stay.Games.Add(record.GameNo);
+            }
+        }
         #endregion
 
         #region Lines
@@ -355,6 +398,8 @@ namespace BraroDex.Server
             string why = Pay(s.Account);
             if (why != null) { To(s, $"INSUFFICIENTBALANCE\t{s.Ident}\t{why}"); return; }
             var p = new Seat { No = no, Account = s.Account, Name = s.Ident, Session = s, Paid = true, Again = true };
+            p.Stay = new CobraStayRecord { TableId = Table.Id, TableName = Table.Name, MoneyType = Table.MoneyType, Seat = no, UserId = s.Account.UserId, User = s.Ident, Sat = DateTime.Now };
+            lock (server.Games) server.Stays.Add(p.Stay);
             seats[no] = p;
             lock (host.Lobby)
             {
@@ -380,6 +425,7 @@ namespace BraroDex.Server
             }
             Log($"{p.Name} stands up from seat {p.No}{(p.Paid && !p.House ? ": the fee goes back to the account" : "")}");
             p.Paid = false;
+            if (p.Stay != null) lock (server.Games) p.Stay.Left = DateTime.Now;
             All($"LOGOUT\t{p.Name}\t{Table.Id}\t0\t{p.No}");
         }
 
@@ -391,6 +437,7 @@ namespace BraroDex.Server
             {
                 p.Points = Math.Max(p.Points, server.EliminationPoints);
                 p.InGame = false;
+                lock (server.Games) { p.Entry.Points = p.Points; p.Entry.Result = "LEFT"; }
                 Log($"{p.Name} leaves the running game: out with {p.Points} points");
             }
             p.InGame = false;
@@ -464,14 +511,17 @@ namespace BraroDex.Server
                 p.ReEntry = p.Again = null;
                 p.Points = 0;
                 p.Cards.Clear();
+                p.Entry = null;
             }
+            gameNo = server.NextGameNo();
+            record = new CobraGameRecord { GameNo = gameNo, TableId = Table.Id, TableName = Table.Name, MoneyType = Table.MoneyType, Fee = Table.CobraFee, Started = DateTime.Now };
+            lock (server.Games) server.Games.Add(record);
             foreach (var p in players)
             {
                 p.InGame = true;
                 p.Paid = false;
-                pool += Table.CobraFee;
+                IntoPool(p);
             }
-            gameNo = server.NextGameNo();
             Log($"game {gameNo}: {string.Join(", ", players.Select(p => p.Name + "@" + p.No))}, prize {N(pool)}");
             All("CLEARINSTANCE");
             All($"UNIQUECODE\t{gameNo}");
@@ -503,6 +553,9 @@ namespace BraroDex.Server
                 p.Checked.Clear();
             }
             open = new List<int> { Draw() };
+            thisRound = new CobraRoundRecord { HandNo = handNo, Dealer = dealer, Started = DateTime.Now };
+            thisRound.Hands.AddRange(players.Select(p => new CobraHandRecord { Seat = p.No, UserId = p.Account.UserId, User = p.Name }));
+            lock (server.Games) record.Rounds.Add(thisRound);
             Log($"round {handNo}: dealer {dealer}, points {string.Join(", ", players.Select(p => p.Name + " " + p.Points))}");
             All($"THISHAND\t{handNo}");
             All("SHUFFLECARDS");
@@ -636,6 +689,17 @@ namespace BraroDex.Server
             var winner = cobra ?? d;
             var round = players.ToDictionary(p => p, p => p == winner ? 0 : hand[p] + (p == d ? CaughtPenalty : 0));
             foreach (var p in players) p.Points += round[p];
+            lock (server.Games)
+            {
+                foreach (var p in players)
+                {
+                    var h = thisRound.Hands.First(x => x.Seat == p.No);
+                    h.Cards.AddRange(p.Cards);
+                    (h.HandPoints, h.Score, h.Total) = (hand[p], round[p], p.Points);
+                    p.Entry.Points = p.Points;
+                }
+                (thisRound.Declarer, thisRound.Cobra, thisRound.Winner, thisRound.Ended) = (d.No, cobra?.No ?? 0, winner.No, DateTime.Now);
+            }
             Log($"{d.Name} declares with {hand[d]}: {(cobra != null ? "caught by " + cobra.Name : "lowest")}; {string.Join(", ", players.Select(p => $"{p.Name} holds {hand[p]}, scores {round[p]}, total {p.Points}"))}");
             All("PLAYERSPOINTS\t" + string.Join("\t", players.Select(p => $"{p.No}&{round[p]}&{p.Points}")));
             foreach (var p in players) All($"CREDIT\t{p.Points}\t{p.No}");
@@ -653,6 +717,7 @@ namespace BraroDex.Server
             foreach (var p in outNow)
             {
                 p.InGame = false;
+                lock (server.Games) p.Entry.Result = "OUT";
                 Log($"{p.Name} is out with {p.Points} points");
             }
             if (InGame.Count > 0)
@@ -688,9 +753,9 @@ namespace BraroDex.Server
             me.ReEntry = accept;
             if (accept)
             {
-                pool += Table.CobraFee;
                 me.Points = StartPoints();
                 me.InGame = true;
+                IntoPool(me);
                 All($"CREDIT\t{me.Points}\t{me.No}");
             }
             Log($"{me.Name} {(accept ? "re-enters with " + me.Points + " points" : "does not re-enter")}");
@@ -715,7 +780,7 @@ namespace BraroDex.Server
                 p.InGame = true;
                 p.Paid = false;
                 p.Points = start;
-                pool += Table.CobraFee;
+                IntoPool(p);
                 Log($"{p.Name} joins the game with {start} points");
                 All($"CREDIT\t{p.Points}\t{p.No}");
             }
@@ -736,6 +801,13 @@ namespace BraroDex.Server
                 if (!w.House) AddToAccount(w.Account, pool);
                 Log($"{w.Name} wins the game and {N(pool)}");
                 All($"FINALWINNER\t{w.Name} wins the game and {N(pool)}.");
+            }
+            lock (server.Games)
+            {
+                foreach (var p in seats.Values.Where(p => p.Entry != null && (p == w || p.Entry.Result == "")))
+                    (p.Entry.Points, p.Entry.Result) = (p.Points, p == w ? "WINNER" : "OUT");
+                (record.Winner, record.Prize, record.Ended) = (w?.Name, w != null ? pool : 0, DateTime.Now);
+                if (w?.Stay != null) w.Stay.Won += pool;
             }
             pool = 0;
             foreach (var p in seats.Values.ToList())

@@ -100,6 +100,11 @@ namespace BraroDex.Server
         readonly Dictionary<int, CobraGame> games = new Dictionary<int, CobraGame>();
         long lastHand, lastSession, lastGame;
 
+        /// <summary>Every Cobra game, filed when it starts and written as it is played, oldest first; lock this list while reading it or its records.</summary>
+        public readonly List<CobraGameRecord> Games = new List<CobraGameRecord>();
+        /// <summary>Every stay at a Cobra seat, oldest first; lock Games while reading it.</summary>
+        public readonly List<CobraStayRecord> Stays = new List<CobraStayRecord>();
+
         /// <summary>How long a player has for a turn (discard or declare, then pick) and for a re-entry or new-game answer.</summary>
         public TimeSpan TurnTimeout { get; set; } = TimeSpan.FromSeconds(30);
         /// <summary>The pause before a game starts and after a declare (the hands shown) before the next round.</summary>
