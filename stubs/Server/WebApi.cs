@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body) and the plain web pages.
+// Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body), the Cobra history pages (CobraPages) and the plain web pages.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -101,6 +101,11 @@ namespace BraroDex.Server
                     var result = m(Payload(raw), req);
                     body = JsonConvert.SerializeObject(result);
                     ServerHost.Log($"[web] {name} -> {Shorten(body)}");
+                }
+                else if ((req.HttpMethod == "GET" || req.HttpMethod == "HEAD") && CobraPages.Serve(host, path, req.QueryString["sid"]) is { } page)
+                {
+                    ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
+                    (status, type, body) = page;
                 }
                 else if (req.HttpMethod == "GET" || req.HttpMethod == "HEAD")
                 {
