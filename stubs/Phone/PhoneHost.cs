@@ -26,6 +26,7 @@ namespace BraroDex.Phone
         Uri openedUri;                                       // the last URI opened since the last screen
         readonly Action<Uri> onUriOpened;
         readonly Action<AlertRequest> onAlert;
+        readonly Queue<string> answers = new Queue<string>();  // buttons to answer the next alerts and action sheets with
 
         PhoneHost()
         {
@@ -36,6 +37,7 @@ namespace BraroDex.Phone
                     ? "!! actions: " + a.Title + " / " + string.Join(" | ", a.Buttons)
                     : "!! alert: " + a.Title + " / " + a.Message;
                 lock (alerts) alerts.Add(text);
+                lock (answers) if (answers.Count > 0) a.Answer(answers.Dequeue());
             };
             Device.UriOpened += onUriOpened;
             Page.AlertShown += onAlert;
@@ -95,6 +97,7 @@ namespace BraroDex.Phone
             var start = DateTime.UtcNow;
             var cap = max ?? TimeSpan.FromSeconds(2);
             Dispatcher.Main.WaitIdle(IdleTimeout);
+            LoadHybridPages();
             string last = Render(false);
             var quietSince = DateTime.UtcNow;
             while (true)
@@ -106,6 +109,7 @@ namespace BraroDex.Phone
                 if (now - start >= (busy ? TimeSpan.FromSeconds(10) : cap)) return;
                 Thread.Sleep(25);
                 Dispatcher.Main.WaitIdle(IdleTimeout);
+                LoadHybridPages();
                 string screen = Render(false);
                 if (screen != last) { last = screen; quietSince = DateTime.UtcNow; }
             }
@@ -118,6 +122,7 @@ namespace BraroDex.Phone
             while (true)
             {
                 Dispatcher.Main.WaitIdle(IdleTimeout);
+                LoadHybridPages();
                 if (onScreen(Render(false))) return true;
                 if (DateTime.UtcNow >= until) return false;
                 Thread.Sleep(50);
@@ -154,6 +159,35 @@ namespace BraroDex.Phone
                 public void OnCompleted() { }
             }
         }
+
+        #region Hybrid web views
+
+        static readonly System.Net.Http.HttpClient browser = new System.Net.Http.HttpClient();
+        readonly HashSet<object> loadedPages = new HashSet<object>(ReferenceEqualityComparer.Instance);
+
+        /// <summary>The platform's part of a HybridWebView on the top page: load its payment page (PayGatewayDetails.PaymentURL) once and hand each
+        /// invokeCSharpAction('...') its script makes to the view's InvokeAction, in order.</summary>
+        void LoadHybridPages() => OnUi(() =>
+        {
+            var top = FindTop(out _);
+            if (top == null) return;
+            foreach (var view in Visible(top).OfType<NativeControls.HybridWebView>())
+            {
+                string url = view.objPayGatewayDetails?.PaymentURL;
+                if (string.IsNullOrEmpty(url) || !loadedPages.Add(view)) continue;
+                browser.GetStringAsync(url).ContinueWith(page =>
+                {
+                    if (page.Status != System.Threading.Tasks.TaskStatus.RanToCompletion) return;
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Result, @"invokeCSharpAction\('((?:[^'\\]|\\.)*)'\)"))
+                    {
+                        string data = System.Text.RegularExpressions.Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1");
+                        Dispatcher.Main.Post(() => view.InvokeAction(data));
+                    }
+                });
+            }
+        });
+
+        #endregion
 
         #region Pages
 
@@ -566,6 +600,12 @@ namespace BraroDex.Phone
                 default: return "?? " + key + " is not a slider";
             }
         });
+
+        /// <summary>The next alert or action sheet is answered with this button (instead of Cancel).</summary>
+        public void Answer(string button) { lock (answers) answers.Enqueue(button); }
+
+        /// <summary>The next photo the camera or the library gives (Plugin.Media) is this file.</summary>
+        public void Photo(string path) => Plugin.Media.MediaImplementation.NextPhotoPath = System.IO.Path.GetFullPath(path);
 
         /// <summary>Turn two fingers on an element: the nearest MR.Gestures layout up the tree raises Rotated.</summary>
         public string Rotate(string key) => Do(() =>

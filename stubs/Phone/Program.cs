@@ -6,7 +6,7 @@ namespace BraroDex.Phone
 {
     public static class Program
     {
-        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, slide <name> <value>, swipe <name> <up|down|left|right>, back, show, wait <ms>, quit";
+        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, slide <name> <value>, swipe <name> <up|down|left|right>, answer <button>, photo <file>, back, show, wait <ms>, quit";
 
         public static int Main(string[] args)
         {
@@ -90,6 +90,14 @@ namespace BraroDex.Phone
                     var (name, direction) = Split(rest);
                     return direction.Length == 0 ? Help : phone.Swipe(name, direction);
                 }
+                case "answer":
+                    if (rest.Length == 0) return Help;
+                    phone.Answer(Unquote(rest));
+                    return null;
+                case "photo":
+                    if (rest.Length == 0) return Help;
+                    phone.Photo(Unquote(rest));
+                    return null;
                 case "tab": return rest.Length == 0 ? Help : phone.Tab(Unquote(rest));
                 case "type":
                 {

@@ -201,10 +201,9 @@ namespace Xamarin.Forms
             property.PropertyChanging?.Invoke(this, old, value);
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
+            if (!fromBinding && slot.Expression != null) slot.Expression.TargetChanged();   // as Xamarin.Forms: the source hears of it before the change handlers run
             OnPropertyChanged(property.PropertyName);
             property.PropertyChanged?.Invoke(this, old, value);
-
-            if (!fromBinding && slot.Expression != null) slot.Expression.TargetChanged();
         }
 
         public void ClearValue(BindableProperty property)
