@@ -1,7 +1,7 @@
 // Stand-in for BraroDex's game server and web API: the player accounts, one-time codes and the outbox of mails/SMS.
 //
 // Seeded accounts (SkinID 1; passwords follow the client's rule: 6-12 lower-case letters/digits):
-//   alice / alice123  alice@example.com  mobile 9876543210  real-money player: 5000 chips, 10000 play chips, 250 tourney chips, e-mail verified
+//   alice / alice123  alice@example.com  mobile 9876543210  real-money player: 5000 chips, 10000 play chips, 250 tourney chips, 120 VIP points, e-mail verified
 //   bob   / bob123    bob@example.com    mobile 9876543211  play-money player (IsPlayMoneyUser): 10000 play chips, e-mail not verified
 //   admin / admin123  admin@example.com  mobile 9876543212  administrator (IsAdmin): 100000 chips, 10000 play chips
 // Every account starts with (and REFILLPLAYMONEY tops back up to) StartPlayChips play chips.
@@ -46,7 +46,7 @@ namespace BraroDex.Server
 
         public Accounts()
         {
-            Add(new Account { UserName = "alice", Password = "alice123", Email = "alice@example.com", Mobile = "9876543210", Alias = "ALI", FirstName = "Alice", LastName = "Archer", PlayerChip = 5000, PlayerTourneyChips = 250, IsEmailVerified = true });
+            Add(new Account { UserName = "alice", Password = "alice123", Email = "alice@example.com", Mobile = "9876543210", Alias = "ALI", FirstName = "Alice", LastName = "Archer", PlayerChip = 5000, PlayerTourneyChips = 250, VIPChips = 120, IsEmailVerified = true });
             Add(new Account { UserName = "bob", Password = "bob123", Email = "bob@example.com", Mobile = "9876543211", Alias = "BOB", FirstName = "Bob", LastName = "Baker", IsPlayMoneyUser = true });
             Add(new Account { UserName = "admin", Password = "admin123", Email = "admin@example.com", Mobile = "9876543212", Alias = "ADM", FirstName = "Site", LastName = "Admin", PlayerChip = 100000, IsAdmin = true, IsEmailVerified = true });
         }

@@ -88,7 +88,7 @@ namespace BraroDex.Server
                 case "REFILLPLAYMONEY":
                     {
                         var a = f.Length > 1 && f[1].Trim().Length > 0 ? host.Accounts.ByNameOrEmail(f[1]) : s.Account;
-                        if (a != null) host.Accounts.RefillPlayMoney(a);
+                        if (a != null) { host.Accounts.RefillPlayMoney(a); SendCredit(s, a); }              // the balances it asks for next
                         break;
                     }
                 case "APPSERRORLOG":
@@ -133,6 +133,14 @@ namespace BraroDex.Server
             if (a == null || s.Account == null || (a != s.Account && !s.Account.IsAdmin)) { ServerHost.Log($"[db {s.Peer}] {f[0]} for '{(f.Length > 2 ? f[2] : "")}' ignored ({(a == null ? "no such player" : "not allowed")})"); return; }
             lock (host.Accounts) a.ChatBanned = ban;
             ServerHost.Log($"[db {s.Peer}] {a.UserName}'s table chat is {(ban ? "banned" : "allowed again")}");
+        }
+
+        /// <summary>CREDITINFO to every main socket bound to the account.</summary>
+        public void SendCredit(Account a)
+        {
+            List<DbSession> mine;
+            lock (sessions) mine = sessions.Where(x => x.Account == a).ToList();
+            foreach (var s in mine) SendCredit(s, a);
         }
 
         void SendCredit(DbSession s, Account a)

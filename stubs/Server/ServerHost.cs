@@ -31,6 +31,8 @@ namespace BraroDex.Server
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
+        /// <summary>The cashier: saved banks, KYC documents, deposits, withdrawals and VIP points per account.</summary>
+        public Cashier Cashier { get; private set; }
 
         WebApi web;
         DbSocketServer db;
@@ -41,6 +43,7 @@ namespace BraroDex.Server
         public static ServerHost Start(int webPort = 0, int dbPort = 9600)
         {
             var h = new ServerHost();
+            h.Cashier = new Cashier(h);
             try
             {
                 h.db = new DbSocketServer(h, dbPort);
@@ -65,6 +68,9 @@ namespace BraroDex.Server
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
         }
+
+        /// <summary>A balance moved outside the tables: the player's main sockets get his CREDITINFO.</summary>
+        internal void CreditChanged(Account a) => db?.SendCredit(a);
 
         /// <summary>A port nobody listens on right now.</summary>
         internal static int FreePort()

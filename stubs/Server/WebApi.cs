@@ -70,6 +70,7 @@ namespace BraroDex.Server
                 ["GetClubPlayerNote"] = GetClubPlayerNote,
                 ["OtherUserComplaint"] = OtherUserComplaint,
             };
+            host.Cashier.AddTo(methods);
             Task.Run(Loop);
         }
 
@@ -95,7 +96,12 @@ namespace BraroDex.Server
                 string name = path.TrimEnd('/').Split('/').Last();
                 string raw;
                 using (var rd = new StreamReader(req.InputStream, Encoding.UTF8)) raw = rd.ReadToEnd();
-                if (methods.TryGetValue(name, out var m))
+                if ((req.HttpMethod == "GET" || req.HttpMethod == "HEAD") && host.Cashier.GatewayPage(path, req.QueryString["OrderId"]) is string gateway)
+                {
+                    ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
+                    type = "text/html; charset=utf-8"; body = gateway;
+                }
+                else if (methods.TryGetValue(name, out var m))
                 {
                     ServerHost.Log($"[web] {req.HttpMethod} {name} {Shorten(raw)}");
                     var result = m(Payload(raw), req);
