@@ -129,6 +129,11 @@ namespace BraroDex.ViewModels.Cashier
         public string RefrenceId { get { return _RefrenceId; } set { SetProperty(ref _RefrenceId, value); } }
         private List<TransactionHistory> _TransactionHistoryList;
         public List<TransactionHistory> TransactionHistoryList { get { return _TransactionHistoryList; } set { SetProperty(ref _TransactionHistoryList, value); } }
+        private PayGatewayDetails _ObjPayGatewayDetails;
+        public PayGatewayDetails ObjPayGatewayDetails { get { return _ObjPayGatewayDetails; } set { SetProperty(ref _ObjPayGatewayDetails, value); } }
+        private WithdrawConditionsData _ObjWithdrawConditions;
+        public WithdrawConditionsData ObjWithdrawConditions { get { return _ObjWithdrawConditions; } set { SetProperty(ref _ObjWithdrawConditions, value); } }
+        public List<BankDetail> SavedBankDetailList { get; set; } = new List<BankDetail>();
         public byte[] BankDocImageArray { get; set; }
         public byte[] ImageArray { get; set; }
         public byte[] ImageArray1 { get; set; }
@@ -294,6 +299,7 @@ namespace BraroDex.ViewModels.Cashier
             {
                 string StrResult = await CallWebMethod("GetPlayerSavedBanks", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId });
                 WithdrawSavedBankList = JsonConvert.DeserializeObject<ObservableCollection<AllBanks>>(StrResult) ?? new ObservableCollection<AllBanks>();
+                SavedBankDetailList = JsonConvert.DeserializeObject<List<BankDetail>>(StrResult) ?? new List<BankDetail>();
             }
             catch (Exception ex)
             {
@@ -324,8 +330,10 @@ namespace BraroDex.ViewModels.Cashier
                     return;
                 }
                 IsAllowDeposit = false;
+                ObjPayGatewayDetails = null;
                 string StrResult = await CallWebMethod("DepositRequest", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId, Amount = DblAmount, Promocode = DepositPromocode, PaymentGatewayType = PaymentGatewayType, IP = ModCommon.MyIPAddress });
-                RefrenceId = JsonConvert.DeserializeObject(StrResult)?.ToString();
+                ObjPayGatewayDetails = JsonConvert.DeserializeObject<PayGatewayDetails>(StrResult);
+                RefrenceId = ObjPayGatewayDetails?.OrderId;
                 IsAllowDeposit = true;
             }
             catch (Exception ex)
@@ -352,11 +360,26 @@ namespace BraroDex.ViewModels.Cashier
         {
             try
             {
+                ObjWithdrawConditions = null;
                 if (!double.TryParse(WithdrawAmount, out double DblAmount) || DblAmount <= 0 || DblAmount > AvailableCredit)
                 {
                     ShowMessage("TMsgEnterValidAmount");
                     return;
                 }
+                string StrConditions = await CallWebMethod("GetWithdrawConditions", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId, Amount = DblAmount });
+                ObjWithdrawConditions = JsonConvert.DeserializeObject<WithdrawConditionsData>(StrConditions);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierViewModel-GetCashOutAmount " + ex.Message);
+            }
+        }
+
+        public async Task SendWithdrawRequest()
+        {
+            try
+            {
+                double DblAmount = Convert.ToDouble(WithdrawAmount);
                 IsAllowWithdraw = false;
                 var ObjWithdraw = new
                 {
@@ -377,7 +400,21 @@ namespace BraroDex.ViewModels.Cashier
             catch (Exception ex)
             {
                 IsAllowWithdraw = true;
-                ModCommon.TraceLog("Error CashierViewModel-GetCashOutAmount " + ex.Message);
+                ModCommon.TraceLog("Error CashierViewModel-SendWithdrawRequest " + ex.Message);
+            }
+        }
+
+        public async Task GetPendingWithdrawRequests()
+        {
+            try
+            {
+                string StrResult = await CallWebMethod("GetPlayerPendingTransactions", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId });
+                ObjPendingWithdrawTrans = JsonConvert.DeserializeObject<PlayerPendingTransactions>(StrResult);
+                IsPendingReqTransExists = ObjPendingWithdrawTrans?.ObjPendingTransactions?.Count > 0;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierViewModel-GetPendingWithdrawRequests " + ex.Message);
             }
         }
 

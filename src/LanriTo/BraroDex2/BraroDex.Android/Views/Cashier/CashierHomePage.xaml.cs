@@ -58,7 +58,7 @@ namespace BraroDex.Views.Cashier
                 borderBV.VerticalOptions = LayoutOptions.End;
                 grid.Children.Add(borderBV);
 
-                return grid;
+                return new ViewCell { View = grid };
             });
         }
 

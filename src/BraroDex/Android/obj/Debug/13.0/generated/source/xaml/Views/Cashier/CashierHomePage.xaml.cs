@@ -47,6 +47,7 @@ namespace BraroDex.Views.Cashier
                     vm.WithdrawMsg = "";
                     vm.TabTitle = App.translateExtension.TranslateTextValue("lblWithdraw");
                     vm.AvailableCredit = App.objMainUserViewModel.PlayerChip;
+                    await vm.GetPendingWithdrawRequests();
                     WithdrawMoney.Animate("SHOWTAB2", s => WithdrawMoney.IsVisible = true, 0, 1);
                     vm.IsEnablePage = true;
                 }
@@ -261,7 +262,8 @@ namespace BraroDex.Views.Cashier
 
         private async Task WithdrawConfirmation_PopupConfirm()
         {
-
+            await vm.SendWithdrawRequest();
+            OnRefreshWithdrawTab();
         }
 
 
@@ -269,13 +271,35 @@ namespace BraroDex.Views.Cashier
 
         public async void ForWithdrawBank(object sender, EventArgs args)
         {
-          
+            try
+            {
+                await vm.GetSavedBanksList();
+                BankListForWithdrawPopup ObjBankListForWithdrawPopup = new BankListForWithdrawPopup(vm.WithdrawSavedBankList);
+                ObjBankListForWithdrawPopup.WithdrawBankMenuCommand += LoadWithdrawBankMenuSlide;
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjBankListForWithdrawPopup);
+            }
+            catch (Exception exp)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error Cashier-ForWithdrawBank " + exp.Message.ToString());
+            }
         }
 
 
 
         public async void OnTapSelectBank(object sender, EventArgs args)
         {
+            try
+            {
+                await vm.GetSavedBanksList();
+                _BankDetailList.objdetails = vm.SavedBankDetailList;
+                BankListPopup ObjBankListPopup = new BankListPopup(vm.WithdrawSavedBankList, "CallFromBankDetails");
+                ObjBankListPopup.SaveBankMenuCommand += LoadSaveBankMenuSlide;
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjBankListPopup);
+            }
+            catch (Exception exp)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error Cashier-OnTapSelectBank " + exp.Message.ToString());
+            }
         }
 
          public void OnUploadBankDocImageClick(object sender, EventArgs args)
@@ -394,6 +418,7 @@ namespace BraroDex.Views.Cashier
                 }
                 else if (Convert.ToString(CmdParameter) == "SetTabADDBANK")
                 {
+                    SetTabs("ADDBANK");
                 }
                 else if (Convert.ToString(CmdParameter) == "SAVEBANK")
                 {
@@ -407,6 +432,7 @@ namespace BraroDex.Views.Cashier
                     vm.WithdrawMsg = "";
                     vm.IsShowWithdrawMsg = false;
                     await vm.GetDepositAmount();
+                    await OpenPaymentGateway();
                 }
                 else if (Convert.ToString(CmdParameter) == "REDEEMVIPPOINTS")
                 {
@@ -438,6 +464,8 @@ namespace BraroDex.Views.Cashier
                         vm.WithdrawMsg = "";
                         vm.IsShowWithdrawMsg = false;
                         await vm.GetCashOutAmount();
+                        if (vm.ObjWithdrawConditions != null)
+                            OnShowWithdrawConfirmPopup(vm.ObjWithdrawConditions);
                     }
                     catch (Exception exp)
                     {
