@@ -302,7 +302,7 @@ namespace BraroDex.Views.Menu
                     if (ActionName == "KYCDocument")
                     {
                         if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(CashierHomePage))
-                            Navigation.PushModalAsync(new CashierHomePage(ActionName));
+                            Navigation.PushModalAsync(new CashierHomePage(ActionName.ToUpper()));
                     }
 
                     OnMenuClicked(false);
