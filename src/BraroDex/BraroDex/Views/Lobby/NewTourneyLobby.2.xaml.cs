@@ -39,6 +39,10 @@ namespace BraroDex.Views.Lobby
         public NewTourneyLobby()
         {
             InitializeComponent();
+            MessagingCenter.Subscribe<App>(Application.Current, "SetMenuOptionTabActive", (sender) =>
+            {
+                MenuOption_OnMenuClicked(!MenuOption.IsVisible && !IPhoneMenuOption.IsVisible);
+            });
         }
     }
 }
