@@ -99,6 +99,8 @@ namespace BraroDex.Server
                     break;
                 case "BROADCASTINVITATION": Invite(s, f); break;
                 case "BANCHAT": case "UNBANCHAT": BanChat(s, f, f[0].Trim().ToUpperInvariant() == "BANCHAT"); break;
+                case "REGISTERPLAYER": RegisterPlayer(s, f); break;
+                case "UNREGISTERPLAYER": UnregisterPlayer(s, f); break;
                 default:
                     ServerHost.Log($"[db {s.Peer}] unknown verb {f[0]} ignored");
                     break;
@@ -133,6 +135,77 @@ namespace BraroDex.Server
             if (a == null || s.Account == null || (a != s.Account && !s.Account.IsAdmin)) { ServerHost.Log($"[db {s.Peer}] {f[0]} for '{(f.Length > 2 ? f[2] : "")}' ignored ({(a == null ? "no such player" : "not allowed")})"); return; }
             lock (host.Accounts) a.ChatBanned = ban;
             ServerHost.Log($"[db {s.Peer}] {a.UserName}'s table chat is {(ban ? "banned" : "allowed again")}");
+        }
+
+        /// <summary>REGISTERPLAYER tourney, user, ticket, R, ip, pay, device: registers the logged-in player if the tournament takes entries and he
+        /// pays as he chose (O: a freeroll; RM: buy-in and fee in cash; TC: its tourney chips; VP: its VIP points; TK: his ticket for it, used up).
+        /// Answers REGISTERPLAYER tourney OK, or FAILED and why.</summary>
+        void RegisterPlayer(DbSession s, string[] f)
+        {
+            var a = s.Account;
+            var t = host.Lobby.TourneyById(f.Length > 1 ? f[1].Trim() : "");
+            string pay = f.Length > 6 ? f[6].Trim().ToUpperInvariant() : "", ticket = f.Length > 3 ? f[3].Trim() : "", why = null;
+            lock (host.Accounts) lock (host.Lobby)
+            {
+                if (t == null || a == null) why = t == null ? "No such tournament." : "Not logged in.";
+                else if (f.Length > 2 && host.Accounts.ByNameOrEmail(f[2].Trim()) != a) why = "Not logged in as " + f[2].Trim() + ".";
+                else if (!Lobby.TakesEntries(t)) why = "Registration is closed.";
+                else if (t.Registered.Contains(a.UserName)) why = "Already registered.";
+                else if (t.Registered.Count >= t.MaxPlayers) why = "The tournament is full.";
+                else if (!CanPay(t, a, pay, ticket)) why = "The entry cannot be paid that way.";
+                else
+                {
+                    if (pay == "RM") a.PlayerChip -= t.BuyIn + t.Fee;
+                    if (pay == "TC") a.PlayerTourneyChips -= t.TourneyChips;
+                    if (pay == "VP") a.VIPChips -= t.VipPoints;
+                    if (pay == "TK") t.Tickets.Remove(ticket);
+                    t.Registered.Add(a.UserName);
+                    t.Paid[a.UserName] = pay == "TK" ? "TK:" + ticket : pay;
+                }
+            }
+            ServerHost.Log($"[db {s.Peer}] {a?.UserName} registers for {t?.Name ?? f.ElementAtOrDefault(1)} ({pay}): {why ?? "registered"}");
+            s.Send($"REGISTERPLAYER\t{(f.Length > 1 ? f[1].Trim() : "")}\t" + (why == null ? "OK" : "FAILED\t" + why));
+        }
+
+        static bool CanPay(Tourney t, Account a, string pay, string ticket)
+        {
+            double fee = t.BuyIn + t.Fee;
+            switch (pay)
+            {
+                case "O": return fee == 0;
+                case "RM": return fee > 0 && a.PlayerChip >= fee;
+                case "TC": return t.TourneyChips > 0 && a.PlayerTourneyChips >= t.TourneyChips;
+                case "VP": return t.VipPoints > 0 && a.VIPChips >= t.VipPoints;
+                case "TK": return t.Tickets.TryGetValue(ticket, out var owner) && owner == a.UserName;
+                default: return false;
+            }
+        }
+
+        /// <summary>UNREGISTERPLAYER tourney, M: takes the logged-in player off a tournament that has not started and gives back what he paid
+        /// (a ticket goes back to him). Answers UNREGISTERPLAYER tourney OK, or FAILED and why.</summary>
+        void UnregisterPlayer(DbSession s, string[] f)
+        {
+            var a = s.Account;
+            var t = host.Lobby.TourneyById(f.Length > 1 ? f[1].Trim() : "");
+            string why = null;
+            lock (host.Accounts) lock (host.Lobby)
+            {
+                if (t == null || a == null) why = t == null ? "No such tournament." : "Not logged in.";
+                else if (!t.Registered.Contains(a.UserName)) why = "Not registered.";
+                else if (t.Status != "Registering") why = "The tournament has started.";
+                else
+                {
+                    string paid = t.Paid.TryGetValue(a.UserName, out var p) ? p : "O";
+                    if (paid == "RM") a.PlayerChip += t.BuyIn + t.Fee;
+                    if (paid == "TC") a.PlayerTourneyChips += t.TourneyChips;
+                    if (paid == "VP") a.VIPChips += t.VipPoints;
+                    if (paid.StartsWith("TK:")) t.Tickets[paid.Substring(3)] = a.UserName;
+                    t.Registered.Remove(a.UserName);
+                    t.Paid.Remove(a.UserName);
+                }
+            }
+            ServerHost.Log($"[db {s.Peer}] {a?.UserName} unregisters from {t?.Name ?? f.ElementAtOrDefault(1)}: {why ?? "entry given back"}");
+            s.Send($"UNREGISTERPLAYER\t{(f.Length > 1 ? f[1].Trim() : "")}\t" + (why == null ? "OK" : "FAILED\t" + why));
         }
 
         void SendCredit(DbSession s, Account a)

@@ -30,6 +30,8 @@ namespace BraroDex.Server
         public double TourneyChips, VipPoints;
         public int LevelMinutes = 10, MoveSeconds = 15, BonusSeconds = 30;
         public readonly List<string> Registered = new List<string>();
+        /// <summary>How each registered player paid the entry (O, RM, TC, VP, or TK:ticket number), to give it back on unregistering.</summary>
+        public readonly Dictionary<string, string> Paid = new Dictionary<string, string>();
         /// <summary>Entry tickets: ticket number -> owner's user name.</summary>
         public readonly Dictionary<string, string> Tickets = new Dictionary<string, string>();
     }
@@ -88,6 +90,7 @@ namespace BraroDex.Server
             var now = DateTime.UtcNow;
             Tourneys.Add(new Tourney { Id = 5001, Name = "Daily Freeroll", GameId = 9, BuyIn = 0, Fee = 0, Prize = 1000, StartChips = 3000, MaxPlayers = 100, StartUtc = now.AddHours(2), IsLateReg = true, ReBuys = true, AddOns = true });
             Tourneys.Add(new Tourney { Id = 5002, Name = "Turbo Omaha SNG", GameId = 10, Limit = "PL", BuyIn = 50, Fee = 5, Prize = 300, StartChips = 1500, MaxPlayers = 6, StartUtc = now.AddMinutes(30), IsTurbo = true, IsFast = true, ColorCode = "#ffc875", AcceptTicket = true, TourneyChips = 55, VipPoints = 550 });
+            Tourneys.Add(new Tourney { Id = 5003, Name = "Sunday Major", GameId = 9, BuyIn = 100, Fee = 10, Prize = 2500, StartChips = 10000, MaxPlayers = 200, StartUtc = now.AddDays(1), IsReEntry = true, ColorCode = "#f3595b" });
         }
 
         static string N(double d) => ServerHost.Num(d);
@@ -225,8 +228,9 @@ namespace BraroDex.Server
 
         public Tourney TourneyById(string id) => Tourneys.FirstOrDefault(t => t.Id.ToString() == id);
 
-        /// <summary>GetTournamentInfo: the tournament's entry terms and state as TournamentInfo; false when there is no such tournament.</summary>
-        public object TourneyInfo(string id)
+        /// <summary>GetTournamentInfo: the tournament's entry terms and state as TournamentInfo, with its registered players (Sr in order of
+        /// registration, each with the starting chips) and whether the user is one of them; false when there is no such tournament.</summary>
+        public object TourneyInfo(string id, string userName)
         {
             var t = TourneyById(id);
             if (t == null) return false;
@@ -244,6 +248,8 @@ namespace BraroDex.Server
                     ["IsFreeRoll"] = t.BuyIn + t.Fee == 0 ? "Y" : "N", ["AcceptTicket"] = t.AcceptTicket ? "Y" : "N",
                     ["GenericTicket"] = t.AcceptTicket ? "Y" : "N", ["SpecificTicket"] = t.AcceptTicket ? "Y" : "N",
                     ["IsAllowRegWithTournyChip"] = t.TourneyChips > 0, ["IsAllowRegWithVIPPoints"] = t.VipPoints > 0,
+                    ["Players"] = t.Registered.Count + "/" + t.MaxPlayers, ["IsRegistered"] = userName != null && t.Registered.Contains(userName),
+                    ["PlayerList"] = new JArray(t.Registered.Select((name, i) => new JObject { ["Sr"] = i + 1, ["Players"] = name, ["Chips"] = t.StartChips, ["IsBounty"] = t.IsBounty })),
                 };
             }
         }
@@ -279,14 +285,16 @@ namespace BraroDex.Server
             if (t == null) return new JObject { ["REGALWD"] = "N", ["MinLimit"] = "0", ["WithOutTicket"] = "false" };
             lock (this)
             {
-                bool open = t.Status == "Registering" || (t.Status == "Running" && t.IsLateReg);
-                bool allowed = open && userName != null && !t.Registered.Contains(userName) && t.Registered.Count < t.MaxPlayers;
+                bool allowed = TakesEntries(t) && userName != null && !t.Registered.Contains(userName) && t.Registered.Count < t.MaxPlayers;
                 return new JObject
                 {
                     ["REGALWD"] = allowed ? "Y" : "N", ["MinLimit"] = N(t.BuyIn + t.Fee), ["WithOutTicket"] = t.BuyIn + t.Fee == 0 ? "true" : "false",
                 };
             }
         }
+
+        /// <summary>Registering, or running with late registration.</summary>
+        public static bool TakesEntries(Tourney t) => t.Status == "Registering" || (t.Status == "Running" && t.IsLateReg);
 
         /// <summary>GetTourTicketList: the user's tickets for the tournament.</summary>
         public JArray TicketList(string id, string userName)

@@ -62,7 +62,7 @@ namespace BraroDex.Server
                 ["ActiveTblListCount"] = (p, r) => host.Lobby.ActiveFor(UserOf(p)?.UserName).Count,
                 ["GetMyActiveTableData"] = GetMyActiveTableData,
                 ["GetHomeTabTourney"] = (p, r) => new JObject { ["TourneyList"] = new JArray(host.Lobby.Tourneys.Select(t => host.Lobby.TourneyRow(t, UserOf(p)?.UserName))) },
-                ["GetTournamentInfo"] = (p, r) => host.Lobby.TourneyInfo(Str(p, "TourId")),
+                ["GetTournamentInfo"] = (p, r) => host.Lobby.TourneyInfo(Str(p, "TourId"), UserOf(p)?.UserName),
                 ["GetTourneyInfoData"] = (p, r) => host.Lobby.TourneyInfoData(Str(p, "TourId")),
                 ["GetTournamentRegStatus"] = (p, r) => host.Lobby.RegStatus(Str(p, "TourId"), UserOf(p)?.UserName),
                 ["GetTourTicketList"] = (p, r) => host.Lobby.TicketList(Str(p, "TourId"), UserOf(p)?.UserName),
