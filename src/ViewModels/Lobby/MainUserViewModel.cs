@@ -104,6 +104,12 @@ namespace BraroDex.ViewModels.Lobby
                     case "GSMBROADCASTINVITATION":                                              // another player's invitation, as the tables show it
                         CustomToast.ShortMessage(cmd[1]);
                         break;
+                    case "REGISTERPLAYER":                                                      // the server's answer to a tournament (un)registration:
+                    case "UNREGISTERPLAYER":                                                    // a refusal says why; the tournament pages reload
+                        if (cmd.Length > 3)
+                            CustomToast.ShortMessage(cmd[3]);
+                        Xamarin.Forms.MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "RefreshMTTList");
+                        break;
                 }
             }
             catch (Exception ex)

@@ -36,7 +36,8 @@ namespace BraroDex.Views.GlobalTournaments
                 tvm.GenericTicket = tournamentInfo.GenericTicket;
                 tvm.SpecificTicket = tournamentInfo.SpecificTicket;
                 tvm.TourID = Convert.ToInt32(tournamentInfo.Tournamentid);
-                tvm.BuyIn = (string)ObjCurrencyConverter.Convert(Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[0]) + Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[1]), typeof(string), null, App.CustCultureInfo);
+                if (tournamentInfo.BuyIn != "FREEROLL")
+                    tvm.BuyIn = (string)ObjCurrencyConverter.Convert(Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[0]) + Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[1]), typeof(string), null, App.CustCultureInfo);
                 tvm.TourneyChips = tournamentInfo.TourneyChips;
                 tvm.VipPoints = tournamentInfo.VipPoints;
                 tvm.IsFreeRoll = tournamentInfo.IsFreeRoll;
