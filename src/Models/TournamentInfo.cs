@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BraroDex.Models
 {
     public class TournamentInfo
@@ -51,5 +53,7 @@ namespace BraroDex.Models
         public string ColorCode { get; set; }
         public string HeaderImageURL { get; set; }
         public bool IsRegistered { get; set; }
+        public List<TourneyPlayerDetails> PlayerList { get; set; }
+        public List<TourneyTableDetails> TableList { get; set; }
     }
 }

@@ -1,4 +1,9 @@
+using System;
+using System.Threading.Tasks;
 using BraroDex.Models;
+using BraroDex.UtilityClasses;
+using BraroDex.WebCall;
+using Newtonsoft.Json;
 
 namespace BraroDex.ViewModels.TournamentGames
 {
@@ -30,6 +35,48 @@ namespace BraroDex.ViewModels.TournamentGames
         {
             get { return _Password; }
             set { SetProperty(ref _Password, value); }
+        }
+
+        TournamentInfo _TourneyInfo;
+        public TournamentInfo TourneyInfo
+        {
+            get { return _TourneyInfo; }
+            set { SetProperty(ref _TourneyInfo, value); }
+        }
+
+        GetTourneyData _TourneyData;
+        public GetTourneyData TourneyData
+        {
+            get { return _TourneyData; }
+            set { SetProperty(ref _TourneyData, value); }
+        }
+
+        /// <summary>
+        /// The tournament's information, players and tables (GetTournamentInfo) and its levels and prizes (GetTourneyInfoData).
+        /// </summary>
+        public async Task GetTournamentDetails()
+        {
+            try
+            {
+                TourneyLobbyFilter _objClass = new TourneyLobbyFilter
+                {
+                    TourId = TourID.ToString(),
+                    SkinID = App.objMainUserViewModel.SkinID.ToString(),
+                    UserId = App.objMainUserViewModel.UserId
+                };
+                string strData = await WebServiceCall.GetDataFromAPI("GetTournamentInfo", _objClass);
+                if (strData == "false")
+                {
+                    CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgTourDidntLoad"));
+                    return;
+                }
+                TourneyInfo = JsonConvert.DeserializeObject<TournamentInfo>(strData);
+                TourneyData = JsonConvert.DeserializeObject<GetTourneyData>(await WebServiceCall.GetDataFromAPI("GetTourneyInfoData", _objClass));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameViewModel-GetTournamentDetails " + ex.Message);
+            }
         }
     }
 }

@@ -18,6 +18,8 @@ namespace BraroDex.Views.GlobalTournaments
         {
             InitializeComponent();
             BindingContext = new TournamentGameViewModel();
+            PlayerList.ItemTemplate = new DataTemplate(new PlayerCellTemplate().LoadDataTemplate);
+            TableList.ItemTemplate = new DataTemplate(CreateTableCell);
         }
 
         private static object CreateTableCell()

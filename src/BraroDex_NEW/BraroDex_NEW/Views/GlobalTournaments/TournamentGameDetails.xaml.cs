@@ -83,6 +83,7 @@ namespace BraroDex.Views.GlobalTournaments
         {
             base.OnDisappearing();
 
+            MessagingCenter.Unsubscribe<App>(this, "RefreshMTTList");
             StopTournamentTimer();
 
             if (TournamentLobbyRefreshTimer != null)
