@@ -105,5 +105,11 @@ namespace Android.App
 
         /// <summary>Host hook: what the system does when it starts the activity.</summary>
         public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+
+        /// <summary>True once the activity is finished; the host (the phone) then ends the app.</summary>
+        public bool IsFinishing { get; private set; }
+
+        /// <summary>Finishes this activity and those of its task below it: the app ends.</summary>
+        public void FinishAffinity() => IsFinishing = true;
     }
 }

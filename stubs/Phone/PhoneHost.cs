@@ -193,11 +193,15 @@ namespace BraroDex.Phone
         /// <summary>The page on top as text, then alerts raised since the last screen and a newly opened URI.</summary>
         public string Screen() => Render(true);
 
+        /// <summary>True once the app has ended: its activity finished (as closing the app on Android does).</summary>
+        public bool Closed => Activity?.IsFinishing == true;
+
         string Render(bool consume) => OnUi(() =>
         {
             var sb = new StringBuilder();
             var top = FindTop(out var path, out var where);
-            if (top == null) sb.Append("== (no page)\n");
+            if (Closed) sb.Append("== (app closed)\n");
+            else if (top == null) sb.Append("== (no page)\n");
             else
             {
                 sb.Append("== ").Append(top.GetType().Name).Append(' ').Append(Quote(top.Title ?? ""));

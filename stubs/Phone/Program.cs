@@ -61,6 +61,7 @@ namespace BraroDex.Phone
                     var error = Run(phone, line);
                     if (error != null) Console.WriteLine(error);
                     Console.Write(phone.Screen());
+                    if (phone.Closed) break;                                                // the app ended: so does the phone
                 }
                 return 0;
             }

@@ -28,6 +28,7 @@ namespace BraroDex.Droid
             DependencyService.Register<IScreenshotManager, ScreenshotManager>();
             DependencyService.Register<ISwitchAccount, SwitchAccount>();
             DependencyService.Register<IGPSPermission, GPSPermission>();
+            DependencyService.Register<ICloseApplication, CloseApplication>();
 
             LoadApplication(new App());
         }
