@@ -80,10 +80,18 @@ namespace BraroDex.Server
                     {
                         var a = host.Accounts.ByNameOrEmail(f[1]);
                         if (a == null) { ServerHost.Log($"[db {s.Peer}] CREDITINFO for unknown user '{f[1]}'"); return; }
-                        if (s.Account != a) ServerHost.Log($"[db {s.Peer}] bound to {a.UserName}");
+                        if (s.Account != a)
+                        {
+                            ServerHost.Log($"[db {s.Peer}] bound to {a.UserName}");
+                            LogOut(a, s, "LOGOUT");                                             // logged in here: his other sessions are logged out
+                        }
                         s.Account = a;
                     }
                     if (s.Account != null) SendCredit(s, s.Account);
+                    break;
+                case "LOGGEDOUTPLAYER":
+                    if (s.Account != null) ServerHost.Log($"[db {s.Peer}] {s.Account.UserName} logged out");
+                    s.Account = null;
                     break;
                 case "REFILLPLAYMONEY":
                     {
@@ -140,6 +148,18 @@ namespace BraroDex.Server
             string line;
             lock (host.Accounts) line = $"CREDITINFO\t{ServerHost.Num(a.PlayerChip)}\t{ServerHost.Num(a.PlayerPlayChip)}\t{ServerHost.Num(a.VIPChips)}\t{ServerHost.Num(a.PlayerTourneyChips)}";
             s.Send(line);
+        }
+
+        /// <summary>Tells every session of account a other than except (line: LOGOUT, logged in elsewhere; KICKED) and logs them out.</summary>
+        public void LogOut(Account a, DbSession except, string line)
+        {
+            List<DbSession> others;
+            lock (sessions) others = sessions.Where(x => a != null && x.Account == a && x != except).ToList();
+            foreach (var o in others)
+            {
+                o.Account = null;
+                try { o.Send(line); } catch (Exception ex) { ServerHost.Log($"[db {o.Peer}] {line} not sent: {ex.Message}"); }
+            }
         }
 
         public void Dispose()

@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]).
+// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]) and its console.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -33,10 +33,22 @@ namespace BraroDex.Server
                 Console.WriteLine("db port: " + host.DbPort);
                 Console.WriteLine("web api: " + host.WebApiUrl);
                 Console.WriteLine("ready");
+                new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) Console.WriteLine(Command(host, line)); }) { IsBackground = true }.Start();
                 stop.Wait();
                 Console.WriteLine("stopping");
             }
             return 0;
+        }
+
+        /// <summary>A console command: kick user.</summary>
+        static string Command(ServerHost host, string line)
+        {
+            var w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            switch (w.Length == 2 ? w[0] : "")
+            {
+                case "kick": host.Kick(w[1].Trim()); return "kicked " + w[1].Trim();
+                default: return "commands: kick <user>";
+            }
         }
     }
 }

@@ -31,6 +31,8 @@ namespace BraroDex.Server
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
+        /// <summary>An administrator's kick: the player's main socket is told (KICKED) and the player is logged out.</summary>
+        public void Kick(string userName) => db.LogOut(Accounts.ByNameOrEmail(userName), null, "KICKED");
 
         WebApi web;
         DbSocketServer db;

@@ -95,6 +95,10 @@ namespace BraroDex.ViewModels.Lobby
                 string[] cmd = line.Split('\t');
                 switch (cmd[0])
                 {
+                    case "LOGOUT":                                                              // logged in elsewhere
+                    case "KICKED":                                                              // an administrator's kick
+                        Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "ShowLogoutPage", cmd[0]);
+                        break;
                     case "CREDITINFO":
                         PlayerChip = Convert.ToDouble(cmd[1], App.CustCultureInfo);
                         PlayerPlayChip = Convert.ToDouble(cmd[2], App.CustCultureInfo);
