@@ -1,4 +1,4 @@
-// Stand-in for Android (Mono.Android): Java.Lang.Object, Android.App.Activity and its attribute, Context, Bundle, the manifest enums.
+// Stand-in for Android (Mono.Android): Java.Lang.Object, Android.App.Activity and its attribute, Context, Bundle, the manifest enums, the package manager.
 using System;
 
 namespace Java.Lang
@@ -27,6 +27,10 @@ namespace Android.Content
 
         /// <summary>Starts an activity (the location settings screen): the stand-in phone has none to show.</summary>
         public void StartActivity(Intent intent) { }
+
+        /// <summary>The app's package: here the name of the head assembly the activity belongs to.</summary>
+        public string PackageName => GetType().Assembly.GetName().Name;
+        public Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
     }
 
     public class Intent : Java.Lang.Object
@@ -57,6 +61,21 @@ namespace Android.OS
 namespace Android.Content.PM
 {
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, FullSensor = 10 }
+
+    /// <summary>The installed packages: the version the package declares is its assembly's version (major.minor.build).</summary>
+    public class PackageManager : Java.Lang.Object
+    {
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) =>
+            new PackageInfo { VersionName = System.Reflection.Assembly.Load(packageName).GetName().Version.ToString(3) };
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName { get; set; }
+    }
+
+    [Flags]
+    public enum PackageInfoFlags { }
 
     [Flags]
     public enum ConfigChanges { Mcc = 1, Mnc = 2, Locale = 4, Touchscreen = 8, Keyboard = 16, KeyboardHidden = 32, Navigation = 64, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048, Density = 4096, LayoutDirection = 8192, FontScale = 1073741824 }

@@ -84,6 +84,7 @@ namespace BraroDex.Server
                         {
                             ServerHost.Log($"[db {s.Peer}] bound to {a.UserName}");
                             LogOut(a, s, "LOGOUT");                                             // logged in here: his other sessions are logged out
+                            if (host.Maintenance) s.Send("MAINTANANCE");
                         }
                         s.Account = a;
                     }
@@ -160,6 +161,14 @@ namespace BraroDex.Server
                 o.Account = null;
                 try { o.Send(line); } catch (Exception ex) { ServerHost.Log($"[db {o.Peer}] {line} not sent: {ex.Message}"); }
             }
+        }
+
+        /// <summary>Sends line to every session of a logged-in player.</summary>
+        public void SendAll(string line)
+        {
+            List<DbSession> bound;
+            lock (sessions) bound = sessions.Where(x => x.Account != null).ToList();
+            foreach (var o in bound) try { o.Send(line); } catch (Exception ex) { ServerHost.Log($"[db {o.Peer}] {line} not sent: {ex.Message}"); }
         }
 
         public void Dispose()

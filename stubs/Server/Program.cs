@@ -40,14 +40,16 @@ namespace BraroDex.Server
             return 0;
         }
 
-        /// <summary>A console command: kick user.</summary>
+        /// <summary>A console command: version X (the newest app version), maintenance on|off, kick user.</summary>
         static string Command(ServerHost host, string line)
         {
             var w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             switch (w.Length == 2 ? w[0] : "")
             {
+                case "version": host.AppVersion = w[1].Trim(); return "newest version " + host.AppVersion;
+                case "maintenance": host.Maintenance = w[1].Trim() == "on"; return "maintenance " + (host.Maintenance ? "on" : "off");
                 case "kick": host.Kick(w[1].Trim()); return "kicked " + w[1].Trim();
-                default: return "commands: kick <user>";
+                default: return "commands: version <x.y.z>, maintenance on|off, kick <user>";
             }
         }
     }

@@ -31,6 +31,12 @@ namespace BraroDex.Server
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
+        /// <summary>The newest version of the app, that GetVersion answers: an app older than it shows the update notice.</summary>
+        public string AppVersion { get; set; } = "1.0.0";
+        /// <summary>Maintenance: switched on, it is announced (MAINTANANCE) on the main socket of every player logged in, and of each who logs in while it lasts.</summary>
+        public bool Maintenance { get => maintenance; set { maintenance = value; if (value) db.SendAll("MAINTANANCE"); } }
+        bool maintenance;
+
         /// <summary>An administrator's kick: the player's main socket is told (KICKED) and the player is logged out.</summary>
         public void Kick(string userName) => db.LogOut(Accounts.ByNameOrEmail(userName), null, "KICKED");
 

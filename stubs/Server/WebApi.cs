@@ -40,6 +40,7 @@ namespace BraroDex.Server
             {
                 ["PlayerLogin"] = PlayerLogin,
                 ["GetMyIP"] = (p, r) => r.RemoteEndPoint?.Address.ToString() ?? "127.0.0.1",
+                ["GetVersion"] = (p, r) => host.AppVersion,
                 ["GetGameList"] = (p, r) => new JObject { ["ObjGameListDetails"] = new JArray(Lobby.Games.Select(g => new JObject { ["GameID"] = g.Id, ["DisplayString"] = g.Name, ["GameName"] = g.Name })) },
                 ["GetCountry"] = (p, r) => new JArray(Lobby.Countries.Select(c => new JObject { ["CountryID"] = c.Id, ["CountryName"] = c.Name, ["ISDCode"] = c.Isd })),
                 ["SendRegisterEmailOTP"] = SendRegisterEmailOTP,

@@ -99,6 +99,9 @@ namespace BraroDex.ViewModels.Lobby
                     case "KICKED":                                                              // an administrator's kick
                         Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "ShowLogoutPage", cmd[0]);
                         break;
+                    case "MAINTANANCE":
+                        Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "UpdateAppVesion", cmd[0]);
+                        break;
                     case "CREDITINFO":
                         PlayerChip = Convert.ToDouble(cmd[1], App.CustCultureInfo);
                         PlayerPlayChip = Convert.ToDouble(cmd[2], App.CustCultureInfo);

@@ -70,7 +70,7 @@ namespace BraroDex.Views.CommanPages
 
                 if (Device.RuntimePlatform == Device.Android)
                 {
-                    Uri url = new Uri(ModCommon.UpdateURL + "/BraroDex.apk");
+                    Uri url = new Uri(ModCommon.UpdateURL + "BraroDex.apk");
                     this.openURL(url.ToString());
 
                     try

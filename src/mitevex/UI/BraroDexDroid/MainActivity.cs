@@ -29,6 +29,8 @@ namespace BraroDex.Droid
             DependencyService.Register<ISwitchAccount, SwitchAccount>();
             DependencyService.Register<IGPSPermission, GPSPermission>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
+            DependencyService.Register<AppVersionBuild, VersionBuildAndroid>();
+            DependencyService.Register<IDownloader, Downloader>();
 
             LoadApplication(new App());
         }

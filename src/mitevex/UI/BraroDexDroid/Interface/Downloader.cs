@@ -1,0 +1,8 @@
+using BraroDex.Models;
+
+namespace BraroDex.Droid.Interface
+{
+    class Downloader : IDownloader
+    {
+    }
+}
