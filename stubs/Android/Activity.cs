@@ -25,7 +25,7 @@ namespace Android.Content
         /// <summary>A system service by name: here only the location manager.</summary>
         public Java.Lang.Object GetSystemService(string name) => name == LocationService ? locationManager : null;
 
-        /// <summary>Starts an activity (the location settings screen): the stand-in phone has none to show.</summary>
+        /// <summary>Starts an activity (the location or the app's settings screen): the stand-in phone has none to show.</summary>
         public void StartActivity(Intent intent) { }
 
         /// <summary>The app's package: here the name of the head assembly the activity belongs to.</summary>
@@ -36,6 +36,7 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         public Intent(string action) { }
+        public Intent(string action, Android.Net.Uri uri) { }
     }
 
     /// <summary>Passed to Settings.Secure.GetString; holds nothing.</summary>

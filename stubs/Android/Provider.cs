@@ -1,4 +1,4 @@
-// Stand-in for Android (Mono.Android): Android.Provider.Settings (Secure.AndroidId read through GetString).
+// Stand-in for Android (Mono.Android): Android.Provider.Settings (Secure.AndroidId read through GetString, the settings screens' actions) and Android.Net.Uri.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -8,6 +8,7 @@ namespace Android.Provider
     public static class Settings
     {
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
+        public const string ActionApplicationDetailsSettings = "android.settings.APPLICATION_DETAILS_SETTINGS";
 
         public static class Secure
         {
@@ -27,5 +28,14 @@ namespace Android.Provider
 
         /// <summary>Imported with `using static` by SwitchAccount; nothing of it is called.</summary>
         public static class System { }
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>An intent's data address ("package:..."); nothing reads it back.</summary>
+    public class Uri : Java.Lang.Object
+    {
+        public static Uri Parse(string uriString) => new Uri();
     }
 }

@@ -30,6 +30,7 @@ namespace BraroDex.Droid
             DependencyService.Register<IGPSPermission, GPSPermission>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
             DependencyService.Register<AppVersionBuild, VersionBuildAndroid>();
+            DependencyService.Register<ISetting, SettingAndroid>();
             DependencyService.Register<IDownloader, Downloader>();
 
             LoadApplication(new App());
