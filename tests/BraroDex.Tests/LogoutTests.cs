@@ -17,22 +17,22 @@ namespace BraroDex.Tests
         public LogoutTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
-            if (fixture.Server.Accounts.ByNameOrEmail("gina") == null)
-                fixture.Server.Accounts.Add(new Account { UserName = "gina", Password = "gina1234", Email = "gina@example.com", Mobile = "9876500051", IsPlayMoneyUser = true });
+            if (fixture.Server.Accounts.ByNameOrEmail("lena") == null)
+                fixture.Server.Accounts.Add(new Account { UserName = "lena", Password = "lena1234", Email = "lena@example.com", Mobile = "9876500061", IsPlayMoneyUser = true });
         }
 
         static void WaitFor(PhoneHost phone, Func<string, bool> onScreen) => Assert.True(phone.WaitFor(onScreen, Timeout), phone.Screen());
 
-        /// <summary>A fresh start that logs gina in (the entries as the settings left them, remember me set to rememberMe) and waits for the Home tab.</summary>
+        /// <summary>A fresh start that logs lena in (the entries as the settings left them, remember me set to rememberMe) and waits for the Home tab.</summary>
         static PhoneHost LogIn(bool rememberMe, string expectedUserName = "")
         {
             var phone = PhoneHost.Launch();
             Assert.Contains("#txtUserName " + (expectedUserName == "" ? "(placeholder" : "\"" + expectedUserName + "\""), phone.Screen());
-            phone.Type("txtUserName", "gina");
-            phone.Type("txtPassword", "gina1234");
+            phone.Type("txtUserName", "lena");
+            phone.Type("txtPassword", "lena1234");
             if (phone.Screen().Contains("#chkRememberMe [x]") != rememberMe) phone.Tap("chkRememberMe");
             phone.Tap("btnLogin");
-            WaitFor(phone, s => s.StartsWith("== HomeLobby") && s.Contains("#lblNickName \"gina\""));
+            WaitFor(phone, s => s.StartsWith("== HomeLobby") && s.Contains("#lblNickName \"lena\""));
             return phone;
         }
 
@@ -56,7 +56,7 @@ namespace BraroDex.Tests
                 Answer(phone, "CloseApplicationPopup", "#ImgYes", "ImgYes");
                 WaitFor(phone, s => s.StartsWith("== (app closed)"));
             }
-            using (var phone = LogIn(rememberMe: false, expectedUserName: "gina"))              // remembered; log out from the menu
+            using (var phone = LogIn(rememberMe: false, expectedUserName: "lena"))              // remembered; log out from the menu
             {
                 phone.Tap("imgMenuOption");
                 phone.Tap("icon_logout");
@@ -72,17 +72,17 @@ namespace BraroDex.Tests
                 Answer(phone, "SwitchAccountPopup", "Do you really want to switch user?", "ImgYes");
                 WaitFor(phone, s => s.StartsWith("== (app closed)"));
             }
-            using (var phone = LogIn(rememberMe: false))                                        // gina logs in on another phone
+            using (var phone = LogIn(rememberMe: false))                                        // lena logs in on another phone
             using (var other = new TcpClient("127.0.0.1", fixture.Server.DbPort))
             {
-                other.GetStream().Write(Encoding.UTF8.GetBytes("CREDITINFO\tgina\n"));
+                other.GetStream().Write(Encoding.UTF8.GetBytes("CREDITINFO\tlena\n"));
                 Answer(phone, "LogoutPopup", "Logged in elsewhere", "ImgYes");
                 WaitFor(phone, s => s.StartsWith("== (app closed)"));
             }
             using (var phone = LogIn(rememberMe: false))                                        // the administrator kicks her
             {
-                fixture.Server.Kick("gina");
-                Answer(phone, "LogoutPopup", "gina, You are kicked by our administrator.", "ImgYes");
+                fixture.Server.Kick("lena");
+                Answer(phone, "LogoutPopup", "lena, You are kicked by our administrator.", "ImgYes");
                 WaitFor(phone, s => s.StartsWith("== (app closed)"));
             }
         }

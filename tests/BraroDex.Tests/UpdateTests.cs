@@ -14,8 +14,8 @@ namespace BraroDex.Tests
         public UpdateTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
-            if (fixture.Server.Accounts.ByNameOrEmail("hugo") == null)
-                fixture.Server.Accounts.Add(new Account { UserName = "hugo", Password = "hugo1234", Email = "hugo@example.com", Mobile = "9876500052", IsPlayMoneyUser = true });
+            if (fixture.Server.Accounts.ByNameOrEmail("milo") == null)
+                fixture.Server.Accounts.Add(new Account { UserName = "milo", Password = "milo1234", Email = "milo@example.com", Mobile = "9876500062", IsPlayMoneyUser = true });
         }
 
         static void WaitFor(PhoneHost phone, Func<string, bool> onScreen) => Assert.True(phone.WaitFor(onScreen, Timeout), phone.Screen());
@@ -23,8 +23,8 @@ namespace BraroDex.Tests
         static PhoneHost LogIn()
         {
             var phone = PhoneHost.Launch();
-            phone.Type("txtUserName", "hugo");
-            phone.Type("txtPassword", "hugo1234");
+            phone.Type("txtUserName", "milo");
+            phone.Type("txtPassword", "milo1234");
             phone.Tap("btnLogin");
             return phone;
         }
