@@ -18,6 +18,8 @@ namespace BraroDex.Tests
             this.fixture = fixture;
             if (fixture.Server.Accounts.ByNameOrEmail("hank") == null)
                 fixture.Server.Accounts.Add(new Account { UserName = "hank", Password = "hank1234", Email = "hank@example.com", Mobile = "9876500020", PlayerChip = 3000 });
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
         }
 
         static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());

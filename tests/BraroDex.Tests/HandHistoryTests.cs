@@ -18,6 +18,8 @@ namespace BraroDex.Tests
             this.fixture = fixture;
             if (fixture.Server.Accounts.ByNameOrEmail("vera") == null)
                 fixture.Server.Accounts.Add(new Account { UserName = "vera", Password = "vera1234", Email = "vera@example.com", Mobile = "9876500021", PlayerChip = 3000 });
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
             Tables.HouseThink = TimeSpan.FromMilliseconds(100);
         }
 
