@@ -8,7 +8,7 @@ using Xunit;
 namespace BraroDex.Tests
 {
     [Collection("Program")]
-    public class ActiveTableTests
+    public class ActiveTableTests : IDisposable
     {
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
         readonly ProgramFixture fixture;
@@ -19,6 +19,13 @@ namespace BraroDex.Tests
             if (fixture.Server.Accounts.ByNameOrEmail("hank") == null)
                 fixture.Server.Accounts.Add(new Account { UserName = "hank", Password = "hank1234", Email = "hank@example.com", Mobile = "9876500020", PlayerChip = 3000 });
             BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
+        }
+
+        /// <summary>The tables this test's phone left open go from the app's static list, as they would with its process.</summary>
+        public void Dispose()
+        {
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();
             BraroDex.App.PlayerCardsList.Clear();
         }
 

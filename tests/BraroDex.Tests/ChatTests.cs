@@ -20,6 +20,8 @@ namespace BraroDex.Tests
         public ChatTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
             foreach (var (name, mobile) in new[] { ("dora", "9876500041"), ("eddie", "9876500042") })
                 if (fixture.Server.Accounts.ByNameOrEmail(name) == null)
                     fixture.Server.Accounts.Add(new Account { UserName = name, Password = name + "1234", Email = name + "@example.com", Mobile = mobile, PlayerChip = 5000 });

@@ -7,7 +7,7 @@ using Xunit;
 namespace BraroDex.Tests
 {
     [Collection("Program")]
-    public class HandHistoryTests
+    public class HandHistoryTests : IDisposable
     {
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
         readonly ProgramFixture fixture;
@@ -21,6 +21,13 @@ namespace BraroDex.Tests
             BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
             BraroDex.App.PlayerCardsList.Clear();
             Tables.HouseThink = TimeSpan.FromMilliseconds(100);
+        }
+
+        /// <summary>The tables this test's phone left open go from the app's static list, as they would with its process.</summary>
+        public void Dispose()
+        {
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();
+            BraroDex.App.PlayerCardsList.Clear();
         }
 
         static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());
@@ -57,6 +64,13 @@ namespace BraroDex.Tests
 
         [Fact]
         public void APlayerSeesHerHandsInTheTableAndReplaysOneInTheVisualizer()
+        {
+            Tables.TurnTimeout = TimeSpan.FromSeconds(3);                                      // a player another test left seated is folded at once
+            try { SeeAndReplay(); }
+            finally { Tables.TurnTimeout = TimeSpan.FromSeconds(30); }
+        }
+
+        void SeeAndReplay()
         {
             using var phone = PhoneHost.Launch();
             phone.Type("txtUserName", "vera");
