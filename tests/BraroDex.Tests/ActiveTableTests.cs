@@ -35,7 +35,7 @@ namespace BraroDex.Tests
         static void Open(PhoneHost phone, string table, int seat)
         {
             TableTests.OpenLobbyTable(phone, table);
-            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player" + Math.Max(seat, 1) + " [tap]"), Timeout), phone.Screen());
+            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && (seat > 0 ? TableTests.Seat(s, seat).Contains("EmptyPosition") : s.Contains("CSTPlayerControl #Player1 [tap]")), Timeout), phone.Screen());
             if (seat > 0)
             {
                 Do(phone, phone.Tap("Player" + seat));
@@ -91,6 +91,15 @@ namespace BraroDex.Tests
                 Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Split("Grid [tap]").Length == 3, Timeout), phone.Screen());   // two cards left
                 Do(phone, phone.Tap("IconUser"));
                 Assert.True(phone.WaitFor(s => s.Contains("** (2) |") && !s.Contains("Texas Starte") && s.Contains("[0] \"Omaha Classi\""), Timeout), phone.Screen());
+
+                Do(phone, phone.Pick("ActiveTableList", 0));                                    // the tests share the server: she leaves her seat and the watched table
+                Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && TableTests.Seat(s, 6).Contains("\"hank\""), Timeout), phone.Screen());
+                Do(phone, phone.Tap("IconClose"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== TableExitPopup"), Timeout), phone.Screen());
+                Do(phone, phone.Tap("ImgExit"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Split("Grid [tap]").Length == 2, Timeout), phone.Screen());
+                TableTests.Leave(phone);
+                Assert.True(SpinWait.SpinUntil(() => fixture.Server.Lobby.ActiveFor("hank").Count == 0, Timeout));
             }
             finally { fixture.Server.TableServer.HandPause = TimeSpan.FromSeconds(2); }
         }

@@ -137,7 +137,7 @@ namespace BraroDex.Tests
         void Holdem(PhoneHost phone)
         {
             TableTests.OpenLobbyTable(phone, "Texas Starter");                                      // 101, 1/2, buy-in 40 to 200
-            WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player3 [tap]"));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 3).Contains("EmptyPosition"));
             using var eddie = new SocketPlayer(9801, false);
             eddie.Send("JOINTBL\teddie\t1\t101\tR\tNL\t6\t127.0.0.1\t0");
 
@@ -146,6 +146,7 @@ namespace BraroDex.Tests
 
             eddie.Send("RESERVE\teddie\t1\t1\t101\t0\tR\t1\t2\t40\t0.0\t0.0");
             eddie.Send("LOGIN\teddie\t1\t1\t101\t100\tR\t1\t2\t40");
+            WaitFor(phone, s => TableTests.Seat(s, 1).Contains("\"eddie\"") && TableTests.Seat(s, 3).Contains("EmptyPosition"));   // the seats shown again after his
             Do(phone, phone.Tap("Player3"));                                                        // eddie's house player is at 2
             WaitFor(phone, s => s.StartsWith("== CreditForm"));
             Do(phone, phone.Slide("BlindsRangeSlider", 100));

@@ -79,7 +79,7 @@ namespace BraroDex.Tests
             WaitFor(phone, s => s.StartsWith("== NotificationBaners"));
             phone.Tap("ImgClosePopup");
             TableTests.OpenLobbyTable(phone, "Texas Starter");
-            WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player6 [tap]"));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 6).Contains("EmptyPosition"));
             Do(phone, phone.Tap("Player6"));
             WaitFor(phone, s => s.StartsWith("== CreditForm"));
             Do(phone, phone.Tap("ImgSeatOnTable"));
@@ -106,7 +106,7 @@ namespace BraroDex.Tests
 
             Do(phone, phone.Tap("IconClose"));                                                  // the menu's replayer: her game's hands, and none of another game
             WaitFor(phone, s => s.StartsWith("== GameTable"));
-            Do(phone, phone.Tap("IconUser"));
+            TableTests.Leave(phone);                                                            // the tests share the server: her seat goes
             WaitFor(phone, s => s.StartsWith("== NewGameLobby"));
             Do(phone, phone.Back());
             WaitFor(phone, s => s.StartsWith("== HomeLobby"));

@@ -47,7 +47,7 @@ namespace BraroDex.Tests
             Assert.True(phone.WaitFor(s => s.StartsWith("== NotificationBaners"), Timeout), phone.Screen());
             phone.Tap("ImgClosePopup");
             TableTests.OpenLobbyTable(phone, table);
-            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player" + seat + " [tap]"), Timeout), phone.Screen());
+            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && Seat(s, seat).Contains("EmptyPosition"), Timeout), phone.Screen());
             Do(phone, phone.Tap("Player" + seat));
             Assert.True(phone.WaitFor(s => s.StartsWith("== CreditForm"), Timeout), phone.Screen());
             Do(phone, phone.Slide("BlindsRangeSlider", amount));

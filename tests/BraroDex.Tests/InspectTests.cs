@@ -39,7 +39,7 @@ namespace BraroDex.Tests
             WaitFor(phone, s => s.StartsWith("== NotificationBaners"));
             phone.Tap("ImgClosePopup");
             TableTests.OpenLobbyTable(phone, "Texas Starter");
-            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 1).Contains("\"gina\"") && s.Contains("CSTPlayerControl #Player3 [tap]"));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 1).Contains("\"gina\"") && TableTests.Seat(s, 3).Contains("EmptyPosition"));
             Do(phone, phone.Tap("Player3"));
             WaitFor(phone, s => s.StartsWith("== CreditForm"));
             Do(phone, phone.Slide("BlindsRangeSlider", 100));

@@ -80,7 +80,7 @@ namespace BraroDex.Tests
             Do(phone, phone.Tab("2"));                                                    // back to Home
 
             TableTests.OpenLobbyTable(phone, "Hi-Lo Split");                         // 2/4, buy-in 80 to 400
-            WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player1 [tap]"));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 1).Contains("EmptyPosition"));
             Do(phone, phone.Tap("Player1"));
             BuyIn(phone, 1, 200);
 
@@ -130,7 +130,7 @@ namespace BraroDex.Tests
             server.TableServer.HandPause = TimeSpan.FromSeconds(1);
             Do(phone, phone.Tab("2"));
             TableTests.OpenLobbyTable(phone, "Six Card Omaha");                      // 50/100, buy-in 2K to 10K
-            WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player4 [tap]"));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 4).Contains("EmptyPosition"));
             Do(phone, phone.Tap("Player4"));
             BuyIn(phone, 4, 2000);
             WaitFor(phone, s => s.Contains("#btnPostSmallBlind") || s.Contains("#btnPostBigBlind"));

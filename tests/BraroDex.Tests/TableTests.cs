@@ -67,6 +67,7 @@ namespace BraroDex.Tests
         /// <summary>Taps a free seat, checks the buy-in form's limits, asks for amount and returns what the seat then shows.</summary>
         static void BuyIn(PhoneHost phone, int seat, string min, string max, double amount, string seated)
         {
+            Assert.True(phone.WaitFor(s => Seat(s, seat).Contains("EmptyPosition"), Timeout), phone.Screen());   // the seats are shown as free once the table has answered
             Do(phone, phone.Tap("Player" + seat));
             Assert.True(phone.WaitFor(s => s.StartsWith("== CreditForm") && s.Contains("#lblMin \"" + min + " \"") && s.Contains("#lblMax \"" + max + " \""), Timeout), phone.Screen());
             Do(phone, phone.Slide("BlindsRangeSlider", amount));

@@ -221,6 +221,7 @@ namespace BraroDex.Views.GameTables
             {
                 if (!IsExit)
                     return;
+                objGameTablesViewModel.isCloseApplication = true;
                 SendLogout();
                 ReleaseGameTableMemory();
                 MessagingCenter.Send<App, string>((App)Application.Current, "CloseTab", RefererID);
