@@ -537,6 +537,7 @@ namespace BraroDex.Server
         #region Starting a hand
         void ScheduleStart()
         {
+            if (phase == Phase.Starting && !Eligible().Any(p => !p.House)) { CancelTimer(); phase = Phase.Idle; }    // every player left before the hand began: it is called off
             HouseCheck();
             if (phase != Phase.Idle || Eligible().Count < 2) return;
             phase = Phase.Starting;
