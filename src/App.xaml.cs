@@ -223,7 +223,7 @@ namespace BraroDex
 
                 try
                 {
-                    SettingsImplementationChanges.Lang = "en"; ActiveLang = SettingsImplementationChanges.Lang;
+                    if (string.IsNullOrEmpty(SettingsImplementationChanges.Lang)) SettingsImplementationChanges.Lang = "en"; ActiveLang = SettingsImplementationChanges.Lang;
                 }
                 catch (Exception ex)
                 {

@@ -30,11 +30,12 @@ namespace BraroDex.Views.Profile
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            vm.SelectedDealerColor = SettingsImplementationChanges.DColor;
-            vm.SelectedPlayerColor = SettingsImplementationChanges.PColor;
-            vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor;
+            vm.SelectedDealerColor = string.IsNullOrEmpty(SettingsImplementationChanges.DColor) ? "#00ffff" : SettingsImplementationChanges.DColor;
+            vm.SelectedPlayerColor = string.IsNullOrEmpty(SettingsImplementationChanges.PColor) ? "#FFFFFF" : SettingsImplementationChanges.PColor;
+            vm.SelectedWinningTextColor = string.IsNullOrEmpty(SettingsImplementationChanges.WColor) ? "#FFFFFF" : SettingsImplementationChanges.WColor;
             vm.SelectedFontColor = SettingsImplementationChanges.FColor;
             vm.ChatFontSizeText = SettingsImplementationChanges.ChatFontSizeText;
+            vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;
             vm.DisableEmo = SettingsImplementationChanges.DisableEmoticons;
 
             ColorPickerSlide1.IsVisible = false;

@@ -227,7 +227,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.TABLENAME) ? "GameTable1" : SettingsImplementationChanges.TABLENAME;
+                string StrSelected = SelectedTable = string.IsNullOrEmpty(SettingsImplementationChanges.TABLENAME) ? "GameTable1" : SettingsImplementationChanges.TABLENAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
                 {
@@ -247,7 +247,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
+                string StrSelected = SelectedFaceCard = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
                 {
@@ -267,7 +267,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.BACKCARDNAME) ? "backcard3" : SettingsImplementationChanges.BACKCARDNAME;
+                string StrSelected = SelectedBackCard = string.IsNullOrEmpty(SettingsImplementationChanges.BACKCARDNAME) ? "backcard3" : SettingsImplementationChanges.BACKCARDNAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 3; i++)
                 {
