@@ -168,7 +168,7 @@ namespace BraroDex.ViewModels.Profile
             try
             {
                 var ObjList = new ObservableCollection<SettingsMenu>();
-                foreach (string StrMenu in new[] { "General", "Sound", "Theme", "Game", "Chat", "Language", "Password", "SwitchAccount" })
+                foreach (string StrMenu in new[] { "General", "Sound", "Theme", "Game", "Chat", "Language", "Password", "BINDEMAIL", "SwitchAccount" })
                 {
                     ObjList.Add(new SettingsMenu
                     {

@@ -130,6 +130,7 @@ namespace BraroDex.Views.Profile
                 }
                 else if (SelectedSettingType == "SwitchAccount" && !ObjSwitchAccountPopup.IsPageOpen)
                 {
+                    ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
                     ObjSwitchAccountPopup.IsPageOpen = true;
                     await PopupNavigation.Instance.PushAsync(ObjSwitchAccountPopup, true);
                 }
