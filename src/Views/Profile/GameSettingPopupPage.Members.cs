@@ -1,6 +1,7 @@
 using System;
 using BraroDex.UtilityClasses;
 using BraroDex.ViewModels.Profile;
+using Xamarin.Forms;
 
 namespace BraroDex.Views.Profile
 {
@@ -15,6 +16,14 @@ namespace BraroDex.Views.Profile
         {
             BindingContext = vm;
             InitializeComponent();
+            PreFSlide1.PreFlopCommand += PrePostCommand1;
+            PreFSlide2.PreFlopCommand += PrePostCommand2;
+            PreFSlide3.PreFlopCommand += PrePostCommand3;
+            PreFSlide4.PreFlopCommand += PrePostCommand4;
+            PostFSlide1.PostFlopCommand += PostCommand1;
+            PostFSlide2.PostFlopCommand += PostCommand2;
+            PostFSlide3.PostFlopCommand += PostCommand3;
+            PostFSlide4.PostFlopCommand += PostCommand4;
         }
 
         protected override void OnAppearing()
@@ -42,6 +51,12 @@ namespace BraroDex.Views.Profile
                 vm.lblPostFlop2 = SettingsImplementationChanges.PostRange2;
                 vm.lblPostFlop3 = SettingsImplementationChanges.PostRange3;
                 vm.lblPostFlop4 = SettingsImplementationChanges.PostRange4;
+                foreach (var (ObjSlider, StrValue) in new[] { (BigBlind1Slider, vm.lblBigBlind1), (BigBlind2Slider, vm.lblBigBlind2), (BigBlindSlider3, vm.lblBigBlind3), (BigBlind4Slider, vm.lblBigBlind4),
+                    (PostFlop1Slider, vm.lblPostFlop1), (PostFlop2Slider, vm.lblPostFlop2), (PostFlop3Slider, vm.lblPostFlop3), (PostFlop4Slider, vm.lblPostFlop4) })
+                {
+                    if (double.TryParse(StrValue, out double DblValue))
+                        ObjSlider.Value = DblValue;
+                }
 
                 SetTabs(string.IsNullOrEmpty(SettingsImplementationChanges.DefaultCreditSit) ? "CUSTOMCREDIT" : SettingsImplementationChanges.DefaultCreditSit);
                 AllInBtn.Opacity = vm.IsAllIn ? 0 : 1;
@@ -53,6 +68,41 @@ namespace BraroDex.Views.Profile
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Gamesetting-OnAppearing " + ex.Message);
+            }
+        }
+
+        private void OnCreditTabClick(object sender, EventArgs args)
+        {
+            SetTabs((string)((TappedEventArgs)args).Parameter);
+        }
+
+        private void OnAutoPostClick(object sender, EventArgs args)
+        {
+            vm.MuckPostBlindS = !vm.MuckPostBlindS;
+            AutoPostBtn.Opacity = vm.MuckPostBlindS ? 0 : 1;
+            AutoPostBtn1.Opacity = vm.MuckPostBlindS ? 1 : 0;
+        }
+
+        private void OnAllInClick(object sender, EventArgs args)
+        {
+            vm.IsAllIn = !vm.IsAllIn;
+            AllInBtn.Opacity = vm.IsAllIn ? 0 : 1;
+            AllInBtn1.Opacity = vm.IsAllIn ? 1 : 0;
+        }
+
+        /// <summary>A bet button's choice opens its options (PreFSlide1-4, PostFSlide1-3), as OnPostFlop4Click does for the last one.</summary>
+        private void OnSlideClick(object sender, EventArgs args)
+        {
+            try
+            {
+                var ObjSlide = this.FindByName<View>((string)((TappedEventArgs)args).Parameter);
+                bool IsShow = !ObjSlide.IsVisible;
+                HideAllSlides(sender, args);
+                ObjSlide.IsVisible = IsShow;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Gamesetting-OnSlideClick " + ex.Message);
             }
         }
     }

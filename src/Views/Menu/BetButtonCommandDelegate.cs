@@ -1,0 +1,4 @@
+namespace BraroDex.Views.Menu
+{
+    public delegate void BetButtonCommandDelegate(string StrOption);
+}
