@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]).
+// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]) and its console (reply <player> <text>).
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -33,10 +33,19 @@ namespace BraroDex.Server
                 Console.WriteLine("db port: " + host.DbPort);
                 Console.WriteLine("web api: " + host.WebApiUrl);
                 Console.WriteLine("ready");
+                new Thread(() => { string line; while ((line = Console.ReadLine()) != null) Command(host, line); }) { IsBackground = true }.Start();
                 stop.Wait();
                 Console.WriteLine("stopping");
             }
             return 0;
+        }
+
+        /// <summary>A console line: "reply &lt;player&gt; &lt;text&gt;" answers the player's latest feedback.</summary>
+        static void Command(ServerHost host, string line)
+        {
+            var f = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (f.Length == 3 && f[0] == "reply") Console.WriteLine(host.ReplyFeedback(f[1], f[2]) ? "replied" : "no feedback from " + f[1]);
+            else if (f.Length > 0) Console.WriteLine("commands: reply <player> <text>");
         }
     }
 }

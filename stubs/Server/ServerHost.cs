@@ -31,6 +31,8 @@ namespace BraroDex.Server
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
+        /// <summary>The players' feedback (SendFeedback), oldest first, with the replies GetFeedbackList shows them; lock the list while using it.</summary>
+        public readonly List<Feedback> Feedback = new List<Feedback>();
 
         WebApi web;
         DbSocketServer db;
@@ -64,6 +66,19 @@ namespace BraroDex.Server
             try { db?.Dispose(); } catch { }
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
+        }
+
+        /// <summary>Replies to the player's latest feedback; false when he sent none.</summary>
+        public bool ReplyFeedback(string user, string text)
+        {
+            lock (Feedback)
+            {
+                var f = Feedback.FindLast(x => string.Equals(x.User, user, StringComparison.OrdinalIgnoreCase));
+                if (f == null) return false;
+                f.Replies.Add(text);
+            }
+            Log($"reply to {user}'s feedback: {text}");
+            return true;
         }
 
         /// <summary>A port nobody listens on right now.</summary>

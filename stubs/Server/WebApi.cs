@@ -69,6 +69,9 @@ namespace BraroDex.Server
                 ["GetProfileDataOnTable"] = GetProfileDataOnTable,
                 ["GetClubPlayerNote"] = GetClubPlayerNote,
                 ["OtherUserComplaint"] = OtherUserComplaint,
+                ["ChangePassword"] = ChangePassword,
+                ["SendFeedback"] = SendFeedback,
+                ["GetFeedbackList"] = GetFeedbackList,
             };
             Task.Run(Loop);
         }
@@ -347,6 +350,47 @@ namespace BraroDex.Server
             lock (host.Complaints) host.Complaints.Add(c);
             ServerHost.Log($"[web] {c.User} reports {c.ComplaintUserName} (id {c.ComplaintUserId}): {text}");
             return 1;
+        }
+        #endregion
+
+        #region Profile: password and feedback
+        /// <summary>{UserId, OldPassword, NewPassword} -> 1 when the old password is the account's and the new one is set, else 0.</summary>
+        object ChangePassword(JToken p, HttpListenerRequest r)
+        {
+            var me = UserOf(p);
+            string pwd = Str(p, "NewPassword");
+            lock (Acc)
+            {
+                if (me == null || me.Password != Str(p, "OldPassword") || pwd.Length == 0) { ServerHost.Log($"[web] ChangePassword refused for {me?.UserName ?? "unknown user " + Str(p, "UserId")}"); return 0; }
+                me.Password = pwd;
+            }
+            ServerHost.Log($"[web] {me.UserName} changed the password");
+            return 1;
+        }
+
+        /// <summary>{UserId, SkinId, FeedbackType, Message} -> 1 when kept in host.Feedback, 0 without a known player or a message.</summary>
+        object SendFeedback(JToken p, HttpListenerRequest r)
+        {
+            var me = UserOf(p);
+            string text = Str(p, "Message");
+            if (me == null || text.Length == 0) { ServerHost.Log($"[web] SendFeedback refused: {(me == null ? "unknown player " + Str(p, "UserId") : "no message")}"); return 0; }
+            lock (host.Feedback) host.Feedback.Add(new Feedback { Made = DateTime.Now, UserId = me.UserId, User = me.UserName, SkinId = Int(p, "SkinId"), Type = Str(p, "FeedbackType"), Text = text });
+            ServerHost.Log($"[web] feedback from {me.UserName} ({Str(p, "FeedbackType")}): {text}");
+            return 1;
+        }
+
+        /// <summary>{UserId} -> FeedBackData: the player's feedback, newest first, each its type and its text followed by its replies.</summary>
+        object GetFeedbackList(JToken p, HttpListenerRequest r)
+        {
+            var me = UserOf(p);
+            lock (host.Feedback)
+                return new JObject
+                {
+                    ["ObjFeedBackList"] = new JArray(host.Feedback.Where(f => me != null && f.UserId == me.UserId).Reverse().Select(f => new JObject
+                    {
+                        ["FeedbackTypeDetail"] = f.Type, ["Message"] = f.Text + string.Concat(f.Replies.Select(x => "\nReply: " + x)),
+                    })),
+                };
         }
         #endregion
 
