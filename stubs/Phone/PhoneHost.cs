@@ -301,6 +301,7 @@ namespace BraroDex.Phone
             if (!string.IsNullOrEmpty(shows)) sb.Append(' ').Append(shows);
             if (e is VisualElement v && !v.IsEnabled) sb.Append(" (disabled)");
             if (HasTap(e)) sb.Append(" [tap]");
+            if (e is VisualElement t && t.Opacity == 0) sb.Append(" (transparent)");
             return sb.ToString();
         }
 
@@ -508,10 +509,10 @@ namespace BraroDex.Phone
         });
 
         /// <summary>What a finger on e (which has no tap of its own) hits: the topmost of its visible inner views with a tap; a later child of an enclosing grid
-        /// that fills e's cell and has a tap; else e.</summary>
+        /// over e's cell (filling it, or aligned as the view there on each axis it does not fill) that has a tap; else e.</summary>
         static Element Overlay(Element e)
         {
-            static bool Fills(View o) => o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill;
+            static bool Meets(LayoutOptions o, LayoutOptions at) => o.Alignment == LayoutAlignment.Fill || o.Alignment == at.Alignment;
             bool Shown(View o)
             {
                 for (var a = o; a != e; a = (View)a.Parent) if (!a.IsVisible || a.InputTransparent) return false;
@@ -525,7 +526,7 @@ namespace BraroDex.Phone
                 bool Covers(View o) => Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o)
                     && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o);
                 var hit = g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o.IsVisible && !o.InputTransparent && HasTap(o) && Covers(o)
-                    && Fills(o));
+                    && Meets(o.HorizontalOptions, v.HorizontalOptions) && Meets(o.VerticalOptions, v.VerticalOptions));
                 if (hit != null) return hit;
             }
             return e;
