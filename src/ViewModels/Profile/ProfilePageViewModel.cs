@@ -227,7 +227,8 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = SelectedTable = string.IsNullOrEmpty(SettingsImplementationChanges.TABLENAME) ? "GameTable1" : SettingsImplementationChanges.TABLENAME;
+                SelectedTable = SettingsImplementationChanges.TABLENAME;
+                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.TABLENAME) ? "GameTable1" : SettingsImplementationChanges.TABLENAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
                 {
@@ -247,7 +248,8 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = SelectedFaceCard = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
+                SelectedFaceCard = SettingsImplementationChanges.CARDDECK;
+                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
                 {
@@ -267,7 +269,8 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
-                string StrSelected = SelectedBackCard = string.IsNullOrEmpty(SettingsImplementationChanges.BACKCARDNAME) ? "backcard3" : SettingsImplementationChanges.BACKCARDNAME;
+                SelectedBackCard = SettingsImplementationChanges.BACKCARDNAME;
+                string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.BACKCARDNAME) ? "backcard3" : SettingsImplementationChanges.BACKCARDNAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 3; i++)
                 {
