@@ -75,7 +75,7 @@ namespace BraroDex.Tests
                 Do(phone, phone.Pick("SoundList", 0));
                 Do(phone, phone.Pick("SoundList", 3));
                 Save(phone, "lblSaveButton", "Sound setting saved");
-                Open(phone, 2, "ThemeSettingPopupPage");                                           // the table and the card back; the face cards stay
+                Open(phone, 2, "ThemeSettingPopupPage");                                           // the table and the card back
                 Do(phone, phone.Pick("TableItemList", 2));
                 Do(phone, phone.Pick("BackCardItemList", 0));
                 Save(phone, "lblSaveButton", "Theame save");
@@ -105,8 +105,11 @@ namespace BraroDex.Tests
 
                 phone = LogIn("sally", "sally123");                                                  // the next start
                 Assert.Equal("hi", BraroDex.App.MultiLangCultureInfo.Name);
-                Assert.Equal(("GameTable3", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
                 Assert.True(SettingsImplementationChanges.IsTurnEnd && SettingsImplementationChanges.IsChipMove && !SettingsImplementationChanges.IsCardShuffle);
+                Open(phone, 2, "ThemeSettingPopupPage");                                           // now the face cards (the deck the app starts with): the table and back stay
+                Do(phone, phone.Pick("FaceCardItemList", 1));
+                Save(phone, "lblSaveButton", "Theame save");
+                Assert.Equal(("GameTable3", "facecards2", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
                 Open(phone, 0, "GeneralSettingPopupPage");
                 Assert.Contains("#DisableBtn1 CheckBox2 [tap]\n", phone.Screen());
                 Assert.Contains("#BinvitationBtn1 CheckBox2 [tap]\n", phone.Screen());
