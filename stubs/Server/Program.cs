@@ -1,4 +1,4 @@
-// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]) and its console (reply <player> <text>).
+// Stand-in for BraroDex's game server and web API: the command line entry (BraroDex.Server [--web-port N] [--db-port N]) and its console.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -33,19 +33,26 @@ namespace BraroDex.Server
                 Console.WriteLine("db port: " + host.DbPort);
                 Console.WriteLine("web api: " + host.WebApiUrl);
                 Console.WriteLine("ready");
-                new Thread(() => { string line; while ((line = Console.ReadLine()) != null) Command(host, line); }) { IsBackground = true }.Start();
+                new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) Console.WriteLine(Command(host, line)); }) { IsBackground = true }.Start();
                 stop.Wait();
                 Console.WriteLine("stopping");
             }
             return 0;
         }
 
-        /// <summary>A console line: "reply &lt;player&gt; &lt;text&gt;" answers the player's latest feedback.</summary>
-        static void Command(ServerHost host, string line)
+        /// <summary>A console command: version X (the newest app version), maintenance on|off, kick user, reply user text (to the player's latest feedback).</summary>
+        static string Command(ServerHost host, string line)
         {
+            var w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             var f = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            if (f.Length == 3 && f[0] == "reply") Console.WriteLine(host.ReplyFeedback(f[1], f[2]) ? "replied" : "no feedback from " + f[1]);
-            else if (f.Length > 0) Console.WriteLine("commands: reply <player> <text>");
+            switch (w.Length == 2 ? w[0] : "")
+            {
+                case "version": host.AppVersion = w[1].Trim(); return "newest version " + host.AppVersion;
+                case "maintenance": host.Maintenance = w[1].Trim() == "on"; return "maintenance " + (host.Maintenance ? "on" : "off");
+                case "kick": host.Kick(w[1].Trim()); return "kicked " + w[1].Trim();
+                case "reply" when f.Length == 3: return host.ReplyFeedback(f[1], f[2]) ? "replied" : "no feedback from " + f[1];
+                default: return "commands: version <x.y.z>, maintenance on|off, kick <user>, reply <player> <text>";
+            }
         }
     }
 }

@@ -33,6 +33,16 @@ namespace BraroDex.Server
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
         /// <summary>The players' feedback (SendFeedback), oldest first, with the replies GetFeedbackList shows them; lock the list while using it.</summary>
         public readonly List<Feedback> Feedback = new List<Feedback>();
+        /// <summary>The cashier: saved banks, KYC documents, deposits, withdrawals and VIP points per account.</summary>
+        public Cashier Cashier { get; private set; }
+        /// <summary>The newest version of the app, that GetVersion answers: an app older than it shows the update notice.</summary>
+        public string AppVersion { get; set; } = "1.0.0";
+        /// <summary>Maintenance: switched on, it is announced (MAINTANANCE) on the main socket of every player logged in, and of each who logs in while it lasts.</summary>
+        public bool Maintenance { get => maintenance; set { maintenance = value; if (value) db.SendAll("MAINTANANCE"); } }
+        bool maintenance;
+
+        /// <summary>An administrator's kick: the player's main socket is told (KICKED) and the player is logged out.</summary>
+        public void Kick(string userName) => db.LogOut(Accounts.ByNameOrEmail(userName), null, "KICKED");
 
         WebApi web;
         DbSocketServer db;
@@ -43,6 +53,7 @@ namespace BraroDex.Server
         public static ServerHost Start(int webPort = 0, int dbPort = 9600)
         {
             var h = new ServerHost();
+            h.Cashier = new Cashier(h);
             try
             {
                 h.db = new DbSocketServer(h, dbPort);
@@ -67,6 +78,9 @@ namespace BraroDex.Server
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
         }
+
+        /// <summary>A balance moved outside the tables: the player's main sockets get his CREDITINFO.</summary>
+        internal void CreditChanged(Account a) => db?.SendCredit(a);
 
         /// <summary>Replies to the player's latest feedback; false when he sent none.</summary>
         public bool ReplyFeedback(string user, string text)

@@ -1,6 +1,7 @@
-// Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body) and the plain web pages.
+// Stand-in for BraroDex's game server and web API: the HTTP web API (POST .../<Method> with a JSON body), the Cobra history pages (CobraPages) and the plain web pages.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -40,6 +41,7 @@ namespace BraroDex.Server
             {
                 ["PlayerLogin"] = PlayerLogin,
                 ["GetMyIP"] = (p, r) => r.RemoteEndPoint?.Address.ToString() ?? "127.0.0.1",
+                ["GetVersion"] = (p, r) => host.AppVersion,
                 ["GetGameList"] = (p, r) => new JObject { ["ObjGameListDetails"] = new JArray(Lobby.Games.Select(g => new JObject { ["GameID"] = g.Id, ["DisplayString"] = g.Name, ["GameName"] = g.Name })) },
                 ["GetCountry"] = (p, r) => new JArray(Lobby.Countries.Select(c => new JObject { ["CountryID"] = c.Id, ["CountryName"] = c.Name, ["ISDCode"] = c.Isd })),
                 ["SendRegisterEmailOTP"] = SendRegisterEmailOTP,
@@ -62,7 +64,7 @@ namespace BraroDex.Server
                 ["ActiveTblListCount"] = (p, r) => host.Lobby.ActiveFor(UserOf(p)?.UserName).Count,
                 ["GetMyActiveTableData"] = GetMyActiveTableData,
                 ["GetHomeTabTourney"] = (p, r) => new JObject { ["TourneyList"] = new JArray(host.Lobby.Tourneys.Select(t => host.Lobby.TourneyRow(t, UserOf(p)?.UserName))) },
-                ["GetTournamentInfo"] = (p, r) => host.Lobby.TourneyInfo(Str(p, "TourId")),
+                ["GetTournamentInfo"] = (p, r) => host.Lobby.TourneyInfo(Str(p, "TourId"), UserOf(p)?.UserName),
                 ["GetTourneyInfoData"] = (p, r) => host.Lobby.TourneyInfoData(Str(p, "TourId")),
                 ["GetTournamentRegStatus"] = (p, r) => host.Lobby.RegStatus(Str(p, "TourId"), UserOf(p)?.UserName),
                 ["GetTourTicketList"] = (p, r) => host.Lobby.TicketList(Str(p, "TourId"), UserOf(p)?.UserName),
@@ -72,7 +74,11 @@ namespace BraroDex.Server
                 ["ChangePassword"] = ChangePassword,
                 ["SendFeedback"] = SendFeedback,
                 ["GetFeedbackList"] = GetFeedbackList,
+                ["GetHandDetailsData"] = (p, r) => HandDetails(p, false),
+                ["GetTourneyHandDetailsData"] = (p, r) => HandDetails(p, true),
+                ["GetHandVisualizerData"] = GetHandVisualizerData,
             };
+            host.Cashier.AddTo(methods);
             Task.Run(Loop);
         }
 
@@ -98,12 +104,22 @@ namespace BraroDex.Server
                 string name = path.TrimEnd('/').Split('/').Last();
                 string raw;
                 using (var rd = new StreamReader(req.InputStream, Encoding.UTF8)) raw = rd.ReadToEnd();
-                if (methods.TryGetValue(name, out var m))
+                if ((req.HttpMethod == "GET" || req.HttpMethod == "HEAD") && host.Cashier.GatewayPage(path, req.QueryString["OrderId"]) is string gateway)
+                {
+                    ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
+                    type = "text/html; charset=utf-8"; body = gateway;
+                }
+                else if (methods.TryGetValue(name, out var m))
                 {
                     ServerHost.Log($"[web] {req.HttpMethod} {name} {Shorten(raw)}");
                     var result = m(Payload(raw), req);
                     body = JsonConvert.SerializeObject(result);
                     ServerHost.Log($"[web] {name} -> {Shorten(body)}");
+                }
+                else if ((req.HttpMethod == "GET" || req.HttpMethod == "HEAD") && CobraPages.Serve(host, path, req.QueryString["sid"]) is { } page)
+                {
+                    ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
+                    (status, type, body) = page;
                 }
                 else if (req.HttpMethod == "GET" || req.HttpMethod == "HEAD")
                 {
@@ -391,6 +407,105 @@ namespace BraroDex.Server
                         ["FeedbackTypeDetail"] = f.Type, ["Message"] = f.Text + string.Concat(f.Replies.Select(x => "\nReply: " + x)),
                     })),
                 };
+        }
+        #endregion
+
+        #region Hand history and visualizer (from TableServer.Hands)
+        static string Date(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        static readonly string[] Streets = { "PREFLOP", "FLOP", "TURN", "RIVER" };
+
+        /// <summary>{HandId, GameId, TournamentId} -> {ObjGamestatus: rows}, one row a street the hand reached (GameStatus 0 pre-flop .. 3 river) and one for
+        /// the result (4): ActionValues the board so far as card numbers ("" before the flop), or the winning hand's name on the result row; ActionAmount
+        /// the pot as the street starts, the whole pot on the result row; TransDate when the street began; GHH the players' actions (ActionType the
+        /// recorded verb, ALLIN for an all-in, WINNER on the result row) with PlayerCurrentCredit the stack after it. No such hand: an empty ObjGamestatus.
+        /// The table server plays no tournament tables, so GetTourneyHandDetailsData finds none of its hands.</summary>
+        object HandDetails(JToken p, bool tourney)
+        {
+            long no = long.TryParse(Str(p, "HandId"), out long n) ? n : 0;
+            int game = Int(p, "GameId");
+            HandRecord h;
+            lock (host.TableServer.Hands) h = tourney ? null : host.TableServer.Hands.FirstOrDefault(x => x.HandNo == no && (game == 0 || x.GameId == game.ToString()));
+            var rows = new JArray();
+            if (h == null) { ServerHost.Log($"[web] {(tourney ? "tournament " + Str(p, "TournamentId") + " " : "")}hand {no} of GameID {game}: not found"); return new JObject { ["ObjGamestatus"] = rows }; }
+            var stack = h.Players.ToDictionary(x => x.Seat, x => x.StartChips);
+            var userId = h.Players.ToDictionary(x => x.Seat, x => x.UserId.ToString());
+            string Position(int seat) => seat == h.Button ? "D" : seat == h.SmallBlindSeat ? "SB" : seat == h.BigBlindSeat ? "BB" : "";
+            JObject Row(int seat, string user, string type, double amount, double credit) => new JObject
+            {
+                ["Userid"] = userId.TryGetValue(seat, out var id) ? id : "", ["Nickname"] = user, ["PlayerPosition"] = Position(seat),
+                ["PlayerCurrentCredit"] = credit, ["ActionType"] = type, ["ActionAmount"] = amount,
+            };
+            double pot = 0;
+            DateTime at = h.Started;
+            for (int street = 0; street < 4 && (street == 0 || h.Board.Count >= street + 2); street++)
+            {
+                var acts = h.Actions.Where(a => a.Street == Streets[street]).ToList();
+                if (street > 0 && acts.Count > 0) at = acts[0].At;
+                var ghh = new JArray();
+                double put = 0;
+                foreach (var a in acts)
+                {
+                    double d = a.Verb == "RETURN" ? -a.Amount : a.Amount;
+                    stack[a.Seat] = Math.Round(stack[a.Seat] - d, 2);
+                    put += d;
+                    ghh.Add(Row(a.Seat, a.User, a.AllIn ? "ALLIN" : a.Verb, a.Amount, stack[a.Seat]));
+                }
+                rows.Add(new JObject
+                {
+                    ["GameStatus"] = street.ToString(), ["ActionValues"] = string.Join(" ", h.Board.Take(street == 0 ? 0 : street + 2)),
+                    ["ActionAmount"] = Math.Round(pot, 2), ["TransDate"] = Date(at), ["GHH"] = ghh,
+                });
+                pot += put;
+            }
+            rows.Add(new JObject
+            {
+                ["GameStatus"] = "4", ["ActionValues"] = h.Winners.Select(w => w.HandName).FirstOrDefault() ?? "",
+                ["ActionAmount"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2), ["TransDate"] = Date(h.Ended),
+                ["GHH"] = new JArray(h.Winners.Select(w => Row(w.Seat, w.User, "WINNER", w.Amount, h.Players.First(x => x.Seat == w.Seat).EndChips))),
+            });
+            return new JObject { ["ObjGamestatus"] = rows };
+        }
+
+        /// <summary>{SkinID, GameID, UserId, StartDate, EndDate (yyyy-MM-dd, both days included), WonHands, LostHands, SessionId, TableId}
+        /// -> {ObjHandVisualizerList: the player's hands, newest first}. With a SessionId (and/or TableId), as the popup opened at a table sends, the hands
+        /// of that table session, whatever the game and dates; else the hands of GameID between the dates. WonHands: those he won a pot of; LostHands:
+        /// the others. Each hand's HandCommands are its table lines as he saw them (his own cards dealt face up); WinnerCards the main pot winner's hole
+        /// cards when he saw them. No hand: an empty ObjHandVisualizerList, which the client answers with "no hand found".</summary>
+        object GetHandVisualizerData(JToken p, HttpListenerRequest r)
+        {
+            var me = Acc.ById(Int(p, "UserId"));
+            long session = long.TryParse(Str(p, "SessionId"), out long s) ? s : 0;
+            int table = Int(p, "TableId"), game = Int(p, "GameID");
+            bool won = Str(p, "WonHands").ToLowerInvariant() == "true", lost = Str(p, "LostHands").ToLowerInvariant() == "true";
+            DateTime? Day(string name) => DateTime.TryParseExact(Str(p, name), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
+            DateTime? from = Day("StartDate"), to = Day("EndDate");
+            List<(HandRecord Hand, HandSeatRecord Seat)> hands;
+            lock (host.TableServer.Hands)
+                hands = host.TableServer.Hands
+                    .Select(h => (Hand: h, Seat: me == null ? null : h.Players.FirstOrDefault(x => x.UserId == me.UserId)))
+                    .Where(x => x.Seat != null)
+                    .Where(x => session > 0 || table > 0
+                        ? (session == 0 || x.Seat.SessionId == session) && (table == 0 || x.Hand.TableId == table)
+                        : (game == 0 || x.Hand.GameId == game.ToString()) && (from == null || x.Hand.Started.Date >= from) && (to == null || x.Hand.Started.Date <= to))
+                    .Where(x => won == lost || x.Hand.Winners.Any(w => w.Seat == x.Seat.Seat) == won)
+                    .Reverse().ToList();
+            ServerHost.Log($"[web] GetHandVisualizerData: {hands.Count} hand(s) of {me?.UserName ?? "unknown player " + Str(p, "UserId")}");
+            return new JObject { ["ObjHandVisualizerList"] = new JArray(hands.Select(x => VisualizerHand(x.Hand, x.Seat))) };
+        }
+
+        static JObject VisualizerHand(HandRecord h, HandSeatRecord me)
+        {
+            var main = h.Winners.FirstOrDefault();
+            bool seen = main != null && (main.Seat == me.Seat || h.Lines.Any(l => l.StartsWith("ALLPLAYERCARDS\t" + main.Seat + "\t")));
+            return new JObject
+            {
+                ["HandID"] = h.HandNo.ToString(), ["WinnerName"] = string.Join(", ", h.Winners.Select(w => w.User).Distinct()),
+                ["PotValue"] = Math.Round(h.Winners.Sum(w => w.Amount) + h.Rake, 2),
+                ["WinnerCards"] = seen ? string.Join(" ", h.Players.First(x => x.Seat == main.Seat).Cards) : "",
+                ["GameID"] = h.GameId, ["tableid"] = h.TableId, ["TableName"] = h.TableName, ["Maxplayers"] = h.MaxPlayers, ["IsAnonymous"] = h.Anonymous,
+                ["Blinds"] = ServerHost.Num(h.SmallBlind) + "/" + ServerHost.Num(h.BigBlind), ["SessionId"] = me.SessionId, ["TourneyID"] = 0, ["TourneyName"] = "",
+                ["HandCommands"] = new JArray(h.LinesSeenBy(me.Seat)),
+            };
         }
         #endregion
 

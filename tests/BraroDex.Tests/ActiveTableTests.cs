@@ -8,7 +8,7 @@ using Xunit;
 namespace BraroDex.Tests
 {
     [Collection("Program")]
-    public class ActiveTableTests
+    public class ActiveTableTests : IDisposable
     {
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
         readonly ProgramFixture fixture;
@@ -18,6 +18,15 @@ namespace BraroDex.Tests
             this.fixture = fixture;
             if (fixture.Server.Accounts.ByNameOrEmail("hank") == null)
                 fixture.Server.Accounts.Add(new Account { UserName = "hank", Password = "hank1234", Email = "hank@example.com", Mobile = "9876500020", PlayerChip = 3000 });
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
+        }
+
+        /// <summary>The tables this test's phone left open go from the app's static list, as they would with its process.</summary>
+        public void Dispose()
+        {
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();
+            BraroDex.App.PlayerCardsList.Clear();
         }
 
         static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());
@@ -26,7 +35,7 @@ namespace BraroDex.Tests
         static void Open(PhoneHost phone, string table, int seat)
         {
             TableTests.OpenLobbyTable(phone, table);
-            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player" + Math.Max(seat, 1) + " [tap]"), Timeout), phone.Screen());
+            Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && (seat > 0 ? TableTests.Seat(s, seat).Contains("EmptyPosition") : s.Contains("CSTPlayerControl #Player1 [tap]")), Timeout), phone.Screen());
             if (seat > 0)
             {
                 Do(phone, phone.Tap("Player" + seat));
@@ -82,6 +91,15 @@ namespace BraroDex.Tests
                 Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Split("Grid [tap]").Length == 3, Timeout), phone.Screen());   // two cards left
                 Do(phone, phone.Tap("IconUser"));
                 Assert.True(phone.WaitFor(s => s.Contains("** (2) |") && !s.Contains("Texas Starte") && s.Contains("[0] \"Omaha Classi\""), Timeout), phone.Screen());
+
+                Do(phone, phone.Pick("ActiveTableList", 0));                                    // the tests share the server: she leaves her seat and the watched table
+                Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && TableTests.Seat(s, 6).Contains("\"hank\""), Timeout), phone.Screen());
+                Do(phone, phone.Tap("IconClose"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== TableExitPopup"), Timeout), phone.Screen());
+                Do(phone, phone.Tap("ImgExit"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Split("Grid [tap]").Length == 2, Timeout), phone.Screen());
+                TableTests.Leave(phone);
+                Assert.True(SpinWait.SpinUntil(() => fixture.Server.Lobby.ActiveFor("hank").Count == 0, Timeout));
             }
             finally { fixture.Server.TableServer.HandPause = TimeSpan.FromSeconds(2); }
         }

@@ -100,7 +100,8 @@ namespace BraroDex.Tests
                 Do(phone, phone.Tap("HindiBtn"));
                 Do(phone, phone.Tap("lblSaveButton"));
                 WaitFor(phone, s => s.StartsWith("== ConfirmLanguageSetting"));
-                Do(phone, phone.Tap("ImgYes"));                                                    // logs out; closing the app is the head's
+                Do(phone, phone.Tap("ImgYes"));                                                    // logs out and closes the app
+                WaitFor(phone, s => s.StartsWith("== (app closed)"));
                 phone.Dispose();
 
                 phone = LogIn("sally", "sally123");                                                  // the next start

@@ -95,6 +95,13 @@ namespace BraroDex.ViewModels.Lobby
                 string[] cmd = line.Split('\t');
                 switch (cmd[0])
                 {
+                    case "LOGOUT":                                                              // logged in elsewhere
+                    case "KICKED":                                                              // an administrator's kick
+                        Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "ShowLogoutPage", cmd[0]);
+                        break;
+                    case "MAINTANANCE":
+                        Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "UpdateAppVesion", cmd[0]);
+                        break;
                     case "CREDITINFO":
                         PlayerChip = Convert.ToDouble(cmd[1], App.CustCultureInfo);
                         PlayerPlayChip = Convert.ToDouble(cmd[2], App.CustCultureInfo);
@@ -103,6 +110,12 @@ namespace BraroDex.ViewModels.Lobby
                         break;
                     case "GSMBROADCASTINVITATION":                                              // another player's invitation, as the tables show it
                         CustomToast.ShortMessage(cmd[1]);
+                        break;
+                    case "REGISTERPLAYER":                                                      // the server's answer to a tournament (un)registration:
+                    case "UNREGISTERPLAYER":                                                    // a refusal says why; the tournament pages reload
+                        if (cmd.Length > 3)
+                            CustomToast.ShortMessage(cmd[3]);
+                        Xamarin.Forms.MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "RefreshMTTList");
                         break;
                 }
             }

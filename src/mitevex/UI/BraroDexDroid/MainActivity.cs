@@ -28,6 +28,10 @@ namespace BraroDex.Droid
             DependencyService.Register<IScreenshotManager, ScreenshotManager>();
             DependencyService.Register<ISwitchAccount, SwitchAccount>();
             DependencyService.Register<IGPSPermission, GPSPermission>();
+            DependencyService.Register<ICloseApplication, CloseApplication>();
+            DependencyService.Register<AppVersionBuild, VersionBuildAndroid>();
+            DependencyService.Register<ISetting, SettingAndroid>();
+            DependencyService.Register<IDownloader, Downloader>();
 
             LoadApplication(new App());
         }
