@@ -40,16 +40,18 @@ namespace BraroDex.Server
             return 0;
         }
 
-        /// <summary>A console command: version X (the newest app version), maintenance on|off, kick user.</summary>
+        /// <summary>A console command: version X (the newest app version), maintenance on|off, kick user, reply user text (to the player's latest feedback).</summary>
         static string Command(ServerHost host, string line)
         {
             var w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            var f = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             switch (w.Length == 2 ? w[0] : "")
             {
                 case "version": host.AppVersion = w[1].Trim(); return "newest version " + host.AppVersion;
                 case "maintenance": host.Maintenance = w[1].Trim() == "on"; return "maintenance " + (host.Maintenance ? "on" : "off");
                 case "kick": host.Kick(w[1].Trim()); return "kicked " + w[1].Trim();
-                default: return "commands: version <x.y.z>, maintenance on|off, kick <user>";
+                case "reply" when f.Length == 3: return host.ReplyFeedback(f[1], f[2]) ? "replied" : "no feedback from " + f[1];
+                default: return "commands: version <x.y.z>, maintenance on|off, kick <user>, reply <player> <text>";
             }
         }
     }
