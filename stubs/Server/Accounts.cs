@@ -23,6 +23,8 @@ namespace BraroDex.Server
         public string Latitude = "", Longitude = "";
         /// <summary>BANCHAT / UNBANCHAT on the main socket: the player's table CHAT is not relayed.</summary>
         public bool ChatBanned;
+        /// <summary>The profile: the avatar's name (SavePlayerAvatar) or the uploaded photo's URL (UploadProfileImage, its bytes in Photo); nickname changes made.</summary>
+        public string Avatar = ""; public byte[] Photo; public int NickNameChanges;
     }
 
     /// <summary>A one-time code kept against an address (e-mail or mobile) for one purpose.</summary>
@@ -76,6 +78,7 @@ namespace BraroDex.Server
         public Account ByNameOrEmail(string s) => ByName(s) ?? ByEmail(s);
         public Account ById(int id) { lock (this) return list.FirstOrDefault(a => a.UserId == id); }
         public Account ByAlias(string alias) { lock (this) return list.FirstOrDefault(a => Same(alias, a.Alias)); }
+        public Account ByNickName(string nick) { lock (this) return list.FirstOrDefault(a => Same(nick, a.NickName)); }
         public Account ByMobile(string mobile)
         {
             string k = MobileKey(mobile);

@@ -218,7 +218,7 @@ namespace BraroDex.Server
         {
             bool mine = viewer != null && p.Session == viewer;
             return string.Join("\t", "PLAYERS", Table.Id, Table.GameId, p.No, p.Name, dealer > 0 && p.No == dealer, p.Points,
-                string.Join(" ", Pad(p.Cards.Select(c => mine ? c : -1))), false, 0, p.InGame, "0", "", "", "", "", p.Account.UserId, "", p.Cards.Count);
+                string.Join(" ", Pad(p.Cards.Select(c => mine ? c : -1))), false, 0, p.InGame, "0", "", "", "", "", p.Account.UserId, p.Account.Avatar, p.Cards.Count);
         }
 
         void AllPlayers(Seat p)
@@ -336,6 +336,9 @@ namespace BraroDex.Server
                     case "EMOJI": { string line = TableTalk.Emoji(f, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
                     case "WATCHERINFO": To(s, TableTalk.Watchers(sessions.Where(x => !seats.Values.Any(p => p.Account == x.Account)).Select(x => x.Ident))); break;
                     case "KICK": Kick(s, f.Length > 1 ? f[1].Trim() : ""); break;
+                    case "MYAVATAR":                                                            // the player changed his avatar: the table shows the new one
+                        if (me != null) All($"MYAVATAR\t{me.No}\t{s.Account.Avatar}"); else Log($"{s.Ident}: MYAVATAR without a seat, ignored");
+                        break;
                     default: Log($"{s.Ident}: verb {verb} not handled by the Cobra table, ignored"); break;
                 }
                 FlushAll();

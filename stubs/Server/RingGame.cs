@@ -26,6 +26,8 @@ namespace BraroDex.Server
         public readonly List<int> Board2 = new List<int>();
         public readonly List<HandActionRecord> Actions = new List<HandActionRecord>();
         public readonly List<HandWinRecord> Winners = new List<HandWinRecord>();
+        /// <summary>When the hand was dealt (the career's days).</summary>
+        public DateTime Started = DateTime.Now;
     }
     #endregion
 
@@ -154,7 +156,7 @@ namespace BraroDex.Server
             string cards = h != null && viewer != null && p.Session == viewer ? string.Join(" ", h.Cards) : string.Join(" ", Enumerable.Repeat("-1", n));
             bool playing = h != null && !h.Folded;
             return string.Join("\t", "PLAYERS", Table.Id, Table.GameId, p.No, p.Name, p.No == button, N(p.Chips), cards, p.SittingOut,
-                N(h?.Bet ?? 0), playing, "0", "", "", "", "", p.Account.UserId, "", playing ? n : 0);
+                N(h?.Bet ?? 0), playing, "0", "", "", "", "", p.Account.UserId, p.Account.Avatar, playing ? n : 0);
         }
 
         string TblCards() => "TBLCARDS\t" + string.Join("\t", Enumerable.Range(0, 5).Select(i => i < board.Count ? board[i] : -1));
@@ -303,6 +305,9 @@ namespace BraroDex.Server
                     case "EMOJI": { string line = TableTalk.Emoji(f, s.Ident, me?.No ?? -1, Log); if (line != null) All(line); break; }
                     case "WATCHERINFO": To(s, TableTalk.Watchers(sessions.Where(x => !seats.Values.Any(p => p.Account == x.Account)).Select(x => x.Ident))); break;
                     case "KICK": Kick(s, f.Length > 1 ? f[1].Trim() : ""); break;
+                    case "MYAVATAR":                                                            // the player changed his avatar: the table shows the new one
+                        if (me != null) All($"MYAVATAR\t{me.No}\t{s.Account.Avatar}"); else Log($"{s.Ident}: MYAVATAR without a seat, ignored");
+                        break;
                     default: Log($"{s.Ident}: verb {f[0]} not handled by the table, ignored"); break;
                 }
             }

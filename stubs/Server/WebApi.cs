@@ -5,7 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using BraroDex.UtilityClasses;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -69,6 +71,12 @@ namespace BraroDex.Server
                 ["GetProfileDataOnTable"] = GetProfileDataOnTable,
                 ["GetClubPlayerNote"] = GetClubPlayerNote,
                 ["OtherUserComplaint"] = OtherUserComplaint,
+                ["GetNickNameChangeCount"] = GetNickNameChangeCount,
+                ["UpdateNickName"] = UpdateNickName,
+                ["GetProfileImage"] = (p, r) => UserOf(p)?.Avatar ?? "",
+                ["UploadProfileImage"] = UploadProfileImage,
+                ["SavePlayerAvatar"] = SavePlayerAvatar,
+                ["GetCareerTabData"] = GetCareerTabData,
             };
             Task.Run(Loop);
         }
@@ -88,7 +96,7 @@ namespace BraroDex.Server
         void Serve(HttpListenerContext ctx)
         {
             var req = ctx.Request;
-            int status = 200; string body, type = "application/json; charset=utf-8";
+            int status = 200; string body, type = "application/json; charset=utf-8"; byte[] bytes = null;
             try
             {
                 string path = req.Url.AbsolutePath;
@@ -102,6 +110,8 @@ namespace BraroDex.Server
                     body = JsonConvert.SerializeObject(result);
                     ServerHost.Log($"[web] {name} -> {Shorten(body)}");
                 }
+                else if ((req.HttpMethod == "GET" || req.HttpMethod == "HEAD") && ProfilePage(req, out body, out bytes, out type))
+                    ServerHost.Log($"[web] GET {req.Url.AbsolutePath} -> {type}");
                 else if (req.HttpMethod == "GET" || req.HttpMethod == "HEAD")
                 {
                     ServerHost.Log($"[web] GET {req.Url.PathAndQuery}");
@@ -122,7 +132,7 @@ namespace BraroDex.Server
             }
             try
             {
-                var bytes = Encoding.UTF8.GetBytes(body);
+                bytes ??= Encoding.UTF8.GetBytes(body);
                 ctx.Response.StatusCode = status;
                 ctx.Response.ContentType = type;
                 ctx.Response.ContentLength64 = bytes.Length;
@@ -356,5 +366,106 @@ namespace BraroDex.Server
             var mtt = new JArray();
             return new JObject { ["TableListAll"] = new JArray(host.Lobby.ActiveFor(user).Select(t => host.Lobby.Row(t, user))), ["MTTList"] = mtt };
         }
+
+        #region Profile (avatar, photo, nickname, My Account)
+        /// <summary>How many times a player may change his nickname.</summary>
+        public const int NickNameChanges = 3;
+
+        /// <summary>{SkinId, UserId} -> {CostMessage}: the nickname changes the player has left.</summary>
+        object GetNickNameChangeCount(JToken p, HttpListenerRequest r)
+        {
+            var a = UserOf(p);
+            int left;
+            lock (Acc) left = a == null ? 0 : Math.Max(0, NickNameChanges - a.NickNameChanges);
+            return new JObject { ["CostMessage"] = left > 0 ? $"You can change your nickname {left} more time{(left == 1 ? "" : "s")}." : "You have no nickname changes left." };
+        }
+
+        /// <summary>{SkinId, UserId, NickName} -> 1 changed, 2 another player's nickname or user name, 3 no changes left,
+        /// 0 no such player or not a nickname (6-12 letters, digits or _, as the client's pop-up says). The login name stays.</summary>
+        object UpdateNickName(JToken p, HttpListenerRequest r)
+        {
+            var a = UserOf(p);
+            string nick = Str(p, "NickName");
+            if (a == null || nick.Length < 6 || nick.Length > 12 || !Regex.IsMatch(nick, "^[A-Za-z0-9_]+$")) { ServerHost.Log($"[web] UpdateNickName: '{nick}' refused"); return 0; }
+            lock (Acc)
+            {
+                var owner = Acc.ByNickName(nick) ?? Acc.ByName(nick);
+                if (owner != null && owner != a) { ServerHost.Log($"[web] UpdateNickName: '{nick}' is {owner.UserName}'s"); return 2; }
+                if (a.NickNameChanges >= NickNameChanges) { ServerHost.Log($"[web] UpdateNickName: {a.UserName} has no changes left"); return 3; }
+                a.NickName = nick;
+                a.NickNameChanges++;
+            }
+            ServerHost.Log($"[web] {a.UserName} is now called {nick}");
+            return 1;
+        }
+
+        /// <summary>{SkinId, UserId, AvatarName} -> 1 when kept as the player's picture (GetProfileImage, PLAYERS, MYAVATAR), else 0.</summary>
+        object SavePlayerAvatar(JToken p, HttpListenerRequest r)
+        {
+            var a = UserOf(p);
+            string name = Str(p, "AvatarName");
+            if (a == null || name.Length == 0) return 0;
+            lock (Acc) a.Avatar = name;
+            ServerHost.Log($"[web] {a.UserName} takes the avatar {name}");
+            return 1;
+        }
+
+        /// <summary>{SkinId, UserId, ImageData (base64)} -> the URL the photo is served at, now the player's picture; "" when no photo came.</summary>
+        object UploadProfileImage(JToken p, HttpListenerRequest r)
+        {
+            var a = UserOf(p);
+            byte[] photo;
+            try { photo = Convert.FromBase64String(Str(p, "ImageData")); } catch (FormatException) { photo = null; }
+            if (a == null || photo == null || photo.Length == 0) return "";
+            lock (Acc) { a.Photo = photo; a.Avatar = host.BaseUrl + "profilephoto/" + a.UserId + ".jpg"; }
+            ServerHost.Log($"[web] {a.UserName} uploads a photo of {photo.Length} bytes");
+            return a.Avatar;
+        }
+
+        /// <summary>The career filter -> CareerTabData computed from the player's ring-game hands (Career.cs); null for no such player.</summary>
+        object GetCareerTabData(JToken p, HttpListenerRequest r)
+        {
+            var a = UserOf(p);
+            List<HandRecord> hands;
+            lock (host.TableServer.Hands) hands = host.TableServer.Hands.ToList();
+            return a == null ? null : Career.TabData(hands, a.UserId, p);
+        }
+
+        /// <summary>The pages of the profile: a player's uploaded photo, and My Account (myaccount/setSession2.asp?sid=Encrypt(user|password|skin|0|random)),
+        /// which shows the account whose name and password the sid holds, or asks to log in again.</summary>
+        bool ProfilePage(HttpListenerRequest req, out string body, out byte[] raw, out string type)
+        {
+            string path = req.Url.AbsolutePath;
+            body = ""; raw = null; type = "text/html; charset=utf-8";
+            if (path.StartsWith("/profilephoto/", StringComparison.OrdinalIgnoreCase))
+            {
+                var a = int.TryParse(Path.GetFileNameWithoutExtension(path), out int id) ? Acc.ById(id) : null;
+                lock (Acc) raw = a?.Photo;
+                type = "image/jpeg";
+                return raw != null;
+            }
+            if (!path.EndsWith("/myaccount/setSession2.asp", StringComparison.OrdinalIgnoreCase)) return false;
+            Account me = null;
+            try
+            {
+                var sid = new Encryption().Decrypt(req.QueryString["sid"] ?? "").Split('|');
+                var a = Acc.ByName(sid[0]);
+                if (a != null && sid.Length > 2 && a.Password == sid[1]) me = a;
+            }
+            catch (Exception ex) when (ex is FormatException || ex is System.Security.Cryptography.CryptographicException) { }
+            string H(object o) => WebUtility.HtmlEncode(Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture));
+            if (me == null)
+                body = "<!DOCTYPE html><html><head><title>BraroDex My Account</title></head><body><h1>My Account</h1><p>Your session has expired. Please log in again.</p></body></html>";
+            else
+                lock (Acc)
+                    body = "<!DOCTYPE html><html><head><title>BraroDex My Account</title></head><body><h1>My Account</h1><table>"
+                        + $"<tr><th>User name</th><td>{H(me.UserName)}</td></tr><tr><th>Nickname</th><td>{H(me.NickName)}</td></tr><tr><th>User ID</th><td>{me.UserId}</td></tr>"
+                        + $"<tr><th>E-mail</th><td>{H(me.Email)}</td></tr><tr><th>Mobile</th><td>{H(me.Mobile)}</td></tr>"
+                        + $"<tr><th>Chips</th><td>{H(ServerHost.Num(me.PlayerChip))}</td></tr><tr><th>Play chips</th><td>{H(ServerHost.Num(me.PlayerPlayChip))}</td></tr>"
+                        + $"<tr><th>Tourney chips</th><td>{H(ServerHost.Num(me.PlayerTourneyChips))}</td></tr><tr><th>VIP chips</th><td>{H(ServerHost.Num(me.VIPChips))}</td></tr>"
+                        + "</table></body></html>";
+            return true;
+        }
+        #endregion
     }
 }
