@@ -409,6 +409,7 @@ namespace BraroDex.ViewModels.Profile
                 {
                     ProfileImageSource = StrImage;
                     App.objMainUserViewModel.ProfileImageSource = StrImage;
+                    MessagingCenter.Send((App)Application.Current, "ChangePlayerAvatar", StrImage);
                 }
             }
             catch (Exception ex)
@@ -426,6 +427,7 @@ namespace BraroDex.ViewModels.Profile
                 {
                     ProfileImageSource = AvatarName;
                     App.objMainUserViewModel.ProfileImageSource = AvatarName;
+                    MessagingCenter.Send((App)Application.Current, "ChangePlayerAvatar", AvatarName);
                 }
             }
             catch (Exception ex)

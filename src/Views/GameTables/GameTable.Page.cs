@@ -39,6 +39,7 @@ namespace BraroDex.Views.GameTables
                 SliderRecognizer.Tapped += (sender, e) => ShowMenuControl(true);
                 imgSlider.GestureRecognizers.Add(SliderRecognizer);
                 PlayerMenuControl.OnNewSliderClicked += PlayerMenuControl_OnNewSliderClicked;
+                MessagingCenter.Subscribe<App, string>(this, "ChangePlayerAvatar", (sender, Avatar) => ChangePlayerProfile(Avatar));
                 LoadGameTable();
             }
             catch (Exception ex)

@@ -236,6 +236,9 @@ namespace BraroDex.Views.GameTables.SubViews
                             OBJPlayerModel.PlayerId = Convert.ToInt32(e.objCommandDetails[16]);
                             OBJPlayerModel.PlayerImageURL = OBJPlayerModel.IsAnonymousTable ? "Annonymus_Avatar.png" : e.objCommandDetails[17];
                             break;
+                        case "MYAVATAR":
+                            OBJPlayerModel.PlayerImageURL = OBJPlayerModel.IsAnonymousTable ? "Annonymus_Avatar.png" : e.objCommandDetails[2];
+                            break;
                         case "PLAYERCREDIT":
                             OBJPlayerModel.PlayerCredit = Convert.ToDouble(e.objCommandDetails[1]);
                             break;
