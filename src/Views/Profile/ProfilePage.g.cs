@@ -50,6 +50,7 @@ namespace BraroDex.Views.Profile {
             {
                 base.OnAppearing();
                 this.MenuOption_OnMenuClicked(false);
+                SetLoadValues();
             }
             catch (Exception ex)
             {
