@@ -20,6 +20,9 @@ namespace BraroDex.ViewModels.Lobby
 
         public string Password { get; set; } = "";
 
+        private string _NickName = "";
+        public string NickName { get { return _NickName; } set { SetProperty(ref _NickName, value); } }
+
         private string _UserEmailID = "";
         public string UserEmailID { get { return _UserEmailID; } set { SetProperty(ref _UserEmailID, value); } }
 

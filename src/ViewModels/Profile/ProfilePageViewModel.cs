@@ -344,11 +344,22 @@ namespace BraroDex.ViewModels.Profile
                     CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgEnterNickName"));
                     return;
                 }
-                var res = await WebServiceCall.GetDataFromAPI("UpdateNickName", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId, NickName = Obj_NickName.Trim() });
-                if (JsonConvert.DeserializeObject(res)?.ToString() == "1")
+                if (Obj_NickName.Trim().Length < 6)
                 {
-                    App.objMainUserViewModel.UserEmail = Obj_NickName.Trim();
+                    CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgNickNameVal1"));
+                    return;
+                }
+                var res = await WebServiceCall.GetDataFromAPI("UpdateNickName", new { SkinId = App.objMainUserViewModel.SkinID, UserId = App.objMainUserViewModel.UserId, NickName = Obj_NickName.Trim() });
+                string StrResult = JsonConvert.DeserializeObject(res)?.ToString();
+                if (StrResult == "1")
+                {
+                    App.objMainUserViewModel.NickName = Obj_NickName.Trim();
+                    MessagingCenter.Send((App)Application.Current, "UpdatePlayerNickName", App.objMainUserViewModel.NickName);
                     SaveNickName?.Invoke();
+                }
+                else if (StrResult == "3")
+                {
+                    CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgDimanNotAvlForNickname"));
                 }
                 else
                 {

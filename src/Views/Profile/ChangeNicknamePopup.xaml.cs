@@ -20,7 +20,7 @@ namespace BraroDex.Views.Profile
          
         public ChangeNicknamePopup()
         {
-            vm.Obj_NickName = App.objMainUserViewModel.UserEmail;
+            vm.Obj_NickName = App.objMainUserViewModel.NickName;
             ShowCountCostFromDB();
             BindingContext = vm;
             vm.SaveNickName += () =>

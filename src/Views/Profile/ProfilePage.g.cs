@@ -134,7 +134,7 @@ namespace BraroDex.Views.Profile {
         {
             try
             {
-                vm.lblUserName = App.objMainUserViewModel.UserEmail;
+                vm.lblUserName = App.objMainUserViewModel.NickName;
                 vm.lblUserId = App.objMainUserViewModel.UserId.ToString();
 
                 if (UtilityClasses.ModCommon.IsPlayMoneyUser)
@@ -294,6 +294,21 @@ namespace BraroDex.Views.Profile {
             catch (Exception ex)
             {
                 UtilityClasses.ModCommon.TraceLog("Error EditClub-changeProfile " + ex.Message.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Change the nickname
+        /// </summary>
+        public async void OnNickNameClick(object sender, EventArgs args)
+        {
+            try
+            {
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ChangeNicknamePopup());
+            }
+            catch (Exception ex)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error Profile-OnNickNameClick " + ex.Message.ToString());
             }
         }
 
