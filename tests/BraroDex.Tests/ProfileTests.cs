@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading;
 using BraroDex.Phone;
 using BraroDex.Server;
 using Xunit;
@@ -115,12 +116,18 @@ namespace BraroDex.Tests
                     Do(phone, phone.Tap("ImgClosePopup"));
 
                     // at a table under her login name with her avatar; a new avatar reaches her seat
-                    TableTests.OpenLobbyTable(phone, "Texas Starter");                       // Texas Starter, 1/2, table 101
+                    Do(phone, phone.Tap("btnplayFreeGames"));                                   // Texas Free Roll, play money 0.5/1, table 102, where no other test plays
+                    WaitFor(phone, s => s.StartsWith("== NewGameLobby"));
+                    Do(phone, phone.Tap("BtnAllGames"));
+                    int row = -1;
+                    WaitFor(phone, s => (row = Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #GameTableList")).Skip(2).ToArray(), l => l.Contains("] \"Texas Free Roll\""))) >= 0);
+                    phone.Wait(500);
+                    Do(phone, phone.Pick("GameTableList", row));
                     WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player4 [tap]"));
-                    int before = Dealt(101);
+                    int before = Dealt(102);
                     Do(phone, phone.Tap("Player4"));
                     WaitFor(phone, s => s.StartsWith("== CreditForm"));
-                    Do(phone, phone.Slide("BlindsRangeSlider", 100));
+                    Do(phone, phone.Slide("BlindsRangeSlider", 100));                            // the maximum, 100
                     Do(phone, phone.Tap("ImgSeatOnTable"));
                     WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 4).Contains("#txtPlayerName \"fiona\"") && TableTests.Seat(s, 4).Contains("#PlayerAvatar Avatar3"));
                     Do(phone, phone.Tap("IconUser"));
@@ -130,20 +137,20 @@ namespace BraroDex.Tests
                     WaitFor(phone, s => s.StartsWith("== SetPlayerAvatarPopup"));
                     Do(phone, phone.Pick("DefaultAvatarList", 4));
                     Do(phone, phone.Tab("0"));
-                    WaitFor(phone, s => s.StartsWith("== ActiveTablePage") && s.Contains("[0] \"Texas Starte\""));
+                    WaitFor(phone, s => s.StartsWith("== ActiveTablePage") && s.Contains("[0] \"Texas Free R\""));
                     Do(phone, phone.Pick("ActiveTableList", 0));
                     WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 4).Contains("#PlayerAvatar Avatar5"));
 
                     // two hands: one folded, one raised before the flop, bet on the flop and checked down; she leaves before a third
                     bool raised = false, bet = false;
-                    while (Dealt(101) < before + 2)
+                    while (Dealt(102) < before + 2)
                     {
-                        Assert.True(phone.WaitFor(s => s.Contains("Button #btnFold \"Fold\" [tap]") || s.Contains("#btnPostBigBlind") || s.Contains("#btnPostSmallBlind") || Dealt(101) >= before + 2, Timeout), phone.Screen());
+                        Assert.True(phone.WaitFor(s => s.Contains("Button #btnFold \"Fold\" [tap]") || s.Contains("#btnPostBigBlind") || s.Contains("#btnPostSmallBlind") || Dealt(102) >= before + 2, Timeout), phone.Screen());
                         var screen = phone.Screen();
                         if (screen.Contains("#btnPostBigBlind") || screen.Contains("#btnPostSmallBlind"))
                             Do(phone, phone.Tap(screen.Contains("#btnPostBigBlind") ? "btnPostBigBlind" : "btnPostSmallBlind"));
-                        else if (!screen.Contains("Button #btnFold \"Fold\" [tap]") || Dealt(101) >= before + 2) { }
-                        else if (Dealt(101) == before)
+                        else if (!screen.Contains("Button #btnFold \"Fold\" [tap]") || Dealt(102) >= before + 2) { }
+                        else if (Dealt(102) == before)
                         {
                             Do(phone, phone.Tap("btnFold"));
                             if (phone.Screen().StartsWith("== FoldCheckPopup")) Do(phone, phone.Tap("\"Fold\""));
@@ -158,6 +165,12 @@ namespace BraroDex.Tests
                         phone.Wait(300);
                     }
                     TableTests.Leave(phone);
+                    Assert.True(SpinWait.SpinUntil(() => { lock (fixture.Server.Lobby) return fixture.Server.Lobby.Tables.First(t => t.Id == 102).Seats.Count == 0; }, Timeout), "the house player left too");
+                    Do(phone, phone.Tab("2"));                                                  // the lobby back to real money, as the other tests find it
+                    Do(phone, phone.Tap("btnbrarodex"));
+                    WaitFor(phone, s => s.StartsWith("== NewGameLobby"));
+                    Do(phone, phone.Tap("BtnAllGames"));
+                    WaitFor(phone, s => s.Contains("] \"Texas Starter\""));
                 }
 
                 HandRecord[] hands;
