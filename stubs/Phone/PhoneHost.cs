@@ -26,6 +26,7 @@ namespace BraroDex.Phone
         Uri openedUri;                                       // the last URI opened since the last screen
         readonly Action<Uri> onUriOpened;
         readonly Action<AlertRequest> onAlert;
+        readonly Queue<string> answers = new Queue<string>();  // buttons to answer the next alerts and action sheets with
 
         PhoneHost()
         {
@@ -36,6 +37,7 @@ namespace BraroDex.Phone
                     ? "!! actions: " + a.Title + " / " + string.Join(" | ", a.Buttons)
                     : "!! alert: " + a.Title + " / " + a.Message;
                 lock (alerts) alerts.Add(text);
+                lock (answers) if (answers.Count > 0) a.Answer(answers.Dequeue());
             };
             Device.UriOpened += onUriOpened;
             Page.AlertShown += onAlert;
@@ -95,6 +97,7 @@ namespace BraroDex.Phone
             var start = DateTime.UtcNow;
             var cap = max ?? TimeSpan.FromSeconds(2);
             Dispatcher.Main.WaitIdle(IdleTimeout);
+            LoadHybridPages();
             string last = Render(false);
             var quietSince = DateTime.UtcNow;
             while (true)
@@ -106,6 +109,7 @@ namespace BraroDex.Phone
                 if (now - start >= (busy ? TimeSpan.FromSeconds(10) : cap)) return;
                 Thread.Sleep(25);
                 Dispatcher.Main.WaitIdle(IdleTimeout);
+                LoadHybridPages();
                 string screen = Render(false);
                 if (screen != last) { last = screen; quietSince = DateTime.UtcNow; }
             }
@@ -118,6 +122,7 @@ namespace BraroDex.Phone
             while (true)
             {
                 Dispatcher.Main.WaitIdle(IdleTimeout);
+                LoadHybridPages();
                 if (onScreen(Render(false))) return true;
                 if (DateTime.UtcNow >= until) return false;
                 Thread.Sleep(50);
@@ -154,6 +159,35 @@ namespace BraroDex.Phone
                 public void OnCompleted() { }
             }
         }
+
+        #region Hybrid web views
+
+        static readonly System.Net.Http.HttpClient browser = new System.Net.Http.HttpClient();
+        readonly HashSet<object> loadedPages = new HashSet<object>(ReferenceEqualityComparer.Instance);
+
+        /// <summary>The platform's part of a HybridWebView on the top page: load its payment page (PayGatewayDetails.PaymentURL) once and hand each
+        /// invokeCSharpAction('...') its script makes to the view's InvokeAction, in order.</summary>
+        void LoadHybridPages() => OnUi(() =>
+        {
+            var top = FindTop(out _);
+            if (top == null) return;
+            foreach (var view in Visible(top).OfType<NativeControls.HybridWebView>())
+            {
+                string url = view.objPayGatewayDetails?.PaymentURL;
+                if (string.IsNullOrEmpty(url) || !loadedPages.Add(view)) continue;
+                browser.GetStringAsync(url).ContinueWith(page =>
+                {
+                    if (page.Status != System.Threading.Tasks.TaskStatus.RanToCompletion) return;
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Result, @"invokeCSharpAction\('((?:[^'\\]|\\.)*)'\)"))
+                    {
+                        string data = System.Text.RegularExpressions.Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1");
+                        Dispatcher.Main.Post(() => view.InvokeAction(data));
+                    }
+                });
+            }
+        });
+
+        #endregion
 
         #region Pages
 
@@ -193,11 +227,15 @@ namespace BraroDex.Phone
         /// <summary>The page on top as text, then alerts raised since the last screen and a newly opened URI.</summary>
         public string Screen() => Render(true);
 
+        /// <summary>True once the app has ended: its activity finished (as closing the app on Android does).</summary>
+        public bool Closed => Activity?.IsFinishing == true;
+
         string Render(bool consume) => OnUi(() =>
         {
             var sb = new StringBuilder();
             var top = FindTop(out var path, out var where);
-            if (top == null) sb.Append("== (no page)\n");
+            if (Closed) sb.Append("== (app closed)\n");
+            else if (top == null) sb.Append("== (no page)\n");
             else
             {
                 sb.Append("== ").Append(top.GetType().Name).Append(' ').Append(Quote(top.Title ?? ""));
@@ -301,6 +339,7 @@ namespace BraroDex.Phone
             if (!string.IsNullOrEmpty(shows)) sb.Append(' ').Append(shows);
             if (e is VisualElement v && !v.IsEnabled) sb.Append(" (disabled)");
             if (HasTap(e)) sb.Append(" [tap]");
+            if (e is VisualElement t && t.Opacity == 0) sb.Append(" (transparent)");
             return sb.ToString();
         }
 
@@ -508,10 +547,10 @@ namespace BraroDex.Phone
         });
 
         /// <summary>What a finger on e (which has no tap of its own) hits: the topmost of its visible inner views with a tap; a later child of an enclosing grid
-        /// that fills e's cell and has a tap; else e.</summary>
+        /// over e's cell (filling it, or aligned as the view there on each axis it does not fill) that has a tap; else e.</summary>
         static Element Overlay(Element e)
         {
-            static bool Fills(View o) => o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill;
+            static bool Meets(LayoutOptions o, LayoutOptions at) => o.Alignment == LayoutAlignment.Fill || o.Alignment == at.Alignment;
             bool Shown(View o)
             {
                 for (var a = o; a != e; a = (View)a.Parent) if (!a.IsVisible || a.InputTransparent) return false;
@@ -525,7 +564,7 @@ namespace BraroDex.Phone
                 bool Covers(View o) => Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o)
                     && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o);
                 var hit = g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o.IsVisible && !o.InputTransparent && HasTap(o) && Covers(o)
-                    && Fills(o));
+                    && Meets(o.HorizontalOptions, v.HorizontalOptions) && Meets(o.VerticalOptions, v.VerticalOptions));
                 if (hit != null) return hit;
             }
             return e;
@@ -566,6 +605,12 @@ namespace BraroDex.Phone
                 default: return "?? " + key + " is not a slider";
             }
         });
+
+        /// <summary>The next alert or action sheet is answered with this button (instead of Cancel).</summary>
+        public void Answer(string button) { lock (answers) answers.Enqueue(button); }
+
+        /// <summary>The next photo the camera or the library gives (Plugin.Media) is this file.</summary>
+        public void Photo(string path) => Plugin.Media.MediaImplementation.NextPhotoPath = System.IO.Path.GetFullPath(path);
 
         /// <summary>Turn two fingers on an element: the nearest MR.Gestures layout up the tree raises Rotated.</summary>
         public string Rotate(string key) => Do(() =>

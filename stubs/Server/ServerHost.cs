@@ -31,6 +31,18 @@ namespace BraroDex.Server
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
         public readonly Dictionary<(int Club, int Player), ClubNote> ClubNotes = new Dictionary<(int Club, int Player), ClubNote>();
+        /// <summary>The players' feedback (SendFeedback), oldest first, with the replies GetFeedbackList shows them; lock the list while using it.</summary>
+        public readonly List<Feedback> Feedback = new List<Feedback>();
+        /// <summary>The cashier: saved banks, KYC documents, deposits, withdrawals and VIP points per account.</summary>
+        public Cashier Cashier { get; private set; }
+        /// <summary>The newest version of the app, that GetVersion answers: an app older than it shows the update notice.</summary>
+        public string AppVersion { get; set; } = "1.0.0";
+        /// <summary>Maintenance: switched on, it is announced (MAINTANANCE) on the main socket of every player logged in, and of each who logs in while it lasts.</summary>
+        public bool Maintenance { get => maintenance; set { maintenance = value; if (value) db.SendAll("MAINTANANCE"); } }
+        bool maintenance;
+
+        /// <summary>An administrator's kick: the player's main socket is told (KICKED) and the player is logged out.</summary>
+        public void Kick(string userName) => db.LogOut(Accounts.ByNameOrEmail(userName), null, "KICKED");
 
         WebApi web;
         DbSocketServer db;
@@ -41,6 +53,7 @@ namespace BraroDex.Server
         public static ServerHost Start(int webPort = 0, int dbPort = 9600)
         {
             var h = new ServerHost();
+            h.Cashier = new Cashier(h);
             try
             {
                 h.db = new DbSocketServer(h, dbPort);
@@ -64,6 +77,22 @@ namespace BraroDex.Server
             try { db?.Dispose(); } catch { }
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
+        }
+
+        /// <summary>A balance moved outside the tables: the player's main sockets get his CREDITINFO.</summary>
+        internal void CreditChanged(Account a) => db?.SendCredit(a);
+
+        /// <summary>Replies to the player's latest feedback; false when he sent none.</summary>
+        public bool ReplyFeedback(string user, string text)
+        {
+            lock (Feedback)
+            {
+                var f = Feedback.FindLast(x => string.Equals(x.User, user, StringComparison.OrdinalIgnoreCase));
+                if (f == null) return false;
+                f.Replies.Add(text);
+            }
+            Log($"reply to {user}'s feedback: {text}");
+            return true;
         }
 
         /// <summary>A port nobody listens on right now.</summary>

@@ -168,7 +168,7 @@ namespace BraroDex.ViewModels.Profile
             try
             {
                 var ObjList = new ObservableCollection<SettingsMenu>();
-                foreach (string StrMenu in new[] { "General", "Sound", "Theme", "Game", "Chat", "Language", "Password", "SwitchAccount" })
+                foreach (string StrMenu in new[] { "General", "Sound", "Theme", "Game", "Chat", "Language", "Password", "BINDEMAIL", "SwitchAccount" })
                 {
                     ObjList.Add(new SettingsMenu
                     {
@@ -227,6 +227,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
+                SelectedTable = SettingsImplementationChanges.TABLENAME;
                 string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.TABLENAME) ? "GameTable1" : SettingsImplementationChanges.TABLENAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
@@ -247,6 +248,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
+                SelectedFaceCard = SettingsImplementationChanges.CARDDECK;
                 string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 4; i++)
@@ -267,6 +269,7 @@ namespace BraroDex.ViewModels.Profile
         {
             try
             {
+                SelectedBackCard = SettingsImplementationChanges.BACKCARDNAME;
                 string StrSelected = string.IsNullOrEmpty(SettingsImplementationChanges.BACKCARDNAME) ? "backcard3" : SettingsImplementationChanges.BACKCARDNAME;
                 var ObjList = new ObservableCollection<AllSoundType>();
                 for (int i = 1; i <= 3; i++)
