@@ -123,7 +123,7 @@ namespace BraroDex.Tests
                     WaitFor(phone, s => (row = Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #GameTableList")).Skip(2).ToArray(), l => l.Contains("] \"Texas Free Roll\""))) >= 0);
                     phone.Wait(500);
                     Do(phone, phone.Pick("GameTableList", row));
-                    WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTPlayerControl #Player4 [tap]"));
+                    WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 4).Contains("EmptyPosition"));
                     int before = Dealt(102);
                     Do(phone, phone.Tap("Player4"));
                     WaitFor(phone, s => s.StartsWith("== CreditForm"));
