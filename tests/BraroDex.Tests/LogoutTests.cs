@@ -68,7 +68,7 @@ namespace BraroDex.Tests
                 phone.Tab("4");
                 phone.Tap("ProfileSettings.png");
                 WaitFor(phone, s => s.StartsWith("== SettingPopup"));
-                phone.Pick("SettingsMenu", 7);
+                phone.Pick("SettingsMenu", 8);
                 Answer(phone, "SwitchAccountPopup", "Do you really want to switch user?", "ImgYes");
                 WaitFor(phone, s => s.StartsWith("== (app closed)"));
             }

@@ -16,7 +16,7 @@ namespace BraroDex.Tests
         public SettingsTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
-            foreach (var (name, mobile) in new[] { ("sally", "9876500061"), ("fiona", "9876500062") })
+            foreach (var (name, mobile) in new[] { ("sally", "9876500061"), ("freda", "9876500062") })
                 if (fixture.Server.Accounts.ByNameOrEmail(name) == null)
                     fixture.Server.Accounts.Add(new Account { UserName = name, Password = name + "123", Email = name + "@example.com", Mobile = mobile, PlayerChip = 1000 });
         }
@@ -172,7 +172,7 @@ namespace BraroDex.Tests
         public void APlayerSendsFeedbackSeesItInHerListAndReadsTheReply()
         {
             var server = fixture.Server;
-            using var phone = LogIn("fiona", "fiona123");
+            using var phone = LogIn("freda", "freda123");
             Do(phone, phone.Tap("imgMenuOption"));
             Do(phone, phone.Tap("\"Feedback\""));
             WaitFor(phone, s => s.StartsWith("== SendFeedback"));
@@ -184,7 +184,7 @@ namespace BraroDex.Tests
             Do(phone, phone.Tap("btnSend"));
             WaitFor(phone, s => s.Contains("#lblMessage \"Thank you, your feedback has been sent.\""));
             WaitFor(phone, s => s.StartsWith("== HomeLobby"));
-            lock (server.Feedback) Assert.Contains(server.Feedback, f => f.User == "fiona" && f.Type == "Bug" && f.Text == "The lobby list flickers");
+            lock (server.Feedback) Assert.Contains(server.Feedback, f => f.User == "freda" && f.Type == "Bug" && f.Text == "The lobby list flickers");
 
             void ReadFirst(string message)
             {
@@ -192,13 +192,13 @@ namespace BraroDex.Tests
                 Do(phone, phone.Tap("\"Feedback\""));
                 WaitFor(phone, s => s.StartsWith("== SendFeedback"));
                 Do(phone, phone.Tap("btnRecords"));
-                WaitFor(phone, s => s.StartsWith("== FeedbackRecordList") && s.Contains("1 item\n") && s.Contains("[0] \"fiona\" \"Bug\""));
+                WaitFor(phone, s => s.StartsWith("== FeedbackRecordList") && s.Contains("1 item\n") && s.Contains("[0] \"freda\" \"Bug\""));
                 Do(phone, phone.Pick("FeedBackListView", 0));
                 WaitFor(phone, s => s.StartsWith("== DetailedFeedbackMessage") && s.Contains("#lblTourneyPopupHeader \"Bug\"") && s.Contains("Label " + message + "\n"));
                 while (!phone.Screen().StartsWith("== HomeLobby")) Do(phone, phone.Back());
             }
             ReadFirst("\"The lobby list flickers\"");
-            Assert.True(server.ReplyFeedback("fiona", "Fixed in the next version, thanks!"));
+            Assert.True(server.ReplyFeedback("freda", "Fixed in the next version, thanks!"));
             ReadFirst("\"The lobby list flickers\\nReply: Fixed in the next version, thanks!\"");
         }
     }
