@@ -108,7 +108,7 @@ namespace BraroDex.Server
                 return Page("Session history of " + a.UserName, Table(
                     new[] { "Table", "Money", "Seat", "Sat", "Left", "Games", "Fees", "Won", "Net" },
                     stays.Select(s => new[] { E(s.TableName), Money(s.MoneyType), E(s.Seat), T(s.Sat), s.Left == null ? "seated" : T(s.Left),
-                        E(s.Games.Count), N(s.Fees), N(s.Won), N(s.Won - s.Fees) })));
+                        string.Join(" ", s.Games.Select(g => Link($"DateWiseGameHistory.asp?sid={g}|{a.UserId}", g))), N(s.Fees), N(s.Won), N(s.Won - s.Fees) })));
             }
         }
 
