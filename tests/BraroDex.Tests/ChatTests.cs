@@ -181,6 +181,7 @@ namespace BraroDex.Tests
 
             Chat(phone, "may I?", s => s.Contains("\"Observer not allow tochat\""));
             eddie.Send("RESERVE\teddie\t1\t27\t112\t0\tR\t0.5\t1\t50\t0.0\t0.0");
+            WaitFor(phone, s => s.Contains("#txtPlayerName \"eddie\"") && s.Contains("#txtPlayerName \"house\""));     // the seats shown again after his
             Do(phone, phone.Tap("Player6"));                                                        // eddie's house player is at 3
             WaitFor(phone, s => s.Contains("#txtPlayerName \"dora\"") && s.Contains("#txtPlayerName \"eddie\""));
 
