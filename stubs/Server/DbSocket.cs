@@ -146,6 +146,14 @@ namespace BraroDex.Server
             ServerHost.Log($"[db {s.Peer}] {a.UserName}'s table chat is {(ban ? "banned" : "allowed again")}");
         }
 
+        /// <summary>A line to every main socket bound to the account.</summary>
+        public void SendTo(Account a, string line)
+        {
+            List<DbSession> mine;
+            lock (sessions) mine = sessions.Where(x => x.Account == a).ToList();
+            foreach (var s in mine) try { s.Send(line); } catch (Exception ex) { ServerHost.Log($"[db {s.Peer}] {line} not sent: {ex.Message}"); }
+        }
+
         /// <summary>CREDITINFO to every main socket bound to the account.</summary>
         public void SendCredit(Account a)
         {
@@ -182,6 +190,7 @@ namespace BraroDex.Server
             }
             ServerHost.Log($"[db {s.Peer}] {a?.UserName} registers for {t?.Name ?? f.ElementAtOrDefault(1)} ({pay}): {why ?? "registered"}");
             s.Send($"REGISTERPLAYER\t{(f.Length > 1 ? f[1].Trim() : "")}\t" + (why == null ? "OK" : "FAILED\t" + why));
+            if (why == null) host.Tourneys.Registered(t);
         }
 
         static bool CanPay(Tourney t, Account a, string pay, string ticket)

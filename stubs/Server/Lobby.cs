@@ -26,6 +26,12 @@ namespace BraroDex.Server
         public double BuyIn, Fee, Prize, StartChips;
         public DateTime StartUtc;
         public bool IsFast, IsTurbo, IsBounty, IsReEntry, IsLateReg, ReBuys, AddOns, AcceptTicket;
+        /// <summary>A sit-and-go whose empty seats house players take after a registration (TourneyServer.HouseFillDelay); Deal: the deal (ICM) is offered at the final table.</summary>
+        public bool HouseFill, Deal;
+        /// <summary>Rebuys are open for this many levels; the add-on break follows.</summary>
+        public int RebuyLevels = 2;
+        /// <summary>The running tournament (its table, level and places), from its start.</summary>
+        public TourneyRun Run;
         /// <summary>Other ways to pay the entry: tourney chips and VIP points (0: not accepted).</summary>
         public double TourneyChips, VipPoints;
         public int LevelMinutes = 10, MoveSeconds = 15, BonusSeconds = 30;
@@ -90,6 +96,7 @@ namespace BraroDex.Server
             var now = DateTime.UtcNow;
             Tourneys.Add(new Tourney { Id = 5001, Name = "Daily Freeroll", GameId = 9, BuyIn = 0, Fee = 0, Prize = 1000, StartChips = 3000, MaxPlayers = 100, StartUtc = now.AddHours(2), IsLateReg = true, ReBuys = true, AddOns = true });
             Tourneys.Add(new Tourney { Id = 5002, Name = "Turbo Omaha SNG", GameId = 10, Limit = "PL", BuyIn = 50, Fee = 5, Prize = 300, StartChips = 1500, MaxPlayers = 6, StartUtc = now.AddMinutes(30), IsTurbo = true, IsFast = true, ColorCode = "#ffc875", AcceptTicket = true, TourneyChips = 55, VipPoints = 550 });
+            Tourneys.Add(new Tourney { Id = 5004, Name = "Hold'em Sit & Go", GameId = 8, BuyIn = 10, Fee = 1, Prize = 30, StartChips = 1500, MaxPlayers = 3, StartUtc = now.AddHours(1), ReBuys = true, AddOns = true, Deal = true, HouseFill = true, ColorCode = "#37c766" });
             Tourneys.Add(new Tourney { Id = 5003, Name = "Sunday Major", GameId = 9, BuyIn = 100, Fee = 10, Prize = 2500, StartChips = 10000, MaxPlayers = 200, StartUtc = now.AddDays(1), IsReEntry = true, ColorCode = "#f3595b" });
         }
 
@@ -239,10 +246,11 @@ namespace BraroDex.Server
                 bool stt = t.GameId == 8 || t.GameId == 10;
                 return new JObject
                 {
-                    ["Tournamentid"] = t.Id.ToString(), ["TourID"] = t.Id, ["TournamentName"] = t.Name, ["TourName"] = t.Name, ["tableid"] = "",
+                    ["Tournamentid"] = t.Id.ToString(), ["TourID"] = t.Id, ["TournamentName"] = t.Name, ["TourName"] = t.Name, ["tableid"] = t.Run?.Table.Id.ToString() ?? "",
                     ["GameID"] = t.GameId.ToString(), ["GameType"] = GameName(t.GameId.ToString()), ["TourType"] = stt ? "STT" : "MTT", ["MoneyType"] = "R",
                     ["StakeType"] = t.Limit, ["Maxplayers"] = t.MaxPlayers.ToString(), ["Status"] = t.Status,
-                    ["TourStart"] = t.StartUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), ["CurrentLevel"] = Level(t).ToString(),
+                    ["TourStart"] = t.StartUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), ["CurrentLevel"] = Blinds(t),
+                    ["TourneyIP"] = "127.0.0.1", ["TourneyPORT"] = TourneyServer.Port,
                     ["LevelTime"] = t.LevelMinutes.ToString(), ["ReBuyChips"] = t.ReBuys ? N(t.StartChips) : "0", ["AddonChips"] = t.AddOns ? N(t.StartChips) : "0",
                     ["BuyIn"] = t.BuyIn + t.Fee == 0 ? "FREEROLL" : N(t.BuyIn) + "-" + N(t.Fee), ["TourneyChips"] = t.TourneyChips, ["VipPoints"] = t.VipPoints,
                     ["IsFreeRoll"] = t.BuyIn + t.Fee == 0 ? "Y" : "N", ["AcceptTicket"] = t.AcceptTicket ? "Y" : "N",
@@ -257,8 +265,16 @@ namespace BraroDex.Server
         /// <summary>Level reached by a running tournament (a new one every LevelMinutes from the start); 0 before the start.</summary>
         static int Level(Tourney t)
         {
+            if (t.Run != null) return t.Run.Level;
             if (t.Status != "Running") return 0;
             return 1 + (int)Math.Max(0, (DateTime.UtcNow - t.StartUtc).TotalMinutes / t.LevelMinutes);
+        }
+
+        /// <summary>The current level's blinds, "sb/bb" (level 1's before the start).</summary>
+        static string Blinds(Tourney t)
+        {
+            var (sb, bb, _) = TourneyRun.Blinds(Math.Max(1, Level(t)));
+            return N(sb) + "/" + N(bb);
         }
 
         /// <summary>GetTourneyInfoData: the in-game tournament information panel.</summary>

@@ -46,7 +46,7 @@ namespace BraroDex.Server
     /// Omaha Hi-Lo (GameID 3) is played for the high hand only. In the run-it-twice games (13, 14, 19, 24, 26) an all-in before the river
     /// asks the humans still in the hand (the house accepts); if all accept, the rest of the board is dealt twice and each pot split in halves.
     /// </summary>
-    sealed class RingGame
+    sealed partial class RingGame
     {
         sealed class Seat
         {
@@ -102,17 +102,23 @@ namespace BraroDex.Server
             Table = table;
         }
 
+        /// <summary>A tournament's table: the run's players, levels and rules (RingGame.Tourney.cs).</summary>
+        public RingGame(TableServer server, ServerHost host, RingTable table, TourneyRun run) : this(server, host, table) => this.run = run;
+
+        TimeSpan TurnTimeout => run?.Server.TurnTimeout ?? server.TurnTimeout;
+        TimeSpan HandPause => run?.Server.HandPause ?? server.HandPause;
+        TimeSpan HouseThink => run?.Server.HouseThink ?? server.HouseThink;
         bool Fixed => Table.StakeType == "FL" || Table.StakeType == "BL";
         bool PotLimit => Table.StakeType == "PL";
         double FixedSize => street < 2 ? Table.BB : 2 * Table.BB;
         bool RunTwiceGame => Table.GameId is "13" or "14" or "19" or "24" or "26";
-        int HoleCount => Table.GameId switch { "2" or "3" or "14" => 4, "18" or "19" => 5, "23" or "24" => 6, "25" or "26" => 7, _ => 2 };
+        int HoleCount => Table.GameId switch { "2" or "3" or "14" or "10" or "11" => 4, "18" or "19" => 5, "23" or "24" => 6, "25" or "26" => 7, _ => 2 };
         static string N(double d) => ServerHost.Num(d);
         static double R(double d) => Math.Round(d, 2);
         void Log(string text) => ServerHost.Log($"[table {Table.Id}] {text}");
         Prefs Pref(Account a) { if (!prefs.TryGetValue(a, out var p)) prefs[a] = p = new Prefs(); return p; }
         Player InHand(Seat s) => s == null ? null : hand.FirstOrDefault(h => h.Seat == s);
-        List<Seat> Eligible() => seats.Values.Where(p => !p.SittingOut && p.Chips > 0 && (p.Session != null || p.House)).ToList();
+        List<Seat> Eligible() => run != null ? seats.Values.Where(p => p.Chips > 0).ToList() : seats.Values.Where(p => !p.SittingOut && p.Chips > 0 && (p.Session != null || p.House)).ToList();
 
         #region Sending and timer
         void To(TableSession s, string line)
@@ -193,7 +199,7 @@ namespace BraroDex.Server
         string MoveLine(Player h, Options o)
         {
             long chips = (long)Math.Floor(h.Seat.Chips) + 5000;      // the client passes [14]/[15] minus 5000 to its buttons as the player's chips
-            return string.Join("\t", "MOVE", h.No, o.Buttons, h.Seat.Name, 0, (long)server.TurnTimeout.TotalMilliseconds, N(PotTotal), N(o.Call),
+            return string.Join("\t", "MOVE", h.No, o.Buttons, h.Seat.Name, 0, (long)TurnTimeout.TotalMilliseconds, N(PotTotal), N(o.Call),
                 N(currentBet), N(h.Bet), N(h.Seat.Chips), rec.HandNo, street, N(o.Min), chips, chips, o.Values);
         }
         #endregion
@@ -229,6 +235,7 @@ namespace BraroDex.Server
                 To(s, "RESERVEDSEATS\t" + string.Join(",", reserved.Keys));
                 To(s, $"GAMERAKE\t{N(Table.RakePercent)}\t{N(Table.MaxRake)}");
                 To(s, $"OK\t{s.Ident}\t{mine?.No ?? -1}\t{s.Id}");
+                if (run != null) TourneyJoined(s, mine);
                 if (mine == null && IsFull) To(s, "TABLEFULL");
                 if (phase == Phase.Betting)
                 {
@@ -263,6 +270,7 @@ namespace BraroDex.Server
             var mine = seats.Values.FirstOrDefault(p => p.Session == s);
             if (mine == null) return;
             mine.Session = null;
+            if (run != null) { Log($"{mine.Name} left the tournament table: the seat plays on (checks or folds)"); return; }
             if (InHand(mine) != null)
             {
                 mine.LeaveAfterHand = true;
@@ -283,6 +291,7 @@ namespace BraroDex.Server
                 if (!sessions.Contains(s)) { Log($"{s.Ident}: {f[0]} from a session that left the table, ignored"); return; }
                 var me = seats.Values.FirstOrDefault(p => p.Session == s);
                 string verb = f[0].Trim().ToUpperInvariant();
+                if (run != null && TourneyHandle(s, me, verb, f)) return;
                 switch (verb)
                 {
                     case "RESERVE": Reserve(s, me, Int(f, 2)); break;
@@ -484,7 +493,7 @@ namespace BraroDex.Server
             if (played != null) played.EndChips = p.Chips;
             double back = R(p.Chips + p.PendingReload);
             p.Chips = p.PendingReload = 0;
-            if (back > 0 && !p.House) AddToAccount(p.Account, back);
+            if (back > 0 && !p.House && run == null) AddToAccount(p.Account, back);
             lock (host.Lobby)
             {
                 Table.Seats.Remove(p.No);
@@ -538,15 +547,15 @@ namespace BraroDex.Server
         void ScheduleStart()
         {
             HouseCheck();
-            if (phase != Phase.Idle || Eligible().Count < 2) return;
+            if (phase != Phase.Idle || Eligible().Count < 2 || (run != null && !TourneyMayDeal())) return;
             phase = Phase.Starting;
-            Schedule(server.HandPause, BeginHand);
+            Schedule(HandPause, BeginHand);
         }
 
         /// <summary>Between hands: exactly one seated human (not sitting out) gets the house player, with the table's maximum buy-in from no account; otherwise it stands up.</summary>
         void HouseCheck()
         {
-            if (phase != Phase.Idle) return;
+            if (phase != Phase.Idle || run != null) return;
             int humans = seats.Values.Count(p => !p.House && !p.SittingOut && p.Session != null);
             var house = seats.Values.FirstOrDefault(p => p.House);
             if (house != null && humans != 1) StandUp(house, false);
@@ -579,13 +588,13 @@ namespace BraroDex.Server
             blindAsk.Clear();
             foreach (var (p, small) in new[] { (sb, true), (bb, false) })
             {
-                if (p.House || Pref(p.Account).AutoPost) continue;
+                if (p.House || run != null || Pref(p.Account).AutoPost) continue;
                 blindAsk.Add(p.No);
                 To(p.Session, $"{(small ? "POSTSMALLBLIND" : "POSTBIGBLIND")}\t{p.Name}\t{N(small ? Table.SB : Table.BB)}\t{Table.Id}\t{p.No}");
             }
             if (blindAsk.Count == 0) { StartHand(); return; }
             phase = Phase.Blinds;
-            Schedule(server.TurnTimeout, () =>
+            Schedule(TurnTimeout, () =>
             {
                 foreach (int no in blindAsk)
                     if (seats.TryGetValue(no, out var p))
@@ -647,6 +656,7 @@ namespace BraroDex.Server
             var bb = hand.First(h => h.No == planBb);
             Post(hand.First(h => h.No == planSb), Table.SB, "SB");
             Post(bb, Table.BB, "BB");
+            if (run != null) PostAntes();
             currentBet = Table.BB; betCount = 1;
             var last = bb;
             var utg = hand[(hand.IndexOf(bb) + 1) % hand.Count];
@@ -734,7 +744,7 @@ namespace BraroDex.Server
         {
             toAct = h;
             All(MoveLine(h, Offer(h)));
-            long ms = (long)server.TurnTimeout.TotalMilliseconds;
+            long ms = (long)TurnTimeout.TotalMilliseconds;
             foreach (var s in sessions.ToList())
                 if (s != h.Seat.Session) To(s, $"PLAYERACTION\t{h.No}\t{h.Seat.Name}\t{ms}");
             foreach (var x in hand)
@@ -743,12 +753,17 @@ namespace BraroDex.Server
                     var xo = Offer(x);
                     To(x.Seat.Session, $"PREPLAYBTNS\t{x.No}\t{xo.Buttons}\t{N(xo.Call)}");
                 }
-            if (h.Seat.House)
+            if (run != null && h.Seat.Session == null && !h.Seat.House)     // a tournament player away from the table checks or folds at once
             {
-                Schedule(server.HouseThink, () => Move(h.Seat.Name, h.Seat, currentBet - h.Bet <= 0 ? "CHECK" : "CALL", 0));      // a call beyond its stack is all-in
+                Schedule(HouseThink, () => Act(h, currentBet - h.Bet <= 0 ? "CHECK" : "FOLD", 0));
                 return;
             }
-            Schedule(server.TurnTimeout, () =>
+            if (h.Seat.House)
+            {
+                Schedule(HouseThink, () => Move(h.Seat.Name, h.Seat, currentBet - h.Bet <= 0 ? "CHECK" : "CALL", 0));      // a call beyond its stack is all-in
+                return;
+            }
+            Schedule(TurnTimeout, () =>
             {
                 if (phase != Phase.Betting || toAct != h) return;
                 Log($"{h.Seat.Name} at seat {h.No} timed out");
@@ -871,7 +886,7 @@ namespace BraroDex.Server
         }
 
         /// <summary>RUNITTWICEALLOW [1] seat [2] user [3] ms to answer (RUNITTWICEACCEPT / RUNITTWICEREJECT).</summary>
-        string AllowLine(Player h) => $"RUNITTWICEALLOW\t{h.No}\t{h.Seat.Name}\t{(long)server.TurnTimeout.TotalMilliseconds}";
+        string AllowLine(Player h) => $"RUNITTWICEALLOW\t{h.No}\t{h.Seat.Name}\t{(long)TurnTimeout.TotalMilliseconds}";
 
         /// <summary>Once a hand at a run-it-twice table: with two or more players in, nobody left to bet (all all-in, or all but one) and the river not dealt,
         /// asks every human still in the hand; the house player accepts, a player who is gone rejects.</summary>
@@ -883,7 +898,7 @@ namespace BraroDex.Server
             foreach (var h in live.Where(h => !h.Seat.House)) ritAnswers[h] = h.Seat.Session == null ? false : null;
             Log($"asking {string.Join(", ", ritAnswers.Keys.Select(h => h.Seat.Name))} to run it twice");
             foreach (var h in ritAnswers.Where(a => a.Value == null).Select(a => a.Key)) To(h.Seat.Session, AllowLine(h));
-            Schedule(server.TurnTimeout, RunTwiceDecided);      // no answer is a reject
+            Schedule(TurnTimeout, RunTwiceDecided);      // no answer is a reject
             if (ritAnswers.Values.All(a => a != null)) RunTwiceDecided();
             return true;
         }
@@ -1085,7 +1100,7 @@ namespace BraroDex.Server
             rec.Ended = DateTime.Now;
             foreach (var h in hand)
                 if (seats.TryGetValue(h.No, out var p) && p == h.Seat) rec.Players.First(r => r.Seat == h.No).EndChips = p.Chips;
-            Schedule(server.HandPause, ClearAndNext);
+            Schedule(HandPause, ClearAndNext);
         }
 
         /// <summary>The hand is filed; CLEARTABLE; leavers stand up, reloads join the stacks, a busted player sits out; then the next hand.</summary>
@@ -1100,6 +1115,7 @@ namespace BraroDex.Server
             pot = currentBet = 0;
             toAct = null;
             phase = Phase.Idle;
+            if (run != null) { TourneyAfterHand(done); return; }
             foreach (var p in seats.Values.ToList())
             {
                 if (p.LeaveAfterHand || (p.Session == null && !p.House)) { StandUp(p, p.WatchAfter && p.Session != null); continue; }

@@ -27,6 +27,8 @@ namespace BraroDex.Server
         public TableServer TableServer { get; private set; }
         /// <summary>The Cobra table socket (fixed port 9101), its timings and rule limits.</summary>
         public CobraServer CobraServer { get; private set; }
+        /// <summary>The tournaments' start and their table (port 9880): its timings.</summary>
+        public TourneyServer Tourneys { get; private set; }
         /// <summary>The reports of abuse (OtherUserComplaint), oldest first; lock the list while reading it.</summary>
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
@@ -60,6 +62,7 @@ namespace BraroDex.Server
                 h.WebPort = h.web.Port;
                 h.TableServer = new TableServer(h);
                 h.CobraServer = new CobraServer(h);
+                h.Tourneys = new TourneyServer(h);
                 return h;
             }
             catch
@@ -75,10 +78,14 @@ namespace BraroDex.Server
             try { db?.Dispose(); } catch { }
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
+            try { Tourneys?.Dispose(); } catch { }
         }
 
         /// <summary>A balance moved outside the tables: the player's main sockets get his CREDITINFO.</summary>
         internal void CreditChanged(Account a) => db?.SendCredit(a);
+
+        /// <summary>A line to the player's main sockets.</summary>
+        internal void TellMain(Account a, string line) => db?.SendTo(a, line);
 
         /// <summary>A port nobody listens on right now.</summary>
         internal static int FreePort()
@@ -114,9 +121,17 @@ namespace BraroDex.Server
 
         internal static string Num(double d) => d.ToString("0.##", CultureInfo.InvariantCulture);
 
+        /// <summary>BRARODEX_SERVER_LOG: a file the log is also written to (the tests' console is not shown).</summary>
+        static readonly string LogFile = Environment.GetEnvironmentVariable("BRARODEX_SERVER_LOG") is string f && f.Length > 0 ? f : null;
+
         public static void Log(string line)
         {
-            lock (logLock) Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture) + " " + line);
+            lock (logLock)
+            {
+                string text = DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture) + " " + line;
+                Console.WriteLine(text);
+                if (LogFile != null) try { File.AppendAllText(LogFile, text + "\n"); } catch { }
+            }
         }
     }
 }

@@ -71,7 +71,7 @@ namespace BraroDex.Server
         internal TableServer(ServerHost host)
         {
             this.host = host;
-            foreach (int port in RingPorts.Keys.OrderBy(p => p))
+            foreach (int port in RingPorts.Keys.Append(TourneyServer.Port).OrderBy(p => p))
             {
                 var l = new TcpListener(IPAddress.Loopback, port);
                 l.Start();
@@ -131,6 +131,18 @@ namespace BraroDex.Server
         {
             var a = f.Length > 3 ? host.Accounts.ByNameOrEmail(f[1].Trim()) : null;
             if (a == null) { ServerHost.Log($"[table:{s.Port} {s.Peer}] JOINTBL for unknown user '{(f.Length > 1 ? f[1] : "")}', ignored"); return; }
+            if (s.Port == TourneyServer.Port)                                                     // JOINTBL user, TourneyID, tableid, TourneyIP, IP, UserId
+            {
+                var tg = host.Tourneys.GameFor(f[2]);
+                if (tg == null) { ServerHost.Log($"[table:{s.Port} {s.Peer}] JOINTBL for tournament '{f[2]}', which is not running, ignored"); return; }
+                var prev = s.Game;
+                if (prev != null && (prev != tg || s.Account != a)) prev.Disconnected(s);
+                s.Account = a;
+                s.Ident = f[1].Trim();
+                s.Game = tg;
+                tg.Join(s);
+                return;
+            }
             RingTable t = null;
             if (int.TryParse(f[3].Trim(), out int id)) lock (host.Lobby) t = host.Lobby.Tables.FirstOrDefault(x => x.Id == id);
             if (t == null || t.GameId == "27") { ServerHost.Log($"[table:{s.Port} {s.Peer}] JOINTBL for '{f[3]}', which is no ring table, ignored"); return; }

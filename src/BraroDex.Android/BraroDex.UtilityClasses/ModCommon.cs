@@ -597,6 +597,7 @@ namespace BraroDex.UtilityClasses
 
                 MessagingCenter.Unsubscribe<App>(Application.Current, "LoadValuesAfterLogin");
                 MessagingCenter.Unsubscribe<App, string[]>(Application.Current, "OPENTOURNAMENTTABLE");
+                MessagingCenter.Unsubscribe<App>(Application.Current, "NotificationsClosed");
                 MessagingCenter.Unsubscribe<App, bool>(Application.Current, "ShowTableGameTable");
                 MessagingCenter.Unsubscribe<App, string>(Application.Current, "UpdatePlayerNickName");
                 MessagingCenter.Unsubscribe<byte[]>(Application.Current, "ImageSelected");

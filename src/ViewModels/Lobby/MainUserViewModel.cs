@@ -108,6 +108,10 @@ namespace BraroDex.ViewModels.Lobby
                         VIPChips = Convert.ToDouble(cmd[3], App.CustCultureInfo);
                         PlayerTourneyChips = Convert.ToDouble(cmd[4], App.CustCultureInfo);
                         break;
+                    case "OPENTOURNAMENTTABLE":                                                 // a tournament the player registered for has started:
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>                      // [1] id, [2] name, [3] the ~ record MainLobby reads
+                            Xamarin.Forms.MessagingCenter.Send<App, string[]>((App)Xamarin.Forms.Application.Current, "OPENTOURNAMENTTABLE", cmd));
+                        break;
                     case "GSMBROADCASTINVITATION":                                              // another player's invitation, as the tables show it
                         CustomToast.ShortMessage(cmd[1]);
                         break;

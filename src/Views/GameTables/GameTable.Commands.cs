@@ -136,6 +136,10 @@ namespace BraroDex.Views.GameTables
                         if (App.objMainUserViewModel.UserEmail.ToUpper() == e.objCommandDetails[1].Trim().ToUpper() && GetPlayerComponent(Convert.ToInt32(e.objCommandDetails[2]))?.PlayerStatus == PlayerState.AVIALABLETOSEAT)
                             PlayerControl_OnSeatHereClicked(Convert.ToInt32(e.objCommandDetails[2]), "SEATONTABLE");
                         break;
+                    default:
+                        if (IsTourney)
+                            TourneyCommand(e);
+                        break;
                 }
                 objBaseGameTableAllCommandAction?.NotifyPlayerControl(e.playerSeatNo, e.command, e.objCommandDetails);
             }

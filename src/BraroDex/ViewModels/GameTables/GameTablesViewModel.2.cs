@@ -663,6 +663,7 @@ namespace BraroDex.ViewModels.GameTables
                                 UpdateGameTableAllCommands?.Invoke(new CmdEventArgs(0, cmd[0], cmd));
                                 break;
                             case "ICMAGREEDCOUNT":
+                            case "ICMDECLINED":
                                 UpdateGameTableAllCommands?.Invoke(new CmdEventArgs(0, cmd[0], cmd));
                                 break;
                             case "PROGRESSIVE":

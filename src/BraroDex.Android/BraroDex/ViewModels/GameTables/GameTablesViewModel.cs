@@ -309,7 +309,7 @@ namespace BraroDex.ViewModels.GameTables
                         GameID = tempObj.GameID;
                         StakeType = "NL";
                         TourneyIP = tempObj.TourneyIP;
-                        TourneyPORT = tempObj.TourneyPORT;
+                        TourneyPORT = Convert.ToString(tempObj.TourneyPORT);          // an int in TournamentInfo
 
                         if (tempObj.GameID == "9" || tempObj.GameID == "11")
                         {

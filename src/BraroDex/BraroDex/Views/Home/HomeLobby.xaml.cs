@@ -76,6 +76,7 @@ namespace BraroDex.Views.Home
                     else
                     {
                         lblCashGame.Text = "How to play";
+                        MessagingCenter.Send((App)Application.Current, "NotificationsClosed");      // no notifications: the lobby may show started tournaments now
                     }
                     if (App.objMainUserViewModel != null)
                     {
@@ -102,7 +103,9 @@ namespace BraroDex.Views.Home
             {
                 try
                 {
-                    await PopupNavigation.Instance.PushAsync(new NotificationBaners(), true);
+                    NotificationBaners notifications = new NotificationBaners();
+                    notifications.PopupClose += () => MessagingCenter.Send((App)Application.Current, "NotificationsClosed");     // as MainLobby.ShowNotificationPage: then the started tournaments
+                    await PopupNavigation.Instance.PushAsync(notifications, true);
                 }
                 catch (Exception ex)
                 {

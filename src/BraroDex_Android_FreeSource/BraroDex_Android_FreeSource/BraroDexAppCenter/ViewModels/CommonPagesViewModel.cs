@@ -97,9 +97,11 @@ namespace BraroDex.ViewModels.CommanPages
                 {
                     MessagingCenter.Send<App, object>((App)Application.Current, "ShowTableFromActiveList", TourneyInfo);
                 }
+                MessagingCenter.Send((App)Application.Current, "RemoveGameLoadingPage");      // the table is open (or none came): the loading popup goes
             }
             catch (Exception ex)
             {
+                MessagingCenter.Send((App)Application.Current, "RemoveGameLoadingPage");
                 ModCommon.TraceLog("Error CommonPagesViewModel-GetRunningTourneyData " + ex.Message);
             }
         }
