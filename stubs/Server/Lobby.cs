@@ -233,6 +233,20 @@ namespace BraroDex.Server
             }
         }
 
+        /// <summary>GetMyActiveTableData's MTTList: the running tournaments where the user has a seat, as MTTListDetails.</summary>
+        public JArray ActiveTourneyRows(string userName)
+        {
+            lock (this)
+                return new JArray(Tourneys.Where(t => userName != null && t.Run != null && !t.Run.Finished && t.Run.Table.Seats.ContainsValue(userName)).Select(t => new JObject
+                {
+                    ["TournamentID"] = t.Id, ["TournamentName"] = t.Name, ["TableName"] = t.Name, ["tableid"] = t.Run.Table.Id.ToString(), ["MoneyType"] = "R",
+                    ["GameID"] = t.GameId.ToString(), ["Limit"] = t.Limit, ["IP"] = "127.0.0.1", ["Port"] = TourneyServer.Port,
+                    ["TournamentType"] = t.GameId == 8 || t.GameId == 10 ? "STT" : "MTT", ["GameType"] = GameName(t.GameId.ToString()), ["Maxplayers"] = t.Run.Table.MaxPlayers.ToString(),
+                    ["CurrentLevel"] = Blinds(t), ["StartDate"] = t.StartUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+                    ["LevelTime"] = t.LevelMinutes.ToString(), ["ReBuyChips"] = t.ReBuys ? N(t.StartChips) : "0", ["AddonChips"] = t.AddOns ? N(t.StartChips) : "0",
+                }));
+        }
+
         public Tourney TourneyById(string id) => Tourneys.FirstOrDefault(t => t.Id.ToString() == id);
 
         /// <summary>GetTournamentInfo: the tournament's entry terms and state as TournamentInfo, with its registered players (Sr in order of

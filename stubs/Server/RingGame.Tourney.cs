@@ -232,6 +232,7 @@ namespace BraroDex.Server
                 h.Total = R(h.Total + put);
                 pot = R(pot + put);
                 h.AllIn = h.Seat.Chips <= 0;
+                rec.Actions.Add(new HandActionRecord { Street = Streets[0], Seat = h.No, User = h.Seat.Name, Verb = "ANTE", Amount = put, BetTo = h.Bet, AllIn = h.AllIn });
                 All($"CREDIT\t{N(h.Seat.Chips)}\t{h.No}");
             }
             All($"MOVEANTE\t{N(pot)}");

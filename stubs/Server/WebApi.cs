@@ -374,13 +374,15 @@ namespace BraroDex.Server
         /// the result (4): ActionValues the board so far as card numbers ("" before the flop), or the winning hand's name on the result row; ActionAmount
         /// the pot as the street starts, the whole pot on the result row; TransDate when the street began; GHH the players' actions (ActionType the
         /// recorded verb, ALLIN for an all-in, WINNER on the result row) with PlayerCurrentCredit the stack after it. No such hand: an empty ObjGamestatus.
-        /// The table server plays no tournament tables, so GetTourneyHandDetailsData finds none of its hands.</summary>
+        /// GetTourneyHandDetailsData finds the hands of the tournament tables (of TournamentId when given), GetHandDetailsData those of the ring tables.</summary>
         object HandDetails(JToken p, bool tourney)
         {
             long no = long.TryParse(Str(p, "HandId"), out long n) ? n : 0;
             int game = Int(p, "GameId");
             HandRecord h;
-            lock (host.TableServer.Hands) h = tourney ? null : host.TableServer.Hands.FirstOrDefault(x => x.HandNo == no && (game == 0 || x.GameId == game.ToString()));
+            string tid = Str(p, "TournamentId");
+            bool TourneyHand(HandRecord x) => x.GameId is "8" or "9" or "10" or "11" && (tid.Length == 0 || (x.TableId / 10).ToString() == tid);     // a tournament's table id is its id and a digit
+            lock (host.TableServer.Hands) h = host.TableServer.Hands.FirstOrDefault(x => x.HandNo == no && (tourney ? TourneyHand(x) : !TourneyHand(x) && (game == 0 || x.GameId == game.ToString())));
             var rows = new JArray();
             if (h == null) { ServerHost.Log($"[web] {(tourney ? "tournament " + Str(p, "TournamentId") + " " : "")}hand {no} of GameID {game}: not found"); return new JObject { ["ObjGamestatus"] = rows }; }
             var stack = h.Players.ToDictionary(x => x.Seat, x => x.StartChips);
@@ -468,7 +470,7 @@ namespace BraroDex.Server
         object GetMyActiveTableData(JToken p, HttpListenerRequest r)
         {
             string user = UserOf(p)?.UserName;
-            var mtt = new JArray();
+            var mtt = host.Lobby.ActiveTourneyRows(user);
             return new JObject { ["TableListAll"] = new JArray(host.Lobby.ActiveFor(user).Select(t => host.Lobby.Row(t, user))), ["MTTList"] = mtt };
         }
     }

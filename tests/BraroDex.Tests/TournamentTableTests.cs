@@ -7,7 +7,7 @@ using Xunit;
 namespace BraroDex.Tests
 {
     [Collection("Program")]
-    public class TournamentTableTests
+    public class TournamentTableTests : IDisposable
     {
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);          // the table's animations run behind the lines
         const string Name = "Mona's Sit & Go";
@@ -17,6 +17,8 @@ namespace BraroDex.Tests
         public TournamentTableTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
+            BraroDex.App.PlayerCardsList.Clear();
             if (fixture.Server.Accounts.ByNameOrEmail("mona") == null)
                 fixture.Server.Accounts.Add(new Account { UserName = "mona", Password = "mona1234", Email = "mona@example.com", Mobile = "9876500050", PlayerChip = 100 });
             lock (fixture.Server.Lobby)
@@ -29,6 +31,13 @@ namespace BraroDex.Tests
                         ReBuys = true, AddOns = true, Deal = true, HouseFill = true, RebuyLevels = 1,
                     });
             }
+        }
+
+        /// <summary>The tournament table this test's phone left open goes from the app's static list, as it would with its process.</summary>
+        public void Dispose()
+        {
+            BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();
+            BraroDex.App.PlayerCardsList.Clear();
         }
 
         static void Do(PhoneHost phone, string error) => Assert.True(error == null, error + "\n" + phone.Screen());

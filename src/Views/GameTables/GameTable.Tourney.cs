@@ -104,7 +104,9 @@ namespace BraroDex.Views.GameTables
                         case "FINALTBL":
                             lblTourneyStatus.Text = "Final table";
                             break;
-                        case "VISIBLEICM":
+                        case "VISIBLEICM":                                              // the slide-up panel's "Make a Deal" box (ICM true/false) shows
+                            if (slideUp != null)
+                                slideUp.IsDealEnable = true;
                             lblTourneyStatus.Text = "A deal is offered.";
                             break;
                         case "FINALDEAL":                                               // [1] n]name-amount|... [2] seconds [3] seconds gone
