@@ -27,6 +27,8 @@ namespace BraroDex.Server
         public TableServer TableServer { get; private set; }
         /// <summary>The Cobra table socket (fixed port 9101), its timings and rule limits.</summary>
         public CobraServer CobraServer { get; private set; }
+        /// <summary>The tournaments' start and their table (port 9880): its timings.</summary>
+        public TourneyServer Tourneys { get; private set; }
         /// <summary>The reports of abuse (OtherUserComplaint), oldest first; lock the list while reading it.</summary>
         public readonly List<Complaint> Complaints = new List<Complaint>();
         /// <summary>The clubs' notes on players, by (club id, player's user id), that GetClubPlayerNote answers; nothing in the client writes them. Lock while using it.</summary>
@@ -62,6 +64,7 @@ namespace BraroDex.Server
                 h.WebPort = h.web.Port;
                 h.TableServer = new TableServer(h);
                 h.CobraServer = new CobraServer(h);
+                h.Tourneys = new TourneyServer(h);
                 return h;
             }
             catch
@@ -77,6 +80,7 @@ namespace BraroDex.Server
             try { db?.Dispose(); } catch { }
             try { TableServer?.Dispose(); } catch { }
             try { CobraServer?.Dispose(); } catch { }
+            try { Tourneys?.Dispose(); } catch { }
         }
 
         /// <summary>A balance moved outside the tables: the player's main sockets get his CREDITINFO.</summary>
@@ -94,6 +98,9 @@ namespace BraroDex.Server
             Log($"reply to {user}'s feedback: {text}");
             return true;
         }
+
+        /// <summary>A line to the player's main sockets.</summary>
+        internal void TellMain(Account a, string line) => db?.SendTo(a, line);
 
         /// <summary>A port nobody listens on right now.</summary>
         internal static int FreePort()
