@@ -31,7 +31,6 @@ namespace BraroDex.Droid
             DependencyService.Register<ICloseApplication, CloseApplication>();
             DependencyService.Register<AppVersionBuild, VersionBuildAndroid>();
             DependencyService.Register<ISetting, SettingAndroid>();
-            DependencyService.Register<IDownloader, Downloader>();
 
             LoadApplication(new App());
         }

@@ -1,8 +1,0 @@
-using BraroDex.Models;
-
-namespace BraroDex.Droid.Interface
-{
-    class Downloader : IDownloader
-    {
-    }
-}
