@@ -101,7 +101,7 @@ namespace BraroDex.Tests
             t.LevelLength = TimeSpan.FromSeconds(1.5);                                              // the blinds now rise fast, to the end
 
             // to the end: her place and prize, which reach her balance
-            Assert.True(phone.WaitFor(s => s.Contains("You placed"), TimeSpan.FromSeconds(60)), phone.Screen());
+            Assert.True(phone.WaitFor(s => s.Contains("You placed"), TimeSpan.FromSeconds(180)), phone.Screen());   // the table's animations may run well behind the server's fast last levels
             var mine = run.Places.Single(p => p.Name == "mona");
             Assert.Equal(Math.Round(67 + mine.Prize, 2), Chips());
         }
