@@ -69,6 +69,7 @@ namespace BraroDex.Tests
                 Do(phone, phone.Tap("chkMutePlayer"));
                 WaitFor(phone, s => s.Contains("#BG_PlayerAvatar AvatarPurple"));
                 Do(phone, phone.Tap("ImgClosePopup"));
+                WaitFor(phone, s => TableTests.Seat(s, 1).Contains("Smallplayerbox_bg_Purple.png"));        // her seat's name box takes the note's colour
                 Assert.Contains("\"" + gina.UserId + "\":{\"PlayerColorCode\":\"#ff84ff\",\"PlayerTagText\":\"slow roller\",\"IsMutePlayer\":true}",
                     SettingsImplementationChanges.PlayerNoteData);                                  // kept in the phone's settings
 
@@ -84,6 +85,7 @@ namespace BraroDex.Tests
                 phone.Dispose();
 
                 phone = SitBesideGina();                                                             // the next start: the note and the mute are still hers
+                Assert.Contains("Smallplayerbox_bg_Purple.png", TableTests.Seat(phone.Screen(), 1));
                 Do(phone, phone.Tap("Player1"));
                 WaitFor(phone, s => s.StartsWith("== ShowOtherProfileData") && s.Contains("#ColorNote \"slow roller\"") && s.Contains("#BG_PlayerAvatar AvatarPurple"));
                 Do(phone, phone.Tap("\"Report player\""));

@@ -40,6 +40,7 @@ namespace BraroDex.Views.GameTables
                 imgSlider.GestureRecognizers.Add(SliderRecognizer);
                 PlayerMenuControl.OnNewSliderClicked += PlayerMenuControl_OnNewSliderClicked;
                 MessagingCenter.Subscribe<App, string>(this, "ChangePlayerAvatar", (sender, Avatar) => ChangePlayerProfile(Avatar));
+                MessagingCenter.Subscribe<App, string[]>(this, "SetPlayerNoteColor", (sender, PlayerColorCode) => SetColorCode(PlayerColorCode));
                 LoadGameTable();
             }
             catch (Exception ex)

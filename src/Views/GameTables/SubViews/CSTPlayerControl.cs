@@ -26,7 +26,7 @@ namespace BraroDex.Views.GameTables.SubViews
             set { SetValue(PlayerSeatPositionProperty, value); }
         }
 
-        private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl;
+        private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl, ImgColorNote;
         private Label txtPlayerName, txtPlayerCredit, txtPlayerCallout, txtWinnerHandStrength;
         private readonly StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
         private readonly TapGestureRecognizer AddPlayerControlRecognizer = new TapGestureRecognizer();
@@ -81,6 +81,10 @@ namespace BraroDex.Views.GameTables.SubViews
                 PlayerAvatar = new Image { HorizontalOptions = LayoutOptions.Center, Aspect = Aspect.AspectFill };
                 PlayerAvatar.SetBinding(Image.SourceProperty, new Binding("OBJPlayerModel.PlayerImageURL", BindingMode.OneWay, SetProfileImage));
                 Children.Add(PlayerAvatar, 0, 1);
+
+                ImgColorNote = new Image { Aspect = Aspect.Fill };                                          // the name box, coloured by the player's note
+                ImgColorNote.SetBinding(Image.SourceProperty, "OBJPlayerModel.PlayerColorNoteSource");
+                Children.Add(ImgColorNote, 0, 2);
 
                 txtPlayerName = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.White };
                 txtPlayerName.SetBinding(Label.TextProperty, "OBJPlayerModel.PlayerDisplayName");
@@ -203,6 +207,7 @@ namespace BraroDex.Views.GameTables.SubViews
                             OBJPlayerModel.PlayerImageURL = string.Empty;
                             OBJPlayerModel.PlayerCredit = 0;
                             OBJPlayerModel.PlayerId = 0;
+                            OBJPlayerModel.PlayerColorNoteSource = "name_chips.png";
                             OBJPlayerModel.IsDealer = false;
                             OBJPlayerModel.PlayerCalloutText = string.Empty;
                             OBJPlayerModel.WinnerHandStrength = string.Empty;
@@ -234,6 +239,7 @@ namespace BraroDex.Views.GameTables.SubViews
                             OBJPlayerModel.PlayerCredit = Convert.ToDouble(e.objCommandDetails[6]);
                             OBJPlayerModel.PlayerVIPLevel = e.objCommandDetails[11];
                             OBJPlayerModel.PlayerId = Convert.ToInt32(e.objCommandDetails[16]);
+                            OBJPlayerModel.PlayerColorNoteSource = ModCommon.GetColorImageBG(SettingsImplementationChanges.ObjPlayerNote.TryGetValue(OBJPlayerModel.PlayerId, out PlayerNoteDetails SavedNote) ? SavedNote.PlayerColorCode : "");
                             OBJPlayerModel.PlayerImageURL = OBJPlayerModel.IsAnonymousTable ? "Annonymus_Avatar.png" : e.objCommandDetails[17];
                             break;
                         case "MYAVATAR":
