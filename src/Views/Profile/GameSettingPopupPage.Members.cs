@@ -16,14 +16,14 @@ namespace BraroDex.Views.Profile
         {
             BindingContext = vm;
             InitializeComponent();
-            PreFSlide1.PreFlopCommand += PrePostCommand1;
-            PreFSlide2.PreFlopCommand += PrePostCommand2;
-            PreFSlide3.PreFlopCommand += PrePostCommand3;
-            PreFSlide4.PreFlopCommand += PrePostCommand4;
-            PostFSlide1.PostFlopCommand += PostCommand1;
-            PostFSlide2.PostFlopCommand += PostCommand2;
-            PostFSlide3.PostFlopCommand += PostCommand3;
-            PostFSlide4.PostFlopCommand += PostCommand4;
+            PreFSlide1.BetButtonCommand += PrePostCommand1;
+            PreFSlide2.BetButtonCommand += PrePostCommand2;
+            PreFSlide3.BetButtonCommand += PrePostCommand3;
+            PreFSlide4.BetButtonCommand += PrePostCommand4;
+            PostFSlide1.BetButtonCommand += PostCommand1;
+            PostFSlide2.BetButtonCommand += PostCommand2;
+            PostFSlide3.BetButtonCommand += PostCommand3;
+            PostFSlide4.BetButtonCommand += PostCommand4;
         }
 
         protected override void OnAppearing()
