@@ -80,7 +80,7 @@ namespace BraroDex.Tests
             int turns = 0, fees = 1;
             bool declared = false, reEntered = false, won = false;
             var deadline = DateTime.UtcNow.AddSeconds(150);
-            while (!(declared && reEntered && won))
+            while (true)                                                                 // it ends only at a game's end panel
             {
                 Assert.True(DateTime.UtcNow < deadline, phone.Screen());
                 Assert.True(phone.WaitFor(s => MyTurn(s) || s.Contains("#BtnAccept") || s.Contains("#btnStartNewgame"), TimeSpan.FromSeconds(40)), phone.Screen());
