@@ -69,7 +69,7 @@ namespace BraroDex.Tests
 
             // a full table's waiting list: the seat is offered when one frees
             using var other = SocketPlayer("admin", 1003, "104", 1, 200);              // Heads Up Duel: admin and the house player fill it
-            var phone = Open("Heads Up Duel");
+            using var phone = Open("Heads Up Duel");
             WaitFor(phone, s => s.Contains("#btnJoinWaitList"));
             Do(phone, phone.Tap("btnJoinWaitList"));
             WaitFor(phone, s => s.Contains("#btnUnJoinWaitList"));
@@ -141,7 +141,6 @@ namespace BraroDex.Tests
             Do(phone, phone.Tap("\"Close\""));
             TableTests.Leave(phone);
             Assert.True(SpinWait.SpinUntil(() => Chips(vera) == before, TimeSpan.FromSeconds(45)), "leaving gave the table chips back");
-            phone.Dispose();
         }
 
         /// <summary>Vera logs in and opens the table from the real-money lobby.</summary>

@@ -81,8 +81,11 @@ namespace BraroDex.Views.GameTables
                             ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
                         break;
                     case "WAITRANK":
-                        ActionControl.JoinWaitListText = e.objCommandDetails[1];
-                        ActionControl.ControlPNLType = GameActionPanel.WAITRANKPANEL;
+                        Device.BeginInvokeOnMainThread(() =>      // after the join button's own panel change
+                        {
+                            ActionControl.JoinWaitListText = e.objCommandDetails[1];
+                            ActionControl.ControlPNLType = GameActionPanel.WAITRANKPANEL;
+                        });
                         break;
                     case "IS_SITOUT":
                     case "IS_BACK":
