@@ -444,7 +444,7 @@ namespace BraroDex.Phone
             }
         }
 
-        /// <summary>The texts shown in one row (labels, buttons, entries), else the item itself.</summary>
+        /// <summary>The texts shown in one row (labels, buttons, entries), then its pictures; else the item itself.</summary>
         static string RowText(object item, Element root)
         {
             var parts = new List<string>();
@@ -458,8 +458,8 @@ namespace BraroDex.Phone
                 foreach (var c in x.LogicalChildren) Collect(c);
             }
             if (root != null) Collect(root);
-            if (parts.Count == 0 && images.Count > 0) return string.Join(" ", images);        // a row of pictures only (a card)
-            return parts.Count == 0 ? Quote(item?.ToString()) : string.Join(" ", parts);
+            if (parts.Count == 0 && images.Count == 0) return Quote(item?.ToString());
+            return string.Join(" ", parts.Concat(images));                                   // its texts, then its pictures (a card, a tick)
         }
 
         #endregion

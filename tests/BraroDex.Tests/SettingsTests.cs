@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using BraroDex.Phone;
 using BraroDex.Server;
 using BraroDex.UtilityClasses;
@@ -16,7 +18,7 @@ namespace BraroDex.Tests
         public SettingsTests(ProgramFixture fixture)
         {
             this.fixture = fixture;
-            foreach (var (name, mobile) in new[] { ("sally", "9876500061"), ("freda", "9876500062") })
+            foreach (var (name, mobile) in new[] { ("sally", "9876500061"), ("freda", "9876500062"), ("theo", "9876500063"), ("simon", "9876500064") })
                 if (fixture.Server.Accounts.ByNameOrEmail(name) == null)
                     fixture.Server.Accounts.Add(new Account { UserName = name, Password = name + "123", Email = name + "@example.com", Mobile = mobile, PlayerChip = 1000 });
         }
@@ -166,6 +168,65 @@ namespace BraroDex.Tests
                 WaitFor(next, s => s.StartsWith("== NotificationBaners"));
             }
             finally { Environment.SetEnvironmentVariable("BRARODEX_SETTINGS_FILE", settingsFile); }
+        }
+
+        /// <summary>Runs the steps with a settings file of their own, as a new phone would have.</summary>
+        static void WithOwnSettings(Action steps)
+        {
+            string settingsFile = Environment.GetEnvironmentVariable("BRARODEX_SETTINGS_FILE");
+            Environment.SetEnvironmentVariable("BRARODEX_SETTINGS_FILE", Path.Combine(Path.GetTempPath(), "brarodex-test-" + Guid.NewGuid().ToString("N") + ".json"));
+            try { steps(); }
+            finally { Environment.SetEnvironmentVariable("BRARODEX_SETTINGS_FILE", settingsFile); }
+        }
+
+        [Fact]
+        public void TheThemePageShowsEachTableAndCardWithTheChosenOneTickedAndTheTickMovesAndIsKeptAfterARestart()
+        {
+            static bool Ticked(string s, params string[] rows) =>
+                rows.All(r => s.Contains(r + " SelectedTableTheme\n")) && Regex.Matches(s, "SelectedTableTheme").Count == rows.Length;
+            WithOwnSettings(() =>
+            {
+                using (var phone = LogIn("theo", "theo123"))
+                {
+                    Open(phone, 2, "ThemeSettingPopupPage");                                       // what the app starts with
+                    WaitFor(phone, s => s.Contains("[1] \"Lbltable 2\" GameTable2\n") && Ticked(s, "[0] \"Lbltable 1\" GameTable1", "[0] facecards1", "[2] backcard3"));
+                    Do(phone, phone.Pick("TableItemList", 3));
+                    Do(phone, phone.Pick("FaceCardItemList", 2));
+                    Do(phone, phone.Pick("BackCardItemList", 1));
+                    Assert.True(Ticked(phone.Screen(), "[3] \"Lbltable 4\" GameTable4", "[2] facecards3", "[1] backcard2"), phone.Screen());
+                    Save(phone, "lblSaveButton", "Theame save");
+                }
+                using (var next = LogIn("theo", "theo123"))                                         // the next start
+                {
+                    Open(next, 2, "ThemeSettingPopupPage");
+                    WaitFor(next, s => Ticked(s, "[3] \"Lbltable 4\" GameTable4", "[2] facecards3", "[1] backcard2"));
+                }
+            });
+        }
+
+        [Fact]
+        public void WithSitMaxLimitSavedTheBuyInFormOpensAtTheMostThePlayerMayTakeAndWithSitMinLimitAtTheMinimum()
+        {
+            WithOwnSettings(() =>
+            {
+                using var phone = LogIn("simon", "simon123");                                      // 1000 chips, at Texas Starter (40/200)
+                foreach (var (choice, amount) in new[] { ("SWMaxLBtn", "200"), ("SWMLBtn", "40") })
+                {
+                    Open(phone, 3, "GameSettingPopupPage");
+                    Do(phone, phone.Tap(choice));
+                    Save(phone, "\"Save button\"", "Game setting save");
+                    Do(phone, phone.Back());
+                    WaitFor(phone, s => s.StartsWith("== HomeLobby"));
+                    TableTests.OpenLobbyTable(phone, "Texas Starter");
+                    WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 2).Contains("EmptyPosition"));
+                    Do(phone, phone.Tap("Player2"));
+                    WaitFor(phone, s => s.StartsWith("== CreditForm") && s.Contains("#lblCurrentSlidervalue \"" + amount + "\""));
+                    Do(phone, phone.Back());
+                    WaitFor(phone, s => s.StartsWith("== GameTable"));
+                    TableTests.Leave(phone);
+                    while (!phone.Screen().StartsWith("== HomeLobby")) Do(phone, phone.Back());
+                }
+            });
         }
 
         [Fact]

@@ -162,6 +162,12 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                     BlindsRangeSlider.UpperValue = (float)(ObjCreditBox.Min_Limit);
                 }
 
+                // The game settings' default credit: sit with the most the player may take, or the table's minimum
+                if (SettingsImplementationChanges.DefaultCreditSit == "SITMAXLIMIT")
+                    BlindsRangeSlider.UpperValue = BlindsRangeSlider.MaximumValue;
+                else if (SettingsImplementationChanges.DefaultCreditSit == "SITMINILIMIT")
+                    BlindsRangeSlider.UpperValue = BlindsRangeSlider.MinimumValue;
+
 
                 if (ObjCreditBox.TableCredit == ObjCreditBox.Max_Limit)
                 {

@@ -84,5 +84,33 @@ namespace BraroDex.Views.Profile
 
 			return grid;
 		}
+
+		/// <summary>A face card or card back row: the card's picture (named by StrCardBinding) and the tick on the chosen one.</summary>
+		private static View CreateCardThemeItem(string StrCardBinding)
+		{
+			var grid = new Grid();
+
+			var cardImage = new Image
+			{
+				HeightRequest = 200,
+				HorizontalOptions = LayoutOptions.Center,
+				Aspect = Aspect.AspectFit,
+				Margin = new Thickness(10)
+			};
+			cardImage.SetBinding(Image.SourceProperty, StrCardBinding);
+			grid.Children.Add(cardImage);
+
+			var selectedImage = new Image
+			{
+				Source = "SelectedTableTheme",
+				HeightRequest = 200,
+				HorizontalOptions = LayoutOptions.Center,
+				Aspect = Aspect.AspectFit
+			};
+			selectedImage.SetBinding(VisualElement.IsVisibleProperty, "ImageOpacity2");
+			grid.Children.Add(selectedImage);
+
+			return grid;
+		}
     }
 }

@@ -176,20 +176,7 @@ namespace BraroDex.Views.Profile {
 				,
 					HorizontalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand
 				,
-					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (() => {
-						var __templateroot = new global::Xamarin.Forms.ContentView() {};
-						var guest = new global::Xamarin.Forms.Grid ();
-						__templateroot.Content = (guest);
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition());
-						var guestid = new global::Xamarin.Forms.Label ();
-						var guestname = new global::Xamarin.Forms.Label ();
-						guest.Children.Add(guestid, 0, 0);
-						guest.Children.Add(guestname, 0, 1);
-						return __templateroot;
-				}
-					)
+					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (CreateTableThemeItem)
 					};
 					global::Xamarin.Forms.Grid.SetRow(TableItemList, 2);
 					global::Xamarin.Forms.Grid.SetColumn(TableItemList, 0);
@@ -241,20 +228,7 @@ namespace BraroDex.Views.Profile {
 				,
 					VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start
 				,
-					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (() => {
-						var __templateroot = new global::Xamarin.Forms.ContentView() {};
-						var guest = new global::Xamarin.Forms.Grid ();
-						__templateroot.Content = (guest);
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition());
-						var guestid = new global::Xamarin.Forms.Label ();
-						var guestname = new global::Xamarin.Forms.Label ();
-						guest.Children.Add(guestid, 0, 0);
-						guest.Children.Add(guestname, 0, 1);
-						return __templateroot;
-				}
-					)
+					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (() => CreateCardThemeItem("CardName"))
 					};
 					global::Xamarin.Forms.Grid.SetRow(FaceCardItemList, 4);
 					global::Xamarin.Forms.Grid.SetColumn(FaceCardItemList, 0);
@@ -306,20 +280,7 @@ namespace BraroDex.Views.Profile {
 				,
 					VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start
 				,
-					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (() => {
-						var __templateroot = new global::Xamarin.Forms.ContentView() {};
-						var guest = new global::Xamarin.Forms.Grid ();
-						__templateroot.Content = (guest);
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition());
-						guest.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition());
-						var guestid = new global::Xamarin.Forms.Label ();
-						var guestname = new global::Xamarin.Forms.Label ();
-						guest.Children.Add(guestid, 0, 0);
-						guest.Children.Add(guestname, 0, 1);
-						return __templateroot;
-				}
-					)
+					FlowColumnTemplate = new global::Xamarin.Forms.DataTemplate (() => CreateCardThemeItem("BackCardName"))
 					};
 					global::Xamarin.Forms.Grid.SetRow(BackCardItemList, 6);
 					global::Xamarin.Forms.Grid.SetColumn(BackCardItemList, 0);
