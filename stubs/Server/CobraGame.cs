@@ -50,7 +50,7 @@ namespace BraroDex.Server
 
         sealed class Seat
         {
-            public int No; public Account Account; public string Name; public CobraSession Session; public bool House;
+            public int No; public Account Account; public string Name; public CobraSession Session; public bool House, Invited;
             public bool Paid;           // the fee is taken and in no game's prize yet (given back if the player leaves first)
             public bool InGame;         // plays the running game (not out by points)
             public bool Offered;        // offered re-entry this round end
@@ -413,7 +413,9 @@ namespace BraroDex.Server
             To(s, $"OK\t{s.Ident}\t{no}\t{s.Id}");
             AllPlayers(p);
             if (Running) To(s, $"REENTRYMSG\tYou join the game at the next round with {StartPoints()} points.");
+            bool waits = !Running;
             ScheduleStart();
+            if (waits) { p.Invited = true; To(s, "INVITEALL"); }                           // no game yet (after the house player's seat): he may invite others
         }
 
         /// <summary>The seat is freed; a fee not yet in a game goes back to the account.</summary>
@@ -519,6 +521,7 @@ namespace BraroDex.Server
             gameNo = server.NextGameNo();
             record = new CobraGameRecord { GameNo = gameNo, TableId = Table.Id, TableName = Table.Name, MoneyType = Table.MoneyType, Fee = Table.CobraFee, Started = DateTime.Now };
             lock (server.Games) server.Games.Add(record);
+            foreach (var p in players.Where(p => p.Invited)) { p.Invited = false; To(p.Session, "DISABLEINVITE"); }
             foreach (var p in players)
             {
                 p.InGame = true;

@@ -52,7 +52,7 @@ namespace BraroDex.Server
         {
             public int No; public Account Account; public string Name; public TableSession Session;
             public double Chips, BuyIn, PendingReload;
-            public bool SittingOut, LeaveAfterHand, WatchAfter, House;
+            public bool SittingOut, LeaveAfterHand, WatchAfter, House, Invited;
         }
 
         sealed class Player
@@ -413,6 +413,7 @@ namespace BraroDex.Server
             All($"CREDIT\t{N(p.Chips)}\t{no}");
             if (IsFull) All("TABLEFULL");
             ScheduleStart();
+            if (run == null && (phase == Phase.Idle || phase == Phase.Starting)) { p.Invited = true; To(s, "INVITEALL"); }     // no hand yet (after the house player's seat): he may invite others
         }
 
         /// <summary>Every seat taken (the house player's too): watchers are offered the waiting list.</summary>
@@ -632,6 +633,7 @@ namespace BraroDex.Server
             var el = Eligible();
             if (el.Count < 2 || !new[] { planButton, planSb, planBb }.All(no => el.Any(p => p.No == no))) { ScheduleStart(); return; }
             button = planButton;
+            foreach (var p in el.Where(p => p.Invited)) { p.Invited = false; To(p.Session, "DISABLEINVITE"); }
             hand.Clear();
             hand.AddRange(el.Where(p => p.No > button).Concat(el.Where(p => p.No <= button)).Select(p => new Player { Seat = p, No = p.No, Start = p.Chips }));
             board.Clear();

@@ -22,7 +22,7 @@ namespace BraroDex.Tests
             this.fixture = fixture;
             BraroDex.UtilityClasses.ModCommon.ActiveGameList.Clear();                       // the tests share one process: a new one starts with no table open
             BraroDex.App.PlayerCardsList.Clear();
-            foreach (var (name, mobile) in new[] { ("dora", "9876500041"), ("eddie", "9876500042") })
+            foreach (var (name, mobile) in new[] { ("dora", "9876500041"), ("eddie", "9876500042"), ("ivan", "9876500043") })
                 if (fixture.Server.Accounts.ByNameOrEmail(name) == null)
                     fixture.Server.Accounts.Add(new Account { UserName = name, Password = name + "1234", Email = name + "@example.com", Mobile = mobile, PlayerChip = 5000 });
         }
@@ -134,6 +134,52 @@ namespace BraroDex.Tests
             }
         }
 
+        [Fact]
+        public void APlayerWaitingAtAHoldemAndACobraTableInvitesTheOthersFromTheInvitePanel()
+        {
+            var server = fixture.Server;
+            server.TableServer.HandPause = TimeSpan.FromSeconds(120);                // the tables wait for players
+            server.CobraServer.GamePause = TimeSpan.FromSeconds(120);
+            var phone = PhoneHost.Launch();
+            try
+            {
+                using var ivan = new SocketPlayer(server.DbPort, false);                           // another player, in the lobby
+                ivan.Send("CREDITINFO\tivan");
+                phone.Type("txtUserName", "dora");
+                phone.Type("txtPassword", "dora1234");
+                phone.Tap("btnLogin");
+                WaitFor(phone, s => s.StartsWith("== NotificationBaners"));
+                phone.Tap("ImgClosePopup");
+
+                TableTests.OpenLobbyTable(phone, "Texas Starter");
+                WaitFor(phone, s => s.StartsWith("== GameTable") && TableTests.Seat(s, 3).Contains("EmptyPosition"));
+                Assert.DoesNotContain("#btnInviteFriend", phone.Screen());                          // a watcher is not asked
+                Do(phone, phone.Tap("Player3"));
+                WaitFor(phone, s => s.StartsWith("== CreditForm"));
+                Do(phone, phone.Tap("ImgSeatOnTable"));
+                WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("CSTCustomButton #btnInviteFriend [tap]"));
+                Do(phone, phone.Tap("btnInviteFriend"));
+                Assert.True(SpinWait.SpinUntil(() => ivan.HeardCount("GSMBROADCASTINVITATION\tdora invites you to join him at |Texas Starter |") == 1, Timeout));
+                TableTests.Leave(phone);
+
+                TableTests.OpenLobbyTable(phone, "Cobra Cash");
+                WaitFor(phone, s => s.StartsWith("== CobraGameTable") && string.Concat(s.Split('\n').SkipWhile(l => !l.EndsWith("CSTCobraPlayerControl #Player1")).Skip(1)
+                    .TakeWhile(l => !l.Contains("CSTCobraPlayerControl"))).Contains("EmptyPosition"));                       // the seat shown free once the table has answered
+                Do(phone, phone.Tap("Player1"));
+                WaitFor(phone, s => s.Contains("#txtPlayerName \"dora\"") && s.Contains("#btnInviteFriend [tap]"));
+                Do(phone, phone.Tap("btnInviteFriend"));
+                Assert.True(SpinWait.SpinUntil(() => ivan.HeardCount("GSMBROADCASTINVITATION\tdora invites you to join him at |Cobra Cash | with fees 10") == 1, Timeout));
+                TableTests.Leave(phone);
+                WaitFor(phone, s => s.StartsWith("== NewGameLobby"));
+            }
+            finally
+            {
+                server.TableServer.HandPause = TimeSpan.FromSeconds(2);
+                server.CobraServer.GamePause = TimeSpan.FromSeconds(3);
+                phone.Dispose();
+            }
+        }
+
         void Holdem(PhoneHost phone)
         {
             TableTests.OpenLobbyTable(phone, "Texas Starter");                                      // 101, 1/2, buy-in 40 to 200
@@ -167,6 +213,7 @@ namespace BraroDex.Tests
             WaitFor(phone, s => s.StartsWith("== ShowOwnProfileData"));
             Do(phone, phone.Pick("OwnEmojiItemList", 0));
             Assert.True(eddie.Heard("EMOJI\tdora\t3\tOwnEmoji1.gif\t3", Timeout));
+            WaitFor(phone, s => TableTests.Seat(s, 3).Contains("OwnEmoji1.gif"));                  // her own emoji, at her seat
             eddie.Send("EMOJI\teddie\t3\tKiss");                                                   // eddie's, thrown at her seat
             WaitFor(phone, s => s.Contains("Kiss_Btn.png"));
             TableTests.Leave(phone);
@@ -188,6 +235,7 @@ namespace BraroDex.Tests
             Chat(phone, "hello eddie", s => s.Contains("\"dora : hello eddie\""));
             Assert.True(eddie.Heard("CHAT\tdora>hello eddie\t6", Timeout));
             eddie.Send("CHAT\thi dora\t1");
+            WaitFor(phone, s => s.StartsWith("== CobraGameTable") && s.Contains("\"hi dora\""));     // his seat's bubble
             Do(phone, phone.Tap("IconChat"));
             WaitFor(phone, s => s.Contains("\"eddie : hi dora\""));
             Do(phone, phone.Back());

@@ -47,7 +47,22 @@ namespace BraroDex.Views.GameTables
                         MainPot.PlayerChipValue = ObjMainPot;
                         break;
                     case "EMOJI":
-                        await PlayOtherPlayerEmoji(e.objCommandDetails);
+                        if (e.objCommandDetails[2] == e.objCommandDetails[4])      // an own emoji: shown at the sender's seat
+                            objBaseGameTable?.NotifyPlayerControl(Convert.ToInt32(e.objCommandDetails[4]), e.command, e.objCommandDetails);
+                        else
+                            await PlayOtherPlayerEmoji(e.objCommandDetails);
+                        break;
+                    case "INVITEALL":
+                        if (objGameTablesViewModel.MySeatNo > 0)
+                            ActionControl.ControlPNLType = GameActionPanel.INVITEFRIENDPANEL;
+                        break;
+                    case "DISABLEINVITE":
+                        if (ActionControl.ControlPNLType == GameActionPanel.INVITEFRIENDPANEL)
+                        {
+                            HideActionControlButtons();
+                            ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                            ActionControl.OnDisableInviteFriendPanel(false);
+                        }
                         break;
                     case "CLEARTABLE":
                         ClearTableOnDisconnect();

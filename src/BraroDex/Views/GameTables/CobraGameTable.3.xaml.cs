@@ -167,6 +167,7 @@ namespace BraroDex.Views.GameTables
 
                 animation.Commit(this, "SEATCONTROLANIMATION", 300, 70, Easing.CubicInOut, (v, c) =>
                 {
+                    OnCompleteSeatControlAnimation(firstPlayer, false);
                 }, () => false);
             }
             catch (Exception e1)

@@ -254,7 +254,7 @@ namespace BraroDex.Views.GameTables
                  
                     if (Player1.TranslationY != 0)
                     {
-                        OnSetAllPlayerAction("SETPOSITIONS", null);
+                        OnSetAllPlayerAction("SETPOSITIONS");
                     }
                     else
                     {

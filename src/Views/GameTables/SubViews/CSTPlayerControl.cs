@@ -26,7 +26,7 @@ namespace BraroDex.Views.GameTables.SubViews
             set { SetValue(PlayerSeatPositionProperty, value); }
         }
 
-        private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl, ImgColorNote;
+        private Image PlayerAvatar, ImgPlayerReserve, ImgPlayerControl, ImgColorNote, OwnEmojiAnimation;
         private Label txtPlayerName, txtPlayerCredit, txtPlayerCallout, txtWinnerHandStrength;
         private readonly StringToBooleanConverter stringToBooleanConverter = new StringToBooleanConverter();
         private readonly TapGestureRecognizer AddPlayerControlRecognizer = new TapGestureRecognizer();
@@ -101,6 +101,10 @@ namespace BraroDex.Views.GameTables.SubViews
 
                 frmChatMsg = new CSTChatBubble { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start };
                 Children.Add(frmChatMsg, 0, 0);
+
+                OwnEmojiAnimation = new Image { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+                OwnEmojiAnimation.SetBinding(Image.SourceProperty, "OBJPlayerModel.OwnPlayerEmoji");
+                Children.Add(OwnEmojiAnimation, 0, 1);
 
                 txtWinnerHandStrength = new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.Yellow };
                 txtWinnerHandStrength.SetBinding(Label.TextProperty, "OBJPlayerModel.WinnerHandStrength");
@@ -259,6 +263,11 @@ namespace BraroDex.Views.GameTables.SubViews
                             frmChatMsg.IsVisible = true;
                             string Shown = frmChatMsg.PlayerChatText;
                             Device.StartTimer(TimeSpan.FromSeconds(5), () => { if (frmChatMsg.PlayerChatText == Shown) frmChatMsg.IsVisible = false; return false; });
+                            break;
+                        case "EMOJI":                                                                   // the player's own emoji on his seat, for 3 s
+                            string Emoji = OBJPlayerModel.OwnPlayerEmoji = e.objCommandDetails[3];
+                            OwnEmojiAnimation.IsVisible = true;
+                            Device.StartTimer(TimeSpan.FromSeconds(3), () => { if (OBJPlayerModel.OwnPlayerEmoji == Emoji) OwnEmojiAnimation.IsVisible = false; return false; });
                             break;
                         case "ALLPLAYERCARDS":
                             for (int cardPos = 1; cardPos + 1 < e.objCommandDetails.Length; cardPos++)

@@ -973,6 +973,7 @@ namespace BraroDex.Views.GameTables
             {
                 if (objBaseGameTable != null)
                     await objBaseGameTable.JoinSeat();
+                await OnSetPlayerSeatControlAction();
 
                 return;
             }
