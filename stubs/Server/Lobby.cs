@@ -249,16 +249,22 @@ namespace BraroDex.Server
 
         public Tourney TourneyById(string id) => Tourneys.FirstOrDefault(t => t.Id.ToString() == id);
 
+        /// <summary>The chips of each player at a running tournament's table, by name; null before the start and after the end.</summary>
+        static Dictionary<string, double> Stacks(Tourney t) => t.Run != null && !t.Run.Finished ? t.Run.Game?.TourneyStacks() : null;
+
         /// <summary>GetTournamentInfo: the tournament's entry terms and state as TournamentInfo, with its registered players (Sr in order of
-        /// registration, each with the starting chips) and whether the user is one of them; false when there is no such tournament.</summary>
+        /// registration, each with the starting chips, or while it runs his chips now, 0 once out) and whether the user is one of them, and
+        /// while it runs its table (TableList: the tournament's terms with TableID, the players seated, their chips, whether the user sits there);
+        /// false when there is no such tournament.</summary>
         public object TourneyInfo(string id, string userName)
         {
             var t = TourneyById(id);
             if (t == null) return false;
+            var stacks = Stacks(t);
             lock (this)
             {
                 bool stt = t.GameId == 8 || t.GameId == 10;
-                return new JObject
+                var info = new JObject
                 {
                     ["Tournamentid"] = t.Id.ToString(), ["TourID"] = t.Id, ["TournamentName"] = t.Name, ["TourName"] = t.Name, ["tableid"] = t.Run?.Table.Id.ToString() ?? "",
                     ["GameID"] = t.GameId.ToString(), ["GameType"] = GameName(t.GameId.ToString()), ["TourType"] = stt ? "STT" : "MTT", ["MoneyType"] = "R",
@@ -271,8 +277,19 @@ namespace BraroDex.Server
                     ["GenericTicket"] = t.AcceptTicket ? "Y" : "N", ["SpecificTicket"] = t.AcceptTicket ? "Y" : "N",
                     ["IsAllowRegWithTournyChip"] = t.TourneyChips > 0, ["IsAllowRegWithVIPPoints"] = t.VipPoints > 0,
                     ["Players"] = t.Registered.Count + "/" + t.MaxPlayers, ["IsRegistered"] = userName != null && t.Registered.Contains(userName),
-                    ["PlayerList"] = new JArray(t.Registered.Select((name, i) => new JObject { ["Sr"] = i + 1, ["Players"] = name, ["Chips"] = t.StartChips, ["IsBounty"] = t.IsBounty })),
                 };
+                if (stacks != null)
+                {
+                    var table = (JObject)info.DeepClone();
+                    table["TableID"] = t.Run.Table.Id.ToString(); table["Cnt"] = stacks.Count.ToString(); table["TTChips"] = N(stacks.Values.Sum());
+                    table["IsPlayerSeated"] = userName != null && stacks.ContainsKey(userName);
+                    info["TableList"] = new JArray(table);
+                }
+                info["PlayerList"] = new JArray(t.Registered.Select((name, i) => new JObject
+                {
+                    ["Sr"] = i + 1, ["Players"] = name, ["Chips"] = stacks == null ? t.StartChips : stacks.TryGetValue(name, out double c) ? c : 0, ["IsBounty"] = t.IsBounty,
+                }));
+                return info;
             }
         }
 
@@ -296,14 +313,17 @@ namespace BraroDex.Server
         {
             var t = TourneyById(id);
             if (t == null) return new JObject();
+            var inPlay = Stacks(t)?.Values.Where(c => c > 0).ToList();
             lock (this)
             {
                 int level = Level(t), players = t.Registered.Count;
+                string largest = inPlay?.Count > 0 ? N(inPlay.Max()) : players > 0 ? N(t.StartChips) : "0";
+                string average = inPlay?.Count > 0 ? N(Math.Round(inPlay.Average(), 2)) : players > 0 ? N(t.StartChips) : "0";
                 return new JObject
                 {
                     ["Gametype"] = GameName(t.GameId.ToString()), ["Limit"] = t.Limit, ["MoveTime"] = t.MoveSeconds.ToString(), ["BonusTime"] = t.BonusSeconds.ToString(),
                     ["CurrentLevel"] = level.ToString(), ["NextLevel"] = (level + 1).ToString(), ["CurrentPlacesPaid"] = Math.Max(1, (players + 9) / 10).ToString(),
-                    ["TotalPrize"] = Math.Max(t.Prize, t.BuyIn * players), ["LargestStack"] = players > 0 ? N(t.StartChips) : "0", ["AverageStack"] = players > 0 ? N(t.StartChips) : "0",
+                    ["TotalPrize"] = Math.Max(t.Prize, t.BuyIn * players), ["LargestStack"] = largest, ["AverageStack"] = average,
                 };
             }
         }

@@ -35,6 +35,12 @@ namespace BraroDex.Server
             lock (host.Lobby) Table.Seats[no] = name;
         }
 
+        /// <summary>The chips of each player seated now, by name (the tournament's details: the players' chips and the stacks).</summary>
+        internal Dictionary<string, double> TourneyStacks()
+        {
+            lock (gate) return seats.Values.ToDictionary(p => p.Name, p => p.Chips);
+        }
+
         internal void TourneyBegin()
         {
             All($"STARTTOURNAMENT\t{run.Tourney.Id}\t{run.Tourney.Name}");

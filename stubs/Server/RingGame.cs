@@ -633,6 +633,7 @@ namespace BraroDex.Server
             var el = Eligible();
             if (el.Count < 2 || !new[] { planButton, planSb, planBb }.All(no => el.Any(p => p.No == no))) { ScheduleStart(); return; }
             button = planButton;
+            if (run != null) All($"LEVELTIME\t{run.LevelSecondsLeft}");                   // the level clock, at each hand
             foreach (var p in el.Where(p => p.Invited)) { p.Invited = false; To(p.Session, "DISABLEINVITE"); }
             hand.Clear();
             hand.AddRange(el.Where(p => p.No > button).Concat(el.Where(p => p.No <= button)).Select(p => new Player { Seat = p, No = p.No, Start = p.Chips }));

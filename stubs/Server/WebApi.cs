@@ -63,7 +63,7 @@ namespace BraroDex.Server
                 ["GetBannerList"] = (p, r) => host.Lobby.BannerList(Int(p, "SkinId"), host.BaseUrl),
                 ["GetNotificationBanner"] = (p, r) => host.Lobby.NotificationList(Int(p, "SkinId"), host.BaseUrl),
                 ["GetRingGameTablesNew"] = (p, r) => host.Lobby.RingTables(p, UserOf(p)?.UserName),
-                ["ActiveTblListCount"] = (p, r) => host.Lobby.ActiveFor(UserOf(p)?.UserName).Count,
+                ["ActiveTblListCount"] = (p, r) => host.Lobby.ActiveFor(UserOf(p)?.UserName).Count + host.Lobby.ActiveTourneyRows(UserOf(p)?.UserName).Count,
                 ["GetMyActiveTableData"] = GetMyActiveTableData,
                 ["GetHomeTabTourney"] = (p, r) => new JObject { ["TourneyList"] = new JArray(host.Lobby.Tourneys.Select(t => host.Lobby.TourneyRow(t, UserOf(p)?.UserName))) },
                 ["GetTournamentInfo"] = (p, r) => host.Lobby.TourneyInfo(Str(p, "TourId"), UserOf(p)?.UserName),

@@ -105,5 +105,82 @@ namespace BraroDex.Tests
             var mine = run.Places.Single(p => p.Name == "mona");
             Assert.Equal(Math.Round(67 + mine.Prize, 2), Chips());
         }
+
+        [Fact]
+        public void ARunningSitAndGosDetailsShowItsTableThePlayersChipsNowAndTheStacksAndItsLevelClockCountsDown()
+        {
+            const string Theirs = "Tobias's Sit & Go";
+            var server = fixture.Server;
+            if (server.Accounts.ByNameOrEmail("tobias") == null)
+                server.Accounts.Add(new Account { UserName = "tobias", Password = "tobias1234", Email = "tobias@example.com", Mobile = "9876500053", PlayerChip = 100 });
+            lock (server.Lobby)
+                server.Lobby.Tourneys.Add(new Tourney { Id = 5091, Name = Theirs, GameId = 8, BuyIn = 10, Fee = 1, Prize = 30, StartChips = 1500, MaxPlayers = 3, StartUtc = DateTime.UtcNow.AddHours(1), HouseFill = true });
+            var t = server.Tourneys;
+            t.LevelLength = TimeSpan.FromMinutes(5);
+            t.TurnTimeout = TimeSpan.FromSeconds(1);
+            t.HandPause = TimeSpan.FromMilliseconds(1500);
+            t.HouseThink = TimeSpan.FromMilliseconds(100);
+            t.StartDelay = TimeSpan.FromSeconds(1);
+            t.HouseFillDelay = TimeSpan.FromMilliseconds(500);
+
+            using var phone = PhoneHost.Launch();
+            phone.Type("txtUserName", "tobias");
+            phone.Type("txtPassword", "tobias1234");
+            phone.Tap("btnLogin");
+            WaitFor(phone, s => s.StartsWith("== NotificationBaners"));
+            phone.Tap("ImgClosePopup");
+            void OpenDetails()
+            {
+                Do(phone, phone.Tab("3"));
+                int row = -1;
+                WaitFor(phone, s => s.StartsWith("== NewTourneyLobby")
+                    && (row = Array.FindIndex(s.Split('\n').SkipWhile(l => !l.Contains("ListView #TourneyList1")).Skip(2).ToArray(), l => l.Contains("] \"" + Theirs + "\""))) >= 0);
+                Do(phone, phone.Pick("TourneyList1", row));
+            }
+            OpenDetails();
+            WaitFor(phone, s => s.StartsWith("== TournamentGameDetails") && s.Contains("Button #BtnRegister"));
+            Do(phone, phone.Tap("BtnRegister"));
+            WaitFor(phone, s => s.StartsWith("== TournamentRegistration"));
+            Do(phone, phone.Tap("\"OK\""));
+            WaitFor(phone, s => s.StartsWith("== AutoPopupTournament") && s.Contains(Theirs));
+            Do(phone, phone.Tap("ImgJoin"));
+
+            // the level clock: set at the level's start, then at each hand
+            int first = 0;
+            WaitFor(phone, s => s.StartsWith("== GameTable") && (first = SecondsToNextLevel(s)) > 0);
+            WaitFor(phone, s => SecondsToNextLevel(s) is int now && now > 0 && now < first);
+
+            // no more hands: the stacks stay as they are, and no chips are in a pot
+            t.HandPause = TimeSpan.FromMinutes(10);
+            (string Name, double Chips)[] stacks = null;
+            Assert.True(System.Threading.SpinWait.SpinUntil(() =>
+            {
+                System.Threading.Thread.Sleep(500);
+                var info = (Newtonsoft.Json.Linq.JObject)server.Lobby.TourneyInfo("5091", null);
+                var now = info["PlayerList"].Select(p => ((string)p["Players"], (double)p["Chips"])).ToArray();
+                bool settled = stacks != null && now.Sum(p => p.Item2) == 4500 && now.SequenceEqual(stacks);
+                stacks = now;
+                return settled;
+            }, Timeout));
+
+            Do(phone, phone.Back());                                                                // to the lobby: the tournament counts as an active table
+            WaitFor(phone, s => !s.StartsWith("== GameTable"));
+            while (!phone.Screen().StartsWith("== HomeLobby")) Do(phone, phone.Back());
+            WaitFor(phone, s => s.Contains(" (1) |"));
+            OpenDetails();
+            string largest = stacks.Max(p => p.Chips).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            WaitFor(phone, s => s.StartsWith("== TournamentGameDetails") && s.Contains("#lblLargestStack \"Largest stack: " + largest + "\"")
+                && s.Contains("#lblAverageStack \"Average stack: 1500\"") && s.Contains("ListView #TableList\n  1 item\n"));
+            foreach (var (name, chips) in stacks)                                                  // each player's row, with his chips now
+                Assert.Contains(phone.Screen().Split('\n'), l => l.Contains("] \"" + name + "\"") && l.Contains("chips: " + chips.ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\""));
+            Do(phone, phone.Pick("TableList", 0));
+            WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("\"tobias\""));
+        }
+
+        static int SecondsToNextLevel(string screen)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(screen, "#lblTourneyLevelTime \"Next level in (\\d+)s\"");
+            return m.Success ? int.Parse(m.Groups[1].Value) : 0;
+        }
     }
 }

@@ -75,6 +75,7 @@ namespace BraroDex.Tests
             Do(phone, phone.Tap("BtnRegister"));
             WaitFor(phone, s => s.StartsWith("== TournamentRegistration") && s.Contains("\"Balance not avalible\"") && s.Contains("#LblPayCash \"Pay cash\" (disabled)"));
             Do(phone, phone.Tap("\"OK\""));
+            WaitFor(phone, s => s.Contains("#lblMessage \"Balance not avalible\""));                 // the balance's message, not the ticket's
             Assert.Equal(100, Chips());
             lock (fixture.Server.Lobby) Assert.DoesNotContain("tess", fixture.Server.Lobby.TourneyById("5003").Registered);
         }

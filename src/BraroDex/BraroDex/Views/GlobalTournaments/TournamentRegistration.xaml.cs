@@ -458,7 +458,7 @@ namespace BraroDex.Views.GlobalTournaments
                         TournyRegisterCommand?.Invoke();
                         ClosePopup();
                     }
-                    else if (String.IsNullOrEmpty(tvm.TicketName) && TournamentType == "TK" || tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found")
+                    else if (TournamentType == "TK" && (String.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found"))
                     {
                         CustomToast.ShortMessage(App.translateExtension.TranslateTextValue("TMsgTourTicketNotAvalible"));
                     }
