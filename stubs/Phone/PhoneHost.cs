@@ -669,6 +669,16 @@ namespace BraroDex.Phone
             return null;
         });
 
+        /// <summary>Taps the day on a calendar (XamForms.Controls.Calendar).</summary>
+        public string PickDate(string key, DateTime date) => Do(() =>
+        {
+            var e = Find(key);
+            if (e == null) return NoElement(key);
+            if (!(e is XamForms.Controls.Calendar calendar)) return "?? " + key + " is not a calendar";
+            calendar.SendDateClicked(date);
+            return null;
+        });
+
         /// <summary>Switch the nearest tabbed page to the tab with this title or index.</summary>
         public string Tab(string key) => Do(() =>
         {

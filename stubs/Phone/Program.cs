@@ -6,7 +6,7 @@ namespace BraroDex.Phone
 {
     public static class Program
     {
-        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index>, tab <title|index>, rotate <name>, slide <name> <value>, swipe <name> <up|down|left|right>, answer <button>, photo <file>, back, show, wait <ms>, quit";
+        const string Help = "commands: tap <name|\"text\">, type <name> <text>, pick <name> <index|yyyy-mm-dd>, tab <title|index>, rotate <name>, slide <name> <value>, swipe <name> <up|down|left|right>, answer <button>, photo <file>, back, show, wait <ms>, quit";
 
         public static int Main(string[] args)
         {
@@ -108,6 +108,7 @@ namespace BraroDex.Phone
                 case "pick":
                 {
                     var (name, index) = Split(rest);
+                    if (DateTime.TryParseExact(index, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day)) return phone.PickDate(name, day);
                     return int.TryParse(index, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? phone.Pick(name, i) : Help;
                 }
                 case "wait":

@@ -497,7 +497,7 @@ namespace BraroDex.Server
             if (played != null) played.EndChips = p.Chips;
             double back = R(p.Chips + p.PendingReload);
             p.Chips = p.PendingReload = 0;
-            if (back > 0 && !p.House && run == null) AddToAccount(p.Account, back);
+            if (back > 0 && !p.House && run == null) { AddToAccount(p.Account, back); host.CreditChanged(p.Account); }     // the main socket's CREDITINFO: the header shows it
             lock (host.Lobby)
             {
                 Table.Seats.Remove(p.No);

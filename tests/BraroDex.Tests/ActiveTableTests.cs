@@ -91,6 +91,8 @@ namespace BraroDex.Tests
                 Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && s.Split("Grid [tap]").Length == 3, Timeout), phone.Screen());   // two cards left
                 Do(phone, phone.Tap("IconUser"));
                 Assert.True(phone.WaitFor(s => s.Contains("** (2) |") && !s.Contains("Texas Starte") && s.Contains("[0] \"Omaha Classi\""), Timeout), phone.Screen());
+                string balance; lock (fixture.Server.Accounts) balance = fixture.Server.Accounts.ByNameOrEmail("hank").PlayerChip.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                Assert.True(phone.WaitFor(s => s.Contains("#lblPlayerChip \"" + balance + "\""), Timeout), balance + "\n" + phone.Screen());   // the header: the buy-in's rest back
 
                 Do(phone, phone.Pick("ActiveTableList", 0));                                    // the tests share the server: she leaves her seat and the watched table
                 Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && TableTests.Seat(s, 6).Contains("\"hank\""), Timeout), phone.Screen());

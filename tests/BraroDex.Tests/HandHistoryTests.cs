@@ -115,6 +115,18 @@ namespace BraroDex.Tests
             WaitFor(phone, s => s.StartsWith("== SelectHandForVisualizer") && s.Contains("#lblGameType \"Texas Hold'em\""));
             Do(phone, phone.Tap("btnSearch"));
             WaitFor(phone, s => s.Contains("ListView #HandDetailList\n  2 items"));
+            foreach (var (from, to, found) in new[] { (-3, -2, "No hand found"), (-1, 0, "ListView #HandDetailList\n  {0} items") })   // dates before her hands, then dates that hold them
+            {
+                WaitFor(phone, s => s.StartsWith("== SelectHandForVisualizer"));                 // a toast gone
+                Do(phone, phone.Tap("lblFromDate"));
+                Do(phone, phone.PickDate("CalendarCtrl", DateTime.Today.AddDays(from)));
+                Do(phone, phone.Tap("lblToDate"));
+                Do(phone, phone.PickDate("CalendarCtrl", DateTime.Today.AddDays(to)));
+                WaitFor(phone, s => s.Contains("#lblFromDate \"" + DateTime.Today.AddDays(from).ToString("dd'/'MM'/'yyyy") + "\"")
+                    && s.Contains("#lblToDate \"" + DateTime.Today.AddDays(to).ToString("dd'/'MM'/'yyyy") + "\""));
+                Do(phone, phone.Tap("btnSearch"));
+                WaitFor(phone, s => s.Contains(string.Format(found, HandsOf("vera").Length)));
+            }
             Do(phone, phone.Tap("lblGameType"));
             Do(phone, phone.Pick("ListGameType", 1));
             Do(phone, phone.Tap("btnSearch"));
