@@ -90,7 +90,8 @@ namespace BraroDex.Server
         readonly Dictionary<Player, bool?> ritAnswers = new Dictionary<Player, bool?>();     // the humans asked to run it twice -> their answer
         bool ritAsked, ritWaiting, twice;
         int[] deck;
-        int deckPos, street, fullRaises, betCount;
+        int deckPos, street, fullRaises, betCount, runOut;     // runOut: streets dealt with nobody left to bet (the client deals each over about BoardShown)
+        static readonly TimeSpan BoardShown = TimeSpan.FromSeconds(1.5);
         double pot, currentBet, lastRaise;
         bool flopSeen;
         Player toAct;
@@ -641,7 +642,7 @@ namespace BraroDex.Server
             board2.Clear();
             ritAnswers.Clear();
             ritAsked = ritWaiting = twice = false;
-            pot = 0; street = 0; flopSeen = false; toAct = null;
+            pot = 0; street = 0; runOut = 0; flopSeen = false; toAct = null;
             deck = Enumerable.Range(0, 52).ToArray();
             RandomNumberGenerator.Shuffle(deck.AsSpan());
             deckPos = 0;
@@ -889,7 +890,7 @@ namespace BraroDex.Server
             currentBet = 0; lastRaise = Table.BB; fullRaises = 0; betCount = 0;
             foreach (var h in hand) h.Acted = false;
             var first = NextToAct(0);
-            if (first == null) EndStreet(); else Prompt(first);
+            if (first == null) { runOut++; EndStreet(); } else Prompt(first);
         }
 
         /// <summary>RUNITTWICEALLOW [1] seat [2] user [3] ms to answer (RUNITTWICEACCEPT / RUNITTWICEREJECT).</summary>
@@ -1058,7 +1059,7 @@ namespace BraroDex.Server
                     w.Seat.Chips = R(w.Seat.Chips + amount);
                     if (won.Count > 1) All($"SPLIPLAYERCHIP\t{N(amount)}\t{w.No}");
                     All($"CRDCOMBINATION\t{name}\t{string.Join(" ", best[w].Cards)}\t{w.No}");
-                    Winner(w, amount, i, name, best[w].Cards, won.Count > 1 ? label : "", run);
+                    Winner(w, amount, i, name, best[w].Cards, won.Count > 1 ? $"Pot{i}:{w.No};" : "", run);     // a share of a split pot: its text for his seat
                     if (!winners.Contains(w)) winners.Add(w);
                 }
                 if (run == 2)
@@ -1081,7 +1082,7 @@ namespace BraroDex.Server
             Finish();
         }
 
-        /// <summary>WINNER [1] user [2] amount [3] seat [4] text#hand [5] pot [6] hand name [7] five cards [8] stack [9] hand no [10] table [11] - [12] split seats.
+        /// <summary>WINNER [1] user [2] amount [3] seat [4] text#hand [5] pot [6] hand name [7] five cards [8] stack [9] hand no [10] table [11] - [12] for a share of a split pot Pot&lt;n&gt;:&lt;seat&gt;; (the seat the text is shown at, as SPLIT).
         /// The second board of a hand run twice has WINNERRIT lines instead (sent by Award), and is recorded with Run 2.</summary>
         void Winner(Player w, double amount, int potNo, string handName, int[] cards, string split, int run = 1)
         {
@@ -1107,7 +1108,7 @@ namespace BraroDex.Server
             rec.Ended = DateTime.Now;
             foreach (var h in hand)
                 if (seats.TryGetValue(h.No, out var p) && p == h.Seat) rec.Players.First(r => r.Seat == h.No).EndChips = p.Chips;
-            Schedule(HandPause, ClearAndNext);
+            Schedule(HandPause + BoardShown * runOut, ClearAndNext);      // the pause counted from the board shown on the client
         }
 
         /// <summary>The hand is filed; CLEARTABLE; leavers stand up, reloads join the stacks, a busted player sits out; then the next hand.</summary>

@@ -38,7 +38,7 @@ namespace BraroDex.Tests
         HandRecord LastHand(int tableId) { lock (Tables.Hands) return Tables.Hands.Last(h => h.TableId == tableId); }
 
         /// <summary>Ursula opens the lobby row and buys in at a seat.</summary>
-        static PhoneHost SitDown(string table, int seat, double amount)
+        static PhoneHost SitDown(string table, int seat, double amount, string refusedFirst = null)
         {
             var phone = PhoneHost.Launch();
             phone.Type("txtUserName", "ursula");
@@ -46,6 +46,12 @@ namespace BraroDex.Tests
             phone.Tap("btnLogin");
             Assert.True(phone.WaitFor(s => s.StartsWith("== NotificationBaners"), Timeout), phone.Screen());
             phone.Tap("ImgClosePopup");
+            if (refusedFirst != null)                                                                 // a table the lobby does not open: the next row still opens
+            {
+                TableTests.OpenLobbyTable(phone, refusedFirst);
+                phone.Wait(1500);
+                Assert.True(phone.Screen().StartsWith("== NewGameLobby"), phone.Screen());
+            }
             TableTests.OpenLobbyTable(phone, table);
             Assert.True(phone.WaitFor(s => s.StartsWith("== GameTable") && Seat(s, seat).Contains("EmptyPosition"), Timeout), phone.Screen());
             Do(phone, phone.Tap("Player" + seat));
@@ -97,7 +103,31 @@ namespace BraroDex.Tests
             Tables.HandPause = TimeSpan.FromSeconds(2);
             using (var phone = SitDown("Texas High Roller", 1, 2000))                                      // Texas High Roller, 25/50 NL, house player joins
             {
-                var hand = PlayHand(phone, 103, s =>
+                Tables.HouseThink = TimeSpan.FromSeconds(3);                                               // time to tick a pre-action on the house player's turn
+                static bool FlopPreAction(string s) => s.Contains("#chkCheck ") && s.Contains("#TableCard3 d_");    // pre-actions hold for one street: the flop's
+                for (int i = 0; !FlopPreAction(phone.Screen()); i++)
+                {
+                    Assert.True(i < 20, phone.Screen());
+                    Assert.True(phone.WaitFor(s => FlopPreAction(s) || MyTurn(s), Timeout), phone.Screen());
+                    if (!FlopPreAction(phone.Screen())) { CheckOrCall(phone, phone.Screen()); phone.Wait(500); }
+                }
+                Do(phone, phone.Tap("chkCheck"));
+                var ticked = DateTime.Now;
+                Tables.HouseThink = TimeSpan.FromMilliseconds(100);
+                var hand = PlayHand(phone, 103, s =>                                                        // her turns after the ticked check: she folds
+                {
+                    Do(phone, phone.Tap("btnFold"));
+                    if (phone.Screen().StartsWith("== FoldCheckPopup")) Do(phone, phone.Tap("\"Fold\""));
+                });
+                Assert.True(hand.Actions.Any(a => a.User == "ursula" && a.Verb == "CHECK" && a.At > ticked), ticked.ToString("HH:mm:ss.fff") + " " + string.Join(", ", hand.Actions.Select(a => a.User + " " + a.Verb + " " + a.At.ToString("HH:mm:ss.fff"))));   // the ticked check was sent on her turn
+
+                Do(phone, phone.Tap("imgSlider"));                                                          // her result so far, from the table's menu
+                Do(phone, phone.Tap("icon_stats"));
+                Assert.True(phone.WaitFor(s => s.StartsWith("== PlayerRealtimeResult") && s.Contains("#lblHandsPlayed \"Hands played: 1\"")
+                    && s.Contains("#lblBoughtIn \"Bought in: 2000\"") && s.Contains("#lblStack \"Stack: " + hand.Players.Single(p => p.User == "ursula").EndChips.ToString(CultureInfo.InvariantCulture) + "\""), Timeout), phone.Screen());
+                Do(phone, phone.Back());
+
+                hand = PlayHand(phone, 103, s =>
                 {
                     Do(phone, phone.Tap("btnFold"));
                     if (phone.Screen().StartsWith("== FoldCheckPopup")) Do(phone, phone.Tap("\"Fold\""));   // it could have checked: asked first
@@ -114,7 +144,11 @@ namespace BraroDex.Tests
                 var raise = hand.Actions.First(a => a.User == "ursula" && (a.Verb == "RAISE" || a.Verb == "BET"));
                 Assert.True(raise.BetTo >= 50, "a raise below the minimum is raised to it: " + raise.BetTo);
 
-                hand = PlayHand(phone, 103, s => BetOrRaise(phone, s, 1000000));
+                hand = PlayHand(phone, 103, s =>
+                {
+                    BetOrRaise(phone, s, 1000000);                                                          // called: the board runs out, and the winner's text shows before the next deal
+                    Assert.True(phone.WaitFor(x => x.Contains("#txtWinnerHandStrength \"ursula wins ") || x.Contains("#txtWinnerHandStrength \"house wins "), Timeout), phone.Screen());
+                });
                 Assert.Contains(hand.Actions, a => a.User == "ursula" && a.AllIn);
                 TableTests.Leave(phone);
             }
@@ -129,7 +163,9 @@ namespace BraroDex.Tests
                 TableTests.Leave(phone);
             }
 
-            using (var phone = SitDown("Texas Twice", 3, 1000))                                      // Texas Twice: an all-in offers run it twice
+            Environment.SetEnvironmentVariable("BRARODEX_LAT", null);                          // no fix: the GPS-checked table is refused
+            Environment.SetEnvironmentVariable("BRARODEX_LON", null);
+            using (var phone = SitDown("Texas Twice", 3, 1000, "Five Card Omaha"))                   // Texas Twice: an all-in offers run it twice
             {
                 int before = HandCount(108);
                 Assert.True(phone.WaitFor(MyTurn, Timeout), phone.Screen());

@@ -86,7 +86,7 @@ namespace BraroDex.Tests
 
             // top up from the menu: the form keeps the stack within the table's maximum
             Menu(phone, "icon_reload");
-            WaitFor(phone, s => s.StartsWith("== CreditForm") && s.Contains("#ImgConfirm"));
+            WaitFor(phone, s => s.StartsWith("== CreditForm") && s.Contains("#ImgConfirm") && s.Contains("#lblAvailabelCredit \"" + (before - 200).ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\""));   // her balance now
             Do(phone, phone.Slide("BlindsRangeSlider", 1000));
             Do(phone, phone.Tap("ImgConfirm"));
             WaitFor(phone, s => s.StartsWith("== GameTable") && s.Contains("#txtPlayerCredit \"400\""));
@@ -98,12 +98,13 @@ namespace BraroDex.Tests
             Do(phone, phone.Tap("btnIamBack"));
             WaitFor(phone, s => !s.Contains("#btnIamBack"));
 
-            // each menu item opens its page
+            // each menu item opens its page: her result so far, the table's details...
             foreach (var (item, opens) in new[] { ("icon_stats", "== PlayerRealtimeResult"), ("icon_info", "== GameTableInfoPopup"), ("icon_hand_details", "== PlayerHandHistory"),
                                                   ("icon_visualizer", "== SelectHandForVisualizer"), ("icon_cashier", "== CashierHomePage") })
             {
                 Menu(phone, item);
-                WaitFor(phone, s => s.StartsWith(opens));
+                WaitFor(phone, s => s.StartsWith(opens) && (item != "icon_stats" || s.Contains("#lblBoughtIn \"Bought in: 400\"") && s.Contains("#lblResult \"Won: 0\""))
+                    && (item != "icon_info" || s.Contains("#lblTableName \"Hi-Lo Split\"") && s.Contains("#lblBlinds \"Blinds: 2/4\"") && s.Contains("#lblMaxBuyIn \"Maximum buy-in: 400\"") && s.Contains("#lblSeats \"Seats: 8\"")));
                 Do(phone, phone.Back());
                 WaitFor(phone, s => s.StartsWith("== GameTable"));
             }

@@ -86,7 +86,11 @@ namespace BraroDex.Tests
                 error = phone.Tap("IconClose");
             }
             Do(phone, error);
-            if (phone.Screen().StartsWith("== TableExitPopup")) Do(phone, phone.Tap("ImgExit"));
+            if (phone.Screen().StartsWith("== TableExitPopup"))
+            {
+                Assert.Contains("#lblTableExitMessage \"Are you sure want to leave the table.\"", phone.Screen());
+                Do(phone, phone.Tap("ImgExit"));
+            }
             Assert.True(phone.WaitFor(s => !s.StartsWith("== GameTable") && !s.StartsWith("== TableExitPopup"), Timeout), phone.Screen());
         }
 

@@ -162,16 +162,18 @@ namespace BraroDex.Views.GameTables
                     if (IsPrePlay(obj[2], obj[16]))
                     {
                         if (ModCommon.isPrintLogs == "Y") ModCommon.TraceLog(string.Format("PREPLAY CALLED Btns={0} , HandNumber= {1} ", obj[2], objGameTablesViewModel.HandNumber.ToString()));
+                        string PreplayActionType = PlayerPrePlayButton.PreplayActionType;          // the ticked action, before HIDEPREPLAY clears it
+                        double PreplayActionValue = PlayerPrePlayButton.PreplayActionValue;
                         objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", new string[] { "HIDEPREPLAY" });
                         ShowHideBetBar(false);
                         if (MainThread.IsMainThread)
                         {
-                            PlayerPrePlayButton.OnButtonClickClicked(PlayerPrePlayButton.PreplayActionType, PlayerPrePlayButton.PreplayActionValue);
+                            PlayerPrePlayButton.OnButtonClickClicked(PreplayActionType, PreplayActionValue);
                         }
                         else
                             MainThread.BeginInvokeOnMainThread(() =>
                             {
-                                PlayerPrePlayButton.OnButtonClickClicked(PlayerPrePlayButton.PreplayActionType, PlayerPrePlayButton.PreplayActionValue);
+                                PlayerPrePlayButton.OnButtonClickClicked(PreplayActionType, PreplayActionValue);
                             });
                         IsActionTaken = false;
                         return;

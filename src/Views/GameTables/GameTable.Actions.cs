@@ -247,6 +247,7 @@ namespace BraroDex.Views.GameTables
                         await OnOpenCustomCreditPopup();
                         break;
                     case "STATS":
+                        ObjplayerRealtimeResult.ShowResult(tablePlayerHandList.Count, objGameTablesViewModel.TotalWinnerCount, BoughtInChips, GetPlayerComponent(objGameTablesViewModel.MySeatNo)?.PlayerCredit ?? 0);
                         await PopupNavigation.Instance.PushAsync(ObjplayerRealtimeResult);
                         break;
                     case "HANDHISTORY":
@@ -267,6 +268,8 @@ namespace BraroDex.Views.GameTables
                         await PopupNavigation.Instance.PushAsync(ObjTableSettingPopup);
                         break;
                     case "INFO":
+                        if (!IsTourney)
+                            ObjgameTableInfoPopup.BindingContext = objGameTablesViewModel;
                         await PopupNavigation.Instance.PushAsync(IsTourney ? (PopupPage)ObjTourneyInfo : ObjgameTableInfoPopup);
                         break;
                     case "VISUALIZER":
@@ -302,7 +305,10 @@ namespace BraroDex.Views.GameTables
             try
             {
                 if (objGameTablesViewModel.MySeatNo > 0)
+                {
+                    ObjTableExitPopup.TableExitMessage = "Are you sure want to leave the table.";     // as the Cobra table asks
                     await ObjTableExitPopup.ShowPopup();
+                }
                 else
                     OnExitTable(true);
             }

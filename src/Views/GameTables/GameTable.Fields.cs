@@ -38,6 +38,7 @@ namespace BraroDex.Views.GameTables
         private string[] TempArryForBetbarchange;
         private LastHandDetailsList CurrentHandDeatials;
         private ObservableCollection<LastHandDetailsList> tablePlayerHandList = new ObservableCollection<LastHandDetailsList>();
+        private double BoughtInChips;                               // the buy-ins and top-ups asked for at this table (the realtime result)
         private PlayerCards ObjPlayerCards = new PlayerCards();
         private List<int> PlayerPositionArray = new List<int>();
         private Dictionary<int, int> moveSidePotArray = new Dictionary<int, int>();

@@ -201,7 +201,7 @@ namespace BraroDex.Views.GameTables
                 AskCreditData CreditData = new AskCreditData
                 {
                     SeatNo = IsSeated ? objGameTablesViewModel.MySeatNo : objGameTablesViewModel.SeatNoForReserve,
-                    Credit = ObjCreditData?.Credit ?? (IsTourney ? App.objMainUserViewModel.PlayerTourneyChips : objGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip),
+                    Credit = IsTourney ? App.objMainUserViewModel.PlayerTourneyChips : objGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip,      // the account's balance now
                     TableCredit = objPlayer != null ? objPlayer.PlayerCredit : 0,
                     Min_Limit = ObjCreditData?.Min_Limit ?? Convert.ToDouble(objGameTablesViewModel.Min_Limit),
                     Max_Limit = ObjCreditData?.Max_Limit ?? Convert.ToDouble(objGameTablesViewModel.Max_Limit),

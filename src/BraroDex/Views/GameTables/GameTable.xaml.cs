@@ -67,6 +67,7 @@ namespace BraroDex.Views.GameTables
                         break;
 
                     case "CREDIT":
+                        BoughtInChips += Convert.ToDouble(objCommandParameter[2]);
                         if (objGameTablesViewModel.objAsyncSocketClient.SendCommand != null)
                         {
                             objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("RELOADCREDIT\t{0}\t{1}\t{2}\nBACK\t{0}\t{2}\n", App.objMainUserViewModel.UserEmail, objCommandParameter[2], objTable.tableid));
@@ -162,6 +163,7 @@ namespace BraroDex.Views.GameTables
                     case "SEATONTABLE":
                         try
                         {
+                            BoughtInChips += Convert.ToDouble(objCommandParameter[2]);
                             if (objGameTablesViewModel.objAsyncSocketClient.SendCommand != null)
                             {
                                 objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("UNRESERVE\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, objCommandParameter[3]));

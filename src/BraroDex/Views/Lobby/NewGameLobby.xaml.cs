@@ -70,6 +70,7 @@ namespace BraroDex.Views.Lobby
                         ModCommon.MYLATITUDE = "0.0";
                         ModCommon.MYLONGITUDE = "0.0";
                         vm.IsBusy = false;
+                        IsTapped = false;
                         return;
                     }
                 }

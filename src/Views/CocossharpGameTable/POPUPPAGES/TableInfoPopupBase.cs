@@ -31,6 +31,14 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             }
         }
 
+        /// <summary>A line of the popup, above its close button.</summary>
+        protected Label AddLine(string name)
+        {
+            Label line = new Label { StyleId = name, TextColor = Color.White };
+            PopupContent.Children.Insert(PopupContent.Children.Count - 1, line);
+            return line;
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();
