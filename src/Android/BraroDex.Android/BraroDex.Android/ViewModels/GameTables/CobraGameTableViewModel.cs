@@ -831,6 +831,7 @@ namespace BraroDex.ViewModels.GameTables
         private string CaptureCommand = "";
         int tickCounter = 0;
         bool isrunning = false;
+        private readonly object _processLock = new object();
         private DateTime _lastResponseTime;
         private CancellationTokenSource _cts;
         private System.Threading.Timer _SocketTimer;
@@ -1128,6 +1129,12 @@ namespace BraroDex.ViewModels.GameTables
         }
         public Task ProcessAllCommands()
         {
+            lock (_processLock)
+            {
+                if (isrunning)
+                    return Task.CompletedTask;
+                isrunning = true;
+            }
             try
             {
                 while (MessageQueue.Count != 0 && !IsAnimating)
@@ -1135,7 +1142,8 @@ namespace BraroDex.ViewModels.GameTables
                     string test = string.Empty;
                     if (MessageQueue != null)
                     {
-                        MessageQueue.TryDequeue(out test);
+                        if (!MessageQueue.TryDequeue(out test) || test == null)
+                            break;
                     }
                     string[] cmd = test.Split(new char[] { '\t' }).ToArray();
                     CaptureCommand = cmd[0];
@@ -2339,6 +2347,8 @@ namespace BraroDex.ViewModels.GameTables
                 isrunning = false;
 
             }
+            if (MessageQueue.Count != 0 && !IsAnimating)
+                return ProcessAllCommands();
             return Task.CompletedTask;
         }
         public async Task SetAnimationDuration(bool IsStop)
