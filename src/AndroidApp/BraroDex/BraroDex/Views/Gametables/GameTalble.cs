@@ -29,6 +29,7 @@ namespace BraroDex.Views.GameTables
 
                         D1Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards1.Animate("DEALOPACITY1" + cardPos.ToString(), new Animation(v => DealCards1.Opacity = 0, 0, 1), 1, 1);
                             DealCards1.Animate("DEAL1X" + cardPos.ToString(), new Animation(v => DealCards1.TranslationX = 0, 0, 1), 1, 1);
                             DealCards1.Animate("DEAL1Y" + cardPos.ToString(), new Animation(v => DealCards1.TranslationY = 0, 0, 1), 1, 1);
@@ -53,6 +54,7 @@ namespace BraroDex.Views.GameTables
 
                         D2Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards2.Animate("DEALOPACITY2" + cardPos.ToString(), new Animation(v => DealCards2.Opacity = 0, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2X" + cardPos.ToString(), new Animation(v => DealCards2.TranslationX = 0, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2Y" + cardPos.ToString(), new Animation(v => DealCards2.TranslationY = 0, 0, 1), 1, 1);
@@ -76,6 +78,7 @@ namespace BraroDex.Views.GameTables
 
                         D3Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards3.Animate("DEALOPACITY3" + cardPos.ToString(), new Animation(v => DealCards3.Opacity = 0, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3X" + cardPos.ToString(), new Animation(v => DealCards3.TranslationX = 0, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3Y" + cardPos.ToString(), new Animation(v => DealCards3.TranslationY = 0, 0, 1), 1, 1);
@@ -100,6 +103,7 @@ namespace BraroDex.Views.GameTables
 
                         D4Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards4.Animate("DEALOPACITY4" + cardPos.ToString(), new Animation(v => DealCards4.Opacity = 0, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4X" + cardPos.ToString(), new Animation(v => DealCards4.TranslationX = 0, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4Y" + cardPos.ToString(), new Animation(v => DealCards4.TranslationY = 0, 0, 1), 1, 1);
@@ -124,6 +128,7 @@ namespace BraroDex.Views.GameTables
 
                         D5Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards5.Animate("DEALOPACITY5" + cardPos.ToString(), new Animation(v => DealCards5.Opacity = 0, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5X" + cardPos.ToString(), new Animation(v => DealCards5.TranslationX = 0, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5Y" + cardPos.ToString(), new Animation(v => DealCards5.TranslationY = 0, 0, 1), 1, 1);
@@ -148,6 +153,7 @@ namespace BraroDex.Views.GameTables
 
                         D6Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards6.Animate("DEALOPACITY6" + cardPos.ToString(), new Animation(v => DealCards6.Opacity = 0, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6X" + cardPos.ToString(), new Animation(v => DealCards6.TranslationX = 0, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6Y" + cardPos.ToString(), new Animation(v => DealCards6.TranslationY = 0, 0, 1), 1, 1);
@@ -172,6 +178,7 @@ namespace BraroDex.Views.GameTables
 
                         D7Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards7.Animate("DEALOPACITY7" + cardPos.ToString(), new Animation(v => DealCards7.Opacity = 0, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7X" + cardPos.ToString(), new Animation(v => DealCards7.TranslationX = 0, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7Y" + cardPos.ToString(), new Animation(v => DealCards7.TranslationY = 0, 0, 1), 1, 1);
@@ -196,6 +203,7 @@ namespace BraroDex.Views.GameTables
 
                         D8Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards8.Animate("DEALOPACITY8" + cardPos.ToString(), new Animation(v => DealCards8.Opacity = 0, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8X" + cardPos.ToString(), new Animation(v => DealCards8.TranslationX = 0, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8Y" + cardPos.ToString(), new Animation(v => DealCards8.TranslationY = 0, 0, 1), 1, 1);
@@ -220,6 +228,7 @@ namespace BraroDex.Views.GameTables
 
                         D9Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards9.Animate("DEALOPACITY9" + cardPos.ToString(), new Animation(v => DealCards9.Opacity = 0, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9X" + cardPos.ToString(), new Animation(v => DealCards9.TranslationX = 0, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9Y" + cardPos.ToString(), new Animation(v => DealCards9.TranslationY = 0, 0, 1), 1, 1);
@@ -244,6 +253,7 @@ namespace BraroDex.Views.GameTables
 
                         D10Animation.WithConcurrent(async obj =>
                         {
+                            if (obj < 1) return;
                             DealCards10.Animate("DEALOPACITY10" + cardPos.ToString(), new Animation(v => DealCards10.Opacity = 0, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10X" + cardPos.ToString(), new Animation(v => DealCards10.TranslationX = 0, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10Y" + cardPos.ToString(), new Animation(v => DealCards10.TranslationY = 0, 0, 1), 1, 1);
