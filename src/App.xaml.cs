@@ -127,6 +127,10 @@ namespace BraroDex
             {
                 MainPage = (new LoginPage(new MainTabPage()));
                 ModCommon.TraceLog("Error App-DirectLogin " + ex.Message);
+                if (!ModCommon.IsDefaultValuesLoaded)
+                {
+                    LoadDefaults();
+                }
             }
 
         }
