@@ -54,6 +54,8 @@ namespace BraroDex.Views.CommanPages
                     liveSource.Url = CallFrom;
 
                     Browser.Source = htmlSource;
+                    await System.Threading.Tasks.Task.Delay(1000);
+                    Browser.Source = liveSource;
                 }
 
             }
