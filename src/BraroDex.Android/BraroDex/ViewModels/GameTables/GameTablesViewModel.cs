@@ -6,6 +6,7 @@ using BraroDex.Views.GameTables;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Threading;
 using System.Timers;
 using Xamarin.Forms;
@@ -282,10 +283,10 @@ namespace BraroDex.ViewModels.GameTables
                         IsAnonymous = tempObj.IsAnonymous;
                         IsForceFullyRIT = tempObj.IsForceFullyRIT;
                         TableName = tempObj.TableName;
-                        SmallBlind = Convert.ToDouble(Blinds.Split('/')[0]);
-                        BigBlind = Convert.ToDouble(Blinds.Split('/')[1]);
-                        MinStake = Convert.ToDouble(StakeAmt.Split('/')[0]);
-                        MaxStake = Convert.ToDouble(StakeAmt.Split('/')[1]);
+                        SmallBlind = Convert.ToDouble(Blinds.Split('/')[0], CultureInfo.InvariantCulture);
+                        BigBlind = Convert.ToDouble(Blinds.Split('/')[1], CultureInfo.InvariantCulture);
+                        MinStake = Convert.ToDouble(StakeAmt.Split('/')[0], CultureInfo.InvariantCulture);
+                        MaxStake = Convert.ToDouble(StakeAmt.Split('/')[1], CultureInfo.InvariantCulture);
                         MySeatNo = -1;
 
                         ShowGameType = tempObj.ShowGameType;
