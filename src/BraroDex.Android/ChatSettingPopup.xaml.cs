@@ -280,6 +280,7 @@ namespace BraroDex.Views.Profile
                 ColorPickerSlide3.GetWTColorList();
 
                 vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = App.DefaultFontSize12.ToString();
 
                 if (Check.Opacity == 1.0)
                 {

@@ -127,6 +127,10 @@ namespace BraroDex.Tests
                 Assert.Contains("Label \"Large\" [tap]\n", phone.Screen());
                 Assert.Contains("#Check CheckBox2 [tap]\n", phone.Screen());
                 Assert.Equal(("#FF6347", "18"), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSize));
+                Do(phone, phone.Tap("\"IconReset\""));                                                  // reset: the small font, its size too
+                WaitFor(phone, s => s.Contains("#lblMessage \"Chat setting reset\""));
+                WaitFor(phone, s => s.StartsWith("== ChatSettingPopup"));
+                Assert.Equal(("Small", "12"), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize));
                 Do(phone, phone.Back());
                 Open(phone, 5, "LanguagePopup");
                 Assert.Contains("#HindiBtn1 RadioBtn2 [tap]\n", phone.Screen());
