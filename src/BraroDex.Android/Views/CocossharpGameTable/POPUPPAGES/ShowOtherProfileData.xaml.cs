@@ -399,6 +399,8 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    if (objPlayers == null)
+                        return;
                     #region Profile Picture
                     ImgPlayerAvatar.Source = Singleton<GSCommanMethods>.Instance.GetProfileImageWithoutURLChecking(objPlayers.ProfilePhoto, App.SelectedPlayerID);
                     #endregion Profile Picture
