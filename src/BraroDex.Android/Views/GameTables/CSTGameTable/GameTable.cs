@@ -148,7 +148,7 @@ namespace BraroDex.Views.GameTables
             {
                 Task.Delay(1000).ContinueWith(t =>
                 {
-                    SetDeafultSidePotChipLocation(SidePotNo);
+                    Device.BeginInvokeOnMainThread(() => SetDeafultSidePotChipLocation(SidePotNo));
                 });
             }
             catch (Exception ex)
