@@ -155,13 +155,14 @@ namespace BraroDex.Views.GameTables.SubViews
                     ((CSTActionControl)bindable).ControlPNLType == GameActionPanel.POSTMISSBLINDPANEL
                     )
                 {
-                    actionPanelCancel = new CancellationTokenSource();
-                    await System.Threading.Tasks.Task.Delay(10000, actionPanelCancel.Token);
+                    ((CSTActionControl)bindable).actionPanelCancel?.Cancel();
+                    ((CSTActionControl)bindable).actionPanelCancel = new CancellationTokenSource();
+                    await System.Threading.Tasks.Task.Delay(10000, ((CSTActionControl)bindable).actionPanelCancel.Token);
                     ((CSTActionControl)bindable).ControlPNLType = GameActionPanel.HIDEPANEL;
                 }
-                else if (actionPanelCancel != null)
+                else if (((CSTActionControl)bindable).actionPanelCancel != null)
                 {
-                    actionPanelCancel.Cancel();
+                    ((CSTActionControl)bindable).actionPanelCancel.Cancel();
                 }
             }
             catch (Exception ex)
@@ -170,7 +171,7 @@ namespace BraroDex.Views.GameTables.SubViews
             }
         }
         SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
-        static CancellationTokenSource actionPanelCancel;
+        CancellationTokenSource actionPanelCancel;
         // Track whether Dispose has been called.
         bool disposed = false;
         public CSTActionControl()
