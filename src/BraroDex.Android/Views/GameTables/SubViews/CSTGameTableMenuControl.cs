@@ -400,6 +400,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
                 if (IsShow)
                 {
+                    grdSliderControl.IsVisible = true;
                     grdSliderControl.Animate("anim", d => grdSliderControl.Scale = d, 0, 1, 60, 300, Easing.CubicIn);
                 }
                 else
