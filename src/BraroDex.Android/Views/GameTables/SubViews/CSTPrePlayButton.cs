@@ -118,7 +118,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
                     if (PreplayActionType == "C/F")
                     {
-                        if (e.objCommandDetails[1].Contains("L"))
+                        if (e.objCommandDetails[0].Contains("L"))
                         {
                             PreplayActionType = "";
                         }
