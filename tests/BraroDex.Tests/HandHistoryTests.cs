@@ -103,6 +103,9 @@ namespace BraroDex.Tests
             Do(phone, phone.Tap("BtnPlay"));
             WaitFor(phone, s => s.Contains("CSTVisualizerPlayerControl #Player6\n") && s.Contains("#txtPlayerName \"vera\"")
                 && mine.Cards.All(c => s.Contains("Image d_" + c + ".png")) && s.Contains("Image backcard3.png"));
+            Do(phone, phone.Tap("BtnReplay"));                                                  // replayed from the start: Play then pauses it
+            Do(phone, phone.Tap("BtnPlay"));
+            Assert.Contains("#BtnPlay Visualizer_Play.png", phone.Screen());
 
             Do(phone, phone.Tap("IconClose"));                                                  // the menu's replayer: her game's hands, and none of another game
             WaitFor(phone, s => s.StartsWith("== GameTable"));

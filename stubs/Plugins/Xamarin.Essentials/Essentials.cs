@@ -96,6 +96,15 @@ namespace Xamarin.Essentials
         public static bool IsMainThread => !Xamarin.Forms.Device.IsInvokeRequired;
 
         public static void BeginInvokeOnMainThread(Action action) => Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+
+        /// <summary>Runs the action on the UI thread (at once when already there); the task ends when it has run.</summary>
+        public static Task InvokeOnMainThreadAsync(Action action)
+        {
+            if (IsMainThread) { action(); return Task.CompletedTask; }
+            var done = new TaskCompletionSource<bool>();
+            BeginInvokeOnMainThread(() => { try { action(); done.SetResult(true); } catch (Exception ex) { done.SetException(ex); } });
+            return done.Task;
+        }
     }
 
     public static class Vibration

@@ -224,7 +224,8 @@ namespace BraroDex.Views.GameTableVisualizer
 
                 }, null);
 
-                await Task.Delay(600).ContinueWith(t =>
+                await Task.Delay(600);
+                await MainThread.InvokeOnMainThreadAsync(() =>
                 {
                     if (sidePotArray.Keys.Count > 0)
                     {
