@@ -20,7 +20,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCommandDelegate PopupCommand;
 
 
-        public static readonly BindableProperty UrlProperty1 = BindableProperty.Create("Url1", typeof(UrlWebViewSource), typeof(CobraHandHistory), new UrlWebViewSource() { Url = ModCommon.BaseURL + "myaccount/DateWiseGameHistory.asp?sid=" + App.objMainUserViewModel.UserId.ToString() }, BindingMode.OneWay, null);
+        public static readonly BindableProperty UrlProperty1 = BindableProperty.Create("Url1", typeof(UrlWebViewSource), typeof(CobraHandHistory), null, BindingMode.OneWay, null, defaultValueCreator: bindable => new UrlWebViewSource() { Url = ModCommon.BaseURL + "myaccount/DateWiseGameHistory.asp?sid=" + App.objMainUserViewModel.UserId.ToString() });
 
         public UrlWebViewSource Url1 {
             get => (UrlWebViewSource)GetValue(UrlProperty1);
