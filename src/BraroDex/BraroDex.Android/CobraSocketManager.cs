@@ -166,8 +166,9 @@ namespace BraroDex.UtilityClasses
                         var lastPoundIndex = chunk.LastIndexOf('#');
                         if (lastPoundIndex != -1)
                         {
-                            msgBuffer += chunk.Substring(lastPoundIndex + 1);
-                            chunk = chunk.Substring(0, lastPoundIndex);
+                            var tail = chunk.Substring(lastPoundIndex + 1);
+                            chunk = msgBuffer + chunk.Substring(0, lastPoundIndex);
+                            msgBuffer = tail;
                         }
                         else
                         {
@@ -216,7 +217,8 @@ namespace BraroDex.UtilityClasses
             }
 
             sb?.Clear();
-            HandleDisconnect();
+            if (!token.IsCancellationRequested)
+                HandleDisconnect();
         }
 
         private async void HandleDisconnect()
