@@ -74,7 +74,13 @@ namespace BraroDex.ViewModels.GameTables
                     {
                         if (!objAsyncSocketClient.ObjSocket.Connected)
                         {
-                            objAsyncSocketClient.ObjSocket.Disconnect(false);
+                            try
+                            {
+                                objAsyncSocketClient.ObjSocket.Disconnect(false);
+                            }
+                            catch (SocketException)
+                            {
+                            }
                             objAsyncSocketClient.ObjSocket.Close();
                             objAsyncSocketClient.ObjSocket = null;
                             objAsyncSocketClient.Connected = false;
