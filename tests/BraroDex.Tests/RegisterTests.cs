@@ -84,6 +84,19 @@ namespace BraroDex.Tests
             LogInAndSeeHome(phone, "carol1", "carol123");
         }
 
+        [Fact]
+        public void AMobileNumberOfElevenDigitsThatTakesACodeIsVerifiedWithIt()
+        {
+            using var phone = OpenRegisterPage("dave01", "dave123", "dav", "dave01@example.com");
+            Do(phone, phone.Type("MobileNo", "98765000011"));
+            Do(phone, phone.Tap("Btn_SendMobileOTP"));
+            WaitForMessage(phone, "Otp send to mobileno");
+            WaitForPage(phone, "RegisterPage");
+            Do(phone, phone.Type("MobileOTP", fixture.Server.Accounts.LastSentTo("98765000011")));
+            Do(phone, phone.Tap("Btn_VerifyMobileOTP"));
+            WaitForMessage(phone, "Mobile no verified");
+        }
+
         [Theory]
         [InlineData("alice", "erin@example.com", false, "Read privercy policy")]
         [InlineData("alice", "erin@example.com", true, "User name alredy exits")]

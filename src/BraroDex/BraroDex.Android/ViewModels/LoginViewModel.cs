@@ -252,7 +252,7 @@ namespace BraroDex.ViewModels
                 if (IsSendMobileOTP)
                 {
                     ShowHideRegistrationLoader.Invoke("VERIFYMOBILELOTP", true);
-                    if (IsValidMobileNumber() && !string.IsNullOrEmpty(UserMobileOPT))
+                    if (IsValidRegisterMobileNumber() && !string.IsNullOrEmpty(UserMobileOPT))
                     {
                         RegistrationOTP obj = new RegistrationOTP();
                         obj.SkinId = App.objMainUserViewModel.SkinID;
