@@ -136,7 +136,7 @@ namespace BraroDex.Views.GameTableVisualizer
          {
             Task.Delay(1000).ContinueWith(t =>
             {
-               SetDeafultSidePotChipLocation(SidePotNo);
+               Device.BeginInvokeOnMainThread(() => SetDeafultSidePotChipLocation(SidePotNo));
             });
          }
          catch (Exception ex)
