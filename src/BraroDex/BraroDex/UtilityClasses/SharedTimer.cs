@@ -78,6 +78,10 @@ namespace BraroDex.UtilityClasses
             }
             catch (Exception ex)
             {
+                if (!(ex is OperationCanceledException))
+                {
+                    this.Stop();
+                }
             }
         }
 
