@@ -108,6 +108,8 @@ namespace BraroDex.Views.Cashier
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace);
+                IsInProcess = false;
+                CustomToast.ShortMessage((App.translateExtension.TranslateTextValue("TMsgSomethingWrong")));
             }
         }
         public void ClosePopup()
