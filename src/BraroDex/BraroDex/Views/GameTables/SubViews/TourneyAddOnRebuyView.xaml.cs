@@ -175,11 +175,13 @@ namespace BraroDex.Views.GameTables.SubViews
 
                 if (ObjTourneyRebuyData.HeaderText == App.translateExtension.TranslateTextValue("lblRebuyHeader"))
                 {
-                    TimerCount = tint.ToString("ss") + ((SettingsImplementationChanges.Lang == "es") ? " sec" : " seg");
+                    string count = tint.ToString("ss") + ((SettingsImplementationChanges.Lang == "es") ? " sec" : " seg");
+                    Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
                 else
                 {
-                    TimerCount = tint.ToString(@"mm\:ss") + ((SettingsImplementationChanges.Lang == "es") ? " sec" : " seg");
+                    string count = tint.ToString(@"mm\:ss") + ((SettingsImplementationChanges.Lang == "es") ? " sec" : " seg");
+                    Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
 
                 if (tint.Minutes == 0 && tint.Seconds == 0)
