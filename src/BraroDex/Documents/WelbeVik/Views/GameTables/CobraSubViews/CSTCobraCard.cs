@@ -276,7 +276,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
 
                 if (cardImage != null)
                 {
-                    if (CardImageHeight != -1)
+                    if (CardImageHeight == -1)
                     {
                         CardImageHeight = ModCommon.GetRummyDeckCardHeight();
                     }
@@ -301,7 +301,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         {
             try
             {
-                if (CardImageWidth != -1)
+                if (CardImageWidth == -1)
                 {
                     CardImageWidth = ModCommon.GetRummyDeckCardWidth();
                 }
@@ -378,6 +378,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                 dropRecognizer.SetBinding(DropGestureRecognizer.AllowDropProperty,new Binding("IsDroppable"));
                 dropRecognizer.Drop += OnDrop;
                 dropRecognizer.DragOver += OnDragOver;
+                dropRecognizer.DragLeave += OnDragLeave;
                 dropTargetFrame.GestureRecognizers.Add(dropRecognizer);
 
                 this.Children.Add(grdCardControl);
@@ -432,6 +433,11 @@ namespace BraroDex.Views.GameTables.CobraSubViews
             }
         }
 
+        private void OnDragLeave(object sender, DragEventArgs e)
+        {
+            IsDragOver = false;
+        }
+
         private void OnDragStarting(object sender, DragStartingEventArgs e)
         {
             try
@@ -479,6 +485,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
         {
             try
             {
+                IsDragOver = false;
                 if (IsDroppable)
                 {
                     var dragData = e.Data.Properties["DragData"] as CobraCard;
@@ -509,6 +516,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                 {
                     dropRecognizer.Drop -= OnDrop;
                     dropRecognizer.DragOver -= OnDragOver;
+                    dropRecognizer.DragLeave -= OnDragLeave;
                 }
 
                 Dispose(true);
