@@ -397,7 +397,12 @@ namespace BraroDex.Views.Career
                         break;
                 }
                 CareerMenu.IsVisible = false;
-                vm.RptStartDate = StartDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                if (vm.ReportType == "M")
+                    vm.RptStartDate = new DateTime(StartDate.Year, StartDate.Month, 1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                else if (vm.ReportType == "L")
+                    vm.RptStartDate = StartDate.AddDays(-6).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                else
+                    vm.RptStartDate = StartDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 vm.RptEndDate = EndDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 ObjCarrerTabData = await vm.GetCareerTabData();
                 if (ObjCarrerTabData != null)
