@@ -61,7 +61,7 @@ namespace BraroDex.Views.CommanPages
         #endregion
 
         #region Events
-        private void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        private async void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
         {
             try
             {
@@ -75,7 +75,7 @@ namespace BraroDex.Views.CommanPages
 
                     try
                     {
-                        App.objMainUserViewModel.SendLogout();
+                        await App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     }
                     catch (Exception ex)
