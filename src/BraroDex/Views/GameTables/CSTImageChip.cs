@@ -8,7 +8,7 @@ namespace BraroDex.Views.GameTables
     public class CSTImageChip : Grid, IDisposable
     {
 
-        public static readonly BindableProperty PlayerChipProperty = BindableProperty.Create("PlayerChipValue", typeof(double), typeof(CSTImageChip), 0.0);
+        public static readonly BindableProperty PlayerChipProperty = BindableProperty.Create("PlayerChipValue", typeof(double), typeof(CSTImageChip), 0.0, propertyChanged: (bindable, oldValue, newValue) => ((CSTImageChip)bindable).UpdateChipState());
 
         public static readonly BindableProperty PlayerChipSourceProperty = BindableProperty.Create("PlayerChipSource", typeof(ImageSource), typeof(CSTImageChip), AnimationCLS.Icon_PlayerChip);
 
@@ -89,8 +89,11 @@ namespace BraroDex.Views.GameTables
             set
             {
                 SetValue(PlayerChipProperty, value);
+            }
+        }
 
-
+        private void UpdateChipState()
+        {
                 try
                 {
                     if (PlayerChipValue > 0)
@@ -122,7 +125,6 @@ namespace BraroDex.Views.GameTables
                 {                    
                     ModCommon.TraceLog(string.Format("CSTImageChip - PlayerChipValue", ex.Message, ex.StackTrace));
                 }
-            }
         }
 
         public ImageSource PlayerChipSource
