@@ -287,6 +287,8 @@ namespace BraroDex.Views.GameTables
 
         void OnTableNewGameWattingTimer(object sender, ElapsedEventArgs e)
         {
+            Device.BeginInvokeOnMainThread(() =>
+            {
 
             try
             {
@@ -316,6 +318,7 @@ namespace BraroDex.Views.GameTables
                 ModCommon.TraceLog("Error GameTable -  OnWattingPlayersTimerStart " + ep.Message.ToString() + ep.StackTrace);
             }
 
+            });
         }
 
 
