@@ -130,7 +130,7 @@ namespace BraroDex.Views.GameTables
                         break;
                 }
 
-                if (ActionControl.ControlPNLType != GameActionPanel.SITBACKPANEL && ActionControl.ControlPNLType != GameActionPanel.INVITEFRIENDPANEL)
+                if (ActionType != "SITBACK" && ActionControl.ControlPNLType != GameActionPanel.SITBACKPANEL && ActionControl.ControlPNLType != GameActionPanel.INVITEFRIENDPANEL)
                 {
                     ActionControl.ControlPNLType = (ActionControl.IsPlayerSitout && objGameTablesViewModel.MySeatNo > 0) ? GameActionPanel.OUTPANEL : GameActionPanel.INPANEL;
                 }
