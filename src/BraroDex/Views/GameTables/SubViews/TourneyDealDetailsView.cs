@@ -104,7 +104,8 @@ namespace BraroDex.Views.GameTables.SubViews
             try
             {
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                string count = tint.ToString(@"mm\:ss") + " sec";
+                Device.BeginInvokeOnMainThread(() => { TimerCount = count; });
 
                 if (tint.Minutes == 0 && tint.Seconds == 0)
                 {
