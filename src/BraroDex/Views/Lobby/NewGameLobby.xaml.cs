@@ -90,6 +90,7 @@ namespace BraroDex.Views.Lobby
             {
                 IsTapped = false;
                 await ModCommon.ClosePopupPage();
+                vm.IsBusy = false;
                 ModCommon.TraceLog("Error Lobby-Handle_ItemTapped [INNER]" + ex.Message);
             }
         }
@@ -103,6 +104,8 @@ namespace BraroDex.Views.Lobby
                     vm.IsBusy = true;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        try
+                        {
                         if (GameTableMaster.Instance != null && GameTableMaster.Instance.Navigation != null)
                         {
                             await GameTableMaster.Instance.Navigation.PopAsync(false);
@@ -119,6 +122,13 @@ namespace BraroDex.Views.Lobby
                         await PopupNavigation.Instance.PushAsync(TablePopupPage, true);
                         TablePopupPage.InitializePage(ObjLobbyData);
                         ObjLobbyData = null;
+                        }
+                        catch (Exception ex)
+                        {
+                            IsTapped = false;
+                            vm.IsBusy = false;
+                            ModCommon.TraceLog("Error Lobby-GetProtectedCommand " + ex.Message);
+                        }
                     });
 
 
