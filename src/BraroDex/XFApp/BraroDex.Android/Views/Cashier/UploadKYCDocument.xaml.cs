@@ -65,8 +65,8 @@ namespace BraroDex.Views.Cashier
                     }
                 }
 
-                if (img1val == string.Empty && img2val == string.Empty &&
-                    Panval == string.Empty && aadharval == string.Empty && firstname == string.Empty && lastname==string.Empty)
+                if (img1val != string.Empty && img2val != string.Empty &&
+                    Panval != string.Empty && aadharval != string.Empty && firstname != string.Empty && lastname!=string.Empty)
                     return false;
                 if (encloshiedDocumentError(img1val, img2val) &&
                     inputFieldError(Panval, aadharval, firstname, lastname))
