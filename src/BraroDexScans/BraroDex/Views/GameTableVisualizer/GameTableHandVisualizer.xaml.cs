@@ -126,6 +126,8 @@ namespace BraroDex.Views.GameTableVisualizer
                 PlayerChipValue = 0,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
+                DefaultX = Math.Round(App.DisplayScaleX * -47, 1),
+                DefaultY = Math.Round(App.DisplayScaleY * 75, 1),
                 HeightRequest = App.ConvertHeightPixelsToDp(52),
                 WidthRequest = App.ConvertWidthPixelsToDp(188),
                 IsTourney = IsTourney
