@@ -258,7 +258,8 @@ namespace BraroDex.Views.GameTables.SubViews
             GridMinusPlusButtons.Children.Add(MinusButton);
 
             ChildStackLayout.Children.Add(GridMinusPlusButtons);
-            Children.Add(ChildStackLayout);
+            if (!Children.Contains(ChildStackLayout))
+                Children.Add(ChildStackLayout);
         }
 
         /// <summary>
@@ -465,7 +466,8 @@ namespace BraroDex.Views.GameTables.SubViews
             GridKeyBoardButtons.Children.Add(ImgCancelNumberButton);
 
             ChildStackLayout.Children.Add(GridKeyBoardButtons);
-            Children.Add(ChildStackLayout);
+            if (!Children.Contains(ChildStackLayout))
+                Children.Add(ChildStackLayout);
         }
 
         /// <summary>
