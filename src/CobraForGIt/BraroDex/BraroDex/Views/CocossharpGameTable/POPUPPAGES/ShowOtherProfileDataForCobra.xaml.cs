@@ -110,6 +110,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                     vm.IsPlayerMute = ObjProfileData.IsMutePlayer;
                     vm.lblGenderAge = ObjProfileData.Gender + " " + ObjProfileData.Age;
                     SetSavedValues();
+                    GetPlayerAvatar();
                 }
             }
             catch (Exception ex)
