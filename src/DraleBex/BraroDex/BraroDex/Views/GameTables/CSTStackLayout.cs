@@ -28,7 +28,7 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
-                MessagingCenter.Subscribe<App>(Application.Current as App, "ChangeTopHeader", obj =>
+                MessagingCenter.Subscribe<App>(this, "ChangeTopHeader", obj =>
                 {
                     try
                     {
@@ -126,6 +126,7 @@ namespace BraroDex.Views.GameTables
         {
             try
             {
+                MessagingCenter.Unsubscribe<App>(this, "ChangeTopHeader");
                 ItemContent = null;
                 ItemsSource = null;
             }
