@@ -198,7 +198,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos1 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player1.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player1.SetLocation(TempPlayerDealerCoordinate[Pos1]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player1, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player1, v, 1), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(1, TempPlayerDealerCoordinate[Pos1]);
                                 if (Player1.OBJPlayerModel.IsDealer) DealerSeatNo = 1;
                                 PlayerControlSet.RaiseChild(Player1);
@@ -208,7 +208,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos2 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player2.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player2.SetLocation(TempPlayerDealerCoordinate[Pos2]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player2, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player2, v, 2), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(2, TempPlayerDealerCoordinate[Pos2]);
                                 if (Player2.OBJPlayerModel.IsDealer) DealerSeatNo = 2;
                                 PlayerControlSet.RaiseChild(Player2);
@@ -218,7 +218,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos3 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player3.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player3.SetLocation(TempPlayerDealerCoordinate[Pos3]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player3, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player3, v, 3), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(3, TempPlayerDealerCoordinate[Pos3]);
                                 if (Player3.OBJPlayerModel.IsDealer) DealerSeatNo = 3;
                                 PlayerControlSet.RaiseChild(Player3);
@@ -228,7 +228,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos4 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player4.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player4.SetLocation(TempPlayerDealerCoordinate[Pos4]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player4, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player4, v, 4), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(4, TempPlayerDealerCoordinate[Pos4]);
                                 if (Player4.OBJPlayerModel.IsDealer) DealerSeatNo = 4;
                                 PlayerControlSet.RaiseChild(Player4);
@@ -238,7 +238,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos5 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player5.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player5.SetLocation(TempPlayerDealerCoordinate[Pos5]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player5, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player5, v, 5), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(5, TempPlayerDealerCoordinate[Pos5]);
                                 if (Player5.OBJPlayerModel.IsDealer) DealerSeatNo = 5;
                                 PlayerControlSet.RaiseChild(Player5);
@@ -248,7 +248,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos6 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player6.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player6.SetLocation(TempPlayerDealerCoordinate[Pos6]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player6, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player6, v, 6), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(6, TempPlayerDealerCoordinate[Pos6]);
                                 if (Player6.OBJPlayerModel.IsDealer) DealerSeatNo = 6;
                                 PlayerControlSet.RaiseChild(Player6);
@@ -258,7 +258,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos7 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player7.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player7.SetLocation(TempPlayerDealerCoordinate[Pos7]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player7, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player7, v, 7), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(7, TempPlayerDealerCoordinate[Pos7]);
                                 if (Player7.OBJPlayerModel.IsDealer) DealerSeatNo = 7;
                                 PlayerControlSet.RaiseChild(Player7);
@@ -268,7 +268,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos8 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player8.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player8.SetLocation(TempPlayerDealerCoordinate[Pos8]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player8, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player8, v, 8), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(8, TempPlayerDealerCoordinate[Pos8]);
                                 if (Player8.OBJPlayerModel.IsDealer) DealerSeatNo = 8;
                                 PlayerControlSet.RaiseChild(Player8);
@@ -278,7 +278,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos9 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player9.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player9.SetLocation(TempPlayerDealerCoordinate[Pos9]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player9, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player9, v, 9), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(9, TempPlayerDealerCoordinate[Pos9]);
                                 if (Player9.OBJPlayerModel.IsDealer) DealerSeatNo = 9;
                                 PlayerControlSet.RaiseChild(Player9);
@@ -288,7 +288,7 @@ namespace BraroDex.Views.GameTables
                                 var Pos10 = PlayerPositionArray[l];
                                 animation.Add(0, 0.5, new Animation(v => Player10.TranslateTo(0, 0, 250, Easing.Linear), start: 0, end: 1));
                                 animation.Add(0.5, 1.0, new Animation(v => Player10.SetLocation(TempPlayerDealerCoordinate[Pos10]), start: 0, end: 1));
-                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player10, v, PlayerPositionArray[futureIndex]), start: 0, end: 1));
+                                animation.Add(0, 1.0, new Animation(v => PlayerAnimation(ref Player10, v, 10), start: 0, end: 1));
                                 PlayerDealerCoordinate.Add(10, TempPlayerDealerCoordinate[Pos10]);
                                 if (Player10.OBJPlayerModel.IsDealer) DealerSeatNo = 10;
                                 PlayerControlSet.RaiseChild(Player10);
