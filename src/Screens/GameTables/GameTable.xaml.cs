@@ -197,7 +197,7 @@ namespace BraroDex.Views.GameTables
                 }
 
                 //Buttons
-                long playerChips = (IsTourney ? Convert.ToInt32(obj[14]) : Convert.ToInt32(obj[15])) - 5000;
+                long playerChips = (IsTourney ? Convert.ToInt32(obj[14]) : Convert.ToInt32(obj[15]));
                 objBaseGameTableAction?.NotifyPlayerControl(0, "ACTION", new[] { obj[2], obj[16], playerChips.ToString(), objGameTablesViewModel.HandNumber.ToString() });
                 objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", new string[] { "HIDEPREPLAY" });
                 AddRemovePanGesture(false);
