@@ -254,6 +254,7 @@ namespace BraroDex.ViewModels.GameTableVisualizer
 
         public void PauseVisualizer()
         {
+            ReplayVersion++;
             IsHandPaused = true;
         }
 
