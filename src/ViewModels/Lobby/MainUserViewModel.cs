@@ -164,12 +164,15 @@ namespace BraroDex.ViewModels.Lobby
                 {
                     await AppServices.DBSocketManager.SendAsync("LOGGEDOUTPLAYER\t" + UserEmail + "\n");
                 }
-                CloseSocketConnection();
-                ModCommon.GCurrentLogin = "NOT_LOGIN";
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error MainUserViewModel-SendLogout " + ex.Message);
+            }
+            finally
+            {
+                CloseSocketConnection();
+                ModCommon.GCurrentLogin = "NOT_LOGIN";
             }
         }
 
