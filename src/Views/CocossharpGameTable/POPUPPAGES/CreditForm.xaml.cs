@@ -84,8 +84,8 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             InitializeComponent();
             BindingContext = this;
 
-            BalanceBGWidth = 90;
-            BalanceBGHeight = 630;
+            BalanceBGWidth = 630;
+            BalanceBGHeight = 90;
 
             if (Device.RuntimePlatform == "Android" && App.DisplayScreenWidth <= 720)
             {   // Smaller devices with 720 * 1280 px screens
@@ -188,7 +188,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                     }
                     lblTimeSpan.Text = string.Format("{0}s", timeToWait);
 
-                    tint = TimeSpan.Parse(string.Format("00.00:00:{0}", timeToWait));
+                    tint = TimeSpan.FromSeconds(timeToWait);
 
                     _timer.Interval = 1000;
                     _timer.Elapsed += UpdateTime;
@@ -233,7 +233,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
                    try
                    {
                        lblTimeSpan.Text = tint.ToString("%s") + "s";
-                       if (tint.Seconds == 0)
+                       if (tint.TotalSeconds <= 0)
                        {
                            IsPageOpen = false;
                            _timer.Stop();
@@ -645,7 +645,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             {
                 ModCommon.TraceLog("Error TableCreditForm-OnBtnCloseSeatOnTablePopup " + ex.Message.ToString());
             }
-            return false;
+            return true;
         }
 
 
