@@ -182,8 +182,8 @@ namespace BraroDex.Views.GameTableVisualizer
                 };
                 if (Convert.ToInt32(cmdArray[1]) < objGameTablesViewModel.objPlayerCoordinatesVM.Count)
                 {
-                    SenderLocation.X = objGameTablesViewModel.objPlayerCoordinatesVM.Where(s => s.PlayerNo == Convert.ToInt32(cmdArray[1]) - 1).Select(s => s.TableChipsDisplayLocation.X).SingleOrDefault();
-                    SenderLocation.Y = objGameTablesViewModel.objPlayerCoordinatesVM.Where(s => s.PlayerNo == Convert.ToInt32(cmdArray[1]) - 1).Select(s => s.TableChipsDisplayLocation.Y).SingleOrDefault();
+                    SenderLocation.X = objGameTablesViewModel.objPlayerCoordinatesVM.Where(s => s.PlayerNo == Convert.ToInt32(cmdArray[1])).Select(s => s.TableChipsDisplayLocation.X).SingleOrDefault();
+                    SenderLocation.Y = objGameTablesViewModel.objPlayerCoordinatesVM.Where(s => s.PlayerNo == Convert.ToInt32(cmdArray[1])).Select(s => s.TableChipsDisplayLocation.Y).SingleOrDefault();
                 }
                 else
                 {
