@@ -49,7 +49,8 @@ namespace BraroDex.Views.GameTableVisualizer
         {
             try
             {
-                for (int i = 0; i < ReservedSeats.Length; i++)
+                int maxPlayers = int.TryParse(MaxPlayer, out int parsedMax) ? parsedMax : ReservedSeats.Length;
+                for (int i = 0; i < ReservedSeats.Length && i < maxPlayers; i++)
                 {
                     OnSetReserveUnReserveAction(i + 1, !string.IsNullOrWhiteSpace(ReservedSeats[i]));
                 }
