@@ -323,7 +323,7 @@ namespace BraroDex.Views.GameTableVisualizer
             try
             {
                 objGameTablesViewModel.ReplayVisualizer();
-                objGameTablesViewModel.IsRunning = false;
+                objGameTablesViewModel.IsRunning = true;
                 objGameTablesViewModel.PlayImageBackground = "Visualizer_Pause.png";
             }
             catch (Exception ex)
