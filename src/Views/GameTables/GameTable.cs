@@ -155,6 +155,7 @@ namespace BraroDex.Views.GameTables
                     {
                         objGameTablesViewModel.GettingGpsLocationLodder(false);
                         ModCommon.TraceLog(string.Format("ERROR GameTable PlayerControl_OnSeatHereClicked : {0} STACK STRACE : {1} ", ex.Message, ex.StackTrace));
+                        return;
                     }
                 }
                 if (objGameTablesViewModel.MySeatNo < 0 || objGameTablesViewModel.isStandup)
