@@ -275,6 +275,9 @@ namespace BraroDex.Views.GameTableVisualizer
 						levelChangeTimer = new Timer(1000.0);
 						levelChangeTimer.Elapsed += OnTimedEvent;
 					}
+					levelChangeTimer.Elapsed -= OnTourneyBreak;
+					levelChangeTimer.Elapsed -= OnTimedEvent;
+					levelChangeTimer.Elapsed += OnTimedEvent;
 					levelChangeTimer?.Start();
 					break;
 				case "MOVEANTE":
@@ -293,6 +296,8 @@ namespace BraroDex.Views.GameTableVisualizer
 					{
 						levelChangeTimer = new Timer(1000.0);
 					}
+					levelChangeTimer.Elapsed -= OnTimedEvent;
+					levelChangeTimer.Elapsed -= OnTourneyBreak;
 					levelChangeTimer.Elapsed += OnTourneyBreak;
 					levelChangeTimer?.Start();
 					break;
