@@ -131,5 +131,8 @@ namespace Android.App
 
         /// <summary>Finishes this activity and those of its task below it: the app ends.</summary>
         public void FinishAffinity() => IsFinishing = true;
+
+        /// <summary>Finishes this activity, the app's only one: the app ends.</summary>
+        public void Finish() => IsFinishing = true;
     }
 }

@@ -10,7 +10,7 @@ namespace BraroDex.Droid.Interface
     {
         public void SwitchAcct()
         {
-            ((Android.App.Activity)Xamarin.Forms.Forms.Context).Dispose();
+            ((Android.App.Activity)Xamarin.Forms.Forms.Context).Finish();
         }
     }
 
