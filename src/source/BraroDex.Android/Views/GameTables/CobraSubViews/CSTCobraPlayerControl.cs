@@ -940,10 +940,10 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                         for (int i = 1; i <= ObjOtherEmojiList.Keys.Count(c => c.Contains(EmojiAction)); i++)
                         {
                             OBJPlayerModel.OtherPlayerEmoji = ObjOtherEmojiList[EmojiAction + i];
-                            await Task.Delay(EmojiDelayTime).ConfigureAwait(false);
+                            await Task.Delay(EmojiDelayTime);
                         }
                         OBJPlayerModel.OtherPlayerEmoji = Image_Blank;
-                        await Task.Delay(400).ConfigureAwait(false);
+                        await Task.Delay(400);
                         this.OtherPlayerEmojiAnimation.Animate("HIDEOTHEREMOJI", new Animation((v) => this.OtherPlayerEmojiAnimation.IsVisible = false, 0, 1.0), 1, 1);
                     }
                     else
@@ -1420,7 +1420,7 @@ namespace BraroDex.Views.GameTables.CobraSubViews
                             break;
 
                         case "EMOJI":
-                            PlayEmoji(e.objCommandDetails[3], Convert.ToInt32(e.objCommandDetails[2]) == Convert.ToInt32(e.objCommandDetails[4]), e.objCommandDetails);
+                            Device.BeginInvokeOnMainThread(() => PlayEmoji(e.objCommandDetails[3], Convert.ToInt32(e.objCommandDetails[2]) == Convert.ToInt32(e.objCommandDetails[4]), e.objCommandDetails));
                             break;
 
                         case "CLEARDETAILS":
