@@ -41,6 +41,7 @@ namespace BraroDex.Views.GameTables
 
                         animFirstPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards1.Animate("DEALOPACITY1" + cardPos.ToString(), new Animation(vol => { DealCards1.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards1.Animate("DEAL1X" + cardPos.ToString(), new Animation(v1 => DealCards1.TranslationX = 0, 0, 1), 1, 1);
                             DealCards1.Animate("DEAL1Y" + cardPos.ToString(), new Animation(v1 => DealCards1.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -67,6 +68,7 @@ namespace BraroDex.Views.GameTables
 
                         animSecondPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards2.Animate("DEALOPACITY2" + cardPos.ToString(), new Animation(vol => { DealCards2.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2X" + cardPos.ToString(), new Animation(v1 => DealCards2.TranslationX = 0, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2Y" + cardPos.ToString(), new Animation(v1 => DealCards2.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -93,6 +95,7 @@ namespace BraroDex.Views.GameTables
 
                         animThirdPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards3.Animate("DEALOPACITY3" + cardPos.ToString(), new Animation(vol => { DealCards3.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3X" + cardPos.ToString(), new Animation(v1 => DealCards3.TranslationX = 0, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3Y" + cardPos.ToString(), new Animation(v1 => DealCards3.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -119,6 +122,7 @@ namespace BraroDex.Views.GameTables
 
                         animFourthPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards4.Animate("DEALOPACITY4" + cardPos.ToString(), new Animation(vol => { DealCards4.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4X" + cardPos.ToString(), new Animation(v1 => DealCards4.TranslationX = 0, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4Y" + cardPos.ToString(), new Animation(v1 => DealCards4.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -145,6 +149,7 @@ namespace BraroDex.Views.GameTables
 
                         animFifthPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards5.Animate("DEALOPACITY5" + cardPos.ToString(), new Animation(vol => { DealCards5.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5X" + cardPos.ToString(), new Animation(v1 => DealCards5.TranslationX = 0, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5Y" + cardPos.ToString(), new Animation(v1 => DealCards5.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -171,6 +176,7 @@ namespace BraroDex.Views.GameTables
 
                         animSixthPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards6.Animate("DEALOPACITY6" + cardPos.ToString(), new Animation(vol => { DealCards6.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6X" + cardPos.ToString(), new Animation(v1 => DealCards6.TranslationX = 0, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6Y" + cardPos.ToString(), new Animation(v1 => DealCards6.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -197,6 +203,7 @@ namespace BraroDex.Views.GameTables
 
                         animseventhPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards7.Animate("DEALOPACITY7" + cardPos.ToString(), new Animation(vol => { DealCards7.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7X" + cardPos.ToString(), new Animation(v1 => DealCards7.TranslationX = 0, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7Y" + cardPos.ToString(), new Animation(v1 => DealCards7.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -223,6 +230,7 @@ namespace BraroDex.Views.GameTables
 
                         animeightPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards8.Animate("DEALOPACITY8" + cardPos.ToString(), new Animation(vol => { DealCards8.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8X" + cardPos.ToString(), new Animation(v1 => DealCards8.TranslationX = 0, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8Y" + cardPos.ToString(), new Animation(v1 => DealCards8.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -249,6 +257,7 @@ namespace BraroDex.Views.GameTables
 
                         animninthPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards9.Animate("DEALOPACITY9" + cardPos.ToString(), new Animation(vol => { DealCards9.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9X" + cardPos.ToString(), new Animation(v1 => DealCards9.TranslationX = 0, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9Y" + cardPos.ToString(), new Animation(v1 => DealCards9.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
@@ -275,6 +284,7 @@ namespace BraroDex.Views.GameTables
 
                         animTenPlayer.WithConcurrent(async (obj) =>
                         {
+                            if (obj < 1) return;
                             DealCards10.Animate("DEALOPACITY10" + cardPos.ToString(), new Animation(vol => { DealCards10.Opacity = 0; }, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10X" + cardPos.ToString(), new Animation(v1 => DealCards10.TranslationX = 0, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10Y" + cardPos.ToString(), new Animation(v1 => DealCards10.TranslationY = App.ConvertHeightPixelsToDp(310) * -1, 0, 1), 1, 1);
