@@ -324,6 +324,8 @@ namespace BraroDex.Views.GameTables
 
         void OnWattingPlayersTimerStart(object sender, ElapsedEventArgs e)
         {
+            Device.BeginInvokeOnMainThread(() =>
+            {
 
             try
             {
@@ -353,6 +355,7 @@ namespace BraroDex.Views.GameTables
                 ModCommon.TraceLog("Error GameTable -  OnWattingPlayersTimerStart " + ep.Message.ToString() + ep.StackTrace);
             }
 
+            });
         }
 
 
@@ -361,6 +364,8 @@ namespace BraroDex.Views.GameTables
 
         void OnConformStartGameTimer(object sender, ElapsedEventArgs e)
         {
+            Device.BeginInvokeOnMainThread(() =>
+            {
             try
             {
                 ConformStartGameTimeCounter--;
@@ -387,6 +392,8 @@ namespace BraroDex.Views.GameTables
 
                 ModCommon.TraceLog("Error GameTable -  OnWattingPlayersTimerStart " + ep.Message.ToString() + ep.StackTrace);
             }
+
+            });
         }
     }
 } //---------------------------- CobraGameTable CS
