@@ -1,168 +1,94 @@
-using Xamarin.Forms;
-using Newtonsoft.Json;
 using System;
-using System.Collections.Generic;
-using System.Runtime.CompilerServices;
-using System.Timers;
-using BraroDex.ApiManager;
-using BraroDex.Services;
 using BraroDex.Models;
 using BraroDex.UtilityClasses;
-using BraroDex.ViewModels;
-using Xamarin.Essentials;
-using Plugin.SimpleAudioPlayer;
-
-using Lottie.Forms;
-using Plugin.Media;
-using Plugin.Share;
-using BraroDex.Views.GameTables;
-using BraroDex.Views.Transfer;
-using ScanbotSDK.Xamarin.Forms;
-using System.Xml.Linq;
+using BraroDex.Views.GameTables.SubViews;
+using Xamarin.Forms;
 
 namespace BraroDex.Views.GameTables
 {
-    public partial class GameTable : ContentPage
+    public partial class GameTable : ContentPage, IDisposable
     {
-        #region Mehod Move Pot 2
-
-        async void MovePotToWinner(object seatNumber)
+        public GameTable(object TempObj)
         {
             try
             {
-                Animation animation;
-                animation = new Animation();
-                //Below Line is added to resolve the chip count not being updated
-                if (SplitPotCount == 1 || SplitPotCount == 0)
+                objTable = TempObj;
+                SetGameType((GameType)Convert.ToInt32(objTable.GameID));
+                ObjPlayerCards = new PlayerCards();
+                BackgroundColor = Color.FromRgb(19, 22, 25);
+                defualtCardYLocation = Math.Round(App.DisplayScaleY * -120.0f, 1);
+
+                InitializeComponent();
+                slideUp = new CSTGameTableSlideUpPanel(IsRITTable, IsTourney) { IsVisible = false, VerticalOptions = LayoutOptions.End };
+                MainGridLayout.Children.Insert(MainGridLayout.Children.IndexOf(ObjCloseGameTableView), slideUp);
+                foreach (CSTPlayerControl Player in new[] { Player1, Player2, Player3, Player4, Player5, Player6, Player7, Player8, Player9, Player10 })
+                    Player.OnSeatHereClicked += PlayerControl_OnSeatHereClicked;
+
+                DealCards();
+                AddCommunityCards();
+                EmojiMover();
+                AddActionButtons();
+                AddPREPOSTActionButtons();
+                AddPopups();
+                MultiTableTabBarView.AddMessaginCenterForTopCards();
+                AddSmallTableTabBar();
+                MultiTableTabBarView.CloseBtnClicked += OnCloseClicked;
+                MultiTableTabBarView.LobbyClicked += OnLobbyClicked;
+                MultiTableTabBarView.TabCardCommand += TabCardCommand;
+                TapGestureRecognizer SliderRecognizer = new TapGestureRecognizer();
+                SliderRecognizer.Tapped += (sender, e) => ShowMenuControl(true);
+                imgSlider.GestureRecognizers.Add(SliderRecognizer);
+                PlayerMenuControl.OnNewSliderClicked += PlayerMenuControl_OnNewSliderClicked;
+                MessagingCenter.Subscribe<App, string>(this, "ChangePlayerAvatar", (sender, Avatar) => ChangePlayerProfile(Avatar));
+                MessagingCenter.Subscribe<App, string[]>(this, "SetPlayerNoteColor", (sender, PlayerColorCode) => SetColorCode(PlayerColorCode));
+                LoadGameTable();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-GameTable " + ex.Message + ex.StackTrace);
+            }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (objGameTablesViewModel != null)
+                objGameTablesViewModel.IsGameTabActive = true;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (objGameTablesViewModel != null)
+                objGameTablesViewModel.IsGameTabActive = false;
+        }
+
+        private void SetGameType(GameType objGameType)
+        {
+            IsTourney = objGameType == GameType.TEXASSTT || objGameType == GameType.TEXASMTT || objGameType == GameType.OMAHASTT || objGameType == GameType.OMAHAMTT;
+            IsOmahaTable = objGameType == GameType.OMAHA || objGameType == GameType.OMAHAHILO || objGameType == GameType.OMAHARIT;
+            IsOmahaTourney = objGameType == GameType.OMAHASTT || objGameType == GameType.OMAHAMTT;
+            IsOmahaTable5 = objGameType == GameType.OMAHA5 || objGameType == GameType.OMAHA5RIT;
+            IsOmahaTable6 = objGameType == GameType.OMAHA6 || objGameType == GameType.OMAHA6RIT;
+            IsOmahaTable7 = objGameType == GameType.OMAHA7 || objGameType == GameType.OMAHA7RIT;
+            IsRITTable = objGameType == GameType.TEXASRIT || objGameType == GameType.OMAHARIT || objGameType == GameType.OMAHA5RIT || objGameType == GameType.OMAHA6RIT || objGameType == GameType.OMAHA7RIT;
+        }
+
+        private async void LoadGameTable()
+        {
+            try
+            {
+                await InitializeComponentAsync();
+                if (objGameTablesViewModel != null)
                 {
-                    objGameTablesViewModel.PotValue = (float)ObjMainPot;
-                    (MainPot).PlayerChipValue = (float)ObjMainPot;
-                    PlayerChipCoOrdinates toValue = GetChipLocation((Int32)seatNumber);
-                    animation.Add(0, 1, new Animation(v => MainPot.TranslationX = v, MainPot.TranslationX, toValue.X));
-                    animation.Add(0, 1, new Animation(v => MainPot.TranslationY = v, MainPot.TranslationY, toValue.Y));
-                    PlayGameTableSound("Pot");
-                    animation.Commit(this.MainPot, "MovePotToWinner", 16, 300, Easing.CubicOut, (v, c) => OnCompleteMovePotToWinner(0, false));
-                }
-                else
-                {
-                    foreach (KeyValuePair<Int32, float> kvp in splitPotList)
-                    {
-                        switch (kvp.Key)
-                        {
-                            case 1:
-                                PlayerChipCoOrdinates playerOut1 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip1.TranslationX = v, PlayerChip1.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip1.TranslationY = v, PlayerChip1.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-                                PlayerChip1.PlayerChipValue = kvp.Value;
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip1.TranslationX = v, MainPot.TranslationX, playerOut1.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip1.TranslationY = v, MainPot.TranslationY, playerOut1.Y, Easing.CubicOut));
-                                break;
-                            case 2:
-                                PlayerChipCoOrdinates playerOut2 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip2.TranslationX = v, PlayerChip2.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip2.TranslationY = v, PlayerChip2.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip2.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip2.TranslationX = v, MainPot.TranslationX, playerOut2.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip2.TranslationY = v, MainPot.TranslationY, playerOut2.Y, Easing.CubicOut));
-                                break;
-                            case 3:
-                                PlayerChipCoOrdinates playerOut3 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip3.TranslationX = v, PlayerChip3.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip3.TranslationY = v, PlayerChip3.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip3.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip3.TranslationX = v, MainPot.TranslationX, playerOut3.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip3.TranslationY = v, MainPot.TranslationY, playerOut3.Y, Easing.CubicOut));
-                                break;
-                            case 4:
-                                PlayerChipCoOrdinates playerOut4 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip4.TranslationX = v, PlayerChip4.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip4.TranslationY = v, PlayerChip4.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip4.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip4.TranslationX = v, MainPot.TranslationX, playerOut4.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip4.TranslationY = v, MainPot.TranslationY, playerOut4.Y, Easing.CubicOut));
-                                break;
-                            case 5:
-                                PlayerChipCoOrdinates playerOut5 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip5.TranslationX = v, PlayerChip5.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip5.TranslationY = v, PlayerChip5.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip5.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip5.TranslationX = v, MainPot.TranslationX, playerOut5.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip5.TranslationY = v, MainPot.TranslationY, playerOut5.Y, Easing.CubicOut));
-                                break;
-                            case 6:
-                                PlayerChipCoOrdinates playerOut6 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip6.TranslationX = v, PlayerChip6.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip6.TranslationY = v, PlayerChip6.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip6.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip6.TranslationX = v, MainPot.TranslationX, playerOut6.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip6.TranslationY = v, MainPot.TranslationY, playerOut6.Y, Easing.CubicOut));
-                                break;
-                            case 7:
-                                PlayerChipCoOrdinates playerOut7 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip7.TranslationX = v, PlayerChip7.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip7.TranslationY = v, PlayerChip7.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip7.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip7.TranslationX = v, MainPot.TranslationX, playerOut7.X, Easing.CubicOut));
-                                animation.Add(0.20, 1, new Animation(v => PlayerChip7.TranslationY = v, MainPot.TranslationY, playerOut7.Y, Easing.CubicOut));
-                                break;
-                            case 8:
-                                PlayerChipCoOrdinates playerOut8 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip8.TranslationX = v, PlayerChip8.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip8.TranslationY = v, PlayerChip8.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip8.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0, 1, new Animation(v => PlayerChip8.TranslationX = v, MainPot.TranslationX, playerOut8.X, Easing.CubicOut));
-                                animation.Add(0, 1, new Animation(v => PlayerChip8.TranslationY = v, MainPot.TranslationY, playerOut8.Y, Easing.CubicOut));
-                                break;
-                            case 9:
-                                PlayerChipCoOrdinates playerOut9 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip9.TranslationX = v, PlayerChip9.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip9.TranslationY = v, PlayerChip9.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip9.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0, 1, new Animation(v => PlayerChip9.TranslationX = v, MainPot.TranslationX, playerOut9.X, Easing.CubicOut));
-                                animation.Add(0, 1, new Animation(v => PlayerChip9.TranslationY = v, MainPot.TranslationY, playerOut9.Y, Easing.CubicOut));
-                                break;
-                            case 10:
-                                PlayerChipCoOrdinates playerOut10 = GetChipLocation(kvp.Key);
-                                animation.Add(0, .15, new Animation(v => PlayerChip10.TranslationX = v, PlayerChip10.TranslationX, MainPot.TranslationX, Easing.CubicOut));
-                                animation.Add(0, .15, new Animation(v => PlayerChip10.TranslationY = v, PlayerChip10.TranslationY, MainPot.TranslationY, Easing.CubicOut));
-
-                                PlayerChip10.PlayerChipValue = kvp.Value;
-
-                                animation.Add(0, 1, new Animation(v => PlayerChip10.TranslationX = v, MainPot.TranslationX, playerOut10.X, Easing.CubicOut));
-                                animation.Add(0, 1, new Animation(v => PlayerChip10.TranslationY = v, MainPot.TranslationY, playerOut10.Y, Easing.CubicOut));
-                                break;
-                        }
-                        PlayGameTableSound("Pot");
-                        objGameTablesViewModel.PotValue = 0;
-                        (MainPot).PlayerChipValue = 0;
-                    }
-
-                    animation.Commit(this.MainPot, "MovePotToWinner", 16, 1500, Easing.CubicOut, (v, c) => OnCompleteMovePotToWinner(0, false));
+                    IsAnonymous = objGameTablesViewModel.IsAnonymous;
+                    SetGameTypeToPlayerControl();
                 }
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error MovePotToWinner " + ex.Message.ToString() + ex.StackTrace);
+                ModCommon.TraceLog("Error GameTable-LoadGameTable " + ex.Message + ex.StackTrace);
             }
         }
-
-        #endregion
-
     }
 }

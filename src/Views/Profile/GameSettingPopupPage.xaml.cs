@@ -1,107 +1,109 @@
 using System;
 using BraroDex.UtilityClasses;
 using BraroDex.ViewModels.Profile;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace BraroDex.Views.Profile
 {
-    public partial class GameSettingPopupPage : PopupPage
+    public partial class GameSettingPopupPage
     {
-        #region PRIVATE METHOD
-        private void PrePostCommand4(dynamic ObjParameter)
+        ProfilePageViewModel vm = new ProfilePageViewModel();
+        public bool IsPageOpen;
+        private int BigBlindSlider2;
+        private int BigBlind3Slider;
+
+        public GameSettingPopupPage()
         {
+            BindingContext = vm;
+            InitializeComponent();
+            PreFSlide1.BetButtonCommand += PrePostCommand1;
+            PreFSlide2.BetButtonCommand += PrePostCommand2;
+            PreFSlide3.BetButtonCommand += PrePostCommand3;
+            PreFSlide4.BetButtonCommand += PrePostCommand4;
+            PostFSlide1.BetButtonCommand += PostCommand1;
+            PostFSlide2.BetButtonCommand += PostCommand2;
+            PostFSlide3.BetButtonCommand += PostCommand3;
+            PostFSlide4.BetButtonCommand += PostCommand4;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
             try
             {
-                if (ObjParameter == "Disable")
+                vm.LoginStatus = SettingsImplementationChanges.APPLOGINSTATUS;
+                vm.MuckPostBlindS = SettingsImplementationChanges.IsAutopPostBlind;
+                vm.MuckBlindS = SettingsImplementationChanges.AUTOMUCK;
+                vm.IsAllIn = SettingsImplementationChanges.IsAllIn;
+                vm.PreFlop1 = SettingsImplementationChanges.PreFlopBtn1;
+                vm.PreFlop2 = SettingsImplementationChanges.PreFlopBtn2;
+                vm.PreFlop3 = SettingsImplementationChanges.PreFlopBtn3;
+                vm.PreFlop4 = SettingsImplementationChanges.PreFlopBtn4;
+                vm.PostFlopS1 = SettingsImplementationChanges.PostFlopBtn1;
+                vm.PostFlopS2 = SettingsImplementationChanges.PostFlopBtn2;
+                vm.PostFlopS3 = SettingsImplementationChanges.PostFlopBtn3;
+                vm.PostFlopS4 = SettingsImplementationChanges.PostFlopBtn4;
+                vm.lblBigBlind1 = SettingsImplementationChanges.PreRange1;
+                vm.lblBigBlind2 = SettingsImplementationChanges.PreRange2;
+                vm.lblBigBlind3 = SettingsImplementationChanges.PreRange3;
+                vm.lblBigBlind4 = SettingsImplementationChanges.PreRange4;
+                vm.lblPostFlop1 = SettingsImplementationChanges.PostRange1;
+                vm.lblPostFlop2 = SettingsImplementationChanges.PostRange2;
+                vm.lblPostFlop3 = SettingsImplementationChanges.PostRange3;
+                vm.lblPostFlop4 = SettingsImplementationChanges.PostRange4;
+                foreach (var (ObjSlider, StrValue) in new[] { (BigBlind1Slider, vm.lblBigBlind1), (BigBlind2Slider, vm.lblBigBlind2), (BigBlindSlider3, vm.lblBigBlind3), (BigBlind4Slider, vm.lblBigBlind4),
+                    (PostFlop1Slider, vm.lblPostFlop1), (PostFlop2Slider, vm.lblPostFlop2), (PostFlop3Slider, vm.lblPostFlop3), (PostFlop4Slider, vm.lblPostFlop4) })
                 {
-                    vm.PreFlop4 = "Disable";
+                    if (double.TryParse(StrValue, out double DblValue))
+                        ObjSlider.Value = DblValue;
+                }
 
-                    if (BigBlind4Slider.IsVisible == true)
-                    {
-                        BigBlind4Slider.IsVisible = false;
-                        lbelBigBlind4.IsVisible = false;
-                    }
-                }
-                else if (ObjParameter == "Min")
-                {
-                    vm.PreFlop4 = "Min";
-                }
-                else if (ObjParameter == "BigBlind")
-                {
-                    vm.PreFlop4 = "Big Blind";
-                    if (BigBlind4Slider.IsVisible == false)
-                    {
-                        BigBlind4Slider.IsVisible = true;
-                        lbelBigBlind4.IsVisible = true;
-                    }
-                }
-                HideRakeSlide4();
+                SetTabs(string.IsNullOrEmpty(SettingsImplementationChanges.DefaultCreditSit) ? "CUSTOMCREDIT" : SettingsImplementationChanges.DefaultCreditSit);
+                AllInBtn.Opacity = vm.IsAllIn ? 0 : 1;
+                AllInBtn1.Opacity = vm.IsAllIn ? 1 : 0;
+                AutoPostBtn.Opacity = vm.MuckPostBlindS ? 0 : 1;
+                AutoPostBtn1.Opacity = vm.MuckPostBlindS ? 1 : 0;
+                HideAllSlides(this, EventArgs.Empty);
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Gamesetting-PrePostCommand4 " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Gamesetting-OnAppearing " + ex.Message);
             }
         }
 
-        private void HideRakeSlide4()
+        private void OnCreditTabClick(object sender, EventArgs args)
         {
-            PreFSlide4.IsVisible = false;
+            SetTabs((string)((TappedEventArgs)args).Parameter);
         }
 
-        private void PostCommand1(dynamic ObjParameter)
+        private void OnAutoPostClick(object sender, EventArgs args)
+        {
+            vm.MuckPostBlindS = !vm.MuckPostBlindS;
+            AutoPostBtn.Opacity = vm.MuckPostBlindS ? 0 : 1;
+            AutoPostBtn1.Opacity = vm.MuckPostBlindS ? 1 : 0;
+        }
+
+        private void OnAllInClick(object sender, EventArgs args)
+        {
+            vm.IsAllIn = !vm.IsAllIn;
+            AllInBtn.Opacity = vm.IsAllIn ? 0 : 1;
+            AllInBtn1.Opacity = vm.IsAllIn ? 1 : 0;
+        }
+
+        /// <summary>A bet button's choice opens its options (PreFSlide1-4, PostFSlide1-3), as OnPostFlop4Click does for the last one.</summary>
+        private void OnSlideClick(object sender, EventArgs args)
         {
             try
             {
-                if (ObjParameter == "Disable")
-                {
-                    vm.PostFlopS1 = "Disable";
-
-                    if (PostFlop1Slider.IsVisible == true)
-                    {
-                        PostFlop1Slider.IsVisible = false;
-                        lbelPostFlop1.IsVisible = false;
-                    }
-                }
-                else if (ObjParameter == "Min")
-                {
-                    vm.PostFlopS1 = "Min";
-                }
-                else if (ObjParameter == "1/2 Pot")
-                {
-                    vm.PostFlopS1 = "1/2 Pot";
-                }
-                else if (ObjParameter == "2/3 Pot")
-                {
-                    vm.PostFlopS1 = "2/3 Pot";
-                }
-                else if (ObjParameter == "3/4 Pot")
-                {
-                    vm.PostFlopS1 = "3/4 Pot";
-                }
-                else if (ObjParameter == "% of Pot")
-                {
-                    vm.PostFlopS1 = "% of Pot";
-                    if (PostFlop1Slider.IsVisible == false)
-                    {
-                        PostFlop1Slider.IsVisible = true;
-                        lbelPostFlop1.IsVisible = true;
-                    }
-                }
-                HideRakeSlide5();
+                var ObjSlide = this.FindByName<View>((string)((TappedEventArgs)args).Parameter);
+                bool IsShow = !ObjSlide.IsVisible;
+                HideAllSlides(sender, args);
+                ObjSlide.IsVisible = IsShow;
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Gamesetting-PostCommand1 " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Gamesetting-OnSlideClick " + ex.Message);
             }
         }
-
-        private void HideRakeSlide5()
-        {
-            PostFSlide1.IsVisible = false;
-        }
-        #endregion
     }
 }

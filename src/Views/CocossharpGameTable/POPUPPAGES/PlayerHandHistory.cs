@@ -1,112 +1,230 @@
+using BraroDex.Models;
+using BraroDex.ViewModels.GameTables;
+using BraroDex.WebCall;
+using Rg.Plugins.Popup.Pages;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
-namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\CocossharpGameTable\\POPUPPAGES\\PlayerHandHistory.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class PlayerHandHistory : global::Rg.Plugins.Popup.Pages.PopupPage, global::System.IDisposable {
-        
-        private object LoadHandHistoryTemplate() {
-            var grid = new Grid {
-                Padding = new Thickness(0d),
-                ColumnSpacing = 0d,
-                RowSpacing = 0d
-            };
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            foreach (var width in new[] { 1, 24, 10, 10, 10, 1, 10, 1, 10, 12, 10, 1 }) {
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
+namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PlayerHandHistory : PopupPage, IDisposable
+    {
+        public ObservableCollection<dynamic> objHandHistoryList;
+        public bool IsPageOpen = false;
+        public bool IsTourney = false;
+        //this is Last Hand Details
+        private HandHistoryDetails HandData;
+        public String Blinds = "";
+        public String HandGameId = "";
+        public string TourneyId = "";
+        GameTablePopupViewModel vm = new GameTablePopupViewModel();
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
+
+        // Track whether Dispose has been called.
+        private bool disposed = false;
+
+        public new event PopupCloseDelegate PopupClose;
+        public event PopupCommandDelegate PopupCommand;
+        public PlayerHandHistory()
+        {
+            vm.HHCurentHandNo = "0";
+            BindingContext = vm;
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+			try {
+            lblHandNumber.IsVisible = false;
+            lblHandBlinds.IsVisible = false;
+            lblTourId.IsVisible = false;
+            LoadHandHistory();
+            if (objHandHistoryList.Count > 0)
+            {
+                OnClickReturnImage.IsVisible = false;
+                HandHistoryListGrid.IsVisible = false;
+                LastHandDetails.IsVisible = true;
+                OnClickHandHistoryImage.IsVisible = true;
             }
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnAppearing() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
 
-            var actions = new BraroDex.CustomControls.RepeaterView { IsVisible = true };
-            Grid.SetRow(actions, 1);
-            Grid.SetColumn(actions, 1);
-            Grid.SetColumnSpan(actions, 11);
-            actions.SetBinding(BraroDex.CustomControls.RepeaterView.ItemsSourceProperty, new Binding("GHH"));
-            actions.SetValue(BraroDex.CustomControls.RepeaterView.NoOfColumnsProperty, "1");
-            actions.SetValue(BraroDex.CustomControls.RepeaterView.ItemTemplateProperty, CreatePlayerHandHistoryItemTemplate());
-            grid.Children.Add(actions);
+        public void ShowLoder(bool IsShow)
+        {
+            try
+            {
+                if (IsShow)
+                {
+                    PageLoader.IsVisible = true;
+                }
+                else
+                {
+                    PageLoader.IsVisible = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                BraroDex.UtilityClasses.ModCommon.TraceLog("Error Hand History-ShowLoder " + ex.Message.ToString());
+            }
+        }
 
-            var background = new BoxView { BackgroundColor = Color.FromRgb(38, 38, 50) };
-            Grid.SetRow(background, 0);
-            Grid.SetColumn(background, 1);
-            Grid.SetColumnSpan(background, 11);
-            background.SetBinding(VisualElement.IsVisibleProperty, new Binding("GameStatus", converter: FindConverter("HHHidePreflop"), converterParameter: "0"));
-            grid.Children.Add(background);
+        void OnClickHandHistory(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+			try {
+            LastHandDetails.IsVisible = false;
+            HandHistoryListGrid.IsVisible = true;
+            OnClickHandHistoryImage.IsVisible = false;
+            OnClickReturnImage.IsVisible = true;
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnClickHandHistory() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
+        void OnClickReturn(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+			try {
+            LastHandDetails.IsVisible = true;
+            OnClickHandHistoryImage.IsVisible = true;
+            HandHistoryListGrid.IsVisible = false;
+            OnClickReturnImage.IsVisible = false;
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnClickReturn() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
+        void OnBtnClosePopup(object sender, EventArgs args)
+        {
+			try {
+            if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+            {
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+            }
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnBtnClosePopup() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
+        private void HandHistoryListview_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+			try {
+            dynamic HandItem = e.Item;
+            int determineHandNo = Convert.ToInt32(HandItem.HandNumber);
+            OnHandTap(determineHandNo);
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History HandHistoryListview_ItemTapped() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
 
-            var status = new Label {
-                IsVisible = true,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                TextColor = Color.White,
-                FontSize = App.DefaultFontSize13,
-                Margin = new Thickness(5d, 0d, 0d, 0d)
-            };
-            Grid.SetRow(status, 0);
-            Grid.SetColumn(status, 1);
-            Grid.SetColumnSpan(status, 3);
-            status.SetBinding(Label.TextProperty, new Binding("GameStatus", converter: FindConverter("HHGameStatus")));
-            grid.Children.Add(status);
+        public async void OnHandTap(int CurrentHandNo)
+        {
+			try {
+            ShowLoder(true);
+            if (!IsTourney)
+            { HandData = await GetHandData(CurrentHandNo); }
+            else
+            { HandData = await GetTourneyHandData(CurrentHandNo); }
+            if (HandData.ObjGamestatus != null)
+            {
+                LastHandDetailsListView.ItemsSource = HandData.ObjGamestatus.ToList();
+                if (HandData.ObjGamestatus.Count > 0)
+                {
+                    List<string> ObjData = (from x in HandData.ObjGamestatus where x.ActionValues == "" select x.TransDate).ToList();
+                    vm.HHCurentHandNo = CurrentHandNo.ToString();
+                    vm.HHCurentHandStartDate = (ObjData[0]).ToString();
+                }
+            }
+            LastHandDetails.IsVisible = true;
+            HandHistoryListGrid.IsVisible = false;
+            OnClickHandHistoryImage.IsVisible = true;
+            OnClickReturnImage.IsVisible = false;
+            ShowLoder(false);
+			} catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnHandTap() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
 
-            void AddFaceCard(int column, string cardIndex, LayoutOptions horizontalOptions) {
-                var card = new Image {
-                    VerticalOptions = LayoutOptions.CenterAndExpand,
-                    HorizontalOptions = horizontalOptions
+        private async Task<HandHistoryDetails> GetHandData(int HandNumber)
+        {
+            HandHistoryDetails ObjHandData = new HandHistoryDetails();
+            try
+            {
+                HandHistoryFilter objfilter = new HandHistoryFilter()
+                {
+                    HandId = HandNumber,
+                    GameId = Convert.ToInt32(HandGameId)
                 };
-                Grid.SetRow(card, 0);
-                Grid.SetColumn(card, column);
-                card.SetValue(BiDi.HeightProperty, 143d);
-                card.SetValue(BiDi.WidthProperty, 102d);
-                card.SetBinding(Image.SourceProperty, new Binding("ActionValues", converter: FindConverter("HHFaceCards"), converterParameter: cardIndex));
-                grid.Children.Add(card);
+
+                ObjHandData = Newtonsoft.Json.JsonConvert.DeserializeObject<HandHistoryDetails>(
+                    await WebServiceCall.GetDataFromAPI("GetHandDetailsData", objfilter));
+            }
+            catch (Exception ex)
+            {
+                BraroDex.UtilityClasses.ModCommon.TraceLog("Error HandHistory-GetHandData " + ex.Message.ToString());
+            }
+            return ObjHandData;
+        }
+        private async Task<HandHistoryDetails> GetTourneyHandData(int HandNumber)
+        {
+            HandHistoryDetails ObjHandData = new HandHistoryDetails();
+            try
+            {
+                HandHistoryFilter objfilter = new HandHistoryFilter()
+                {
+                    HandId = HandNumber,
+                    GameId = Convert.ToInt32(HandGameId),
+                    TournamentId = Convert.ToInt32(TourneyId)
+                };
+
+                ObjHandData = Newtonsoft.Json.JsonConvert.DeserializeObject<HandHistoryDetails>(
+                    await WebServiceCall.GetDataFromAPI("GetTourneyHandDetailsData", objfilter));
+            }
+            catch (Exception ex)
+            {
+                BraroDex.UtilityClasses.ModCommon.TraceLog("Error HandHistory-GetTourneyHandData " + ex.Message.ToString());
+            }
+            return ObjHandData;
+        }
+
+        protected override void OnDisappearing()
+        {
+            try
+            {
+                base.OnDisappearing();
+                IsPageOpen = false;
+                LastHandDetailsListView.ItemsSource = null;
+                HandHistoryListview.ItemsSource = null;
+                PopupClose?.Invoke();
+            }
+            catch (Exception ex) { BraroDex.UtilityClasses.ModCommon.TraceLog(string.Format("Hand History OnDisappearing() {0} {1}", ex.Message, ex.StackTrace)); }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            // Return true if you don't want to close this popup page when a back button is pressed
+            return false;
+        }
+
+        #region IDisposable Support
+
+        // Use C# destructor syntax for finalization code.
+        ~PlayerHandHistory()
+        {
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposed)
+                return;
+
+            if (disposing)
+            {
+                handle.Dispose();
             }
 
-            AddFaceCard(2, "0", LayoutOptions.Center);
-            AddFaceCard(3, "1", LayoutOptions.Center);
-            AddFaceCard(4, "2", LayoutOptions.Center);
-            AddFaceCard(6, "3", LayoutOptions.Start);
-            AddFaceCard(8, "4", LayoutOptions.Start);
-
-            var handStrength = new Label {
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                TextColor = Color.FromRgb(240, 240, 30),
-                FontSize = App.DefaultFontSize10,
-                Margin = new Thickness(5d, 0d, 0d, 0d),
-                LineBreakMode = LineBreakMode.CharacterWrap
-            };
-            Grid.SetRow(handStrength, 0);
-            Grid.SetColumn(handStrength, 3);
-            Grid.SetColumnSpan(handStrength, 6);
-            handStrength.SetBinding(Label.TextProperty, new Binding("ActionValues"));
-            handStrength.SetBinding(VisualElement.IsVisibleProperty, new Binding("ActionValues", converter: FindConverter("HHHandStrength")));
-            grid.Children.Add(handStrength);
-
-            var amount = new Label {
-                Margin = new Thickness(0d, 0d, 5d, 0d),
-                VerticalOptions = LayoutOptions.Center,
-                HorizontalOptions = LayoutOptions.EndAndExpand,
-                TextColor = Color.White,
-                FontSize = App.DefaultFontSize12
-            };
-            Grid.SetRow(amount, 0);
-            Grid.SetColumn(amount, 9);
-            Grid.SetColumnSpan(amount, 2);
-            amount.SetBinding(Label.TextProperty, new Binding("ActionAmount", stringFormat: "{0:0.##}"));
-            amount.SetBinding(VisualElement.IsVisibleProperty, new Binding("GameStatus", converter: FindConverter("HHHidePreflop"), converterParameter: "0"));
-            grid.Children.Add(amount);
-
-            var cell = new BraroDex.NativeControls.NativeViewCell();
-            cell.View = grid;
-            return cell;
+            disposed = true;
         }
-        
-        private IValueConverter FindConverter(string key) {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value)) {
-                return (IValueConverter)value;
-            }
-            return (IValueConverter)Application.Current.Resources[key];
-        }
-        
+
+        #endregion IDisposable Support
     }
 }
