@@ -36,9 +36,3 @@ namespace Xamarin.Forms
     public enum ClearButtonVisibility { Never, WhileEditing }
     public enum ReturnType { Default, Done, Go, Next, Search, Send }
 }
-
-namespace Xamarin.Forms
-{
-    /// <summary>Named by a using alias in the code (CobraGameTable.cs); not otherwise used.</summary>
-    public enum PageOrientation { Portrait, Landscape }
-}

@@ -19,7 +19,6 @@ namespace BraroDex.Views.GameTables
 
     using Device = Xamarin.Forms.Device;
     using Image = Xamarin.Forms.Image;
-    using PageOrientation = Xamarin.Forms.PageOrientation;
     using Rectangle = Xamarin.Forms.Rectangle;
     using Timer = System.Timers.Timer;
 
