@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BraroDex.Views.Lobby {
     public partial class ActiveTablePage : ContentPage, IDisposable {
-        private sealed partial class fk {
+        private sealed partial class TableItemTemplate {
             internal object LoadDataTemplate() {
                 IValueConverter sizeConverter = (IValueConverter)FindResource("DSFValueConvert");
                 IValueConverter gameIdVisibilityConverter = (IValueConverter)FindResource("GameIdVisiblelityConverter");

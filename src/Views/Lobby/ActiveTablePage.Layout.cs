@@ -173,7 +173,7 @@ namespace BraroDex.Views.Lobby
             ActiveTableList.FlowItemTapped += Handle_ItemTapped;
             ActiveTableList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ActiveTableList.SetBinding(ListView.RefreshCommandProperty, "ActiveTableRefreshCommand");
-            ActiveTableList.FlowColumnTemplate = new DataTemplate(new fk { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            ActiveTableList.FlowColumnTemplate = new DataTemplate(new TableItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             grdActiveTab.Children.Add(ActiveTableList);
 
             FrameTourn = new BoxView

@@ -2,7 +2,7 @@ namespace BraroDex.Views.Lobby
 {
     public partial class ActiveTablePage
     {
-        private sealed partial class fk
+        private sealed partial class TableItemTemplate
         {
             internal ActiveTablePage root;
             internal object[] parentValues = new object[0];

@@ -11,7 +11,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class SelectHandForVisualizer : PopupPage
     {
-        private sealed partial class vu
+        private sealed partial class HandDetailTemplate
         {
             internal object LoadDataTemplate()
             {

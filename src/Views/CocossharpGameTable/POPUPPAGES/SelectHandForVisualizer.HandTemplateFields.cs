@@ -4,7 +4,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class SelectHandForVisualizer : PopupPage
     {
-        private sealed partial class vu
+        private sealed partial class HandDetailTemplate
         {
             internal object[] parentValues;
             internal SelectHandForVisualizer root;

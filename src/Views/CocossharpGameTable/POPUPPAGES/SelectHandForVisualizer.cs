@@ -444,7 +444,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
 			Grid.SetColumn (HandDetailList, 1);
 			Grid.SetColumnSpan (HandDetailList, 4);
 			HandDetailList.ItemTapped += Handle_ItemTapped;
-			var handDetailTemplate = new vu ();
+			var handDetailTemplate = new HandDetailTemplate ();
 			var itemTemplate = new DataTemplate (handDetailTemplate.LoadDataTemplate);
 			handDetailTemplate.parentValues = new object[] { itemTemplate, HandDetailList, contentGrid, panelGrid, mainGrid, rootLayout, this };
 			handDetailTemplate.root = this;

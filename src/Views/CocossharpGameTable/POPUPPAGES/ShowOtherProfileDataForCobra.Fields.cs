@@ -14,7 +14,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
         private FlowListView EmojiItemList;
         private Button BtnKICK;
 
-        private sealed class ws
+        private sealed class EmojiTemplate
         {
             internal ShowOtherProfileDataForCobra root;
             internal object[] parentValues;

@@ -324,7 +324,7 @@ namespace BraroDex.Views.CocossharpGameTable.POPUPPAGES
             EmojiItemList.SetValue(FlowListView.FlowColumnCountProperty, 4);
             EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
             var emojiItemTemplate = new DataTemplate();
-            var emojiTemplateLoader = new ws
+            var emojiTemplateLoader = new EmojiTemplate
             {
                 parentValues = new object[] { emojiItemTemplate, EmojiItemList, contentGrid, container, rlayMain, scrlLayout, this },
                 root = this
