@@ -303,8 +303,8 @@ namespace BraroDex.ViewModels.GameTables
                     {
                         TourneyID = Convert.ToString(tempObj.Tournamentid);
                         TourneyName = TableName =tempObj.TournamentName;
-                        SmallBlind = Convert.ToDouble(tempObj.CurrentLevel.Split('/')[0]);
-                        BigBlind = Convert.ToDouble(tempObj.CurrentLevel.Split('/')[1]);
+                        SmallBlind = Convert.ToDouble(tempObj.CurrentLevel.Split('/')[0], CultureInfo.InvariantCulture);
+                        BigBlind = Convert.ToDouble(tempObj.CurrentLevel.Split('/')[1], CultureInfo.InvariantCulture);
                         tableid = tempObj.tableid;
                         MoneyType = "R";
                         GameID = tempObj.GameID;
