@@ -11,7 +11,7 @@ namespace BraroDex.Views.CommanPages
     {
         #region MessageText
         public static readonly BindableProperty MessageTextProperty =
-         BindableProperty.Create(nameof(MessageText), typeof(string), typeof(AcceptRejectPanel), (object)null, BindingMode.TwoWay);
+         BindableProperty.Create(nameof(MessageText), typeof(string), typeof(AcceptRejectPanel), null, BindingMode.TwoWay);
 
         public string MessageText
         {
@@ -22,7 +22,7 @@ namespace BraroDex.Views.CommanPages
 
         #region HederMessage
         public static readonly BindableProperty HederMessageTextProperty =
-        BindableProperty.Create(nameof(HederMessage), typeof(string), typeof(AcceptRejectPanel), (object)null, BindingMode.TwoWay);
+        BindableProperty.Create(nameof(HederMessage), typeof(string), typeof(AcceptRejectPanel), null, BindingMode.TwoWay);
 
         public string HederMessage
         {
@@ -33,7 +33,7 @@ namespace BraroDex.Views.CommanPages
 
         #region IsVisibleHederMessage
         public static readonly BindableProperty IsvisibleHederMessageTextProperty =
-         BindableProperty.Create(nameof(IsVisibleHederMessage), typeof(bool), typeof(AcceptRejectPanel), (object)false, BindingMode.TwoWay);
+         BindableProperty.Create(nameof(IsVisibleHederMessage), typeof(bool), typeof(AcceptRejectPanel), false, BindingMode.TwoWay);
 
         public bool IsVisibleHederMessage
         {

@@ -119,7 +119,7 @@ namespace BraroDex.Views.GameTables
                 }, 0, 1, 1U, 1, Easing.Linear);
 
                 double times = ShowTime / 1000d; ;
-                uint HideValue = System.Convert.ToUInt32((60 * times) * ((double)16 + (double)2 / 3));
+                uint HideValue = System.Convert.ToUInt32((60 * times) * (16 + (double)2 / 3));
                 Animation an1 = new Animation(
                 (width) => { TostProgressWidth = width; },
                 1,

@@ -10,8 +10,8 @@ namespace BraroDex.Views.GameTables
     [ContentProperty("ItemContent")]
     public class CSTStackLayout : StackLayout, IDisposable
     {
-        public static readonly BindableProperty ItemContentProperty = BindableProperty.Create("ItemContent", typeof(DataTemplate), typeof(CSTStackLayout), (object)null, BindingMode.OneWay, (BindableProperty.ValidateValueDelegate)null, (BindableProperty.BindingPropertyChangedDelegate)null, (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(ObservableCollection<PlayerCards>), typeof(CSTStackLayout), (object)null, BindingMode.OneWayToSource, (BindableProperty.ValidateValueDelegate)null, new BindableProperty.BindingPropertyChangedDelegate(CSTStackLayout.GetEnumerator), (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
+        public static readonly BindableProperty ItemContentProperty = BindableProperty.Create("ItemContent", typeof(DataTemplate), typeof(CSTStackLayout), null, BindingMode.OneWay);
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(ObservableCollection<PlayerCards>), typeof(CSTStackLayout), null, BindingMode.OneWayToSource, propertyChanged: GetEnumerator);
         public static readonly BindableProperty FillColorProperty = BindableProperty.Create("FillColor", typeof(Color), typeof(CSTStackLayout), Color.Transparent, BindingMode.OneWay,
             propertyChanged: (bindable, oldValue, newValue) => ((CSTStackLayout)bindable).BackgroundColor = (Color)newValue);
 

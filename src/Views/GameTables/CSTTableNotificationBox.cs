@@ -43,8 +43,8 @@ namespace BraroDex.Views.GameTables
                 this.Children.Add(this.DisplayMessage);
                 Grid.SetRow(this.DisplayMessage, 0);
 
-                this.HeightRequest = App.ConvertHeightPixelsToDp((float)160);
-                this.WidthRequest = App.ConvertWidthPixelsToDp((float)670);
+                this.HeightRequest = App.ConvertHeightPixelsToDp(160);
+                this.WidthRequest = App.ConvertWidthPixelsToDp(670);
 
                 this.BindingContext = this;
             }

@@ -13,7 +13,7 @@ namespace BraroDex.Views.GameTables
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions = LayoutOptions.EndAndExpand,
-                HeightRequest = App.ConvertHeightPixelsToDp((float)741),
+                HeightRequest = App.ConvertHeightPixelsToDp(741),
                 TranslationY = App.ConvertHeightPixelsToDp(53) * -1,
                 TranslationX = App.ConvertWidthPixelsToDp(20) * -1,
 
@@ -40,7 +40,7 @@ namespace BraroDex.Views.GameTables
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.Center,
-                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp((float)25))
+                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp(25))
             };
             PlayerActionButton.OnButtonClickEvent += (obj1, obj2) =>
             {
@@ -57,7 +57,7 @@ namespace BraroDex.Views.GameTables
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.Center,
-                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp((float)25))
+                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp(25))
             };
             PlayerPrePlayButton.OnButtonClickEvent += (obj1, obj2) =>
             {
@@ -72,7 +72,7 @@ namespace BraroDex.Views.GameTables
 
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.Center,
-                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp((float)25))
+                Margin = Device.RuntimePlatform == Device.Android ? new Thickness(0, 0, 0, 0) : new Thickness(0, 0, 0, App.ConvertHeightPixelsToDp(25))
             };
             ActionControl.OnButtonClickEvent += (obj1, obj2) =>
             {
