@@ -6,7 +6,7 @@ namespace BraroDex.Views.GameTables
 {
     public class CSTTableNotificationBox : Grid, IDisposable
     {
-        public static readonly BindableProperty TableNotificationMessageProperty = BindableProperty.Create("TableNotificationMessage", typeof(string), typeof(CSTTableNotificationBox), (object)"", BindingMode.OneWay, (BindableProperty.ValidateValueDelegate)null, (BindableProperty.BindingPropertyChangedDelegate)null, (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
+        public static readonly BindableProperty TableNotificationMessageProperty = BindableProperty.Create("TableNotificationMessage", typeof(string), typeof(CSTTableNotificationBox), "", BindingMode.OneWay);
         public double DefaultX;
         public double DefaultY;
         private Frame DisplayFrame;

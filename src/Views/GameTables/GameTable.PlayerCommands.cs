@@ -308,7 +308,7 @@ namespace BraroDex.Views.GameTables
                                     ProfileImageSource = "Avatar_icon";
                                 }
                                 var message = userDisplayData[1].ToString().Contains("//n") == true ? userDisplayData[1].ToString().Replace("//n", "\n") : userDisplayData[1].ToString();
-                                string[] chatDetails = new string[] { ((object)username).ToString(), ((object)message).ToString(), ProfileImageSource };
+                                string[] chatDetails = new string[] { username, message, ProfileImageSource };
                                 if (ObjChatBox != null)
                                 {
                                     ObjChatBox.ReceiveChat(chatDetails);

@@ -105,7 +105,7 @@ namespace BraroDex.Views.GameTables.SubViews
 
    
 
-                        if (((object)_timer) == null)
+                        if (_timer == null)
                         {
                             _timer = new System.Timers.Timer();
                         }
@@ -281,7 +281,7 @@ namespace BraroDex.Views.GameTables.SubViews
                     try
                     {
                         IsVisible = false;
-                        if((object)_timer!=null)
+                        if(_timer!=null)
                         {
                             _timer.Stop();
                         }
