@@ -6,8 +6,7 @@ namespace Java.Lang
     /// <summary>The base of every Android object: disposing it releases the (here absent) Java peer.</summary>
     public class Object : IDisposable
     {
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { Dispose(true); IsDisposed = true; }
+        public void Dispose() => Dispose(true);
         protected virtual void Dispose(bool disposing) { }
     }
 }
