@@ -207,6 +207,11 @@ namespace BraroDex.Tests
             WaitFor(phone, s => TableTests.Seat(s, 1).Contains("\"hi dora\""));                     // his seat's bubble
             Do(phone, phone.Tap("IconChat"));
             WaitFor(phone, s => s.Contains("\"eddie : hi dora\""));
+            var adminList = phone.OnUi(() => (Xamarin.Forms.ListView)((Xamarin.Forms.Element)phone.TopPage).FindByName("AdminChatListView"));
+            object scrolledTo = null;
+            adminList.ScrollToRequested += (sender, e) => scrolledTo = e.Item;
+            eddie.Send("CHAT\tstill there?\t1");                                                   // the open box's log scrolls to a new line
+            Assert.True(SpinWait.SpinUntil(() => (scrolledTo as BraroDex.Models.AdminMessage)?.Text == "eddie : still there?", Timeout));
             Do(phone, phone.Back());
 
             Do(phone, phone.Tap("Player3"));                                                        // her own seat: her emoji

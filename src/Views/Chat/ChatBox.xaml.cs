@@ -90,8 +90,8 @@ namespace BraroDex.Views.Chat
         {
             try
             {
-                isUpdatingCollection = true;
                 vm.AdminMessages.Add(aMessage);
+                isUpdatingCollection = true;
 
                 try
                 {
