@@ -14,6 +14,7 @@ namespace BraroDex.Droid
             public const int MoneyMakerAnimation = 0x7f020006;
             public const int RoseAnimation = 0x7f020007;
             public const int TomatoAnimation = 0x7f020008;
+            public const int TurtleAnimation = 0x7f08026d;
             public const int WaterAnimation = 0x7f020009;
             public const int WinnerAnimation = 0x7f02000a;
         }

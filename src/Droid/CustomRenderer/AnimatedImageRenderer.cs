@@ -109,7 +109,7 @@ namespace BraroDex.Droid.CustomRenderer
                                     ObjTimer.Interval = 500d;
                                     break;
                                 case "TURTLE":
-                                    Control.SetBackgroundResource(2131231341);
+                                    Control.SetBackgroundResource(Resource.Drawable.TurtleAnimation);
                                     ObjTimer.Interval = 900d;
                                     break;
                                 case "WATER":
