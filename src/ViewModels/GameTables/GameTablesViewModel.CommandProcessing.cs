@@ -329,7 +329,7 @@ namespace BraroDex.ViewModels.GameTables
                                     objAsyncSocketClient.ObjSocket.Close();
                                     objAsyncSocketClient.ObjSocket = null;
                                     objAsyncSocketClient.Connected = false;
-                                    objAsyncSocketClient.OnCommandReceived -= async (Newobj) => await ObjAsyncSocketClient_CommandReceivedAsync(Newobj);
+                                    objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
                                     objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
                                     objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                                 }
@@ -366,7 +366,7 @@ namespace BraroDex.ViewModels.GameTables
                                     else if (!IsTourney)
                                     {
                                         objAsyncSocketClient.KeepAliveCounter = 5;
-                                        objAsyncSocketClient.OnCommandReceived -= async (obj2) => await ObjAsyncSocketClient_CommandReceivedAsync(obj2);
+                                        objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
                                         objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
                                         objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                                         MessageQueue.Clear();

@@ -43,7 +43,7 @@ namespace BraroDex.ViewModels.GameTables
                     objAsyncSocketClient.ObjSocket.Close();
                     objAsyncSocketClient.ObjSocket = null;
                     objAsyncSocketClient.Connected = false;
-                    objAsyncSocketClient.OnCommandReceived -= async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                    objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
                     objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
                     objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                     objAsyncSocketClient = null;
@@ -56,9 +56,17 @@ namespace BraroDex.ViewModels.GameTables
             }
         }
 
+        private async void ObjAsyncSocketClient_OnCommandReceived(string strcmd)
+        {
+            await ObjAsyncSocketClient_CommandReceivedAsync(strcmd);
+        }
+
         private void ObjAsyncSocketClient_OnConnected(bool obj)
         {
-            objAsyncSocketClient.OnCommandReceived += async (obj1) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj1); };
+            objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
+            objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
+            objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
+            objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
             objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
             objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
             SocketReconnectTimer.Stop();
@@ -84,7 +92,7 @@ namespace BraroDex.ViewModels.GameTables
                             objAsyncSocketClient.ObjSocket.Close();
                             objAsyncSocketClient.ObjSocket = null;
                             objAsyncSocketClient.Connected = false;
-                            objAsyncSocketClient.OnCommandReceived -= async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                            objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
                             objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
                             objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                             objAsyncSocketClient = null;
@@ -107,7 +115,7 @@ namespace BraroDex.ViewModels.GameTables
                                 if (objAsyncSocketClient.Connected)
                                 {
                                     NoInternetConnection(false);
-                                    objAsyncSocketClient.OnCommandReceived += async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                                    objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
                                     objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                                     objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
 
@@ -145,7 +153,7 @@ namespace BraroDex.ViewModels.GameTables
                             if (objAsyncSocketClient.Connected)
                             {
                                 NoInternetConnection(false);
-                                objAsyncSocketClient.OnCommandReceived += async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                                objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
                                 objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                                 objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
 
@@ -181,7 +189,7 @@ namespace BraroDex.ViewModels.GameTables
                         if (objAsyncSocketClient.Connected)
                         {
                             NoInternetConnection(false);
-                            objAsyncSocketClient.OnCommandReceived += async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                            objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
                             objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                             objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
 
@@ -247,7 +255,7 @@ namespace BraroDex.ViewModels.GameTables
                         objAsyncSocketClient.ObjSocket = null;
                     }
                     objAsyncSocketClient.Connected = false;
-                    objAsyncSocketClient.OnCommandReceived -= async (Newobj) => { await ObjAsyncSocketClient_CommandReceivedAsync(Newobj); };
+                    objAsyncSocketClient.OnCommandReceived -= ObjAsyncSocketClient_OnCommandReceived;
                     objAsyncSocketClient.OnDisconnected -= ObjAsyncSocketClient_Disconnected;
                     objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                 }
@@ -268,7 +276,7 @@ namespace BraroDex.ViewModels.GameTables
 
                 if (objAsyncSocketClient.Connected)
                 {
-                    objAsyncSocketClient.OnCommandReceived += async (obj) => { await ObjAsyncSocketClient_CommandReceivedAsync(obj); };
+                    objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
                     objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                     objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
 

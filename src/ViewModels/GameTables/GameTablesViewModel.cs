@@ -337,7 +337,7 @@ namespace BraroDex.ViewModels.GameTables
                 {
                     if (objAsyncSocketClient.Connected)
                     {
-                        objAsyncSocketClient.OnCommandReceived += async (obj) => await ObjAsyncSocketClient_CommandReceivedAsync(obj);
+                        objAsyncSocketClient.OnCommandReceived += ObjAsyncSocketClient_OnCommandReceived;
                         objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                         objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
                         if (GameID == "1" || GameID == "13" || GameID == "2" || GameID == "14" || GameID == "3" || GameID == "6" || GameID == "18" || GameID == "19" || GameID == "20" || GameID == "21" || GameID == "23" || GameID == "24" || GameID == "25" || GameID == "26")
