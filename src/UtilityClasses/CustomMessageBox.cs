@@ -30,11 +30,11 @@ namespace BraroDex.UtilityClasses
 
     public static class CustomMessageBox
     {
-        public static MessageBoxResult Show(string Title, string Message, MessageBoxButton Buttons, MessageBoxIcon Icon, MessageBoxResult DefaultResult)
+        public static async Task<MessageBoxResult> Show(string Title, string Message, MessageBoxButton Buttons, MessageBoxIcon Icon, MessageBoxResult DefaultResult)
         {
             string AcceptText = Buttons == MessageBoxButton.YesNo ? "Yes" : "OK";
             string CancelText = Buttons == MessageBoxButton.OK ? null : (Buttons == MessageBoxButton.YesNo ? "No" : "Cancel");
-            bool? Accepted = Ask(Title, Message, AcceptText, CancelText);
+            bool? Accepted = await Ask(Title, Message, AcceptText, CancelText);
             if (Accepted == null)
                 return DefaultResult;
             if (Buttons == MessageBoxButton.YesNo)
@@ -42,15 +42,15 @@ namespace BraroDex.UtilityClasses
             return Accepted.Value ? MessageBoxResult.OK : MessageBoxResult.Cancel;
         }
 
-        public static MessageBoxResult Show(string Message, string YesText, string NoText, MessageBoxIcon Icon, MessageBoxResult DefaultResult)
+        public static async Task<MessageBoxResult> Show(string Message, string YesText, string NoText, MessageBoxIcon Icon, MessageBoxResult DefaultResult)
         {
-            bool? Accepted = Ask(string.Empty, Message, YesText, NoText);
+            bool? Accepted = await Ask(string.Empty, Message, YesText, NoText);
             if (Accepted == null)
                 return DefaultResult;
             return Accepted.Value ? MessageBoxResult.Yes : MessageBoxResult.No;
         }
 
-        private static bool? Ask(string Title, string Message, string AcceptText, string CancelText)
+        private static async Task<bool?> Ask(string Title, string Message, string AcceptText, string CancelText)
         {
             try
             {
@@ -62,8 +62,7 @@ namespace BraroDex.UtilityClasses
                     page.DisplayAlert(Title, Message, AcceptText);
                     return true;
                 }
-                Task<bool> answer = page.DisplayAlert(Title, Message, AcceptText, CancelText);
-                return answer.IsCompleted ? answer.Result : (bool?)null;
+                return await page.DisplayAlert(Title, Message, AcceptText, CancelText);
             }
             catch (Exception ex)
             {

@@ -139,7 +139,7 @@ namespace BraroDex.Views.GameTables
                                         }
                                         else
                                         {
-                                            var result = CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgConfirmationStandUp"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
+                                            var result = await CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgConfirmationStandUp"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
                                             if (result == MessageBoxResult.Yes)
                                                 objBaseGameTable?.SendStandUp();
                                         }
@@ -153,7 +153,7 @@ namespace BraroDex.Views.GameTables
                                         }
                                         else
                                         {
-                                            var result = CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgConfirmationStandUp"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
+                                            var result = await CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgConfirmationStandUp"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
                                             if (result == MessageBoxResult.Yes)
                                                 objBaseGameTable?.SendStandUpinNxtRound();
                                         }
@@ -471,7 +471,7 @@ namespace BraroDex.Views.GameTables
 
                 if (ModCommon.AutoSitAvailable && ModCommon.MySeatNo <= 0 && ModCommon.MyLastSeat > 0)
                 {
-                    var result = CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgconfirmationRejoin"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
+                    var result = await CustomMessageBox.Show(App.translateExtension.TranslateTextValue("TMsgConfirmation"), App.translateExtension.TranslateTextValue("TMsgconfirmationRejoin"), MessageBoxButton.YesNo, MessageBoxIcon.Info, MessageBoxResult.Yes);
 
                     if (result == MessageBoxResult.Yes)
                     {
@@ -615,7 +615,7 @@ namespace BraroDex.Views.GameTables
                     }
                     else
                     {
-                        var objResult = CustomMessageBox.Show(App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTable"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableYes"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableNo"), MessageBoxIcon.Info, MessageBoxResult.Yes);
+                        var objResult = await CustomMessageBox.Show(App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTable"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableYes"), App.translateExtension.TranslateTextValue("Btn_tournament_TA_ClosedTableNo"), MessageBoxIcon.Info, MessageBoxResult.Yes);
                         if (objResult == MessageBoxResult.Yes)
                             await ObjGameTablesViewModel.CobraSocketManager.SendAsync(string.Format("CHAT\t{0}\t{1}\t{2}\n", ModCommon.TournamentCloseAlert, ModCommon.MySeatNo, ObjGameTablesViewModel.tableid));
                     }
